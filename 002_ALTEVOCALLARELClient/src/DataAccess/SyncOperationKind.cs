@@ -1,0 +1,8 @@
+namespace ALTEVO.CALLAREL.Client.DataAccess
+{
+    public enum SyncOperationKind
+    {
+        Purge,
+        Pull
+    }
+}

@@ -1,0 +1,11 @@
+using Prism.Events;
+
+using System;
+
+namespace ALTEVO.CALLAREL.Client.Interfaces
+{
+    /// <summary>
+    /// PubSub event.
+    /// </summary>
+    public class DataFullySyncedEvent : PubSubEvent<DateTimeOffset?> { }
+}

@@ -1,0 +1,9 @@
+using Prism.Events;
+
+namespace ALTEVO.CALLAREL.Client.Interfaces
+{
+    /// <summary>
+    /// PubSub event.
+    /// </summary>
+    public class DataSyncEndedEvent : PubSubEvent { }
+}

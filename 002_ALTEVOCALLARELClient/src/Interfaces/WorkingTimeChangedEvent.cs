@@ -1,0 +1,10 @@
+using Prism.Events;
+
+
+namespace ALTEVO.CALLAREL.Client.Interfaces
+{
+    /// <summary>
+    /// PubSub event.
+    /// </summary>
+    public class WorkingTimeChangedEvent : PubSubEvent<string> { }
+}

@@ -1,0 +1,129 @@
+using ALTEVO.CALLAREL.Client.DataAccess;
+using ALTEVO.CALLAREL.Client.DataAccess.DataContext;
+using WELDAVIK.DataModel.Old.V2_37.Activity.Activity.Isdm;
+using WELDAVIK.DataModel.Old.V2_37.Configuration.Configuration.Indm;
+using WELDAVIK.DataModel.Old.V2_37.Configuration.Configuration.Isdm;
+using WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Indm;
+using WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Project;
+using WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Service;
+using WELDAVIK.DataModel.Old.V2_37.Generic;
+using WELDAVIK.DataModel.Old.V2_37.ServiceRequest.ServiceRequest.Isdm;
+using WELDAVIK.DataModel.Old.V2_37.Time.Time.Isdm;
+using WELDAVIK.DataModel.Old.V2_37.VacationRequest.VacationRequest.Isdm;
+using WELDAVIK.DataModel.UserData.UserData.Indm;
+using ALTEVO.CALLAREL.Client.DataModelLocal;
+using WELDAVIK.DataModel.View;
+
+namespace ALTEVO.CALLAREL.Client.Upgrade
+{
+    /// <summary>
+    /// Data-store contract for version 2.37. Its members mirror IAppDataContext_2_36 one for one
+    /// but bind to the Old.V2_37 types, so any member change must be made in both contracts, each
+    /// against its own version's types.
+    /// </summary>
+    public interface IAppDataContext_2_37
+    {
+
+        /// <summary>
+        /// Configuration entities. They are reached through ISyncRepository, as the server-synced
+        /// groups below are.
+        /// </summary>
+        ISyncRepository<IsdmConfigurationContact> IsdmConfigurationContact { get; }
+        ISyncRepository<IsdmConfigurationCurrency> IsdmConfigurationCurrency { get; }
+        ISyncRepository<IsdmConfigurationMaterial> IsdmConfigurationMaterial { get; }
+        ISyncRepository<IsdmConfigurationMaterialAllocation> IsdmConfigurationMaterialAllocation { get; }
+        ISyncRepository<IsdmConfigurationQuantityUnit> IsdmConfigurationQuantityUnit { get; }
+        ISyncRepository<IsdmConfigurationStatus> IsdmConfigurationStatus { get; }
+        ISyncRepository<IsdmConfigurationStatusValue> IsdmConfigurationStatusValue { get; }
+        ISyncRepository<IsdmConfigurationOperationType> IsdmConfigurationOperationType { get; }
+        ISyncRepository<IsdmConfigurationFileCategory> IsdmConfigurationFileCategory { get; }
+        ISyncRepository<IsdmConfigurationSystemContact> IsdmConfigurationSystemContact { get; }
+        ISyncRepository<IsdmConfigurationSystem> IsdmConfigurationSystem { get; }
+        ISyncRepository<IsdmConfigurationEmployeeResource> IsdmConfigurationEmployeeResource { get; }
+        ISyncRepository<IndmConfigurationAttachment> IndmConfigurationAttachment { get; }
+        ISyncRepository<IsdmConfigurationServiceCode> IsdmConfigurationServiceCode { get; }
+        ISyncRepository<IsdmConfigurationActivityCategory> IsdmConfigurationActivityCategory { get; }
+        ISyncRepository<IsdmConfigurationActivityTemplate> IsdmConfigurationActivityTemplate { get; }
+        ISyncRepository<IsdmConfigurationCostType> IsdmConfigurationCostType { get; }
+
+        /// <summary>
+        /// Confirmation headers together with their attachments, costs, materials, signatures,
+        /// checklists and service-code items.
+        /// </summary>
+        ISyncRepository<IsdmConfirmationHeader> IsdmConfirmationHeader { get; }
+        ISyncRepository<IndmAttachment> IndmAttachment { get; }
+        ISyncRepository<GedmLocalReference> GedmLocalReference { get; }
+        ISyncRepository<GedmLocalStatusReference> GedmLocalStatusReference { get; }
+        ISyncRepository<IndmConfirmationCost> IndmConfirmationCost { get; }
+        ISyncRepository<IndmConfirmationObject> IndmConfirmationObject { get; }
+        ISyncRepository<IsdmConfirmationProjectOrder> IsdmConfirmationProjectOrder { get; }
+        ISyncRepository<IsdmConfirmationProjectOrderItem> IsdmConfirmationProjectOrderItem { get; }
+        ISyncRepository<IsdmConfirmationProjectResourceAllocation> IsdmConfirmationProjectResourceAllocation { get; }
+        ISyncRepository<IsdmConfirmationServiceOrder> IsdmConfirmationServiceOrder { get; }
+        ISyncRepository<IsdmConfirmationServiceOrderItem> IsdmConfirmationServiceOrderItem { get; }
+        ISyncRepository<IsdmConfirmationServiceResourceAllocation> IsdmConfirmationServiceResourceAllocation { get; }
+        ISyncRepository<IndmConfirmationMaterial> IndmConfirmationMaterial { get; }
+        ISyncRepository<IndmSignature> IndmSignature { get; }
+        ISyncRepository<IndmConfirmationChecklistItem> IndmConfirmationChecklistItem { get; }
+        ISyncRepository<IndmConfirmationChecklistPickList> IndmConfirmationChecklistPickList { get; }
+        ISyncRepository<IndmConfirmationServiceCodeItem> IndmConfirmationServiceCodeItem { get; }
+
+        /// <summary>
+        /// Service request entities.
+        /// </summary>
+        ISyncRepository<IsdmServiceRequestHeader> IsdmServiceRequestHeader { get; }
+        ISyncRepository<IsdmServiceRequest> IsdmServiceRequest { get; }
+        ISyncRepository<IsdmServiceRequestItem> IsdmServiceRequestItem { get; }
+        ISyncRepository<IsdmServiceRequestAttachment> IsdmServiceRequestAttachment { get; }
+
+        ISyncRepository<UserCalendar> UserCalendar { get; }
+
+        /// <summary>
+        /// View types come from the current DataModel.View namespace and are shared with the
+        /// current model.
+        /// </summary>
+        ISyncRepository<CoworkerAttachmentView> CoworkerAttachmentDataView { get; }
+        ISyncRepository<CoworkerView> CoworkerDataView { get; }
+        ISyncRepository<MyTaskView> MyTaskDataView { get; }
+        /// <summary>
+        /// The members below are ILocalRepository instances, not sync repositories.
+        /// </summary>
+        ILocalRepository<LocalAttachment> LocalAttachment { get; }
+        ILocalRepository<LocalSignature> LocalSignature { get; }
+        ILocalRepository<LocalSignatureImage> LocalSignatureImage { get; }
+        ILocalRepository<TabbedPageSetting> TabbedPagesSetting { get; }
+        ILocalRepository<MenuItemSetting> MenuItemSetting { get; }
+        ILocalRepository<SyncLog> SyncLog { get; }
+        ILocalRepository<LocalDocument> LocalDocument { get; }
+
+        ILocalRepository<LocalServiceRequest> LocalServiceRequest { get; }
+        ILocalRepository<LocalServiceRequestItem> LocalServiceRequestItem { get; }
+        ILocalRepository<LocalActivityAttachment> LocalActivityAttachment { get; }
+        ILocalRepository<LocalServiceRequestAttachment> LocalServiceRequestAttachment { get; }
+        ILocalRepository<LocalEntityFilter> LocalEntityFilter { get; }
+
+
+        ISyncRepository<IsdmConfigurationTimePauseReason> IsdmConfigurationTimePauseReason { get; }
+        ISyncRepository<IsdmConfigurationVacationType> IsdmConfigurationVacationType { get; }
+
+
+        /// <summary>
+        /// Time entries and their headers.
+        /// </summary>
+        ISyncRepository<IsdmTime> IsdmTime { get; }
+        ISyncRepository<IsdmTimeHeader> IsdmTimeHeader { get; }
+
+
+        ISyncRepository<IsdmVacationRequest> IsdmVacationRequest { get; }
+        ISyncRepository<IsdmVacationRequestHeader> IsdmVacationRequestHeader { get; }
+
+        /// <summary>
+        /// Activity entities.
+        /// </summary>
+        ISyncRepository<IsdmActivity> IsdmActivity { get; }
+        ISyncRepository<IsdmActivityHeader> IsdmActivityHeader { get; }
+        ISyncRepository<IsdmActivityAttachment> IsdmActivityAttachment { get; }
+
+
+    }
+}

@@ -1,0 +1,16 @@
+using ALTEVO.CALLAREL.Client.Extensions;
+
+namespace ALTEVO.CALLAREL.Client.Validations
+{
+    public class IsDurationRule : BaseRegexRule
+    {
+        /// <summary>
+        /// Accepts "90", "90m", "2h", "2h30m" and "2h 30m"; "30m 2h" and "1.5h" are rejected.
+        /// </summary>
+        private static readonly string _pattern = @"^(?:\d+[hm]?|(\d+h(?:[ ]*\d+m)))$";
+        public IsDurationRule()
+            : base(_pattern)
+        {
+        }
+    }
+}

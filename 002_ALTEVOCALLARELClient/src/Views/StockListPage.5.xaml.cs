@@ -1,0 +1,11 @@
+using Prism.Navigation;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ALTEVO.CALLAREL.Client.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class StockListPage : ContentPage, IDestructible
+    {
+	}
+}

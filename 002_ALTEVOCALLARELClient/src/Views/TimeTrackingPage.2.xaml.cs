@@ -1,0 +1,9 @@
+using Xamarin.Forms.Xaml;
+
+namespace ALTEVO.CALLAREL.Client.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class TimeTrackingPage : BaseContentPage
+	{
+	}
+}

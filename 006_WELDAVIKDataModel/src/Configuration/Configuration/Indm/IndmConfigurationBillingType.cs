@@ -1,0 +1,12 @@
+using WELDAVIK.DataModel.Domain.Attributes;
+using WELDAVIK.DataModel.Domain.Interfaces;
+using WELDAVIK.DataModel.Generic;
+
+namespace WELDAVIK.DataModel.Configuration.Configuration.Indm
+{
+    [Schema("Configuration")]
+    [CreateUpdate]
+    public abstract class IndmConfigurationBillingType : GedmResource, IConfigurationData
+    {
+    }
+}

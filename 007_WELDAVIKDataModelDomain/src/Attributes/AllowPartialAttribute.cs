@@ -1,0 +1,9 @@
+namespace WELDAVIK.DataModel.Domain.Attributes
+{
+    public class AllowPartialAttribute : System.Attribute
+    {
+        public AllowPartialAttribute()
+        {
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using Newtonsoft.Json;
+using WELDAVIK.DataModel.Old.V2_31.Configuration.Configuration.Indm;
+using WELDAVIK.DataModel.Domain.Attributes;
+
+namespace WELDAVIK.DataModel.Old.V2_31.Configuration.Configuration.Isdm
+{
+    /// <summary>
+    /// Employee Resources
+    /// </summary>
+    [Schema("Configuration")]
+    [MappingIgnore]
+    [AllowPartial]
+    [CreateUpdate]
+    [RemovalCheck]
+    public class IsdmConfigurationEmployeeResource : IndmConfigurationEmployeeResource
+    {
+        /// <summary>
+        /// Foreign key for the configuration header.
+        /// </summary>
+        [Relationship(nameof(IsdmConfigurationHeader), "IsdmConfigurationEmployeeResources")]
+        [CompareIgnore]
+        [ExportIgnore(true)]
+        public string IsdmConfigurationHeaderId { get; set; }
+
+        /// <summary>
+        /// Configuration Header
+        /// </summary>
+        [NavigationIgnore(true)]
+        [CompareIgnore]
+        [JsonIgnore]
+        [ExportIgnore(true)]
+        public IsdmConfigurationHeader IsdmConfigurationHeader { get; set; }
+    }
+}

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using WELDAVIK.DataModel.Domain.Attributes;
+using Newtonsoft.Json;
+
+namespace WELDAVIK.DataModel.Old.V2_32.Configuration.Configuration.Isdm
+{
+    [Schema("Configuration")]
+    [MappingIgnore]
+    [AllowPartial]
+    [CreateUpdate]
+    [RemovalCheck]
+    public class IsdmConfigurationStatus : Indm.IndmConfigurationStatus
+    {
+        /// <summary>
+        /// Links this status to its header by id; the second name must match the header's
+        /// collection property.
+        /// </summary>
+        [Relationship("IsdmConfigurationHeader", "IsdmConfigurationStatuses")]
+        [CompareIgnore]
+        [ExportIgnore(true)]
+        public string IsdmConfigurationHeaderId { get; set; }
+
+        /// <summary>
+        /// Ignored by JSON, so only the header id is sent; the navigation stays unserialized and
+        /// outside comparison and export.
+        /// </summary>
+        [JsonIgnore]
+        [NavigationIgnore(true)]
+        [CompareIgnore]
+        [ExportIgnore(true)]
+        public IsdmConfigurationHeader IsdmConfigurationHeader { get; set; }
+
+        /// <summary>
+        /// Starts empty, never null, so callers can add values without a check; each value points
+        /// back through its status id.
+        /// </summary>
+        public ICollection<IsdmConfigurationStatusValue> IsdmConfigurationStatusValues { get; set; } = new List<IsdmConfigurationStatusValue>();
+    }
+}

@@ -1,0 +1,100 @@
+using WELDAVIK.DataModel.Domain.Attributes;
+using WELDAVIK.DataModel.Domain.Interfaces;
+using WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Indm;
+using Newtonsoft.Json;
+using System.Collections.Generic;
+
+namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Isdm.Service
+{
+    /// <summary>
+    /// A service resource allocation is where confirmed objects, costs, checklist items, materials,
+    /// service codes and attachments gather.
+    /// </summary>
+    [Schema("Confirmation")]
+    [CreateUpdate]
+    public class IsdmConfirmationServiceResourceAllocation : IndmConfirmationResourceAllocation, IExportReference, INavigationRules
+    {
+
+        /// <summary>
+        /// Foreign key to the owning order item; renaming the collection it names would break the
+        /// link.
+        /// </summary>
+        [Relationship(nameof(IsdmConfirmationServiceOrderItem), nameof(IsdmConfirmationServiceOrderItem.IsdmResourceAllocationsService))]
+        [CompareIgnore]
+        [ExportIgnore(true)]
+        public string IsdmConfirmationServiceOrderItemId { get; set; }
+
+        [NavigationIgnore(true)]
+        [CompareIgnore]
+        [ExportIgnore(true)]
+        [JsonIgnore]
+        public IsdmConfirmationServiceOrderItem IsdmConfirmationServiceOrderItem { get; set; }
+
+
+        /// <summary>
+        /// Objects and materials appear more than once because each can point here by actual, plan
+        /// or residual allocation id.
+        /// </summary>
+        public ICollection<NavigationRule> GetChildItems()
+        {
+            // Order matters only in that every rule is walked; removing one leaves children
+            // reached by that key unvisited.
+            return new[]
+            {
+                new NavigationRule(
+                child: typeof(IndmConfirmationObject),
+                matchingKey: nameof(IndmActualResourceAllocationId),
+                matchChildKeyByPrent: true),
+                new NavigationRule(
+                child: typeof(IndmConfirmationCost),
+                matchingKey: nameof(IndmConfirmationResourceAllocationId),
+                matchChildKeyByPrent: true),
+                new NavigationRule(
+                child: typeof(IndmConfirmationChecklistItem),
+                matchingKey: nameof(IndmActualResourceAllocationId),
+                matchChildKeyByPrent: true),
+                new NavigationRule(
+                child: typeof(IndmConfirmationMaterial),
+                matchingKey: nameof(IndmActualResourceAllocationId),
+                matchChildKeyByPrent: true),
+                new NavigationRule(
+                child: typeof(IndmConfirmationMaterial),
+                matchingKey: nameof(IndmPlanResourceAllocationId),
+                matchChildKeyByPrent: true),
+                new NavigationRule(
+                child: typeof(IndmConfirmationObject),
+                matchingKey: nameof(IndmResidualResourceAllocationId),
+                matchChildKeyByPrent: true),
+                new NavigationRule(
+                child: typeof(IndmConfirmationObject),
+                parent: typeof(IndmConfirmationResourceAllocation),
+                matchingKey: nameof(IndmPlanId),
+                matchChildKeyByPrent: false),
+                            new NavigationRule(
+                child: typeof(IndmConfirmationServiceCodeItem),
+                matchingKey: nameof(IndmConfirmationResourceAllocationId),
+                matchChildKeyByPrent: true),
+                                            new NavigationRule(
+                child: typeof(IndmAttachment),
+                matchingKey: nameof(IndmConfirmationResourceAllocationId),
+                matchChildKeyByPrent: true)
+
+            };
+        }
+
+        /// <summary>
+        /// Matches this allocation to its item by IsdmConfirmationServiceOrderItemId.
+        /// </summary>
+        public ICollection<NavigationRule> GetParent()
+        {
+            return new[]
+            {
+                new NavigationRule(
+                child: typeof(IsdmConfirmationServiceOrderItem),
+                matchingKey: nameof(IsdmConfirmationServiceOrderItemId),
+                parent: typeof(IsdmConfirmationServiceResourceAllocation),
+                matchChildKeyByPrent: true)
+            };
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using WELDAVIK.DataModel.Domain.Attributes;
+using WELDAVIK.DataModel.Domain.Converters;
+using WELDAVIK.DataModel.Domain.Interfaces;
+using WELDAVIK.DataModel.Old.V2_33.Enums.Confirmation;
+using Newtonsoft.Json;
+using System;
+
+namespace WELDAVIK.DataModel.Old.V2_33.View
+{
+    [MappingIgnore, Single, ClientSynchronizationOnly]
+    public class CoworkerView : IData
+    {
+        public string OrderId { get; set; }
+        public string OrderItemId { get; set; }
+        public string ResourceAllocationId { get; set; }
+        /// <summary>
+        /// Uses NullableStringToEnumConverter rather than StringEnumConverter, though the property
+        /// is a non-nullable enum.
+        /// </summary>
+        [JsonConverter(typeof(NullableStringToEnumConverter))]
+        public IndmConfirmationStatus ResourceAllocationStatus { get; set; }
+        public string EmployeeId { get; set; }
+        public string ContactId { get; set; }
+        public string OrderItemName { get; set; }
+        public string OrderReference { get; set; }
+        public string EmployeeFirstName { get; set; }
+        public string EmployeeLastName { get; set; }
+        public string ResourceAllocationName { get; set; }
+        public DateTimeOffset? ResourceAllocationStart { get; set; }
+        [JsonProperty("id")] public string Id { get; set; }
+        [JsonProperty("version")] public byte[] Version { get; set; }
+        [JsonProperty("createdAt")] public DateTimeOffset? CreatedAt { get; set; }
+        [JsonProperty("updatedAt")] public DateTimeOffset? UpdatedAt { get; set; }
+        [JsonProperty("deleted")] public bool Deleted { get; set; }
+    }
+}

@@ -1,0 +1,37 @@
+using WELDAVIK.DataModel.Domain.Attributes;
+using WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Indm;
+using Newtonsoft.Json;
+
+namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
+{
+    /// <summary>
+    /// File category row in the header's list.
+    /// </summary>
+    [Schema("Configuration")]
+    [MappingIgnore]
+    [AllowPartial]
+    [CreateUpdate]
+    [RemovalCheck]
+    public class IsdmConfigurationFileCategory : IndmConfigurationFileCategory
+    {
+        #region References
+
+        // parents
+        [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationFileCategories))]
+        [CompareIgnore]
+        [ExportIgnore(true)]
+        public string IsdmConfigurationHeaderId { get; set; }
+
+        /// <summary>
+        /// JsonIgnore on the parent avoids a serialisation cycle through
+        /// IsdmConfigurationFileCategories.
+        /// </summary>
+        [JsonIgnore]
+        [NavigationIgnore(true)]
+        [CompareIgnore]
+        [ExportIgnore(true)]
+        public IsdmConfigurationHeader IsdmConfigurationHeader { get; set; }
+
+        #endregion References
+    }
+}

@@ -1,0 +1,36 @@
+using WELDAVIK.DataModel.Domain.Attributes;
+using WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Indm;
+using Newtonsoft.Json;
+
+namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
+{
+    /// <summary>
+    /// Status row in the header's list.
+    /// </summary>
+    [Schema("Configuration")]
+    [MappingIgnore]
+    [AllowPartial]
+    [CreateUpdate]
+    [RemovalCheck]
+    public class IsdmConfigurationStatus : IndmConfigurationStatus
+    {
+        #region References
+
+        // parents
+        [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationStatuses))]
+        [CompareIgnore]
+        [ExportIgnore(true)]
+        public string IsdmConfigurationHeaderId { get; set; }
+
+        /// <summary>
+        /// JsonIgnore on the parent avoids a serialisation cycle through IsdmConfigurationStatuses.
+        /// </summary>
+        [JsonIgnore]
+        [NavigationIgnore(true)]
+        [CompareIgnore]
+        [ExportIgnore(true)]
+        public IsdmConfigurationHeader IsdmConfigurationHeader { get; set; }
+
+        #endregion References
+    }
+}

@@ -1,0 +1,36 @@
+using WELDAVIK.DataModel.Domain.Attributes;
+using WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Indm;
+using Newtonsoft.Json;
+
+namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
+{
+    /// <summary>
+    /// System row in the header's list.
+    /// </summary>
+    [Schema("Configuration")]
+    [MappingIgnore]
+    [AllowPartial]
+    [CreateUpdate]
+    [RemovalCheck]
+    public class IsdmConfigurationSystem : IndmConfigurationSystem
+    {
+        #region References
+
+        // parents
+        [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationSystems))]
+        [CompareIgnore]
+        [ExportIgnore(true)]
+        public string IsdmConfigurationHeaderId { get; set; }
+
+        /// <summary>
+        /// JsonIgnore on the parent avoids a serialisation cycle through IsdmConfigurationSystems.
+        /// </summary>
+        [JsonIgnore]
+        [NavigationIgnore(true)]
+        [CompareIgnore]
+        [ExportIgnore(true)]
+        public IsdmConfigurationHeader IsdmConfigurationHeader { get; set; }
+
+        #endregion References
+    }
+}

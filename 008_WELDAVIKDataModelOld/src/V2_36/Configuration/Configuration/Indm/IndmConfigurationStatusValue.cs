@@ -1,0 +1,15 @@
+using WELDAVIK.DataModel.Domain.Attributes;
+using WELDAVIK.DataModel.Domain.Interfaces;
+using WELDAVIK.DataModel.Old.V2_36.Generic;
+
+namespace WELDAVIK.DataModel.Old.V2_36.Configuration.Configuration.Indm
+{
+    [Schema("Configuration")]
+    [CreateUpdate()]
+    public abstract class IndmConfigurationStatusValue : GedmResource
+    {
+        protected IndmConfigurationStatusValue()
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using WELDAVIK.DataModel.Domain.Attributes;
+using WELDAVIK.DataModel.Old.V2_36.Generic;
+
+namespace WELDAVIK.DataModel.Old.V2_36.Configuration.Configuration.Indm
+{
+    [Schema("Configuration")]
+    [CreateUpdate()]
+    public abstract class IndmConfigurationVacationType : GedmResource
+    {
+        protected IndmConfigurationVacationType()
+        {
+        }
+    }
+}

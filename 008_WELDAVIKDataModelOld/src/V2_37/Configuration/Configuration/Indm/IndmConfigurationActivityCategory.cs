@@ -1,0 +1,16 @@
+using WELDAVIK.DataModel.Old.V2_37.Generic;
+using WELDAVIK.DataModel.Domain.Attributes;
+using Newtonsoft.Json;
+using System.ComponentModel.DataAnnotations;
+
+namespace WELDAVIK.DataModel.Old.V2_37.Configuration.Configuration.Indm
+{
+	/// <summary>
+	/// Kategorie činnosti
+	/// </summary>
+	[SchemaAttribute( "Configuration" )]
+	[CreateUpdate]
+	public abstract class IndmConfigurationActivityCategory : GedmResource
+	{
+	}
+}

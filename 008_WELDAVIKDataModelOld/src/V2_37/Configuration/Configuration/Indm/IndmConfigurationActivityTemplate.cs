@@ -1,0 +1,20 @@
+using WELDAVIK.DataModel.Old.V2_37.Generic;
+using WELDAVIK.DataModel.Domain.Attributes;
+using Newtonsoft.Json;
+using System.ComponentModel.DataAnnotations;
+
+namespace WELDAVIK.DataModel.Old.V2_37.Configuration.Configuration.Indm
+{
+	/// <summary>
+	/// Šablona hromadného vytváření činností
+	/// </summary>
+	[SchemaAttribute( "Configuration" )]
+	[CreateUpdate]
+	public abstract class IndmConfigurationActivityTemplate : GedmResource
+	{
+		/// <summary>
+		/// Poznámka.
+		/// </summary>
+		public string IndmNote { get; set; }
+	}
+}

@@ -1,0 +1,20 @@
+using WELDAVIK.DataModel.Old.V2_37.Generic;
+using WELDAVIK.DataModel.Domain.Attributes;
+using Newtonsoft.Json;
+using System.ComponentModel.DataAnnotations;
+
+namespace WELDAVIK.DataModel.Old.V2_37.Configuration.Configuration.Indm
+{
+	/// <summary>
+	/// Typ úkonu
+	/// </summary>
+	[SchemaAttribute( "Configuration" )]
+	[CreateUpdate]
+	public abstract class IndmConfigurationOperationType : GedmResource
+	{
+		/// <summary>
+		/// Barva
+		/// </summary>
+		public string IndmColor { get; set; }
+	}
+}

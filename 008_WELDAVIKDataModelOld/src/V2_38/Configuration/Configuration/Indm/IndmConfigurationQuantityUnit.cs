@@ -1,0 +1,18 @@
+using WELDAVIK.DataModel.Domain.Attributes;
+using WELDAVIK.DataModel.Domain.Interfaces;
+using WELDAVIK.DataModel.Old.V2_38.Generic;
+
+namespace WELDAVIK.DataModel.Old.V2_38.Configuration.Configuration.Indm
+{
+    /// <summary>
+    /// Base type with no fields of its own; materials refer to it by id.
+    /// </summary>
+    [Schema("Configuration")]
+    [CreateUpdate]
+    public abstract class IndmConfigurationQuantityUnit : GedmResource, IConfigurationData
+    {
+        protected IndmConfigurationQuantityUnit()
+        {
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using WELDAVIK.DataModel.Domain.Attributes;
+using WELDAVIK.DataModel.Old.V2_38.Configuration.Configuration.Indm;
+using Newtonsoft.Json;
+
+namespace WELDAVIK.DataModel.Old.V2_38.Configuration.Configuration.Isdm
+{
+    /// <summary>
+    /// An employee resource owned by one header; signatures and activity templates can reference
+    /// it.
+    /// </summary>
+    [Schema("Configuration")]
+    [MappingIgnore]
+    [AllowPartial]
+    [CreateUpdate]
+    [RemovalCheck]
+    public class IsdmConfigurationEmployeeResource : IndmConfigurationEmployeeResource
+    {
+        [Relationship("IsdmConfigurationHeader", "IsdmConfigurationEmployeeResources")]
+        [CompareIgnore]
+        [ExportIgnore]
+        public string IsdmConfigurationHeaderId { get; set; }
+
+        /// <summary>
+        /// Kept out of JSON, comparison, export and navigation to avoid a cycle back to the header.
+        /// </summary>
+        [JsonIgnore]
+        [NavigationIgnore]
+        [CompareIgnore]
+        [ExportIgnore]
+        public IsdmConfigurationHeader IsdmConfigurationHeader { get; set; }
+    }
+}

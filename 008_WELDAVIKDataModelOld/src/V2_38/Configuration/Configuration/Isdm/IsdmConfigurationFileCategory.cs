@@ -1,0 +1,31 @@
+using WELDAVIK.DataModel.Domain.Attributes;
+using WELDAVIK.DataModel.Old.V2_38.Configuration.Configuration.Indm;
+using Newtonsoft.Json;
+
+namespace WELDAVIK.DataModel.Old.V2_38.Configuration.Configuration.Isdm
+{
+    /// <summary>
+    /// A file category owned by one configuration header through IsdmConfigurationHeaderId.
+    /// </summary>
+    [Schema("Configuration")]
+    [MappingIgnore]
+    [AllowPartial]
+    [CreateUpdate]
+    [RemovalCheck]
+    public class IsdmConfigurationFileCategory : IndmConfigurationFileCategory
+    {
+        [Relationship("IsdmConfigurationHeader", "IsdmConfigurationFileCategories")]
+        [CompareIgnore]
+        [ExportIgnore]
+        public string IsdmConfigurationHeaderId { get; set; }
+
+        /// <summary>
+        /// Kept out of JSON, comparison, export and navigation to avoid a cycle back to the header.
+        /// </summary>
+        [JsonIgnore]
+        [NavigationIgnore]
+        [CompareIgnore]
+        [ExportIgnore]
+        public IsdmConfigurationHeader IsdmConfigurationHeader { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+namespace WELDAVIK.DataModel.Old.V2_38.Enums.Confirmation
+{
+	/// <summary>
+	/// Erfassungsarten der Ausführung (Produktiv / Unproduktiv)
+	/// </summary>
+	public enum IndmConfirmationType
+	{
+		/// <summary>
+		/// Produktiv = 0
+		/// </summary>
+		[System.ComponentModel.Description( "IndmConfirmationType_Productive" )]
+		Productive		= 0,
+		/// <summary>
+		/// Unproduktiv = 1
+		/// </summary>
+		[System.ComponentModel.Description( "IndmConfirmationType_NonProductive" )]
+		NonProductive	= 1,
+	}
+}

@@ -1,0 +1,20 @@
+using System.ComponentModel.DataAnnotations;
+using WELDAVIK.DataModel.Domain.Attributes;
+using WELDAVIK.DataModel.Domain.Interfaces;
+using WELDAVIK.DataModel.Old.V2_39.Generic;
+
+namespace WELDAVIK.DataModel.Old.V2_39.Configuration.Configuration.Indm
+{
+    /// <summary>
+    /// Quantity unit base. Materials refer to it.
+    /// </summary>
+    [Schema("Configuration")]
+    [CreateUpdate]
+    public abstract class IndmConfigurationQuantityUnit : GedmResource,
+        IConfigurationData
+    {
+        protected IndmConfigurationQuantityUnit()
+        {
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using WELDAVIK.DataModel.Domain.Attributes;
+using WELDAVIK.DataModel.Domain.Interfaces;
+using WELDAVIK.DataModel.Old.V2_39.Confirmation.Confirmation.Indm;
+using Newtonsoft.Json;
+using System.Collections.Generic;
+
+namespace WELDAVIK.DataModel.Old.V2_39.Confirmation.Confirmation.Isdm.Service
+{
+    
+    /// <summary>
+    /// Resource allocation that sits under a service order item; the shared allocation fields come
+    /// from the base class.
+    /// </summary>
+    [Schema("Confirmation")]
+    [CreateUpdate]
+    public class IsdmConfirmationServiceResourceAllocation : IndmConfirmationResourceAllocation, IExportReference, INavigationRules
+    {
+        /// <summary>
+        /// Foreign key to the owning service order item, tied to that item's
+        /// IsdmResourceAllocationsService collection; left out of compare and export.
+        /// </summary>
+        [Relationship(nameof(IsdmConfirmationServiceOrderItem), nameof(IsdmConfirmationServiceOrderItem.IsdmResourceAllocationsService))]
+        [CompareIgnore]
+        [ExportIgnore(true)]
+        public string IsdmConfirmationServiceOrderItemId { get; set; }
+
+        /// <summary>
+        /// Back-reference to the parent item, kept out of navigation and JSON so serializing the
+        /// item does not loop back through its allocations.
+        /// </summary>
+        [NavigationIgnore(true)]
+        [CompareIgnore]
+        [ExportIgnore(true)]
+        [JsonIgnore]
+        public IsdmConfirmationServiceOrderItem IsdmConfirmationServiceOrderItem { get; set; }
+
+        /// <summary>
+        /// Material is listed twice, once by actual and once by plan allocation id, and object
+        /// three times (actual, residual, plan id), so every link type is followed.
+        /// </summary>
+        public ICollection<NavigationRule> GetChildItems()
+        {
+            return new NavigationRule[]
+            {
+                
+                new NavigationRule(typeof(IndmConfirmationObject), "IndmActualResourceAllocationId", true),
+                new NavigationRule(typeof(IndmConfirmationCost), nameof(IndmConfirmationCost.IndmConfirmationResourceAllocationId), true),
+                new NavigationRule(typeof(IndmConfirmationChecklistItem), "IndmActualResourceAllocationId", true),
+                new NavigationRule(typeof(IndmConfirmationMaterial), "IndmActualResourceAllocationId", true),
+                new NavigationRule(typeof(IndmConfirmationMaterial), "IndmPlanResourceAllocationId", true),
+                new NavigationRule(typeof(IndmConfirmationObject), "IndmResidualResourceAllocationId", true),
+                new NavigationRule(typeof(IndmConfirmationObject), nameof(IndmConfirmationObject.IndmPlanId), typeof(IndmConfirmationResourceAllocation)),
+                new NavigationRule(typeof(IndmConfirmationServiceCodeItem), "IndmConfirmationResourceAllocationId", true),
+                new NavigationRule(typeof(IndmAttachment), "IndmConfirmationResourceAllocationId", true),
+              };
+
+            
+        }
+
+        /// <summary>
+        /// The single parent is the service order item, matched on
+        /// IsdmConfirmationServiceOrderItemId.
+        /// </summary>
+        public ICollection<NavigationRule> GetParent()
+        {
+            return new NavigationRule[]
+            {
+                new NavigationRule(typeof(IsdmConfirmationServiceOrderItem), nameof(IsdmConfirmationServiceOrderItemId), typeof(IsdmConfirmationServiceResourceAllocation), true),
+            };
+        }
+    }
+}
