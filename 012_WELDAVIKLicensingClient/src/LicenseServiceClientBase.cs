@@ -72,7 +72,7 @@ namespace WELDAVIK.Licensing.Client
                     var response = await CallService();
                     // Only Ok responses are flagged as cacheable, so failures and non-Ok statuses
                     // are fetched again next time.
-                    return new ValueFactoryResult<DeviceLicenseResponse>(response, response != null && response.StatusCode == LicenseStatus.Ok);
+                    return new ValueFactoryResult<DeviceLicenseResponse>(response, response != null && response.StatusCode == LicenseStatus.Valid);
                 });
             }
 
@@ -94,7 +94,7 @@ namespace WELDAVIK.Licensing.Client
                 return await cacheProvider.GetItem(cacheKey, async () =>
                 {
                     var response = await CallService();
-                    return new ValueFactoryResult<ServiceLicenseResponse>(response, response != null && response.StatusCode == LicenseStatus.Ok);
+                    return new ValueFactoryResult<ServiceLicenseResponse>(response, response != null && response.StatusCode == LicenseStatus.Valid);
                 });
             }
 
