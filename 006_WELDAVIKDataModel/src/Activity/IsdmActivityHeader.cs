@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using WELDAVIK.DataModel.Base;
 using WELDAVIK.DataModel.Configuration.Configuration.Isdm;
-using WELDAVIK.DataModel.Configuration.Resource;
 using WELDAVIK.DataModel.Domain.Attributes;
 using WELDAVIK.DataModel.Domain.Interfaces;
 using WELDAVIK.DataModel.Enums.Activity;

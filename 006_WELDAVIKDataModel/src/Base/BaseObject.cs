@@ -24,11 +24,11 @@ namespace WELDAVIK.DataModel.Base
             // Some members get no default: GedmAttributeClass, GedmGlobalId, GedmObjectRole,
             // MigrateVersion and the sync fields stay null. Enum values are written as names, for
             // example "Insert" rather than a number.
-            GedmAssociationType = GedmAssociationType.None;
+            GedmAssociationType = GedmAssociationType.NotSet;
             GedmEntityType = string.Empty;
             GedmLocalId = string.Empty;
             GedmName = string.Empty;
-            GedmOperation = GedmDataOperationKind.Insert;
+            GedmOperation = GedmDataOperationKind.C;
             GedmPassiveStatus = string.Empty;
             GedmSequenceNumberInternal = string.Empty;
         }
@@ -142,5 +142,11 @@ namespace WELDAVIK.DataModel.Base
         /// <value>The deleted.</value>
         [ExportIgnore(true)]
         public bool Deleted { get; set; }
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

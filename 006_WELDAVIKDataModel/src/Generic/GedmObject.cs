@@ -19,11 +19,11 @@ namespace WELDAVIK.DataModel.Generic
         /// </summary>
         protected GedmObject()
         {
-            GedmAssociationType = GedmAssociationType.NA;
+            GedmAssociationType = GedmAssociationType.NotSet;
             GedmEntityType = string.Empty;
             GedmLocalId = string.Empty;
             GedmName = string.Empty;
-            GedmOperation = GedmDataOperationKind.Create;
+            GedmOperation = GedmDataOperationKind.C;
             GedmPassiveStatus = string.Empty;
             GedmSequenceNumberInternal = string.Empty;
         }
@@ -80,5 +80,11 @@ namespace WELDAVIK.DataModel.Generic
         /// </summary>
         [ExportIgnore(true)]
         public bool Deleted { get; set; }
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

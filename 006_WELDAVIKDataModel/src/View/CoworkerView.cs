@@ -1,4 +1,3 @@
-using WELDAVIK.DataModel.Authentication;
 using WELDAVIK.DataModel.Domain.Attributes;
 using WELDAVIK.DataModel.Domain.Interfaces;
 using WELDAVIK.DataModel.Enums.Confirmation;

@@ -27,19 +27,19 @@ namespace WELDAVIK.DataModel.Old.V2_31.Generic
         /// Version and the timestamps below are left out of export, comparison and navigation, so a
         /// change to them alone never counts as a difference.
         /// </summary>
-        [ExportIgnore(value: true), CompareIgnore, NavigationIgnore]
+        [ExportIgnore(ignore: true), CompareIgnore, NavigationIgnore]
         public byte[] Version { get; set; }
 
-        [ExportIgnore(value: true), CompareIgnore, NavigationIgnore]
+        [ExportIgnore(ignore: true), CompareIgnore, NavigationIgnore]
         public DateTimeOffset? CreatedAt { get; set; }
 
-        [ExportIgnore(value: true), CompareIgnore, NavigationIgnore]
+        [ExportIgnore(ignore: true), CompareIgnore, NavigationIgnore]
         public DateTimeOffset? UpdatedAt { get; set; }
 
         /// <summary>
         /// Deleted is excluded from export but still counts in comparison.
         /// </summary>
-        [ExportIgnore(value: true)]
+        [ExportIgnore(ignore: true)]
         public bool Deleted { get; set; }
         #endregion
 

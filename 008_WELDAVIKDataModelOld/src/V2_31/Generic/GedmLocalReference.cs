@@ -31,18 +31,18 @@ namespace WELDAVIK.DataModel.Old.V2_31.Generic
         /// Version and the timestamps are excluded from export, comparison and navigation, the same
         /// as in the other base records.
         /// </summary>
-        [ExportIgnore(value: true), CompareIgnore, NavigationIgnore]
+        [ExportIgnore(ignore: true), CompareIgnore, NavigationIgnore]
         public byte[] Version { get; set; }
 
-        [ExportIgnore(value: true), CompareIgnore, NavigationIgnore]
+        [ExportIgnore(ignore: true), CompareIgnore, NavigationIgnore]
         public DateTimeOffset? CreatedAt { get; set; }
 
-        [ExportIgnore(value: true), CompareIgnore, NavigationIgnore]
+        [ExportIgnore(ignore: true), CompareIgnore, NavigationIgnore]
         public DateTimeOffset? UpdatedAt { get; set; }
         /// <summary>
         /// Deleted is excluded from export only.
         /// </summary>
-        [ExportIgnore(value: true)]
+        [ExportIgnore(ignore: true)]
         public bool Deleted { get; set; }
         #endregion
 

@@ -30,18 +30,18 @@ namespace WELDAVIK.DataModel.Old.V2_31.Generic
         /// <summary>
         /// Version and the timestamps are excluded from export, comparison and navigation.
         /// </summary>
-        [ExportIgnore(value: true), CompareIgnore, NavigationIgnore]
+        [ExportIgnore(ignore: true), CompareIgnore, NavigationIgnore]
         public byte[] Version { get; set; }
 
-        [ExportIgnore(value: true), CompareIgnore, NavigationIgnore]
+        [ExportIgnore(ignore: true), CompareIgnore, NavigationIgnore]
         public DateTimeOffset? CreatedAt { get; set; }
 
-        [ExportIgnore(value: true), CompareIgnore, NavigationIgnore]
+        [ExportIgnore(ignore: true), CompareIgnore, NavigationIgnore]
         public DateTimeOffset? UpdatedAt { get; set; }
         /// <summary>
         /// Deleted is excluded from export but is compared.
         /// </summary>
-        [ExportIgnore(value: true)]
+        [ExportIgnore(ignore: true)]
         public bool Deleted { get; set; }
         #endregion
 

@@ -40,19 +40,19 @@ namespace WELDAVIK.DataModel.Old.V2_31.Generic
         /// <summary>
         /// Version and the timestamps are excluded from export, comparison and navigation.
         /// </summary>
-        [ExportIgnore(value: true), CompareIgnore, NavigationIgnore]
+        [ExportIgnore(ignore: true), CompareIgnore, NavigationIgnore]
         public byte[] Version { get; set; }
 
-        [ExportIgnore(value: true), CompareIgnore, NavigationIgnore]
+        [ExportIgnore(ignore: true), CompareIgnore, NavigationIgnore]
         public DateTimeOffset? CreatedAt { get; set; }
 
-        [ExportIgnore(value: true), CompareIgnore, NavigationIgnore]
+        [ExportIgnore(ignore: true), CompareIgnore, NavigationIgnore]
         public DateTimeOffset? UpdatedAt { get; set; }
         /// <summary>
         /// Deleted is excluded from export only, so a soft delete still counts as a change when
         /// records are compared.
         /// </summary>
-        [ExportIgnore(value: true)]
+        [ExportIgnore(ignore: true)]
         public bool Deleted { get; set; }
         #endregion
 
@@ -151,5 +151,11 @@ namespace WELDAVIK.DataModel.Old.V2_31.Generic
         /// </summary>
         public string GedmSequenceNumberInternal { get; set; }
         #endregion
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

@@ -21,11 +21,11 @@ namespace WELDAVIK.DataModel.Old.V2_32.Generic
         /// </summary>
         protected GedmObject()
         {
-            GedmAssociationType = GedmAssociationType.Standard;
+            GedmAssociationType = GedmAssociationType.NotSet;
             GedmEntityType = string.Empty;
             GedmLocalId = string.Empty;
             GedmName = string.Empty;
-            GedmOperation = GedmDataOperationKind.Insert;
+            GedmOperation = GedmDataOperationKind.C;
             GedmPassiveStatus = string.Empty;
             // Attribute class and object role are not initialised here and stay null.
             GedmSequenceNumberInternal = string.Empty;
@@ -84,6 +84,11 @@ namespace WELDAVIK.DataModel.Old.V2_32.Generic
         [ExportIgnore(true)]
         public bool Deleted { get; set; }
 
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 
     /// <summary>

@@ -48,5 +48,11 @@ namespace WELDAVIK.DataModel.Old.V2_33.Generic
     [ExportIgnore(ignore: true)][CompareIgnore][NavigationIgnore(ignore: true)]public System.Nullable<System.DateTimeOffset> CreatedAt { get; set; }
     [ExportIgnore(ignore: true)][CompareIgnore][NavigationIgnore(ignore: true)]public System.Nullable<System.DateTimeOffset> UpdatedAt { get; set; }
     [ExportIgnore(ignore: true)]public bool Deleted { get; set; }
+
+    public bool IndmInValidRecord { get; set; }
+    public string GedmClientIdExternal { get; set; }
+    public string GedmClientTenantIdExternal { get; set; }
+    public string GedmClientIdInternal { get; set; }
+    public string GedmClientTenantIdInternal { get; set; }
     }
 }

@@ -80,6 +80,12 @@ namespace WELDAVIK.DataModel.Old.V2_34.Generic
         /// </summary>
         [ExportIgnore(true)]
         public bool Deleted { get; set; }
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 
     /// <summary>

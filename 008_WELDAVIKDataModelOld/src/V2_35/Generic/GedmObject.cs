@@ -19,7 +19,7 @@ namespace WELDAVIK.DataModel.Old.V2_35.Generic
             // Every derived object starts as Unknown association and Create operation. Both are
             // written as enum names by StringEnumConverter, so senders must set them explicitly
             // for any other kind.
-            this.GedmAssociationType = GedmAssociationType.Unknown;
+            this.GedmAssociationType = GedmAssociationType.NotSet;
             this.GedmEntityType = string.Empty;
             // String fields start empty rather than null, so a new object serializes them as
             // empty.
@@ -27,7 +27,7 @@ namespace WELDAVIK.DataModel.Old.V2_35.Generic
             // GedmAttributeClass, GedmObjectRole and GedmGlobalId are not initialised and stay
             // null until assigned.
             this.GedmName = string.Empty;
-            this.GedmOperation = GedmDataOperationKind.Create;
+            this.GedmOperation = GedmDataOperationKind.C;
             this.GedmPassiveStatus = string.Empty;
             // GedmSequenceNumberInternal is a string, not a number, so it orders as text.
             this.GedmSequenceNumberInternal = string.Empty;
@@ -122,5 +122,11 @@ namespace WELDAVIK.DataModel.Old.V2_35.Generic
         /// </summary>
         [ExportIgnore(true)]
         public bool Deleted { get; set; }
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

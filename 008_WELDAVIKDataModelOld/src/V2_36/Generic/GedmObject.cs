@@ -16,12 +16,12 @@ namespace WELDAVIK.DataModel.Old.V2_36.Generic
 
         protected GedmObject()
         {
-            GedmAssociationType = GedmAssociationType.FunctionalField;
+            GedmAssociationType = GedmAssociationType.NotSet;
             GedmEntityType = string.Empty;
             GedmLocalId = string.Empty;
             GedmName = string.Empty;
             // New objects default to an edit operation and a functional-field association.
-            GedmOperation = GedmDataOperationKind.Edit;
+            GedmOperation = GedmDataOperationKind.U;
             GedmPassiveStatus = string.Empty;
             GedmSequenceNumberInternal = string.Empty;            
         }
@@ -75,5 +75,11 @@ namespace WELDAVIK.DataModel.Old.V2_36.Generic
         /// </summary>
         [ExportIgnore(true)]        
         public bool Deleted { get; set; }
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

@@ -17,11 +17,11 @@ namespace WELDAVIK.DataModel.Old.V2_37.Generic
         {
             // Attribute class and object role are left null, unlike the other strings, so they are
             // absent or null in output until set.
-            this.GedmAssociationType = GedmAssociationType.None;
+            this.GedmAssociationType = GedmAssociationType.NotSet;
             this.GedmEntityType = String.Empty;
             this.GedmLocalId = String.Empty;
             this.GedmName = String.Empty;
-            this.GedmOperation = GedmDataOperationKind.Unspecified;
+            this.GedmOperation = GedmDataOperationKind.NotSet;
             this.GedmPassiveStatus = String.Empty;
             this.GedmSequenceNumberInternal = String.Empty;
         }
@@ -65,5 +65,11 @@ namespace WELDAVIK.DataModel.Old.V2_37.Generic
         public DateTimeOffset? UpdatedAt { get; set; }
         [ExportIgnore]
         public bool Deleted { get; set; }
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

@@ -18,11 +18,11 @@ public abstract class GedmObject : IGedmObject, IData, IDataIdentifier
     /// </summary>
     protected GedmObject()
     {
-        GedmAssociationType = GedmAssociationType.None;
+        GedmAssociationType = GedmAssociationType.NotSet;
         GedmEntityType = string.Empty;
         GedmLocalId = string.Empty;
         GedmName = string.Empty;
-        GedmOperation = GedmDataOperationKind.None;
+        GedmOperation = GedmDataOperationKind.NotSet;
         GedmPassiveStatus = string.Empty;
         GedmSequenceNumberInternal = string.Empty;
     }
@@ -79,4 +79,10 @@ public abstract class GedmObject : IGedmObject, IData, IDataIdentifier
 
     [ExportIgnore(true)]
     public bool Deleted { get; set; }
+
+    public bool IndmInValidRecord { get; set; }
+    public string GedmClientIdExternal { get; set; }
+    public string GedmClientTenantIdExternal { get; set; }
+    public string GedmClientIdInternal { get; set; }
+    public string GedmClientTenantIdInternal { get; set; }
 }

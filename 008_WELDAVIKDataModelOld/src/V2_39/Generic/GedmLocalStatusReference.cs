@@ -52,7 +52,7 @@ namespace WELDAVIK.DataModel.Old.V2_39.Generic
         /// </summary>
         [JsonProperty("id")]
         [NavigationIgnore(true)]
-        [ExportIgnore(ignoreReference: true)]
+        [ExportIgnore(ignore: true)]
         public string Id { get; set; }
 
         /// <summary>

@@ -100,7 +100,7 @@ namespace WELDAVIK.DataModel.Old.V2_39.Generic
         /// </summary>
         [JsonProperty("id")]
         [NavigationIgnore(true)]
-        [ExportIgnore(ignoreReference: true)]
+        [ExportIgnore(ignore: true)]
         public string Id { get; set; }
 
         /// <summary>
@@ -134,5 +134,11 @@ namespace WELDAVIK.DataModel.Old.V2_39.Generic
         public bool Deleted { get; set; }
 
         #endregion
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

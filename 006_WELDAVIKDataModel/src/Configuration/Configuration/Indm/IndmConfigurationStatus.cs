@@ -1,9 +1,7 @@
 using WELDAVIK.DataModel.Configuration.Configuration.Isdm;
-using WELDAVIK.DataModel.Configuration.Task;
 using WELDAVIK.DataModel.Domain.Attributes;
 using WELDAVIK.DataModel.Domain.Interfaces;
 using WELDAVIK.DataModel.Enums.Confirmation;
-using WELDAVIK.DataModel.Enums.Task;
 using WELDAVIK.DataModel.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

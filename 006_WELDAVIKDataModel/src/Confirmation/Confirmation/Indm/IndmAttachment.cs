@@ -6,6 +6,9 @@ using WELDAVIK.DataModel.Enums.Confirmation;
 using WELDAVIK.DataModel.Generic;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using JsonProperties = Newtonsoft.Json;
+using Converters = Newtonsoft.Json.Converters;
+using Repository = WELDAVIK.DataModel.Domain.Attributes;
 
 namespace WELDAVIK.DataModel.Confirmation.Confirmation.Indm
 {

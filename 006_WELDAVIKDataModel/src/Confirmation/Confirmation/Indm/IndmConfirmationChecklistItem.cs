@@ -9,6 +9,8 @@ using WELDAVIK.DataModel.Generic;
 
 using System.Collections.Generic;
 using System.Numerics;
+using JsonProperties = Newtonsoft.Json;
+using Converters = Newtonsoft.Json.Converters;
 
 namespace WELDAVIK.DataModel.Confirmation.Confirmation.Indm
 {
@@ -95,7 +97,7 @@ namespace WELDAVIK.DataModel.Confirmation.Confirmation.Indm
         /// On import, incoming documents overwrite the ones already held rather than being merged
         /// with them.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.Overwrite)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmAttachment> IndmDocuments { get; set; } = new List<IndmAttachment>();
 
         #endregion Relationships

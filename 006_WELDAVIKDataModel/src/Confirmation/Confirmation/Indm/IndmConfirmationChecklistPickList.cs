@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace WELDAVIK.DataModel.Confirmation.Confirmation.Indm
 {
-    [Schema(SchemaName.Confirmation)]
+    [Schema(Schemas.Confirmation)]
     [CreateUpdate]
     public class IndmConfirmationChecklistPickList : IExportReference, INavigationRules, IDataIdentifier, IData
     {
@@ -74,5 +74,11 @@ namespace WELDAVIK.DataModel.Confirmation.Confirmation.Indm
                     typeof(IndmConfirmationChecklistPickList), true),
             };
         }
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

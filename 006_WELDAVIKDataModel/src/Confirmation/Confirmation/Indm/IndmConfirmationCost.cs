@@ -11,7 +11,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace WELDAVIK.DataModel.Confirmation.Confirmation.Indm
 {
-    [Schema(SchemaName.Confirmation)]
+    [Schema(Schemas.Confirmation)]
     [CreateUpdate]
     public class IndmConfirmationCost : GedmResource, IExportReference, INavigationRules, IExportDelete
     {
@@ -19,7 +19,7 @@ namespace WELDAVIK.DataModel.Confirmation.Confirmation.Indm
         /// On import a conflict removes all existing documents before the incoming ones are
         /// applied, rather than merging them.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.RemoveAll)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmAttachment> IndmDocuments { get; set; } = new List<IndmAttachment>();
 
         /// <summary>

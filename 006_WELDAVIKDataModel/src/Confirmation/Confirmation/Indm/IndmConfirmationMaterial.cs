@@ -12,7 +12,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace WELDAVIK.DataModel.Confirmation.Confirmation.Indm
 {
-    [Schema(SchemaName.Confirmation)]
+    [Schema(Schemas.Confirmation)]
     [CreateUpdate]
     public class IndmConfirmationMaterial : GedmResource, IExportReference, INavigationRules, IExportDelete
     {

@@ -13,7 +13,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace WELDAVIK.DataModel.Confirmation.Confirmation.Indm
 {
-    [Schema(SchemaName.Confirmation)]
+    [Schema(Schemas.Confirmation)]
     [CreateUpdate]
     public class IndmConfirmationObject : GedmResource, IExportReference, INavigationRules, IExportDelete, IDateTimeOffsetValidation
     {

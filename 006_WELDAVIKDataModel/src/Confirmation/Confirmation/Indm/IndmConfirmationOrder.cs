@@ -10,7 +10,7 @@ using Newtonsoft.Json.Converters;
 
 namespace WELDAVIK.DataModel.Confirmation.Confirmation.Indm
 {
-    [Schema(SchemaName.Confirmation)]
+    [Schema(Schemas.Confirmation)]
     [CreateUpdate]
     public abstract class IndmConfirmationOrder : GedmOrder
     {

@@ -46,7 +46,7 @@ namespace WELDAVIK.DataModel.Confirmation.Confirmation.Indm
 		/// <summary>
 		/// On import, incoming documents are appended to the existing ones rather than merged.
 		/// </summary>
-		[ImportConflictResolution(ConflictResolutionType.Append)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmAttachment> IndmDocuments { get; set; } = new List<IndmAttachment>();
 
 		/// <summary>

@@ -55,13 +55,13 @@ namespace WELDAVIK.DataModel.Confirmation.Confirmation.Indm
 		/// Actuals, costs, residuals, material actuals and documents are appended on import; the
 		/// checklist is merged instead.
 		/// </summary>
-		[ImportConflictResolution(ConflictResolutionType.Append)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmConfirmationObject> IndmActuals { get; set; } = new List<IndmConfirmationObject>();
 		
-		[ImportConflictResolution(ConflictResolutionType.Append)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmConfirmationCost> IndmCosts { get; set; } = new List<IndmConfirmationCost>();
 		
-		[ImportConflictResolution(ConflictResolutionType.Merge)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmConfirmationChecklistItem> IndmChecklist { get; set; } = new List<IndmConfirmationChecklistItem>();
 		
 		/// <summary>
@@ -69,15 +69,15 @@ namespace WELDAVIK.DataModel.Confirmation.Confirmation.Indm
 		/// </summary>
 		public virtual ICollection<IndmConfirmationServiceCodeItem> IndmServiceCodeList { get; set; } = new List<IndmConfirmationServiceCodeItem>();
 		
-		[ImportConflictResolution(ConflictResolutionType.Append)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmConfirmationObject> IndmResiduals { get; set; } = new List<IndmConfirmationObject>();
 		
-		[ImportConflictResolution(ConflictResolutionType.Append)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmConfirmationMaterial> IndmMaterialActuals { get; set; } = new List<IndmConfirmationMaterial>();
 		
 		public virtual ICollection<IndmConfirmationMaterial> IndmMaterialPlan { get; set; } = new List<IndmConfirmationMaterial>();
 		
-		[ImportConflictResolution(ConflictResolutionType.Append)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmAttachment> IndmDocuments { get; set; } = new List<IndmAttachment>();
 
 		/// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using WELDAVIK.DataModel.Domain.Attributes;
 using WELDAVIK.DataModel.Domain.Converters;
-using WELDAVIK.DataModel.Domain.Enums.Attributes;
 using WELDAVIK.DataModel.Enums.ServiceRequest;
 using WELDAVIK.DataModel.Generic;
 using Newtonsoft.Json;

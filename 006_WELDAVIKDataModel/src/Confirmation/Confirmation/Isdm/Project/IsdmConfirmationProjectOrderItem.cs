@@ -4,6 +4,7 @@ using WELDAVIK.DataModel.Domain.Interfaces;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using JsonProperties = Newtonsoft.Json;
 
 namespace WELDAVIK.DataModel.Confirmation.Confirmation.Isdm.Project
 {

@@ -2,6 +2,7 @@ using WELDAVIK.DataModel.Confirmation.Confirmation.Indm;
 using WELDAVIK.DataModel.Domain.Attributes;
 using WELDAVIK.DataModel.Domain.Interfaces;
 using System.Collections.Generic;
+using JsonProperties = Newtonsoft.Json;
 
 namespace WELDAVIK.DataModel.Confirmation.Confirmation.Isdm.Project
 {

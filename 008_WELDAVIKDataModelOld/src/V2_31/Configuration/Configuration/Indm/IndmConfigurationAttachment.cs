@@ -43,7 +43,7 @@ public class IndmConfigurationAttachment : GedmResource
 	/// <summary>
 	/// Foreign key to a system; the inverse must match IndmConfigurationSystem.IndmDocuments.
 	/// </summary>
-	[Relationship(type: nameof(IndmConfigurationSystem), inverse: nameof(IndmConfigurationSystem.IndmDocuments))]
+	[Relationship(relatesTo: nameof(IndmConfigurationSystem), property: nameof(IndmConfigurationSystem.IndmDocuments))]
 	[CompareIgnore, ExportIgnore]
 	public string IndmConfigurationSystemId { get; set; }
 

@@ -13,7 +13,7 @@ public class IsdmConfigurationMaterialAllocation : IndmConfigurationMaterialAllo
     /// Foreign key to the owning material; its name must match the inverse collection on
     /// IsdmConfigurationMaterial, so renaming either side breaks the relationship.
     /// </summary>
-    [Relationship(type: nameof(IsdmConfigurationMaterial), inverse: nameof(IsdmConfigurationMaterial.IsdmConfigurationMaterialAllocations))]
+    [Relationship(relatesTo: nameof(IsdmConfigurationMaterial), property: nameof(IsdmConfigurationMaterial.IsdmConfigurationMaterialAllocations))]
     [CompareIgnore, ExportIgnore]
     public string IsdmConfigurationMaterialId { get; set; }
 

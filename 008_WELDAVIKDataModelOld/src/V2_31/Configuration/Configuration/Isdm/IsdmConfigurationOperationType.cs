@@ -13,7 +13,7 @@ public class IsdmConfigurationOperationType : IndmConfigurationOperationType
     /// Foreign key to the owning header; the inverse name must match the header's
     /// IsdmConfigurationOperationTypes collection, or the relationship will not resolve.
     /// </summary>
-    [Relationship(type: nameof(IsdmConfigurationHeader), inverse: nameof(IsdmConfigurationHeader.IsdmConfigurationOperationTypes))]
+    [Relationship(relatesTo: nameof(IsdmConfigurationHeader), property: nameof(IsdmConfigurationHeader.IsdmConfigurationOperationTypes))]
     [CompareIgnore, ExportIgnore]
     public string IsdmConfigurationHeaderId { get; set; }
 

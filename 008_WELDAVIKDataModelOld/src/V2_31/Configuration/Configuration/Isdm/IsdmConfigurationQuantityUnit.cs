@@ -13,7 +13,7 @@ public class IsdmConfigurationQuantityUnit : IndmConfigurationQuantityUnit
     /// Foreign key to the owning header; nameof ties it to IsdmConfigurationQuantityUnits, so a
     /// rename on either side stays in step at compile time.
     /// </summary>
-    [Relationship(type: nameof(IsdmConfigurationHeader), inverse: nameof(IsdmConfigurationHeader.IsdmConfigurationQuantityUnits))]
+    [Relationship(relatesTo: nameof(IsdmConfigurationHeader), property: nameof(IsdmConfigurationHeader.IsdmConfigurationQuantityUnits))]
     [CompareIgnore, ExportIgnore]
     public string IsdmConfigurationHeaderId { get; set; }
 

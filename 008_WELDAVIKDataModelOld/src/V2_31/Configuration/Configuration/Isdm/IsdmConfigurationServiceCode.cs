@@ -13,7 +13,7 @@ public class IsdmConfigurationServiceCode : IndmConfigurationServiceCode
     /// Foreign key to the owning header; the inverse must match the header's
     /// IsdmConfigurationServiceCodes collection name, or linking fails.
     /// </summary>
-    [Relationship(type: nameof(IsdmConfigurationHeader), inverse: nameof(IsdmConfigurationHeader.IsdmConfigurationServiceCodes))]
+    [Relationship(relatesTo: nameof(IsdmConfigurationHeader), property: nameof(IsdmConfigurationHeader.IsdmConfigurationServiceCodes))]
     [CompareIgnore, ExportIgnore]
     public string IsdmConfigurationHeaderId { get; set; }
 

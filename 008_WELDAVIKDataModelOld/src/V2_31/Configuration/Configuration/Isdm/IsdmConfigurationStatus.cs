@@ -14,7 +14,7 @@ public class IsdmConfigurationStatus : IndmConfigurationStatus
     /// Foreign key to the owning header; the inverse is IsdmConfigurationStatuses on the header, so
     /// both names must move together.
     /// </summary>
-    [Relationship(type: nameof(IsdmConfigurationHeader), inverse: nameof(IsdmConfigurationHeader.IsdmConfigurationStatuses))]
+    [Relationship(relatesTo: nameof(IsdmConfigurationHeader), property: nameof(IsdmConfigurationHeader.IsdmConfigurationStatuses))]
     [CompareIgnore, ExportIgnore]
     public string IsdmConfigurationHeaderId { get; set; }
 

@@ -13,7 +13,7 @@ public class IsdmConfigurationStatusValue : IndmConfigurationStatusValue
     /// Foreign key to the parent status; the inverse must match IsdmConfigurationStatusValues. This
     /// type has no AllowPartial or RemovalCheck, unlike its parent.
     /// </summary>
-    [Relationship(type: nameof(IsdmConfigurationStatus), inverse: nameof(IsdmConfigurationStatus.IsdmConfigurationStatusValues))]
+    [Relationship(relatesTo: nameof(IsdmConfigurationStatus), property: nameof(IsdmConfigurationStatus.IsdmConfigurationStatusValues))]
     [CompareIgnore, ExportIgnore]
     public string IsdmConfigurationStatusId { get; set; }
 

@@ -14,7 +14,7 @@ public class IsdmConfigurationSystem : IndmConfigurationSystem
     /// Foreign key to the owning header; the inverse must match the header's
     /// IsdmConfigurationSystems collection name.
     /// </summary>
-    [Relationship(type: nameof(IsdmConfigurationHeader), inverse: nameof(IsdmConfigurationHeader.IsdmConfigurationSystems))]
+    [Relationship(relatesTo: nameof(IsdmConfigurationHeader), property: nameof(IsdmConfigurationHeader.IsdmConfigurationSystems))]
     [CompareIgnore, ExportIgnore]
     public string IsdmConfigurationHeaderId { get; set; }
 

@@ -12,7 +12,7 @@ public class IsdmConfigurationSystemContact : IndmConfigurationSystemContact
     /// Foreign key to the parent system; the inverse must match IsdmConfigurationSystemContacts.
     /// This class carries no CreateUpdate attribute.
     /// </summary>
-    [Relationship(type: nameof(IsdmConfigurationSystem), inverse: nameof(IsdmConfigurationSystem.IsdmConfigurationSystemContacts))]
+    [Relationship(relatesTo: nameof(IsdmConfigurationSystem), property: nameof(IsdmConfigurationSystem.IsdmConfigurationSystemContacts))]
     [CompareIgnore, ExportIgnore]
     public string IsdmConfigurationSystemId { get; set; }
 

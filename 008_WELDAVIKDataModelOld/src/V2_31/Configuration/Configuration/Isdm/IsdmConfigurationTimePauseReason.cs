@@ -13,7 +13,7 @@ public class IsdmConfigurationTimePauseReason : IndmConfigurationTimePauseReason
     /// Foreign key to the owning header; the inverse must match IsdmConfigurationTimePauseReasons
     /// on the header.
     /// </summary>
-    [Relationship(type: nameof(IsdmConfigurationHeader), inverse: nameof(IsdmConfigurationHeader.IsdmConfigurationTimePauseReasons))]
+    [Relationship(relatesTo: nameof(IsdmConfigurationHeader), property: nameof(IsdmConfigurationHeader.IsdmConfigurationTimePauseReasons))]
     [CompareIgnore, ExportIgnore]
     public string IsdmConfigurationHeaderId { get; set; }
 

@@ -13,7 +13,7 @@ public class IsdmConfigurationVacationType : IndmConfigurationVacationType
     /// Foreign key to the owning header; the inverse must match the header's
     /// IsdmConfigurationVacationTypes collection name.
     /// </summary>
-    [Relationship(type: nameof(IsdmConfigurationHeader), inverse: nameof(IsdmConfigurationHeader.IsdmConfigurationVacationTypes))]
+    [Relationship(relatesTo: nameof(IsdmConfigurationHeader), property: nameof(IsdmConfigurationHeader.IsdmConfigurationVacationTypes))]
     [CompareIgnore, ExportIgnore]
     public string IsdmConfigurationHeaderId { get; set; }
 

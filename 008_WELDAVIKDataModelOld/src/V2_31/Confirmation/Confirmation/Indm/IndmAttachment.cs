@@ -147,14 +147,14 @@ namespace WELDAVIK.DataModel.Old.V2_31.Confirmation.Confirmation.Indm
         {
             return new NavigationRule[]
             {
-                new NavigationRule(typeof(IsdmConfirmationProjectOrderItem), nameof(IsdmConfirmationProjectOrderItem.IndmConfirmationOrderItemId), typeof(IndmAttachment), true),
-                new NavigationRule(typeof(IsdmConfirmationServiceOrderItem), nameof(IsdmConfirmationServiceOrderItem.IndmConfirmationOrderItemId), typeof(IndmAttachment), true),
-                new NavigationRule(typeof(IndmConfirmationCost), nameof(IndmConfirmationCost.IndmConfirmationCostId), typeof(IndmAttachment), true),
-                new NavigationRule(typeof(IndmConfirmationObject), nameof(IndmConfirmationObject.IndmConfirmationObjectId), typeof(IndmAttachment), true),
-                new NavigationRule(typeof(IndmConfirmationMaterial), nameof(IndmConfirmationMaterial.IndmConfirmationMaterialId), typeof(IndmAttachment), true),
-                new NavigationRule(typeof(IndmConfirmationChecklistItem), nameof(IndmConfirmationChecklistItem.IndmConfirmationChecklistItemId), typeof(IndmAttachment), true),
-                new NavigationRule(typeof(IsdmConfirmationProjectResourceAllocation), nameof(IsdmConfirmationProjectResourceAllocation.IndmConfirmationResourceAllocationId), typeof(IndmAttachment), true),
-                new NavigationRule(typeof(IsdmConfirmationServiceResourceAllocation), nameof(IsdmConfirmationServiceResourceAllocation.IndmConfirmationResourceAllocationId), typeof(IndmAttachment), true)
+                new NavigationRule(typeof(IsdmConfirmationProjectOrderItem), nameof(IndmAttachment.IndmConfirmationOrderItemId), typeof(IndmAttachment), true),
+                new NavigationRule(typeof(IsdmConfirmationServiceOrderItem), nameof(IndmAttachment.IndmConfirmationOrderItemId), typeof(IndmAttachment), true),
+                new NavigationRule(typeof(IndmConfirmationCost), nameof(IndmAttachment.IndmConfirmationCostId), typeof(IndmAttachment), true),
+                new NavigationRule(typeof(IndmConfirmationObject), nameof(IndmAttachment.IndmConfirmationObjectId), typeof(IndmAttachment), true),
+                new NavigationRule(typeof(IndmConfirmationMaterial), nameof(IndmAttachment.IndmConfirmationMaterialId), typeof(IndmAttachment), true),
+                new NavigationRule(typeof(IndmConfirmationChecklistItem), nameof(IndmAttachment.IndmConfirmationChecklistItemId), typeof(IndmAttachment), true),
+                new NavigationRule(typeof(IsdmConfirmationProjectResourceAllocation), nameof(IndmAttachment.IndmConfirmationResourceAllocationId), typeof(IndmAttachment), true),
+                new NavigationRule(typeof(IsdmConfirmationServiceResourceAllocation), nameof(IndmAttachment.IndmConfirmationResourceAllocationId), typeof(IndmAttachment), true)
             };
         }
     }

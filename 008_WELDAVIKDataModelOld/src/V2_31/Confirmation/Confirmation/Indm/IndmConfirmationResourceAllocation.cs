@@ -47,13 +47,13 @@ namespace WELDAVIK.DataModel.Old.V2_31.Confirmation.Confirmation.Indm
         /// <summary>
         /// Actuals
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.Merge)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationObject> IndmActuals { get; set; } = new List<IndmConfirmationObject>();
 
         /// <summary>
         /// Actuals costs
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.Merge)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationCost> IndmCosts { get; set; } = new List<IndmConfirmationCost>();
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace WELDAVIK.DataModel.Old.V2_31.Confirmation.Confirmation.Indm
         /// <summary>
         /// Residuals
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.Merge)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationObject> IndmResiduals { get; set; } = new List<IndmConfirmationObject>();
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace WELDAVIK.DataModel.Old.V2_31.Confirmation.Confirmation.Indm
         /// <summary>
         /// Material actuals
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.Merge)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationMaterial> IndmMaterialActuals { get; set; } = new List<IndmConfirmationMaterial>();
 
         /// <summary>

@@ -119,5 +119,11 @@ namespace WELDAVIK.DataModel.Old.V2_31.Confirmation.Confirmation.Indm
             // IndmAttachmentId, which matches the relationship declared on that key.
             return new[] { new NavigationRule(typeof(IndmAttachment), nameof(IndmAttachmentId), typeof(IndmSignature), true) };
         }
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

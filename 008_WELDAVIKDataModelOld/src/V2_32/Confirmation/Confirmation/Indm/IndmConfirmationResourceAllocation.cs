@@ -20,9 +20,9 @@ namespace WELDAVIK.DataModel.Old.V2_32.Confirmation.Confirmation.Indm {
         /// On import, a conflicting actuals list replaces the local one instead of merging.
         /// Residuals, costs and material actuals do the same.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.Overwrite)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationObject> IndmActuals { get; set; } = new List<IndmConfirmationObject>();
-        [ImportConflictResolution(ConflictResolutionType.Overwrite)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationCost> IndmCosts { get; set; } = new List<IndmConfirmationCost>();
         /// <summary>
         /// Checklist, service codes, material plan and documents carry no overwrite rule, unlike
@@ -30,9 +30,9 @@ namespace WELDAVIK.DataModel.Old.V2_32.Confirmation.Confirmation.Indm {
         /// </summary>
         public virtual ICollection<IndmConfirmationChecklistItem> IndmChecklist { get; set; } = new List<IndmConfirmationChecklistItem>();
         public virtual ICollection<IndmConfirmationServiceCodeItem> IndmServiceCodeList { get; set; } = new List<IndmConfirmationServiceCodeItem>();
-        [ImportConflictResolution(ConflictResolutionType.Overwrite)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationObject> IndmResiduals { get; set; } = new List<IndmConfirmationObject>();
-        [ImportConflictResolution(ConflictResolutionType.Overwrite)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationMaterial> IndmMaterialActuals { get; set; } = new List<IndmConfirmationMaterial>();
         public virtual ICollection<IndmConfirmationMaterial> IndmMaterialPlan { get; set; } = new List<IndmConfirmationMaterial>();
         public virtual ICollection<IndmAttachment> IndmDocuments { get; set; } = new List<IndmAttachment>();

@@ -2,7 +2,6 @@ using WELDAVIK.DataModel.Domain;
 using WELDAVIK.DataModel.Domain.Attributes;
 using WELDAVIK.DataModel.Domain.Enums;
 using WELDAVIK.DataModel.Domain.Interfaces;
-using WELDAVIK.DataModel.Domain.Services;
 using WELDAVIK.DataModel.Old.V2_32.Configuration.Configuration.Isdm;
 using WELDAVIK.DataModel.Old.V2_32.Enums.Confirmation;
 using WELDAVIK.DataModel.Old.V2_32.ServiceRequest.ServiceRequest.Indm;

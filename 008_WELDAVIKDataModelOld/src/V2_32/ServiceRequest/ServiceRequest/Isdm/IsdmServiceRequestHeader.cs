@@ -1,7 +1,6 @@
 using WELDAVIK.DataModel.Domain;
 using WELDAVIK.DataModel.Domain.Attributes;
 using WELDAVIK.DataModel.Domain.Interfaces;
-using WELDAVIK.DataModel.Domain.Services;
 using WELDAVIK.DataModel.Old.V2_32.ServiceRequest.ServiceRequest.Indm;
 using System.Collections.Generic;
 

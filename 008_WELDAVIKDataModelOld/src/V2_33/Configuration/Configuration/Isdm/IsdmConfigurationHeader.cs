@@ -3,7 +3,6 @@ namespace WELDAVIK.DataModel.Old.V2_33.Configuration.Configuration.Isdm
 	using System.Collections.Generic;
 	using WELDAVIK.DataModel.Domain.Attributes;
 	using WELDAVIK.DataModel.Old.V2_33.Configuration.Configuration.Indm;
-	using EF = WELDAVIK.DataModel.Domain.Attributes.EntityFrameworkAttribute;
 
 	/// <summary>
 	/// Root of the configuration lists and marked as Header; unlike the child classes it has no

@@ -6,13 +6,10 @@ namespace WELDAVIK.DataModel.Old.V2_33.Configuration.Configuration.Isdm
     using Newtonsoft.Json;
     using WELDAVIK.DataModel.Domain.Attributes;
     using WELDAVIK.DataModel.Old.V2_33.Configuration.Configuration.Indm;
-    using WELDAVIK.DataModel.Old.V2_33.Configuration.Activity.Indm;
     using WELDAVIK.DataModel.Old.V2_33.Enums.Activity;
     using WELDAVIK.DataModel.Old.V2_33.Enums.Confirmation;
     using WELDAVIK.DataModel.Old.V2_33.Enums.Time;
     using WELDAVIK.DataModel.Old.V2_33.Generic;
-    using WELDAVIK.DataModel.Old.V2_33.Service.Indm;
-    using WELDAVIK.DataModel.Old.V2_33.Enums.Project;
 
     [WELDAVIK.DataModel.Domain.Attributes.Schema("Configuration")]
     [WELDAVIK.DataModel.Domain.Attributes.MappingIgnore]
@@ -238,14 +235,11 @@ namespace WELDAVIK.DataModel.Old.V2_33.Configuration.Configuration.Indm
     using Newtonsoft.Json;
     using WELDAVIK.DataModel.Domain.Attributes;
     using WELDAVIK.DataModel.Old.V2_33.Configuration.Configuration.Indm;
-    using WELDAVIK.DataModel.Old.V2_33.Configuration.Activity.Indm;
     using WELDAVIK.DataModel.Old.V2_33.Enums.Activity;
     using WELDAVIK.DataModel.Old.V2_33.Enums.Confirmation;
     using WELDAVIK.DataModel.Old.V2_33.Enums.Time;
     using WELDAVIK.DataModel.Old.V2_33.Generic;
     using WELDAVIK.DataModel.Domain.Interfaces;
-    using WELDAVIK.DataModel.Old.V2_33.Service.Indm;
-    using WELDAVIK.DataModel.Old.V2_33.Enums.Project;
 
     [WELDAVIK.DataModel.Domain.Attributes.Schema("Configuration")]
     [WELDAVIK.DataModel.Domain.Attributes.CreateUpdate]

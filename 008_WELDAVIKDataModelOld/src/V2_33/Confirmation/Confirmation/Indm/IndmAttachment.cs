@@ -123,9 +123,9 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Indm
             return new[]
             {
                 new NavigationRule(
-                child: typeof(IndmSignature),
-                matchingKey: nameof(IndmAttachmentId),
-                matchChildKeyByPrent: true)
+                navigationType: typeof(IndmSignature),
+                navigationPropertyName: nameof(IndmSignature.IndmAttachmentId),
+                isCollection: true)
             };
         }
 
@@ -138,45 +138,45 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Indm
             return new[]
             {
                 new NavigationRule(
-                child: typeof(IsdmConfirmationProjectOrderItem),
-                matchingKey: nameof(IndmConfirmationOrderItemId),
-                parent: typeof(IndmAttachment),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IsdmConfirmationProjectOrderItem),
+                navigationPropertyName: nameof(IndmConfirmationOrderItemId),
+                navigationPropertyType: typeof(IndmAttachment),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IsdmConfirmationServiceOrderItem),
-                matchingKey: nameof(IndmConfirmationOrderItemId),
-                parent: typeof(IndmAttachment),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IsdmConfirmationServiceOrderItem),
+                navigationPropertyName: nameof(IndmConfirmationOrderItemId),
+                navigationPropertyType: typeof(IndmAttachment),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IndmConfirmationCost),
-                matchingKey: nameof(IndmConfirmationCostId),
-                parent: typeof(IndmAttachment),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IndmConfirmationCost),
+                navigationPropertyName: nameof(IndmConfirmationCostId),
+                navigationPropertyType: typeof(IndmAttachment),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IndmConfirmationObject),
-                matchingKey: nameof(IndmConfirmationObjectId),
-                parent: typeof(IndmAttachment),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IndmConfirmationObject),
+                navigationPropertyName: nameof(IndmConfirmationObjectId),
+                navigationPropertyType: typeof(IndmAttachment),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IndmConfirmationMaterial),
-                matchingKey: nameof(IndmConfirmationMaterialId),
-                parent: typeof(IndmAttachment),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IndmConfirmationMaterial),
+                navigationPropertyName: nameof(IndmConfirmationMaterialId),
+                navigationPropertyType: typeof(IndmAttachment),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IndmConfirmationChecklistItem),
-                matchingKey: nameof(IndmConfirmationChecklistItemId),
-                parent: typeof(IndmAttachment),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IndmConfirmationChecklistItem),
+                navigationPropertyName: nameof(IndmConfirmationChecklistItemId),
+                navigationPropertyType: typeof(IndmAttachment),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IsdmConfirmationProjectResourceAllocation),
-                matchingKey: nameof(IndmConfirmationResourceAllocationId),
-                parent: typeof(IndmAttachment),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IsdmConfirmationProjectResourceAllocation),
+                navigationPropertyName: nameof(IndmConfirmationResourceAllocationId),
+                navigationPropertyType: typeof(IndmAttachment),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IsdmConfirmationServiceResourceAllocation),
-                matchingKey: nameof(IndmConfirmationResourceAllocationId),
-                parent: typeof(IndmAttachment),
-                matchChildKeyByPrent: true)
+                navigationType: typeof(IsdmConfirmationServiceResourceAllocation),
+                navigationPropertyName: nameof(IndmConfirmationResourceAllocationId),
+                navigationPropertyType: typeof(IndmAttachment),
+                isCollection: true)
             };
         }
     }

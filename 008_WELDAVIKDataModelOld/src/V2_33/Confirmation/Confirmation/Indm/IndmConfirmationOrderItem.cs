@@ -8,7 +8,6 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Indm
 	using WELDAVIK.DataModel.Old.V2_33.Generic;
 	using Newtonsoft.Json;
 	using Newtonsoft.Json.Converters;
-	using EF = WELDAVIK.DataModel.Domain.Attributes.EntityFrameworkAttribute;
 
 	[Schema("Confirmation")]
 	[CreateUpdate]

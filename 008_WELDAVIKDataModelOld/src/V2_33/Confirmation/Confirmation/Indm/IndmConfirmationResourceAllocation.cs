@@ -9,7 +9,6 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Indm
 	using WELDAVIK.DataModel.Old.V2_33.Generic;
 	using Newtonsoft.Json;
 	using Newtonsoft.Json.Converters;
-	using EF = WELDAVIK.DataModel.Domain.Attributes.EntityFrameworkAttribute;
 
 	[Schema("Confirmation")]
 	[CreateUpdate]
@@ -21,10 +20,10 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Indm
 		/// Replace on import means an incoming list overwrites the stored actuals wholesale instead
 		/// of being merged item by item.
 		/// </summary>
-		[ImportConflictResolution(ConflictResolutionType.Replace)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmConfirmationObject> IndmActuals { get; set; } = new List<IndmConfirmationObject>();
 
-		[ImportConflictResolution(ConflictResolutionType.Replace)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmConfirmationCost> IndmCosts { get; set; } = new List<IndmConfirmationCost>();
 
 		/// <summary>
@@ -35,10 +34,10 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Indm
 
 		public virtual ICollection<IndmConfirmationServiceCodeItem> IndmServiceCodeList { get; set; } = new List<IndmConfirmationServiceCodeItem>();
 
-		[ImportConflictResolution(ConflictResolutionType.Replace)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmConfirmationObject> IndmResiduals { get; set; } = new List<IndmConfirmationObject>();
 
-		[ImportConflictResolution(ConflictResolutionType.Replace)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmConfirmationMaterial> IndmMaterialActuals { get; set; } = new List<IndmConfirmationMaterial>();
 
 		public virtual ICollection<IndmConfirmationMaterial> IndmMaterialPlan { get; set; } = new List<IndmConfirmationMaterial>();

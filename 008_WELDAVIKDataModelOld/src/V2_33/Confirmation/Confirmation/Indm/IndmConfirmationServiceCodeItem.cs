@@ -6,7 +6,6 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Indm
 	using WELDAVIK.DataModel.Domain.Interfaces;
 	using WELDAVIK.DataModel.Old.V2_33.Generic;
 	using Newtonsoft.Json;
-	using EF = WELDAVIK.DataModel.Domain.Attributes.EntityFrameworkAttribute;
 
 	[Schema("Confirmation")]
 	[CreateUpdate]

@@ -103,7 +103,7 @@ namespace WELDAVIK.DataModel.Old.V2_33.ServiceRequest.ServiceRequest.Isdm
         {
             return new List<NavigationRule>
              {
-               new NavigationRule(typeof(IsdmServiceRequest), "IsdmServiceRequestId",typeof(IsdmServiceRequestHeader), navProp: false)
+               new NavigationRule(typeof(IsdmServiceRequest), "IsdmServiceRequestId",typeof(IsdmServiceRequestHeader), isCollection: false)
              };
         }
         /// <summary>
@@ -156,7 +156,7 @@ namespace WELDAVIK.DataModel.Old.V2_33.ServiceRequest.ServiceRequest.Isdm
         {
             return new[]
              {
-               new NavigationRule(typeof(IsdmServiceRequest), "IsdmServiceRequestId", typeof(IsdmServiceRequestItem), navProp: true)
+               new NavigationRule(typeof(IsdmServiceRequest), "IsdmServiceRequestId", typeof(IsdmServiceRequestItem), isCollection: true)
              };
         }
     }

@@ -57,9 +57,9 @@ namespace WELDAVIK.DataModel.Old.V2_34.Confirmation.Confirmation.Indm
         /// codes, material plan and documents are not marked, so import treats the two groups
         /// differently.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.OnImportDelete)]
+        [ImportConflictResolution(ConflictResolutionType.Delete)]
         public virtual ICollection<IndmConfirmationObject> IndmActuals { get; set; } = new List<IndmConfirmationObject>();
-        [ImportConflictResolution(ConflictResolutionType.OnImportDelete)]
+        [ImportConflictResolution(ConflictResolutionType.Delete)]
 
         public virtual ICollection<IndmConfirmationCost> IndmCosts { get; set; } = new List<IndmConfirmationCost>();
         /// <summary>
@@ -69,9 +69,9 @@ namespace WELDAVIK.DataModel.Old.V2_34.Confirmation.Confirmation.Indm
         /// </summary>
         public virtual ICollection<IndmConfirmationChecklistItem> IndmChecklist { get; set; } = new List<IndmConfirmationChecklistItem>();
         public virtual ICollection<IndmConfirmationServiceCodeItem> IndmServiceCodeList { get; set; } = new List<IndmConfirmationServiceCodeItem>();
-        [ImportConflictResolution(ConflictResolutionType.OnImportDelete)]
+        [ImportConflictResolution(ConflictResolutionType.Delete)]
         public virtual ICollection<IndmConfirmationObject> IndmResiduals { get; set; } = new List<IndmConfirmationObject>();
-        [ImportConflictResolution(ConflictResolutionType.OnImportDelete)]
+        [ImportConflictResolution(ConflictResolutionType.Delete)]
         public virtual ICollection<IndmConfirmationMaterial> IndmMaterialActuals { get; set; } = new List<IndmConfirmationMaterial>();
         /// <summary>
         /// The plan and actual material lists share one element type and are kept apart only by

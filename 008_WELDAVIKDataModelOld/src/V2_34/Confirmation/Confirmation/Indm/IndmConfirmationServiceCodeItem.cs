@@ -99,10 +99,10 @@ namespace WELDAVIK.DataModel.Old.V2_34.Confirmation.Confirmation.Indm
         {
             new NavigationRule(typeof(IsdmConfirmationProjectResourceAllocation),
                 "IndmConfirmationResourceAllocationId", typeof(IndmConfirmationServiceCodeItem),
-                obligatory: true),
+                isCollection: true),
             new NavigationRule(typeof(IsdmConfirmationServiceResourceAllocation),
                 "IndmConfirmationResourceAllocationId", typeof(IndmConfirmationServiceCodeItem),
-                obligatory: true)
+                isCollection: true)
         };
 
 

@@ -69,7 +69,7 @@ namespace WELDAVIK.DataModel.Old.V2_34.Confirmation.Confirmation.Indm
         /// </summary>
         public ICollection<NavigationRule> GetParent() => new[]
         {
-            new NavigationRule(typeof(IndmAttachment), "IndmAttachmentId", typeof(IndmSignature), obligatory: true)
+            new NavigationRule(typeof(IndmAttachment), "IndmAttachmentId", typeof(IndmSignature), isCollection: true)
         };
 
         #endregion
@@ -108,5 +108,11 @@ namespace WELDAVIK.DataModel.Old.V2_34.Confirmation.Confirmation.Indm
         [ExportIgnore]
         [JsonIgnore]
         public IndmAttachment IndmAttachment { get; set; }
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

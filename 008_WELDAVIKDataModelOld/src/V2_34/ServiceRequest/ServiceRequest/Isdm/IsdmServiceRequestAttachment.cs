@@ -19,7 +19,7 @@ namespace WELDAVIK.DataModel.Old.V2_34.ServiceRequest.ServiceRequest.Isdm
         /// Foreign key to the owning request; the Relationship names IsdmDocuments so this type
         /// maps to that collection and not to IsdmItems.
         /// </summary>
-        [Relationship(nameof(IsdmServiceRequest), relationship: nameof(Isdm.IsdmServiceRequest.IsdmDocuments)), CompareIgnore, ExportIgnore(true)]
+        [Relationship(nameof(IsdmServiceRequest), property: nameof(Isdm.IsdmServiceRequest.IsdmDocuments)), CompareIgnore, ExportIgnore(true)]
         public string IsdmServiceRequestId { get; set; }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace WELDAVIK.DataModel.Old.V2_34.ServiceRequest.ServiceRequest.Isdm
         /// </summary>
         public bool CanExport()
         {
-            return (IsdmServiceRequest == null || IsdmServiceRequest.IndmStatus != Enums.ServiceRequest.IndmServiceRequestStatus.Open);
+            return (IsdmServiceRequest == null || IsdmServiceRequest.IndmStatus != Enums.ServiceRequest.IndmServiceRequestStatus.Created);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace WELDAVIK.DataModel.Old.V2_34.ServiceRequest.ServiceRequest.Isdm
         /// Foreign key to the owning request; Relationship names IsdmItems so the item maps to that
         /// collection.
         /// </summary>
-        [Relationship(nameof(IsdmServiceRequest), relationship: nameof(ServiceRequest.Isdm.IsdmServiceRequest.IsdmItems)), CompareIgnore, ExportIgnore(true)]
+        [Relationship(nameof(IsdmServiceRequest), property: nameof(ServiceRequest.Isdm.IsdmServiceRequest.IsdmItems)), CompareIgnore, ExportIgnore(true)]
         public string IsdmServiceRequestId { get; set; }
 
         /// <summary>

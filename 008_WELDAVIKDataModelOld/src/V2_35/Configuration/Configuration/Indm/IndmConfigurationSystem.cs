@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using WELDAVIK.DataModel.Domain.Attributes;
 using WELDAVIK.DataModel.Old.V2_35.Generic;
 

@@ -1,3 +1,4 @@
+using System;
 using WELDAVIK.DataModel.Domain.Attributes;
 using WELDAVIK.DataModel.Domain.Interfaces;
 using WELDAVIK.DataModel.Old.V2_35.Generic;

@@ -6,6 +6,8 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
 {
     /// <summary>
     /// Operation type row in the header's list.
+    /// Concrete entity that ties an operation type to one header. The base class carries the data, and
+    /// this class adds only the foreign key and its navigation.
     /// </summary>
     [Schema("Configuration")]
     [MappingIgnore]
@@ -17,6 +19,10 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
         #region References
 
         // parents
+        /// <summary>
+        /// Foreign key to the owning header. It is left out of export and comparison, so records match
+        /// on content rather than on parent id.
+        /// </summary>
         [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationOperationTypes))]
         [CompareIgnore]
         [ExportIgnore(true)]

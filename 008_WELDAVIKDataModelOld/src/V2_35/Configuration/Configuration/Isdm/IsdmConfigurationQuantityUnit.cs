@@ -6,6 +6,8 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
 {
     /// <summary>
     /// Quantity unit row in the header's list.
+    /// Concrete quantity unit bound to one header. Only the header link is added here, and the unit
+    /// fields live in the base class.
     /// </summary>
     [Schema("Configuration")]
     [MappingIgnore]
@@ -17,6 +19,10 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
         #region References
 
         // parents
+        /// <summary>
+        /// Foreign key back to the header. It is ignored for export and comparison, so moving a unit
+        /// between headers is not reported as a change.
+        /// </summary>
         [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationQuantityUnits))]
         [CompareIgnore]
         [ExportIgnore(true)]

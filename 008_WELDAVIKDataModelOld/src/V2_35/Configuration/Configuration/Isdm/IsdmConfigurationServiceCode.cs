@@ -6,6 +6,8 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
 {
     /// <summary>
     /// Service code row in the header's list.
+    /// Concrete service code bound to one header. The code type and its default come from the base
+    /// class.
     /// </summary>
     [Schema("Configuration")]
     [MappingIgnore]
@@ -17,6 +19,10 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
         #region References
 
         // parents
+        /// <summary>
+        /// Header foreign key. It is excluded from export and comparison, so equal codes under
+        /// different headers still compare equal.
+        /// </summary>
         [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationServiceCodes))]
         [CompareIgnore]
         [ExportIgnore(true)]

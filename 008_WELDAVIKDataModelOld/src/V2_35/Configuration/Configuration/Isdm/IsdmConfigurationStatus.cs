@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using WELDAVIK.DataModel.Domain.Attributes;
 using WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Indm;
 using Newtonsoft.Json;
@@ -6,6 +7,8 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
 {
     /// <summary>
     /// Status row in the header's list.
+    /// Concrete status bound to one header, which also owns its status values through a child
+    /// collection.
     /// </summary>
     [Schema("Configuration")]
     [MappingIgnore]
@@ -17,6 +20,9 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
         #region References
 
         // parents
+        /// <summary>
+        /// Header foreign key. It is excluded from export and comparison like the other header links.
+        /// </summary>
         [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationStatuses))]
         [CompareIgnore]
         [ExportIgnore(true)]
@@ -30,6 +36,12 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
         [CompareIgnore]
         [ExportIgnore(true)]
         public IsdmConfigurationHeader IsdmConfigurationHeader { get; set; }
+
+        /// <summary>
+        /// Child values start empty rather than null, so callers can add to the collection or loop over
+        /// it without a null check.
+        /// </summary>
+        public ICollection<IsdmConfigurationStatusValue> IsdmConfigurationStatusValues { get; set; } = new List<IsdmConfigurationStatusValue>();
 
         #endregion References
     }

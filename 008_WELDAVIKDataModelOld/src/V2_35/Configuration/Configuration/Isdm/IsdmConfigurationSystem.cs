@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using WELDAVIK.DataModel.Domain.Attributes;
 using WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Indm;
 using Newtonsoft.Json;
@@ -6,6 +7,8 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
 {
     /// <summary>
     /// System row in the header's list.
+    /// Concrete serviced system bound to one header. It adds a contact collection on top of the base
+    /// documents collection.
     /// </summary>
     [Schema("Configuration")]
     [MappingIgnore]
@@ -17,6 +20,9 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
         #region References
 
         // parents
+        /// <summary>
+        /// Header foreign key. It is excluded from export and comparison.
+        /// </summary>
         [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationSystems))]
         [CompareIgnore]
         [ExportIgnore(true)]
@@ -30,6 +36,11 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
         [CompareIgnore]
         [ExportIgnore(true)]
         public IsdmConfigurationHeader IsdmConfigurationHeader { get; set; }
+
+        /// <summary>
+        /// The collection starts empty, so a new system never exposes a null contacts list.
+        /// </summary>
+        public ICollection<IsdmConfigurationSystemContact> IsdmConfigurationSystemContacts { get; set; } = new List<IsdmConfigurationSystemContact>();
 
         #endregion References
     }

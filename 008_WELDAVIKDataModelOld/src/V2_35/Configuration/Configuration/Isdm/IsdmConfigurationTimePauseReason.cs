@@ -6,6 +6,8 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
 {
     /// <summary>
     /// Pause reason row in the header's list.
+    /// Concrete pause reason bound to one header. Only the header link is added to the empty base
+    /// class.
     /// </summary>
     [Schema("Configuration")]
     [MappingIgnore]
@@ -17,6 +19,9 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
         #region References
 
         // parents
+        /// <summary>
+        /// Header foreign key. It is excluded from export and comparison.
+        /// </summary>
         [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationTimePauseReasons))]
         [CompareIgnore]
         [ExportIgnore(true)]

@@ -6,6 +6,8 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
 {
     /// <summary>
     /// Vacation type row in the header's list.
+    /// Concrete vacation type bound to one header. Only the header link is added to the empty base
+    /// class.
     /// </summary>
     [Schema("Configuration")]
     [MappingIgnore]
@@ -17,6 +19,9 @@ namespace WELDAVIK.DataModel.Old.V2_35.Configuration.Configuration.Isdm
         #region References
 
         // parents
+        /// <summary>
+        /// Header foreign key. It is excluded from export and comparison.
+        /// </summary>
         [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationVacationTypes))]
         [CompareIgnore]
         [ExportIgnore(true)]

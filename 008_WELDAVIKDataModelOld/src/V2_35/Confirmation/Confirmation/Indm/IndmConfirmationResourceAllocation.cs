@@ -41,7 +41,7 @@ namespace WELDAVIK.DataModel.Old.V2_35.Confirmation.Confirmation.Indm
         /// Actuals, costs, residuals and material actuals share this conflict rule on import.
         /// Planned material, checklist, service codes and documents carry no such rule.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.SourceSystemRolesAhead)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationObject> IndmActuals { get; set; } = new List<IndmConfirmationObject>();
 
         /// <summary>
@@ -51,17 +51,17 @@ namespace WELDAVIK.DataModel.Old.V2_35.Confirmation.Confirmation.Indm
         [DoNotRemove]
         public virtual GedmLocalReference IndmEmployee { get; set; }
 
-        [ImportConflictResolution(ConflictResolutionType.SourceSystemRolesAhead)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationCost> IndmCosts { get; set; } = new List<IndmConfirmationCost>();
 
         public virtual ICollection<IndmConfirmationChecklistItem> IndmChecklist { get; set; } = new List<IndmConfirmationChecklistItem>();
 
         public virtual ICollection<IndmConfirmationServiceCodeItem> IndmServiceCodeList { get; set; } = new List<IndmConfirmationServiceCodeItem>();
 
-        [ImportConflictResolution(ConflictResolutionType.SourceSystemRolesAhead)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationObject> IndmResiduals { get; set; } = new List<IndmConfirmationObject>();
 
-        [ImportConflictResolution(ConflictResolutionType.SourceSystemRolesAhead)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationMaterial> IndmMaterialActuals { get; set; } = new List<IndmConfirmationMaterial>();
 
         public virtual ICollection<IndmConfirmationMaterial> IndmMaterialPlan { get; set; } = new List<IndmConfirmationMaterial>();

@@ -100,10 +100,16 @@ namespace WELDAVIK.DataModel.Old.V2_35.Confirmation.Confirmation.Indm
         {
             //returns all Parent entities
             return new[] {
-                new NavigationRule(typeof(IndmAttachment), nameof(IndmAttachmentId), typeof(IndmSignature), isnullable: true),
+                new NavigationRule(typeof(IndmAttachment), nameof(IndmAttachmentId), typeof(IndmSignature), isCollection: true),
             };
         }
 
         #endregion Navigation rules
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

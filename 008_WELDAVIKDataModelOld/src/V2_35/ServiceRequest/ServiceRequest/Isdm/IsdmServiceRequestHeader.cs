@@ -42,7 +42,7 @@ namespace WELDAVIK.DataModel.Old.V2_35.ServiceRequest.ServiceRequest.Isdm
         public bool CanExport()
         {
             return IsdmServiceRequest is null || 
-                IsdmServiceRequest.IndmStatus != IndmStatus.Preliminary;
+                IsdmServiceRequest.IndmStatus != Enums.ServiceRequest.IndmServiceRequestStatus.Created;
         }
     }
 }

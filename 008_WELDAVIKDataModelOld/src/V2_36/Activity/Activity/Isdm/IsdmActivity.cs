@@ -3,7 +3,6 @@ using WELDAVIK.DataModel.Domain.Attributes;
 using WELDAVIK.DataModel.Domain.Interfaces;
 using WELDAVIK.DataModel.Old.V2_36.Activity.Activity.Indm;
 using WELDAVIK.DataModel.Old.V2_36.Configuration.Configuration.Isdm;
-using WELDAVIK.DataModel.Old.V2_36.Utils.Import;
 
 namespace WELDAVIK.DataModel.Old.V2_36.Activity.Activity.Isdm
 {

@@ -108,5 +108,11 @@ namespace WELDAVIK.DataModel.Old.V2_36.Confirmation.Confirmation.Indm
         };
 
         #endregion
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

@@ -30,15 +30,15 @@ namespace WELDAVIK.DataModel.Old.V2_36.Confirmation.Confirmation.Indm
 		/// always wins; checklist, service codes, material plan and documents fall back to the
 		/// default rule.
 		/// </summary>
-		[ImportConflictResolution(ConflictResolutionType.AlwaysServer)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmConfirmationObject> IndmActuals { get; set; } = new List<IndmConfirmationObject>();
-		[ImportConflictResolution(ConflictResolutionType.AlwaysServer)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmConfirmationCost> IndmCosts { get; set; } = new List<IndmConfirmationCost>();
 		public virtual ICollection<IndmConfirmationChecklistItem> IndmChecklist { get; set; } = new List<IndmConfirmationChecklistItem>();
 		public virtual ICollection<IndmConfirmationServiceCodeItem> IndmServiceCodeList { get; set; } = new List<IndmConfirmationServiceCodeItem>();
-		[ImportConflictResolution(ConflictResolutionType.AlwaysServer)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmConfirmationObject> IndmResiduals { get; set; } = new List<IndmConfirmationObject>();
-		[ImportConflictResolution(ConflictResolutionType.AlwaysServer)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
 		public virtual ICollection<IndmConfirmationMaterial> IndmMaterialActuals { get; set; } = new List<IndmConfirmationMaterial>();
 		public virtual ICollection<IndmConfirmationMaterial> IndmMaterialPlan { get; set; } = new List<IndmConfirmationMaterial>();
 		public virtual ICollection<IndmAttachment> IndmDocuments { get; set; } = new List<IndmAttachment>();

@@ -80,5 +80,11 @@ namespace WELDAVIK.DataModel.Old.V2_36.Confirmation.Confirmation.Indm
         {
              return new NavigationRule[]{new NavigationRule(typeof(IndmAttachment), nameof(IndmAttachmentId), typeof(IndmSignature), true)};
         }
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

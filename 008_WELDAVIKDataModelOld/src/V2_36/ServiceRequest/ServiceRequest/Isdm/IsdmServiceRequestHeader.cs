@@ -43,7 +43,7 @@ namespace WELDAVIK.DataModel.Old.V2_36.ServiceRequest.ServiceRequest.Isdm
         /// </summary>
         public bool CanExport()
         {
-            return IsdmServiceRequest?.IndmStatus != Enums.ServiceRequest.IndmServiceRequestStatus.NEW;
+            return IsdmServiceRequest?.IndmStatus != Enums.ServiceRequest.IndmServiceRequestStatus.Created;
         }
     }
 }

@@ -10,7 +10,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Activity.Activity.Indm
     /// <summary>
     /// Shared fields of an activity; concrete records derive from this base.
     /// </summary>
-    [Schema(ModuleEnum.Activity)]
+    [Schema(GedmSchemaName.Activity)]
     [CreateUpdate]
     public abstract class IndmActivity : GedmOrder
     {

@@ -9,7 +9,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Activity.Activity.Indm
     /// <summary>
     /// Shared fields of an activity attachment.
     /// </summary>
-    [Schema(ModuleEnum.Activity)]
+    [Schema(GedmSchemaName.Activity)]
     [CreateUpdate]
     public abstract class IndmActivityAttachment : GedmResource
     {

@@ -6,7 +6,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Activity.Activity.Indm
     /// <summary>
     /// Base for activity headers; it adds no fields of its own.
     /// </summary>
-    [Schema(ModuleEnum.Activity)]
+    [Schema(GedmSchemaName.Activity)]
     [CreateUpdate]
     public abstract class IndmActivityHeader : GedmProcess
     {

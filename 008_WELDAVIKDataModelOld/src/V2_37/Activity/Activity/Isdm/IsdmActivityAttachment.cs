@@ -12,7 +12,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Activity.Activity.Isdm
     /// Concrete attachment record of an activity; its parent for navigation is the owning
     /// IsdmActivity, reached through IsdmActivityId.
     /// </summary>
-    [Schema(ModuleEnum.Activity)]
+    [Schema(GedmSchemaName.Activity)]
     [CreateUpdate]
     public class IsdmActivityAttachment : IndmActivityAttachment, IExportReference, INavigationRules
     {

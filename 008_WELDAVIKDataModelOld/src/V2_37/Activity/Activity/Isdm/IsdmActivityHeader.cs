@@ -9,7 +9,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Activity.Activity.Isdm
     /// Header record of an activity, marked with Header; it is a navigation root and points down to
     /// one activity.
     /// </summary>
-    [Schema(ModuleEnum.Activity)]
+    [Schema(GedmSchemaName.Activity)]
     [CreateUpdate]
     [Header]
     public class IsdmActivityHeader : IndmActivityHeader, IExportReferenceHeader, INavigationRules

@@ -137,6 +137,12 @@ namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Indm
         #endregion
 
         #endregion
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 
 }

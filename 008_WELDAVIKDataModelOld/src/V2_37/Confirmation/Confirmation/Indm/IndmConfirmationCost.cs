@@ -3,6 +3,8 @@ using WELDAVIK.DataModel.Domain.Converters;
 using WELDAVIK.DataModel.Domain.Interfaces;
 using WELDAVIK.DataModel.Old.V2_37.Configuration.Configuration.Isdm;
 using WELDAVIK.DataModel.Old.V2_37.Generic;
+using WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Project;
+using WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Service;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Collections.Generic;

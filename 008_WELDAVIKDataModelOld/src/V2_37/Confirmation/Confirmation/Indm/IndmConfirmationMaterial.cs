@@ -18,7 +18,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Indm
     /// either as an actual or as a plan entry, through two separate foreign keys.
     /// </summary>
     [CreateUpdate]
-    [Schema(schemaName: "Confirmation")]
+    [Schema(name: "Confirmation")]
     public class IndmConfirmationMaterial : GedmResource, IExportReference, INavigationRules, IExportDelete
     {
         /// <summary>

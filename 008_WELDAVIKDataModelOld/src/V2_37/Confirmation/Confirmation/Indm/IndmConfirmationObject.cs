@@ -20,7 +20,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Indm
     /// also points back to its single plan object through IndmPlanId.
     /// </summary>
     [CreateUpdate]
-    [Schema(schemaName: "Confirmation")]
+    [Schema(name: "Confirmation")]
     public class IndmConfirmationObject : GedmResource, IExportReference, INavigationRules, IExportDelete, IDateTimeOffsetValidation
     {
         /// <summary>

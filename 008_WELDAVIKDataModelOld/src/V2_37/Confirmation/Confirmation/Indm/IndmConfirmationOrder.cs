@@ -13,7 +13,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Indm
     /// type starts as Project.
     /// </summary>
     [CreateUpdate]
-    [Schema(schemaName: "Confirmation")]
+    [Schema(name: "Confirmation")]
     public abstract class IndmConfirmationOrder : GedmOrder
     {
         protected IndmConfirmationOrder()

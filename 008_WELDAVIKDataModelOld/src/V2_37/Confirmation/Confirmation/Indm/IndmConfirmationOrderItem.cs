@@ -14,7 +14,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Indm
     /// starts as NotSet.
     /// </summary>
     [CreateUpdate]
-    [Schema(schemaName: "Confirmation")]
+    [Schema(name: "Confirmation")]
     public abstract class IndmConfirmationOrderItem : GedmOrder
     {
         protected IndmConfirmationOrderItem()

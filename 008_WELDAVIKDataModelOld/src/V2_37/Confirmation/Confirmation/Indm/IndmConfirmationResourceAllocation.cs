@@ -17,7 +17,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Indm
     /// and material lines; notifications and employee scoping key on IndmEmployee.
     /// </summary>
     [CreateUpdate]
-    [Schema(schemaName: "Confirmation")]
+    [Schema(name: "Confirmation")]
     [Notification("IndmEmployee", "IndmLogin")]
     [Employee("IndmEmployee")]
     public abstract class IndmConfirmationResourceAllocation : GedmResource

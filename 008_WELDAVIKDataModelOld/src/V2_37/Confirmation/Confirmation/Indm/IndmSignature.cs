@@ -79,5 +79,11 @@ namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Indm
         {
             return new List<NavigationRule> { new NavigationRule(typeof(IndmAttachment),"IndmAttachmentId",typeof(IndmSignature),true) };
         }
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

@@ -51,9 +51,9 @@ namespace WELDAVIK.DataModel.Old.V2_37.Time.Time.Isdm
             return new[]
             {
                 new NavigationRule(
-                    childItemsTypeReference: typeof(IsdmTimeHeader),
-                    linkPropertyName: nameof(IsdmTimeHeader.IsdmTimeId),
-                    reverse: false)
+                    navigationType: typeof(IsdmTimeHeader),
+                    navigationPropertyName: nameof(IsdmTimeHeader.IsdmTimeId),
+                    isCollection: false)
             };
         }
         #endregion

@@ -27,10 +27,10 @@ namespace WELDAVIK.DataModel.Old.V2_37.Time.Time.Isdm
             return new List<NavigationRule>()
             {
                 new NavigationRule(
-                    childItemsTypeReference: typeof(IsdmTime),
-                    linkPropertyName: nameof(IsdmTimeId),
-                    childCollectionReference: typeof(IsdmTimeHeader),
-                    reverse: false)
+                    navigationType: typeof(IsdmTime),
+                    navigationPropertyName: nameof(IsdmTimeId),
+                    navigationPropertyType: typeof(IsdmTimeHeader),
+                    isCollection: false)
             };
         }
 

@@ -49,9 +49,9 @@ namespace WELDAVIK.DataModel.Old.V2_37.VacationRequest.VacationRequest.Isdm
             return new[]
             {
                 new NavigationRule(
-                    childItemsTypeReference: typeof(IsdmVacationRequestHeader),
-                    linkPropertyName: nameof(IsdmVacationRequestHeader.IsdmVacationRequestId),
-                    reverse: false)
+                    navigationType: typeof(IsdmVacationRequestHeader),
+                    navigationPropertyName: nameof(IsdmVacationRequestHeader.IsdmVacationRequestId),
+                    isCollection: false)
             };
         }
         #endregion

@@ -28,10 +28,10 @@ namespace WELDAVIK.DataModel.Old.V2_37.VacationRequest.VacationRequest.Isdm
             return new List<NavigationRule>()
             {
                 new NavigationRule(
-                    childItemsTypeReference: typeof(IsdmVacationRequest),
-                    linkPropertyName: nameof(IsdmVacationRequestId),
-                    childCollectionReference: typeof(IsdmVacationRequestHeader),
-                    reverse: false)
+                    navigationType: typeof(IsdmVacationRequest),
+                    navigationPropertyName: nameof(IsdmVacationRequestId),
+                    navigationPropertyType: typeof(IsdmVacationRequestHeader),
+                    isCollection: false)
             };
         }
 

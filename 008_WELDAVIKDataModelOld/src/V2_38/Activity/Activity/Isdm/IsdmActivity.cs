@@ -70,9 +70,9 @@ namespace WELDAVIK.DataModel.Old.V2_38.Activity.Activity.Isdm
             return new[]
             {
                 new NavigationRule(
-                    childItemsTypeReference: typeof(IsdmActivityAttachment),
-                    linkPropertyName: nameof(IsdmActivityAttachment.IsdmActivityId),
-                    reverse: true)
+                    navigationType: typeof(IsdmActivityAttachment),
+                    navigationPropertyName: nameof(IsdmActivityAttachment.IsdmActivityId),
+                    isCollection: true)
             };
         }
 
@@ -83,9 +83,9 @@ namespace WELDAVIK.DataModel.Old.V2_38.Activity.Activity.Isdm
             return new[]
             {
                 new NavigationRule(
-                    childItemsTypeReference: typeof(IsdmActivityHeader),
-                    linkPropertyName: nameof(IsdmActivityHeader.IsdmActivityId),
-                    reverse: false)
+                    navigationType: typeof(IsdmActivityHeader),
+                    navigationPropertyName: nameof(IsdmActivityHeader.IsdmActivityId),
+                    isCollection: false)
             };
         }
     }

@@ -26,7 +26,7 @@ namespace WELDAVIK.DataModel.Old.V2_38.Activity.Activity.Isdm
         /// <summary>
         /// This key fills the IsdmDocuments collection of the owning IsdmActivity.
         /// </summary>
-        [Relationship(nameOfEntity: nameof(IsdmActivity), nameOfCollection: nameof(IsdmActivity.IsdmDocuments))]
+        [Relationship(relatesTo: nameof(IsdmActivity), property: nameof(IsdmActivity.IsdmDocuments))]
         [ExportIgnore]
         [CompareIgnore]
         public string IsdmActivityId { get; set; }
@@ -54,10 +54,10 @@ namespace WELDAVIK.DataModel.Old.V2_38.Activity.Activity.Isdm
             return new[]
             {
                 new NavigationRule(
-                    childItemsTypeReference: typeof(IsdmActivity),
-                    linkPropertyName: nameof(IsdmActivityId),
-                    childCollectionReference: typeof(IsdmActivityAttachment),
-                    reverse: true)
+                    navigationType: typeof(IsdmActivity),
+                    navigationPropertyName: nameof(IsdmActivityId),
+                    navigationPropertyType: typeof(IsdmActivityAttachment),
+                    isCollection: true)
             };
         }
     }

@@ -27,10 +27,10 @@ namespace WELDAVIK.DataModel.Old.V2_38.Activity.Activity.Isdm
             return new List<NavigationRule>()
             {
                 new NavigationRule(
-                    childItemsTypeReference: typeof(IsdmActivity),
-                    linkPropertyName: nameof(IsdmActivityId),
-                    childCollectionReference: typeof(IsdmActivityHeader),
-                    reverse: false)
+                    navigationType: typeof(IsdmActivity),
+                    navigationPropertyName: nameof(IsdmActivityId),
+                    navigationPropertyType: typeof(IsdmActivityHeader),
+                    isCollection: false)
             };
         }
 

@@ -97,5 +97,10 @@ namespace WELDAVIK.DataModel.Old.V2_38.Confirmation.Confirmation.Indm
             };
         }
 
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

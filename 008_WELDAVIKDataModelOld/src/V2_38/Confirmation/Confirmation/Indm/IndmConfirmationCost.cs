@@ -94,7 +94,7 @@ namespace WELDAVIK.DataModel.Old.V2_38.Confirmation.Confirmation.Indm
         /// <summary>
         /// On import, documents replace the local list instead of being merged.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.ReplaceLocal)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmAttachment> IndmDocuments { get; set; } = new List<IndmAttachment>();
 
         public ICollection<NavigationRule> GetChildItems()

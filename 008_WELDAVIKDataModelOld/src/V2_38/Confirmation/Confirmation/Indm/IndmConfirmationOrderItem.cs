@@ -47,7 +47,7 @@ namespace WELDAVIK.DataModel.Old.V2_38.Confirmation.Confirmation.Indm
         /// <summary>
         /// On import the target's attachment list is kept when both sides differ.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.DestinationWins)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmAttachment> IndmDocuments { get; set; } = new List<IndmAttachment>();
 
         [CompareIgnore]

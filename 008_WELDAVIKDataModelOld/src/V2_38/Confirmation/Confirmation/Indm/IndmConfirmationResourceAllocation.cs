@@ -66,24 +66,24 @@ namespace WELDAVIK.DataModel.Old.V2_38.Confirmation.Confirmation.Indm
         /// <summary>
         /// On import, existing actuals in the target are kept over incoming ones.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.DestinationWins)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationObject> IndmActuals { get; set; } = new List<IndmConfirmationObject>();
 
-        [ImportConflictResolution(ConflictResolutionType.DestinationWins)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationCost> IndmCosts { get; set; } = new List<IndmConfirmationCost>();
 
         /// <summary>
         /// Checklist conflicts are settled by the collection manager instead of target-wins.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.ManageCollectionWins)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationChecklistItem> IndmChecklist { get; set; } = new List<IndmConfirmationChecklistItem>();
 
         public virtual ICollection<IndmConfirmationServiceCodeItem> IndmServiceCodeList { get; set; } = new List<IndmConfirmationServiceCodeItem>();
 
-        [ImportConflictResolution(ConflictResolutionType.DestinationWins)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationObject> IndmResiduals { get; set; } = new List<IndmConfirmationObject>();
 
-        [ImportConflictResolution(ConflictResolutionType.DestinationWins)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationMaterial> IndmMaterialActuals { get; set; } = new List<IndmConfirmationMaterial>();
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace WELDAVIK.DataModel.Old.V2_38.Confirmation.Confirmation.Indm
         /// </summary>
         public virtual ICollection<IndmConfirmationMaterial> IndmMaterialPlan { get; set; } = new List<IndmConfirmationMaterial>();
 
-        [ImportConflictResolution(ConflictResolutionType.DestinationWins)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmAttachment> IndmDocuments { get; set; } = new List<IndmAttachment>();
 
         [CompareIgnore]

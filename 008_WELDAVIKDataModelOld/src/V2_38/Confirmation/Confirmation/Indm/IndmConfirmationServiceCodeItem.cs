@@ -70,10 +70,10 @@ namespace WELDAVIK.DataModel.Old.V2_38.Confirmation.Confirmation.Indm
             {
                 new NavigationRule(typeof(Isdm.Project.IsdmConfirmationProjectResourceAllocation),
                     nameof(IndmConfirmationResourceAllocationId), typeof(IndmConfirmationServiceCodeItem),
-                    allowNull: true),
+                    isCollection: true),
                 new NavigationRule(typeof(Isdm.Service.IsdmConfirmationServiceResourceAllocation),
                     nameof(IndmConfirmationResourceAllocationId), typeof(IndmConfirmationServiceCodeItem),
-                    allowNull: true)
+                    isCollection: true)
             };
         }
     }

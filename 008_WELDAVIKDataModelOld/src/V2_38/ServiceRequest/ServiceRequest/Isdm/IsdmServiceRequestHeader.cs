@@ -41,6 +41,6 @@ public class IsdmServiceRequestHeader : IndmServiceRequestHeader, IExportReferen
     /// </summary>
     public bool CanExport()
     {
-        return IsdmServiceRequest != null && IsdmServiceRequest?.IndmStatus != IndmServiceRequestStatus.Preparation;
+        return IsdmServiceRequest != null && IsdmServiceRequest?.IndmStatus != IndmServiceRequestStatus.Created;
     }
 }

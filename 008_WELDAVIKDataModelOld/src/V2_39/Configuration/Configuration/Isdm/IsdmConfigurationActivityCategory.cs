@@ -19,7 +19,7 @@ public class IsdmConfigurationActivityCategory : Indm.IndmConfigurationActivityC
     /// nameof keeps this link in step with the header class and its collection. Renaming either one
     /// without the other fails to compile.
     /// </summary>
-    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationActivityCategories))]
+    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationActivityCategories))]
     [CompareIgnore]
     [ExportIgnore(true)]
     public string IsdmConfigurationHeaderId { get; set; }

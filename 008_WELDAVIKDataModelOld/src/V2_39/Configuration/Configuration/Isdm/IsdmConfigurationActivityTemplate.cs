@@ -44,7 +44,7 @@ public class IsdmConfigurationActivityTemplate : Indm.IndmConfigurationActivityT
     /// <summary>
     /// nameof ties this to the header's IsdmConfigurationActivityTemplates list.
     /// </summary>
-    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationActivityTemplates))]
+    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationActivityTemplates))]
     [CompareIgnore]
     [ExportIgnore(true)]
     public string IsdmConfigurationHeaderId { get; set; }

@@ -16,7 +16,7 @@ public class IsdmConfigurationBillingType : Indm.IndmConfigurationBillingType
     /// <summary>
     /// nameof keeps the link target and the inverse collection name checked at compile time.
     /// </summary>
-    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationBillingTypes))]
+    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationBillingTypes))]
     [CompareIgnore]
     [ExportIgnore(true)]
     public string IsdmConfigurationHeaderId { get; set; }

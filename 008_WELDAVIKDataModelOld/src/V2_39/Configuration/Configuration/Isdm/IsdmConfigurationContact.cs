@@ -16,7 +16,7 @@ public class IsdmConfigurationContact : Indm.IndmConfigurationContact
     /// <summary>
     /// nameof keeps the link target and the inverse collection name checked at compile time.
     /// </summary>
-    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationContacts))]
+    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationContacts))]
     [CompareIgnore]
     [ExportIgnore(true)]
     public string IsdmConfigurationHeaderId { get; set; }

@@ -16,7 +16,7 @@ public class IsdmConfigurationCostType : Indm.IndmConfigurationCostType
     /// <summary>
     /// nameof keeps the link target and the inverse collection name checked at compile time.
     /// </summary>
-    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationCostTypes))]
+    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationCostTypes))]
     [CompareIgnore]
     [ExportIgnore(true)]
     public string IsdmConfigurationHeaderId { get; set; }

@@ -16,7 +16,7 @@ public class IsdmConfigurationCurrency : Indm.IndmConfigurationCurrency
     /// <summary>
     /// nameof keeps the link target and the inverse collection name checked at compile time.
     /// </summary>
-    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationCurrencies))]
+    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationCurrencies))]
     [CompareIgnore]
     [ExportIgnore(true)]
     public string IsdmConfigurationHeaderId { get; set; }

@@ -16,7 +16,7 @@ public class IsdmConfigurationEmployeeResource : Indm.IndmConfigurationEmployeeR
     /// <summary>
     /// nameof keeps the link target and the inverse collection name checked at compile time.
     /// </summary>
-    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationEmployeeResources))]
+    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationEmployeeResources))]
     [CompareIgnore]
     [ExportIgnore(true)]
     public string IsdmConfigurationHeaderId { get; set; }

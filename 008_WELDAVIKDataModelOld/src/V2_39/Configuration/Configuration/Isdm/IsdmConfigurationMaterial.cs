@@ -18,7 +18,7 @@ public class IsdmConfigurationMaterial : Indm.IndmConfigurationMaterial
     /// <summary>
     /// nameof ties this to the header's IsdmConfigurationMaterials list.
     /// </summary>
-    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationMaterials))]
+    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationMaterials))]
     [CompareIgnore]
     [ExportIgnore(true)]
     public string IsdmConfigurationHeaderId { get; set; }

@@ -15,7 +15,7 @@ public class IsdmConfigurationMaterialAllocation : Indm.IndmConfigurationMateria
     /// <summary>
     /// The link points at the material, not the header, and names the material's allocation list.
     /// </summary>
-    [Relationship(nameof(IsdmConfigurationMaterial), nameof(IsdmConfigurationMaterialAllocations))]
+    [Relationship(nameof(IsdmConfigurationMaterial), nameof(IsdmConfigurationMaterial.IsdmConfigurationMaterialAllocations))]
     [CompareIgnore]
     [ExportIgnore(true)]
     public string IsdmConfigurationMaterialId { get; set; }

@@ -17,7 +17,7 @@ public class IsdmConfigurationStatus : Indm.IndmConfigurationStatus
     /// <summary>
     /// nameof ties this to the header's IsdmConfigurationStatuses list.
     /// </summary>
-    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationStatuses))]
+    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationStatuses))]
     [CompareIgnore]
     [ExportIgnore(true)]
     public string IsdmConfigurationHeaderId { get; set; }

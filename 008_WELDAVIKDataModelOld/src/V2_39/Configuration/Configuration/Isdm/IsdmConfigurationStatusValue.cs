@@ -14,7 +14,7 @@ public class IsdmConfigurationStatusValue : Indm.IndmConfigurationStatusValue
     /// <summary>
     /// The link points at the status, not the header, and names the status's value list.
     /// </summary>
-    [Relationship(nameof(IsdmConfigurationStatus), nameof(IsdmConfigurationStatusValues))]
+    [Relationship(nameof(IsdmConfigurationStatus), nameof(IsdmConfigurationStatus.IsdmConfigurationStatusValues))]
     [CompareIgnore]
     [ExportIgnore(true)]
     public string IsdmConfigurationStatusId { get; set; }

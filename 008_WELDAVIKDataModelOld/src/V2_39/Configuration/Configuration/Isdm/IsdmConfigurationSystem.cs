@@ -17,7 +17,7 @@ public class IsdmConfigurationSystem : Indm.IndmConfigurationSystem
     /// <summary>
     /// nameof ties this to the header's IsdmConfigurationSystems list.
     /// </summary>
-    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationSystems))]
+    [Relationship(nameof(IsdmConfigurationHeader), nameof(IsdmConfigurationHeader.IsdmConfigurationSystems))]
     [CompareIgnore]
     [ExportIgnore(true)]
     public string IsdmConfigurationHeaderId { get; set; }

@@ -69,7 +69,7 @@ namespace WELDAVIK.DataModel.Old.V2_39.Confirmation.Confirmation.Indm
 
         public ICollection<IndmConfirmationChecklistPickList> IndmPicklistItems { get; set; } = new List<IndmConfirmationChecklistPickList>();
 
-        [ImportConflictResolution]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmAttachment> IndmDocuments { get; set; } = new List<IndmAttachment>();
 
         /// <summary>

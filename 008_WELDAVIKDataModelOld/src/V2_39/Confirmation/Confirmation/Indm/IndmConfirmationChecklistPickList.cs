@@ -82,5 +82,11 @@ namespace WELDAVIK.DataModel.Old.V2_39.Confirmation.Confirmation.Indm
         {
             new NavigationRule(typeof(IndmConfirmationChecklistItem), "IndmConfirmationChecklistItemId", typeof(IndmConfirmationChecklistPickList), true)
         };
+
+        public bool IndmInValidRecord { get; set; }
+        public string GedmClientIdExternal { get; set; }
+        public string GedmClientTenantIdExternal { get; set; }
+        public string GedmClientIdInternal { get; set; }
+        public string GedmClientTenantIdInternal { get; set; }
     }
 }

@@ -93,7 +93,7 @@ namespace WELDAVIK.DataModel.Old.V2_39.Confirmation.Confirmation.Indm
         [Reference(typeof(IsdmConfigurationCostType))]
         public string IndmConfigurationCostTypeId { get; set; }
 
-        [ImportConflictResolution]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmAttachment> IndmDocuments { get; set; } = new List<IndmAttachment>();
 
         public ICollection<NavigationRule> GetChildItems() => new NavigationRule[]

@@ -20,7 +20,7 @@ namespace WELDAVIK.DataModel.Old.V2_39.Confirmation.Confirmation.Indm
         /// <summary>
         /// Attachment Nested object
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.AddOnlyNew)]
+        [ImportConflictResolution(ConflictResolutionType.Insert)]
         public virtual ICollection<IndmAttachment> IndmDocuments { get; set; } = new List<IndmAttachment>();
 
         /// <summary>

@@ -22,19 +22,19 @@ namespace WELDAVIK.DataModel.Old.V2_39.Confirmation.Confirmation.Indm
         /// <summary>
         /// Actual confirmations
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.AddOnlyNew)]
+        [ImportConflictResolution(ConflictResolutionType.Insert)]
         public virtual ICollection<IndmConfirmationObject> IndmActuals { get; set; } = new List<IndmConfirmationObject>();
 
         /// <summary>
         /// Costs of IndmConfirmationResourceAllocation
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.AddOnlyNew)]
+        [ImportConflictResolution(ConflictResolutionType.Insert)]
         public virtual ICollection<IndmConfirmationCost> IndmCosts { get; set; } = new List<IndmConfirmationCost>();
 
         /// <summary>
         /// Checklist
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.SoftMergeAdd)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public virtual ICollection<IndmConfirmationChecklistItem> IndmChecklist { get; set; } = new List<IndmConfirmationChecklistItem>();
 
         /// <summary>
@@ -45,13 +45,13 @@ namespace WELDAVIK.DataModel.Old.V2_39.Confirmation.Confirmation.Indm
         /// <summary>
         /// Residual Potvrzení
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.AddOnlyNew)]
+        [ImportConflictResolution(ConflictResolutionType.Insert)]
         public virtual ICollection<IndmConfirmationObject> IndmResiduals { get; set; } = new List<IndmConfirmationObject>();
 
         /// <summary>
         /// Collection of actual materials
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.AddOnlyNew)]
+        [ImportConflictResolution(ConflictResolutionType.Insert)]
         public virtual ICollection<IndmConfirmationMaterial> IndmMaterialActuals { get; set; } = new List<IndmConfirmationMaterial>();
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace WELDAVIK.DataModel.Old.V2_39.Confirmation.Confirmation.Indm
         /// <summary>
         /// Collection of attachments
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.AddOnlyNew)]
+        [ImportConflictResolution(ConflictResolutionType.Insert)]
         public virtual ICollection<IndmAttachment> IndmDocuments { get; set; } = new List<IndmAttachment>();
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace WELDAVIK.DataModel.Old.V2_39.ServiceRequest.ServiceRequest.Isdm
         public bool CanExport()
         {
             // Exports once the request is no longer InProgress; a missing request never exports.
-            return IsdmServiceRequest != null && IsdmServiceRequest?.IndmStatus != Enums.IndmServiceRequestStatus.InProgress;
+            return IsdmServiceRequest != null && IsdmServiceRequest?.IndmStatus != Enums.ServiceRequest.IndmServiceRequestStatus.Created;
         }
 
         #endregion Navigation Rules

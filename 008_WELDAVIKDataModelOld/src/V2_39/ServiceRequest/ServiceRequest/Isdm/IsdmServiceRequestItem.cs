@@ -30,16 +30,16 @@ namespace WELDAVIK.DataModel.Old.V2_39.ServiceRequest.ServiceRequest.Isdm
         /// These id fields are left out of export references and comparison, so two items that
         /// differ only in these ids compare as equal.
         /// </summary>
-        [ExportIgnore(ignoreReference: true)]
+        [ExportIgnore(ignore: true)]
         [CompareIgnore]
         public string IsdmMaterialId { get; set; }
 
-        [ExportIgnore(ignoreReference: true)]
+        [ExportIgnore(ignore: true)]
         [CompareIgnore]
         public string IsdmVolumeUnitId { get; set; }
 
         #region Relationship
-        [ExportIgnore(ignoreReference: true)]
+        [ExportIgnore(ignore: true)]
         [CompareIgnore]
         [Relationship(nameof(IsdmServiceRequest), nameof(IsdmServiceRequest.IsdmItems))]
         public string IsdmServiceRequestId { get; set; }
@@ -47,7 +47,7 @@ namespace WELDAVIK.DataModel.Old.V2_39.ServiceRequest.ServiceRequest.Isdm
         [JsonIgnore]
         [CompareIgnore]
         [NavigationIgnore(true)]
-        [ExportIgnore(ignoreReference: true)]
+        [ExportIgnore(ignore: true)]
         public IsdmServiceRequest IsdmServiceRequest { get; set; }
 
         /// <summary>

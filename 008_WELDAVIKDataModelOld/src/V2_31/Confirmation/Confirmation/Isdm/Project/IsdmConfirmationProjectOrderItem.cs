@@ -36,7 +36,7 @@ namespace WELDAVIK.DataModel.Old.V2_31.Confirmation.Confirmation.Isdm.Project
         /// <summary>
         /// On import, values of existing allocations here are ignored on conflict.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.ValuesIgnore)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public ICollection<IsdmConfirmationProjectResourceAllocation> IsdmResourceAllocationsProject { get; set; } = new List<IsdmConfirmationProjectResourceAllocation>();
 
         public DateTimeOffset? IsdmTaskEnd { get; set; }

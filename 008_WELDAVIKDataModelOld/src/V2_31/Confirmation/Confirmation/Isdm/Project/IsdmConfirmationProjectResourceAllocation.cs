@@ -31,12 +31,12 @@ namespace WELDAVIK.DataModel.Old.V2_31.Confirmation.Confirmation.Isdm.Project
         {
             return new NavigationRule[]
             {
-                new NavigationRule(typeof(IndmConfirmationObject), nameof(IndmConfirmationResourceAllocation.IndmActualResourceAllocationId), true),
-                new NavigationRule(typeof(IndmConfirmationCost), nameof(IndmConfirmationResourceAllocation.IndmConfirmationResourceAllocationId), true),
+                new NavigationRule(typeof(IndmConfirmationObject), nameof(IndmConfirmationObject.IndmActualResourceAllocationId), true),
+                new NavigationRule(typeof(IndmConfirmationCost), nameof(IndmConfirmationCost.IndmConfirmationResourceAllocationId), true),
                 new NavigationRule(typeof(IndmConfirmationChecklistItem), nameof(IndmConfirmationChecklistItem.IndmActualResourceAllocationId), true),
                 new NavigationRule(typeof(IndmConfirmationMaterial), nameof(IndmConfirmationMaterial.IndmActualResourceAllocationId), true),
                 new NavigationRule(typeof(IndmConfirmationMaterial), nameof(IndmConfirmationMaterial.IndmPlanResourceAllocationId), true),
-                new NavigationRule(typeof(IndmConfirmationObject), nameof(IndmConfirmationResourceAllocation.IndmResidualResourceAllocationId), true),
+                new NavigationRule(typeof(IndmConfirmationObject), nameof(IndmConfirmationObject.IndmResidualResourceAllocationId), true),
                 new NavigationRule(typeof(IndmConfirmationObject), nameof(IndmConfirmationResourceAllocation.IndmPlanId), typeof(IndmConfirmationResourceAllocation), false),
                 new NavigationRule(typeof(IndmConfirmationServiceCodeItem), nameof(IndmConfirmationServiceCodeItem.IndmConfirmationResourceAllocationId),true),
                 new NavigationRule(typeof(IndmAttachment), nameof(IndmAttachment.IndmConfirmationResourceAllocationId), true)

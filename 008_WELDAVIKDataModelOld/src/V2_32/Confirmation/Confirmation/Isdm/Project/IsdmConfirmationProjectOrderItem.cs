@@ -50,7 +50,7 @@ namespace WELDAVIK.DataModel.Old.V2_32.Confirmation.Confirmation.Isdm.Project
         /// On import this allocation collection uses SectionOverwrite conflict resolution; the
         /// service item declares none for its allocations.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.SectionOverwrite)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public ICollection<IsdmConfirmationProjectResourceAllocation> IsdmResourceAllocationsProject { get; set; } = new List<IsdmConfirmationProjectResourceAllocation>();
 
 

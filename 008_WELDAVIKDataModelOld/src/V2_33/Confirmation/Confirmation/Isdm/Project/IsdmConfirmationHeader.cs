@@ -29,15 +29,15 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Isdm.Project
             return new List<NavigationRule>
             {
                 new NavigationRule(
-                child: typeof(IsdmConfirmationProjectOrder),
-                matchingKey: nameof(IsdmConfirmationProjectOrderId),
-                parent: typeof(IsdmConfirmationHeader),
-                matchChildKeyByPrent: false),
+                navigationType: typeof(IsdmConfirmationProjectOrder),
+                navigationPropertyName: nameof(IsdmConfirmationProjectOrderId),
+                navigationPropertyType: typeof(IsdmConfirmationHeader),
+                isCollection: false),
                 new NavigationRule(
-                child: typeof(IsdmConfirmationServiceOrder),
-                matchingKey: nameof(IsdmConfirmationServiceOrderId),
-                parent: typeof(IsdmConfirmationHeader),
-                matchChildKeyByPrent: false)
+                navigationType: typeof(IsdmConfirmationServiceOrder),
+                navigationPropertyName: nameof(IsdmConfirmationServiceOrderId),
+                navigationPropertyType: typeof(IsdmConfirmationHeader),
+                isCollection: false)
             };
         }
 

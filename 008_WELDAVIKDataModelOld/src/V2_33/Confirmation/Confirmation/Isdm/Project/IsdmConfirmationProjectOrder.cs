@@ -28,9 +28,9 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Isdm.Project
         {
             return new List<NavigationRule>{
             new NavigationRule(
-                child: typeof(IsdmConfirmationProjectOrderItem),
-                matchingKey: nameof(IsdmConfirmationProjectOrderId),
-                matchChildKeyByPrent: true)};
+                navigationType: typeof(IsdmConfirmationProjectOrderItem),
+                navigationPropertyName: nameof(IsdmConfirmationProjectOrderItem.IsdmConfirmationProjectOrderId),
+                isCollection: true)};
         }
 
         /// <summary>
@@ -41,9 +41,9 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Isdm.Project
             return new[]
             {
             new NavigationRule(
-                child: typeof(IsdmConfirmationHeader),
-                matchingKey: nameof(IsdmConfirmationProjectOrderId),
-                matchChildKeyByPrent: false)
+                navigationType: typeof(IsdmConfirmationHeader),
+                navigationPropertyName: nameof(IsdmConfirmationHeader.IsdmConfirmationProjectOrderId),
+                isCollection: false)
             };
         }
 

@@ -31,7 +31,7 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Isdm.Project
         /// On import a conflicting set of allocations is replaced by the incoming one rather than
         /// merged.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.ALWAYS_KEEP_NEW)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public ICollection<IsdmConfirmationProjectResourceAllocation> IsdmResourceAllocationsProject { get; set; } = new List<IsdmConfirmationProjectResourceAllocation>();
         public DateTimeOffset? IsdmTaskEnd { get; set; }
         public DateTimeOffset? IsdmTaskStart { get; set; }
@@ -59,13 +59,13 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Isdm.Project
             return new List<NavigationRule>
             {
                 new NavigationRule(
-                child: typeof(IsdmConfirmationProjectResourceAllocation),
-                matchingKey: nameof(IsdmConfirmationProjectOrderItemId),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IsdmConfirmationProjectResourceAllocation),
+                navigationPropertyName: nameof(IsdmConfirmationProjectResourceAllocation.IsdmConfirmationProjectOrderItemId),
+                isCollection: true),
                  new NavigationRule(
-                child: typeof(IndmAttachment),
-                matchingKey: nameof(IndmConfirmationOrderItemId),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IndmAttachment),
+                navigationPropertyName: nameof(IndmAttachment.IndmConfirmationOrderItemId),
+                isCollection: true),
             };
         }
 
@@ -74,10 +74,10 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Isdm.Project
             return new[]
             {
                 new NavigationRule(
-                child: typeof(IsdmConfirmationProjectOrder),
-                matchingKey: nameof(IsdmConfirmationProjectOrderId),
-                parent: typeof(IsdmConfirmationProjectOrderItem),
-                matchChildKeyByPrent: true)
+                navigationType: typeof(IsdmConfirmationProjectOrder),
+                navigationPropertyName: nameof(IsdmConfirmationProjectOrderId),
+                navigationPropertyType: typeof(IsdmConfirmationProjectOrderItem),
+                isCollection: true)
             };
         }
     }

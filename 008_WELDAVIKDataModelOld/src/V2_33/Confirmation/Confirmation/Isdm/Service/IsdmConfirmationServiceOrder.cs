@@ -32,9 +32,9 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Isdm.Service
         {
             return new List<NavigationRule>{
             new NavigationRule(
-                child: typeof(IsdmConfirmationServiceOrderItem),
-                matchingKey: nameof(IsdmConfirmationServiceOrderId),
-                matchChildKeyByPrent: true)};
+                navigationType: typeof(IsdmConfirmationServiceOrderItem),
+                navigationPropertyName: nameof(IsdmConfirmationServiceOrderItem.IsdmConfirmationServiceOrderId),
+                isCollection: true)};
         }
 
         /// <summary>
@@ -46,9 +46,9 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Isdm.Service
             return new[]
             {
             new NavigationRule(
-                child: typeof(IsdmConfirmationHeader),
-                matchingKey: nameof(IsdmConfirmationServiceOrderId),
-                matchChildKeyByPrent: false)
+                navigationType: typeof(IsdmConfirmationHeader),
+                navigationPropertyName: nameof(IsdmConfirmationHeader.IsdmConfirmationServiceOrderId),
+                isCollection: false)
             };
         }
     }

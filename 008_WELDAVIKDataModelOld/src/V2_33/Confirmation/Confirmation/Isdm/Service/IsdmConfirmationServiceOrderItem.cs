@@ -44,13 +44,13 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Isdm.Service
             return new List<NavigationRule>
             {
                 new NavigationRule(
-                child: typeof(IsdmConfirmationServiceResourceAllocation),
-                matchingKey: nameof(IsdmConfirmationServiceOrderItemId),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IsdmConfirmationServiceResourceAllocation),
+                navigationPropertyName: nameof(IsdmConfirmationServiceResourceAllocation.IsdmConfirmationServiceOrderItemId),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IndmAttachment),
-                matchingKey: nameof(IndmConfirmationOrderItemId),
-                matchChildKeyByPrent: true)
+                navigationType: typeof(IndmAttachment),
+                navigationPropertyName: nameof(IndmAttachment.IndmConfirmationOrderItemId),
+                isCollection: true)
             };
         }
 
@@ -59,10 +59,10 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Isdm.Service
             return new[]
             {
                 new NavigationRule(
-                child: typeof(IsdmConfirmationServiceOrder),
-                matchingKey: nameof(IsdmConfirmationServiceOrderId),
-                parent: typeof(IsdmConfirmationServiceOrderItem),
-                matchChildKeyByPrent: true)
+                navigationType: typeof(IsdmConfirmationServiceOrder),
+                navigationPropertyName: nameof(IsdmConfirmationServiceOrderId),
+                navigationPropertyType: typeof(IsdmConfirmationServiceOrderItem),
+                isCollection: true)
             };
         }
         public ICollection<IsdmConfirmationServiceResourceAllocation> IsdmResourceAllocationsService { get; set; } = new List<IsdmConfirmationServiceResourceAllocation>();

@@ -42,42 +42,42 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Isdm.Service
             return new[]
             {
                 new NavigationRule(
-                child: typeof(IndmConfirmationObject),
-                matchingKey: nameof(IndmActualResourceAllocationId),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IndmConfirmationObject),
+                navigationPropertyName: nameof(IndmConfirmationObject.IndmActualResourceAllocationId),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IndmConfirmationCost),
-                matchingKey: nameof(IndmConfirmationResourceAllocationId),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IndmConfirmationCost),
+                navigationPropertyName: nameof(IndmConfirmationCost.IndmConfirmationResourceAllocationId),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IndmConfirmationChecklistItem),
-                matchingKey: nameof(IndmActualResourceAllocationId),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IndmConfirmationChecklistItem),
+                navigationPropertyName: nameof(IndmConfirmationChecklistItem.IndmActualResourceAllocationId),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IndmConfirmationMaterial),
-                matchingKey: nameof(IndmActualResourceAllocationId),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IndmConfirmationMaterial),
+                navigationPropertyName: nameof(IndmConfirmationMaterial.IndmActualResourceAllocationId),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IndmConfirmationMaterial),
-                matchingKey: nameof(IndmPlanResourceAllocationId),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IndmConfirmationMaterial),
+                navigationPropertyName: nameof(IndmConfirmationMaterial.IndmPlanResourceAllocationId),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IndmConfirmationObject),
-                matchingKey: nameof(IndmResidualResourceAllocationId),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IndmConfirmationObject),
+                navigationPropertyName: nameof(IndmConfirmationObject.IndmResidualResourceAllocationId),
+                isCollection: true),
                 new NavigationRule(
-                child: typeof(IndmConfirmationObject),
-                parent: typeof(IndmConfirmationResourceAllocation),
-                matchingKey: nameof(IndmPlanId),
-                matchChildKeyByPrent: false),
+                navigationType: typeof(IndmConfirmationObject),
+                navigationPropertyType: typeof(IndmConfirmationResourceAllocation),
+                navigationPropertyName: nameof(IndmPlanId),
+                isCollection: false),
                             new NavigationRule(
-                child: typeof(IndmConfirmationServiceCodeItem),
-                matchingKey: nameof(IndmConfirmationResourceAllocationId),
-                matchChildKeyByPrent: true),
+                navigationType: typeof(IndmConfirmationServiceCodeItem),
+                navigationPropertyName: nameof(IndmConfirmationServiceCodeItem.IndmConfirmationResourceAllocationId),
+                isCollection: true),
                                             new NavigationRule(
-                child: typeof(IndmAttachment),
-                matchingKey: nameof(IndmConfirmationResourceAllocationId),
-                matchChildKeyByPrent: true)
+                navigationType: typeof(IndmAttachment),
+                navigationPropertyName: nameof(IndmAttachment.IndmConfirmationResourceAllocationId),
+                isCollection: true)
 
             };
         }
@@ -90,10 +90,10 @@ namespace WELDAVIK.DataModel.Old.V2_33.Confirmation.Confirmation.Isdm.Service
             return new[]
             {
                 new NavigationRule(
-                child: typeof(IsdmConfirmationServiceOrderItem),
-                matchingKey: nameof(IsdmConfirmationServiceOrderItemId),
-                parent: typeof(IsdmConfirmationServiceResourceAllocation),
-                matchChildKeyByPrent: true)
+                navigationType: typeof(IsdmConfirmationServiceOrderItem),
+                navigationPropertyName: nameof(IsdmConfirmationServiceOrderItemId),
+                navigationPropertyType: typeof(IsdmConfirmationServiceResourceAllocation),
+                isCollection: true)
             };
         }
     }

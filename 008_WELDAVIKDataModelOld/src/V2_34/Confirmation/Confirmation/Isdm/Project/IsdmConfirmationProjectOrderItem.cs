@@ -46,7 +46,7 @@ namespace WELDAVIK.DataModel.Old.V2_34.Confirmation.Confirmation.Isdm.Project
         /// <summary>
         /// Project resource allocation
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.Merge)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public ICollection<IsdmConfirmationProjectResourceAllocation> IsdmResourceAllocationsProject { get; set; } = new List<IsdmConfirmationProjectResourceAllocation>();
 
         /// <summary>

@@ -56,7 +56,7 @@ namespace WELDAVIK.DataModel.Old.V2_35.Confirmation.Confirmation.Isdm.Project
         /// <summary>
         /// Распределения ресурсов по проекту.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.Preserve)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public System.Collections.Generic.ICollection<IsdmConfirmationProjectResourceAllocation> IsdmResourceAllocationsProject { get; set; } = new System.Collections.Generic.List<IsdmConfirmationProjectResourceAllocation>();
 
         /// <inheritdoc />

@@ -19,7 +19,7 @@ namespace WELDAVIK.DataModel.Old.V2_36.Confirmation.Confirmation.Isdm.Project
 		/// Unlike the service side, imports merge this list on conflict instead of handling it the
 		/// default way. Removing the attribute changes how existing allocations survive an import.
 		/// </summary>
-		[ImportConflictResolution(ConflictResolutionType.Merge)]
+		[ImportConflictResolution(ConflictResolutionType.Update)]
         public ICollection<IsdmConfirmationProjectResourceAllocation> IsdmResourceAllocationsProject { get; set; } = new List<IsdmConfirmationProjectResourceAllocation>();
 
         /// <summary>

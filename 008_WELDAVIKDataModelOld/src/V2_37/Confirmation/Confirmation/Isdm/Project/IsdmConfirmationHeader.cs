@@ -11,7 +11,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Project
     /// Root of the confirmation tree: it has no parent and points to at most one project order and
     /// one service order by id.
     /// </summary>
-    [Schema(SCHEMAS.Confirmation)]
+    [Schema(GedmSchemaName.Confirmation)]
     [CreateUpdate]
     [Header]
     public class IsdmConfirmationHeader : GedmProcess, IExportReferenceHeader

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 
 namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Project
 {
-    [Schema(SCHEMAS.Confirmation)]
+    [Schema(GedmSchemaName.Confirmation)]
     [CreateUpdate]
     public class IsdmConfirmationProjectOrder : IndmConfirmationOrder, IExportReference, INavigationRules
     {

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Project
 {
-    [Schema(SCHEMAS.Confirmation)]
+    [Schema(GedmSchemaName.Confirmation)]
     [CreateUpdate]
     public class IsdmConfirmationProjectOrderItem : IndmConfirmationOrderItem, IExportReference, INavigationRules
     {
@@ -43,7 +43,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Project
         /// On import, conflicting allocations are deleted and created again, not merged; the
         /// service item has no such rule.
         /// </summary>
-        [ImportConflictResolution(ConflictResolutionType.DELETE_CREATE)]
+        [ImportConflictResolution(ConflictResolutionType.Update)]
         public ICollection<IsdmConfirmationProjectResourceAllocation> IsdmResourceAllocationsProject { get; set; } = new List<IsdmConfirmationProjectResourceAllocation>();
         public ICollection<NavigationRule> GetChildItems()
         {
@@ -56,7 +56,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Project
 
         public ICollection<NavigationRule> GetParent()
         {
-            return new NavigationRule[] { new NavigationRule(typeof(IsdmConfirmationProjectOrder), nameof(IsdmConfirmationProjectOrderId), typeof(IsdmConfirmationProjectOrderItem), isDirectParent: true) };
+            return new NavigationRule[] { new NavigationRule(typeof(IsdmConfirmationProjectOrder), nameof(IsdmConfirmationProjectOrderId), typeof(IsdmConfirmationProjectOrderItem), isCollection: true) };
         }
     }
 }

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Service
 {
-    [Schema(SCHEMAS.Confirmation)]
+    [Schema(GedmSchemaName.Confirmation)]
     [CreateUpdate]
     public class IsdmConfirmationServiceOrder : IndmConfirmationOrder, IExportReference, INavigationRules
     {

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Service
 {
-    [Schema(SCHEMAS.Confirmation)]
+    [Schema(GedmSchemaName.Confirmation)]
     [CreateUpdate]
     public class IsdmConfirmationServiceOrderItem : IndmConfirmationOrderItem, IExportReference, INavigationRules
     {
@@ -46,7 +46,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Service
 
         public ICollection<NavigationRule> GetParent()
         {
-            return new NavigationRule[] { new NavigationRule(typeof(IsdmConfirmationServiceOrder), nameof(IsdmConfirmationServiceOrderId), typeof(IsdmConfirmationServiceOrderItem), isDirectParent: true) };
+            return new NavigationRule[] { new NavigationRule(typeof(IsdmConfirmationServiceOrder), nameof(IsdmConfirmationServiceOrderId), typeof(IsdmConfirmationServiceOrderItem), isCollection: true) };
         }
     }
 }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Service
 {
-    [Schema(SCHEMAS.Confirmation)]
+    [Schema(GedmSchemaName.Confirmation)]
     [CreateUpdate]
     public class IsdmConfirmationServiceResourceAllocation : IndmConfirmationResourceAllocation, IExportReference, INavigationRules
     {
@@ -43,7 +43,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Service
                 new NavigationRule(typeof(IndmConfirmationMaterial),nameof(IndmConfirmationMaterial.IndmActualResourceAllocationId), true),
                 new NavigationRule(typeof(IndmConfirmationMaterial),nameof(IndmConfirmationMaterial.IndmPlanResourceAllocationId), true),
                 new NavigationRule(typeof(IndmConfirmationObject),nameof(IndmConfirmationObject.IndmResidualResourceAllocationId), true),
-                new NavigationRule(typeof(IndmConfirmationObject),nameof(IndmConfirmationObject.IndmPlanId),typeof(IndmConfirmationResourceAllocation),isDirectParent:false),
+                new NavigationRule(typeof(IndmConfirmationObject),nameof(IndmConfirmationResourceAllocation.IndmPlanId),typeof(IndmConfirmationResourceAllocation),isCollection:false),
                 new NavigationRule(typeof(IndmConfirmationServiceCodeItem), nameof(IndmConfirmationServiceCodeItem.IndmConfirmationResourceAllocationId), true),
                 new NavigationRule(typeof(IndmAttachment),nameof(IndmAttachment.IndmConfirmationResourceAllocationId), true),
             };
@@ -51,7 +51,7 @@ namespace WELDAVIK.DataModel.Old.V2_37.Confirmation.Confirmation.Isdm.Service
 
         public ICollection<NavigationRule> GetParent()
         {
-            return new NavigationRule[] { new NavigationRule(typeof(IsdmConfirmationServiceOrderItem),nameof(IsdmConfirmationServiceOrderItemId),typeof(IsdmConfirmationServiceResourceAllocation),isDirectParent:true) };
+            return new NavigationRule[] { new NavigationRule(typeof(IsdmConfirmationServiceOrderItem),nameof(IsdmConfirmationServiceOrderItemId),typeof(IsdmConfirmationServiceResourceAllocation),isCollection:true) };
         }
     }
 }

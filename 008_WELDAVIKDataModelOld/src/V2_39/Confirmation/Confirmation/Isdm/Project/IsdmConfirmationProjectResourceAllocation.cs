@@ -49,7 +49,7 @@ namespace WELDAVIK.DataModel.Old.V2_39.Confirmation.Confirmation.Isdm.Project
                 new NavigationRule(typeof(IndmConfirmationMaterial), "IndmActualResourceAllocationId", true),
                 new NavigationRule(typeof(IndmConfirmationMaterial), "IndmPlanResourceAllocationId", true),
                 new NavigationRule(typeof(IndmConfirmationObject), "IndmResidualResourceAllocationId", true),
-                new NavigationRule(typeof(IndmConfirmationObject), nameof(IndmConfirmationObject.IndmPlanId), typeof(IndmConfirmationResourceAllocation)),
+                new NavigationRule(typeof(IndmConfirmationObject), nameof(IndmConfirmationResourceAllocation.IndmPlanId), typeof(IndmConfirmationResourceAllocation)),
                 new NavigationRule(typeof(IndmConfirmationServiceCodeItem), "IndmConfirmationResourceAllocationId", true),
                 new NavigationRule(typeof(IndmAttachment), "IndmConfirmationResourceAllocationId", true),
               };

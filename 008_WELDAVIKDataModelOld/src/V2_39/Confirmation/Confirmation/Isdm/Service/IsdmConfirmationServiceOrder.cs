@@ -32,7 +32,7 @@ namespace WELDAVIK.DataModel.Old.V2_39.Confirmation.Confirmation.Isdm.Service
         /// Holds the id of the referenced IsdmConfigurationSystem; it is left out of export
         /// references and comparison.
         /// </summary>
-        [ExportIgnore(ignoreReference: true)]
+        [ExportIgnore(ignore: true)]
         [CompareIgnore]
         [Reference(typeof(IsdmConfigurationSystem))]
         public string IsdmServiceSystemId { get; set; }

@@ -15,7 +15,7 @@ namespace WELDAVIK.DataModel.Old.V2_39.Confirmation.Confirmation.Isdm.Service
     {
         #region Relationship
 
-        [ExportIgnore(ignoreReference: true)]
+        [ExportIgnore(ignore: true)]
         [CompareIgnore]
         [Relationship(nameof(IsdmConfirmationServiceOrder), nameof(IsdmConfirmationServiceOrder.IsdmOrderItemsService))]
         public string IsdmConfirmationServiceOrderId { get; set; }
@@ -27,7 +27,7 @@ namespace WELDAVIK.DataModel.Old.V2_39.Confirmation.Confirmation.Isdm.Service
         [JsonIgnore]
         [CompareIgnore]
         [NavigationIgnore(true)]
-        [ExportIgnore(ignoreReference: true)]
+        [ExportIgnore(ignore: true)]
         public IsdmConfirmationServiceOrder IsdmConfirmationServiceOrder { get; set; }
 
         /// <summary>
