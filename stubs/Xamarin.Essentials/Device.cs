@@ -1,0 +1,110 @@
+// Stand-in for the static device API of Xamarin.Essentials (Preferences, Connectivity, DeviceInfo,
+// AppInfo, FileSystem, MainThread, Email, Permissions); each answers like its Implementation class.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Xamarin.Essentials.Implementation;
+
+namespace Xamarin.Essentials
+{
+    public static class Preferences
+    {
+        private static readonly PreferencesImplementation Implementation = new PreferencesImplementation();
+
+        public static bool Get(string key, bool defaultValue) => Implementation.Get(key, defaultValue);
+
+        public static int Get(string key, int defaultValue) => Implementation.Get(key, defaultValue);
+
+        public static void Set(string key, bool value) => Implementation.Set(key, value);
+
+        public static void Set(string key, int value) => Implementation.Set(key, value);
+    }
+
+    public static class Connectivity
+    {
+        public static IEnumerable<ConnectionProfile> ConnectionProfiles => new ConnectivityImplementation().ConnectionProfiles;
+    }
+
+    public static class DeviceInfo
+    {
+        public static DevicePlatform Platform => new DeviceInfoImplementation().Platform;
+
+        public static Version Version => new DeviceInfoImplementation().Version;
+    }
+
+    public static class AppInfo
+    {
+        public static AppTheme RequestedTheme => new AppInfoImplementation().RequestedTheme;
+    }
+
+    public static class FileSystem
+    {
+        public static string AppDataDirectory => DataFolder.Get("local");
+
+        public static string CacheDirectory => DataFolder.Get("cache");
+    }
+
+    public static class MainThread
+    {
+        /// <summary>
+        /// Hands the action to the UI loop of the platform Xamarin.Forms runs on; before a
+        /// platform is set up there is no other thread to wait for, so it runs at once.
+        /// </summary>
+        public static void BeginInvokeOnMainThread(Action action)
+        {
+            try
+            {
+                _ = Xamarin.Forms.Device.PlatformServices;
+            }
+            catch (InvalidOperationException)
+            {
+                action();
+                return;
+            }
+
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(action);
+        }
+    }
+
+    public static class Email
+    {
+        public static Task ComposeAsync(EmailMessage message) => new EmailImplementation().ComposeAsync(message);
+    }
+
+    public static class Permissions
+    {
+        /// <summary>
+        /// The user of this device allows every permission the app asks for.
+        /// </summary>
+        public abstract class BasePermission
+        {
+            public virtual Task<PermissionStatus> CheckStatusAsync() => Task.FromResult(PermissionStatus.Granted);
+
+            public virtual Task<PermissionStatus> RequestAsync() => Task.FromResult(PermissionStatus.Granted);
+        }
+
+        public class CalendarRead : BasePermission
+        {
+        }
+
+        public class CalendarWrite : BasePermission
+        {
+        }
+
+        public class Camera : BasePermission
+        {
+        }
+
+        public class Media : BasePermission
+        {
+        }
+
+        public class StorageRead : BasePermission
+        {
+        }
+
+        public class StorageWrite : BasePermission
+        {
+        }
+    }
+}
