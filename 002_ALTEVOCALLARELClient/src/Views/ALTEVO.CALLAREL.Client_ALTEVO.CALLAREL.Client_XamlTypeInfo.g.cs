@@ -9,6 +9,9 @@ namespace ALTEVO.CALLAREL.Client.Views
     {
         private sealed partial class du
         {
+            internal object[] parentValues;
+            internal ProtocolTemplateListPage root;
+
             private static global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver CreateNamespaceResolver()
             {
                 var resolver = new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver();

@@ -16,7 +16,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ActivityListPage : ContentPage, IDestructible
     {
         private Grid mainGrid;
@@ -25,9 +24,11 @@ namespace ALTEVO.CALLAREL.Client.Views
         public ActivityListPage()
         {
             InitializeComponent();
+#if MERGED_ALT_ActivityListPage_2
             // The page is registered for view model mapping only while data caching is enabled.
             if (!CoreMethods.DisableDataCaching)
                 ViewModelIdMapper.AddMappaing(this);
+#endif
         }
 
         private void InitializeComponent()
@@ -162,18 +163,9 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// Selecting all items can move the list, so the item that was at the top is scrolled back
         /// to the start.
         /// </summary>
-        private void ListActionBar_SelectAllTapped(object sender, EventArgs e)
-        {
-            AdjustListViewScrollPosition();
-        }
-
-        private void ListActionBar_UnselectAllTapped(object sender, EventArgs e)
-        {
-            AdjustListViewScrollPosition();
-        }
-
         private void AdjustListViewScrollPosition()
         {
+#if MERGED_ALT_ActivityListPage_2
             try
             {
                 // Exceptions thrown inside the queued action surface later on the main thread,
@@ -216,6 +208,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 }
                 ExceptionService.Log(ex, true, null, info);
             }
+#endif
         }
 
     }

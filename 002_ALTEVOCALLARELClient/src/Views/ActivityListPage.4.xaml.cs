@@ -13,7 +13,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// a template factory. Every binding other than the tick's visibility resolves against the
         /// activity that becomes the card's binding context.
         /// </summary>
-        object LoadDataTemplate()
+        object LoadActivityItemTemplate()
         {
             var border = new SfBorder { Style = (Style)GetStaticResource("CardBorderStyle") };
 

@@ -1,4 +1,6 @@
+#if MERGED_ALT_ActualStockListFilterPage_2
 using ALTEVO.CALLAREL.Client.ViewModels.Filters;
+#endif
 using ALTEVO.CALLAREL.Client.Views.CustomControls;
 using Prism.Behaviors;
 using Prism.Navigation;
@@ -9,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ActualStockListFilterPage : ContentPage
     {
         /// <summary>
@@ -21,21 +22,13 @@ namespace ALTEVO.CALLAREL.Client.Views
         {
             InitializeComponent();
 
+#if MERGED_ALT_ActualStockListFilterPage_2
             // Replaces the localized binding set on Title during InitializeComponent with a plain
             // string, so the title no longer follows later changes to the localization binding.
             Title = Localization.Resources.Hdr_Filter;
+#endif
 
             this.SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
-        }
-
-        /// <summary>
-        /// While the switch animates, the whole page is disabled so no other control can be tapped
-        /// mid-transition; input is re-enabled once the state change reports it is no longer
-        /// animating.
-        /// </summary>
-        private void LabeledSwitch_OnStateChanged(object sender, Client.Views.CustomControls.SwitchStateChangedEventArgs e)
-        {
-            mainGrid.IsEnabled = !e.IsAnimating;
         }
 
         private void InitializeComponent()

@@ -16,13 +16,14 @@ namespace ALTEVO.CALLAREL.Client.Views
         [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private Grid mainGrid;
 
-        public ActualStockListFilterPage()
+        /// <summary>
+        /// While the switch animates, the whole page is disabled so no other control can be tapped
+        /// mid-transition; input is re-enabled once the state change reports it is no longer
+        /// animating.
+        /// </summary>
+        private async void LabeledSwitch_OnStateChanged(object sender, Client.Views.CustomControls.SwitchStateChangedEventArgs e)
         {
-            this.InitializeComponent();
-        }
-
-        private async void LabeledSwitch_OnStateChanged(object sender, SwitchStateChangedEventArgs e)
-        {
+            mainGrid.IsEnabled = !e.IsAnimating;
             ActualStockListFilterViewModel vm = BindingContext as ActualStockListFilterViewModel;
 
             if (vm != null)

@@ -10,8 +10,12 @@ namespace ALTEVO.CALLAREL.Client.Views
 {
     public partial class ActualStockListPage:ContentPage,IDestructible
     {
+        /// <summary>
+        /// The view model is attached by Prism through AutowireViewModel in the XAML, not here.
+        /// </summary>
         public ActualStockListPage()
         {
+            // Builds the XAML tree; named elements like StockListView are null before this call.
             InitializeComponent();
         }
 
@@ -42,6 +46,12 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// </summary>
         public void Destroy()
         {
+            // Only a view model that implements IDestructible is destroyed; any other binding
+            // context is left alone.
+            if (BindingContext is IDestructible vm)
+            {
+                vm.Destroy();
+            }
             if (Device.RuntimePlatform == Device.iOS)
             {
                 try

@@ -1,4 +1,5 @@
 using Syncfusion.ListView.XForms;
+using SelectionMode = Syncfusion.ListView.XForms.SelectionMode;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,17 +1,19 @@
 using ALTEVO.CALLAREL.Client.ViewModels;
+#if MERGED_ALT_AssistantListContentView_2
 using DataModel;
 using ALTEVO.CALLAREL.Client.ViewModels.CustomView;
+using ALTEVO.CALLAREL.Client.Controls.Extentions;
+#endif
 using Syncfusion.XForms.EffectsView;
 using Syncfusion.XForms.Border;
 using Xamarin.Forms;
-using ALTEVO.CALLAREL.Client.Controls.Extentions;
 using ALTEVO.CALLAREL.Client.Helpers;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
     public partial class AssistantListContentView : ContentView
     {
-        private sealed partial class ck
+        internal sealed partial class ck
         {
             /// <summary>
             /// Builds one task card per call, so each item gets its own element tree; the card is

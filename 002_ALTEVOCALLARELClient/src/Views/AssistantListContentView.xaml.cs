@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ALTEVO.CALLAREL.Client.ViewModels.Tasks;
 using Syncfusion.ListView.XForms;
 
 namespace ALTEVO.CALLAREL.Client.Views
@@ -18,6 +17,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             // Must run before any named element such as AssistantListView is touched, or it is
             // null.
             InitializeComponent();
+            AssistantListView.ItemTemplate = new DataTemplate(new ck().LoadDataTemplate);
         }
     }
 }

@@ -17,38 +17,11 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssistantTaskListPage : ContentPage, IDestructible
     {
         private AssistantTaskListPage ThisPage;
         private Grid mainGrid;
         private SfListView AssistantTasksListView;
-
-        public void Destroy()
-        {
-            this.ClearBindings();
-            var contentView = this.GetTemplateChild("PART_ContentView") as Syncfusion.SfBusyIndicator.XForms.ContentView;
-            if (contentView != null)
-                contentView.ClearBindings();
-            // Only iOS drops content, bindings, resources and the list view here; other platforms
-            // keep them, so the nulling order must stay: Content and BindingContext first, then
-            // dispose the list.
-            if (Device.RuntimePlatform == Device.iOS)
-            {
-                this.Content = null;
-                this.BindingContext = null;
-                // Disposed and nulled, so nothing may touch AssistantTasksListView after Destroy
-                // on iOS.
-                this.AssistantTasksListView.Dispose();
-                this.AssistantTasksListView = null;
-                this.mainGrid.Children.Clear();
-                this.mainGrid = null;
-                this.Resources.Clear();
-                this.Resources = null;
-                if (this.ToolbarItems != null)
-                    this.ToolbarItems.Clear();
-            }
-        }
 
         private void InitializeComponent()
         {

@@ -4,14 +4,13 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AssistantTaskListPage : ContentPage, IDestructible
     {
         /// <summary>
         /// Builds the group header: a 47-unit row with the expand icon and bold employee name, then
         /// a 1-unit row holding the divider, so each header is 48 units tall.
         /// </summary>
-        private ViewCell CreateGroupHeaderCell()
+        private ViewCell LoadEmployeeGroupHeaderTemplate()
         {
             var expandIcon = new Label
             {

@@ -5,8 +5,18 @@ namespace ALTEVO.CALLAREL.Client.Views {
     
     
     public partial class AssistantTaskListPage : ContentPage, IDestructible {
+
+        private object LoadOrderItemNameGroupHeaderTemplate() {
+            return new GroupHeaderTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
+        }
+
+        private object LoadAssistantTaskItemTemplate() {
+            return new AssistantListContentView.ck().LoadDataTemplate();
+        }
         
         private sealed partial class GroupHeaderTemplate {
+
+            internal object[] parentValues;
             
             /// <summary>
             /// Builds the group header cell in code: a two-row grid with a 47-unit row holding the

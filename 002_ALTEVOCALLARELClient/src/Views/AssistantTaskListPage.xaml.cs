@@ -14,8 +14,12 @@ namespace ALTEVO.CALLAREL.Client.Views
         private readonly PubSubEvent _dataLoadedEvent;
         private SubscriptionToken _dataLoadedToken;
 
+        /// <summary>
+        /// Prism calls Destroy on this page when the user navigates away from it.
+        /// </summary>
         public AssistantTaskListPage(IEventAggregator eventAggregator)
         {
+            // Builds the XAML controls; must run before any named control is used.
             InitializeComponent();
 
             this._ea = eventAggregator ?? throw new ArgumentNullException(nameof(eventAggregator));
@@ -107,6 +111,30 @@ namespace ALTEVO.CALLAREL.Client.Views
             if (this._dataLoadedToken != null)
             {
                 this._dataLoadedEvent.Unsubscribe(this._dataLoadedToken);
+            }
+#if MERGED_ALT_AssistantTaskListPage_2
+            this.ClearBindings();
+            var contentView = this.GetTemplateChild("PART_ContentView") as Syncfusion.SfBusyIndicator.XForms.ContentView;
+            if (contentView != null)
+                contentView.ClearBindings();
+#endif
+            // Only iOS drops content, bindings, resources and the list view here; other platforms
+            // keep them, so the nulling order must stay: Content and BindingContext first, then
+            // dispose the list.
+            if (Device.RuntimePlatform == Device.iOS)
+            {
+                this.Content = null;
+                this.BindingContext = null;
+                // Disposed and nulled, so nothing may touch AssistantTasksListView after Destroy
+                // on iOS.
+                this.AssistantTasksListView.Dispose();
+                this.AssistantTasksListView = null;
+                this.mainGrid.Children.Clear();
+                this.mainGrid = null;
+                this.Resources.Clear();
+                this.Resources = null;
+                if (this.ToolbarItems != null)
+                    this.ToolbarItems.Clear();
             }
         }
     }

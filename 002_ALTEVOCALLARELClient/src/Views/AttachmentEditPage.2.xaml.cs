@@ -14,20 +14,9 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AttachmentEditPage : BaseBackNavigationPage
     {
         private StackLayout TopNavBar;
-
-        /// <summary>
-        /// Builds the whole page in code; the view model is attached by Prism's ViewModelLocator,
-        /// so every binding path here is resolved against that view model rather than against the
-        /// page.
-        /// </summary>
-        public AttachmentEditPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Field order on screen follows the order children are added to pageStack. The note field

@@ -9,6 +9,11 @@ namespace ALTEVO.CALLAREL.Client.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AttachmentEditPage : BaseBackNavigationPage
     {
+        /// <summary>
+        /// Builds the whole page in code; the view model is attached by Prism's ViewModelLocator,
+        /// so every binding path here is resolved against that view model rather than against the
+        /// page.
+        /// </summary>
 		public AttachmentEditPage ()
 		{
 			InitializeComponent ();

@@ -3,7 +3,6 @@ using ALTEVO.CALLAREL.Client.Localization;
 using ALTEVO.CALLAREL.Client.Models;
 
 using ALTEVO.CALLAREL.Client.ViewModels;
-using ALTEVO.CALLAREL.Client.Usercontrols;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

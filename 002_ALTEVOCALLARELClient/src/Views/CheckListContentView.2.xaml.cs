@@ -10,17 +10,11 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CheckListContentView : ContentView, IDestructible
     {
         private Grid mainGrid;
 
         private SfListView CheckListView;
-
-        public CheckListContentView()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// The busy indicator is added last into the same root cell, so it draws over the list.
@@ -69,8 +63,8 @@ namespace ALTEVO.CALLAREL.Client.Views
             itemTappedBehavior.SetBinding(EventToCommandBehavior.CommandProperty, "ItemTappedCommand");
             CheckListView.Behaviors.Add(itemTappedBehavior);
 
-            CheckListView.GroupHeaderTemplate = new DataTemplate(CreateGroupHeaderView);
-            CheckListView.ItemTemplate = new DataTemplate(CreateItemView);
+            CheckListView.GroupHeaderTemplate = CreateGroupHeaderTemplate();
+            CheckListView.ItemTemplate = new DataTemplate(new ItemTemplateLoader { root = this }.LoadDataTemplate);
             mainGrid.Children.Add(CheckListView);
 
             var footerGrid = new Grid

@@ -6,18 +6,12 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class CheckListContentView : ContentView, Prism.Navigation.IDestructible
 	{
 		[JsonIgnore]
 		public ICommand  CancelLastDoneCommand { set; get; }
 		[JsonIgnore]
 		public string CancelUndoText { set; get; }
-
-		public void Destroy()
-		{
-			CancelLastDoneCommand = null;
-		}
 
 		private DataTemplate CreateGroupHeaderTemplate()
 		{

@@ -7,20 +7,12 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CheckListContentView : ContentView, IDestructible
     {
-        public CheckListContentView()
-        {
-            InitializeComponent();
-        }
-
-        public void Destroy()
-        {
-        }
-
         private sealed partial class ItemTemplateLoader
         {
+            internal CheckListContentView root;
+
             /// <summary>
             /// Builds one checklist row as a four-column grid: done marker, text, mandatory icon,
             /// usage-type icon. The rows are content, fields with remark, and a one-unit divider.

@@ -103,6 +103,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             // The token is released first so that no refresh can reach a list that is being torn
             // down.
             _isDoneChangedEvent.Unsubscribe(_isDoneChangedToken);
+            CancelLastDoneCommand = null;
             if(Device.RuntimePlatform == "iOS")
             {
                 // Errors during iOS teardown are swallowed so that closing the page still

@@ -106,6 +106,10 @@ namespace ALTEVO.CALLAREL.Client.Views
             // The token comes from the constructor, so this is the only place the subscription
             // ends.
             _dataLoadedEvent.Unsubscribe(_dataLoadedToken);
+            // Only view models that implement IDestructible get a Destroy call; any other binding
+            // context is just dropped.
+            if (BindingContext is IDestructible destroyableVm)
+                destroyableVm.Destroy();
         }
     }
 }

@@ -1,6 +1,8 @@
 using Xamarin.Forms;
 using Prism.Navigation;
+#if MERGED_ALT_CoworkerListContentView_5
 using ALTEVO.CALLAREL.Client.Services.Interfaces;
+#endif
 using ALTEVO.CALLAREL.Client.ViewModels;
 using ALTEVO.CALLAREL.Client.Helpers;
 using Syncfusion.ListView.XForms;
@@ -127,6 +129,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         }
 
         /// <summary>
+        /// Keys defined on this view override application-wide ones with the same name.
         /// Looks in this view's own resources first and falls back to the application's; the
         /// indexer on Application.Current.Resources throws when the key is found in neither.
         /// </summary>

@@ -1,14 +1,17 @@
+#if MERGED_ALT_CoworkerListContentView_7
 using ALTEVO.CALLAREL.Client.Models.Task;
 using ALTEVO.CALLAREL.Client.Helpers.Behaviors;
 using ALTEVO.CALLAREL.Client.Helpers.Constants;
 using ALTEVO.CALLAREL.Client.Helpers.Events;
-using ALTEVO.CALLAREL.Client.Localization;
 using ALTEVO.CALLAREL.Client.Models.Lookups;
-using ALTEVO.CALLAREL.Client.Resources;
 using ALTEVO.CALLAREL.Client.Services.MessageDialog.Interface;
 using ALTEVO.CALLAREL.Client.Services.Session.Interface;
-using ALTEVO.CALLAREL.Client.ViewModels;
 using ALTEVO.CALLAREL.Client.ViewModels.Task.MyTask;
+using EssentialsPage = ALTEVO.CALLAREL.Client.Views.CustomControls.EssentialsPage;
+#endif
+using ALTEVO.CALLAREL.Client.Localization;
+using ALTEVO.CALLAREL.Client.Resources;
+using ALTEVO.CALLAREL.Client.ViewModels;
 using ALTEVO.CALLAREL.Client.Views.CustomControls;
 using Prism.Events;
 using Prism.Navigation;
@@ -16,7 +19,6 @@ using Prism.Services;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using EssentialsPage = ALTEVO.CALLAREL.Client.Views.CustomControls.EssentialsPage;
 using IDestructible = Prism.Navigation.IDestructible;
 
 namespace ALTEVO.CALLAREL.Client.Views
@@ -141,15 +143,6 @@ namespace ALTEVO.CALLAREL.Client.Views
             return new ViewCell { View = grid };
         }
 
-        /// <summary>
-        /// Keys defined on this view override application-wide ones with the same name.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
-        }
         #endregion
 
     }

@@ -9,6 +9,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.DataSource.Extensions;
 using System.Collections.Generic;
+using Microsoft.AppCenter.Crashes;
+using Xamarin.Essentials;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
@@ -20,6 +22,12 @@ namespace ALTEVO.CALLAREL.Client.Views
         public CoworkerListContentView()
         {
             InitializeComponent();
+            CoworkerListView.GroupHeaderTemplate = new CoworkerGroupHeaderTemplateSelector
+            {
+                EmployeeTemplate = CreateGroupHeaderTemplate(),
+                ResourceTemplate = (DataTemplate)Resources["CoworkerListGroupTemplate"]
+            };
+            CoworkerListView.ItemTemplate = new DataTemplate(CreateCoworkerItemCell);
         }
 
         protected override void OnBindingContextChanged()
@@ -38,6 +46,24 @@ namespace ALTEVO.CALLAREL.Client.Views
                 CoworkerListView.RefreshView();
             }
             vm?.OnSelectionCommand.Execute();
+            // The checkbox sits inside the button, so taps reach the button. This handler flips
+            // the box locally, while the bound SelectGroupCommand updates the group's selection.
+            try
+            {
+                if (sender is Syncfusion.XForms.Buttons.SfButton checkBoxButton
+                    && checkBoxButton.Content is Syncfusion.XForms.Buttons.SfCheckBox checkBox)
+                {
+                    // IsChecked is bound OneWay, so this toggle is never written back to the
+                    // group.
+                    checkBox.IsChecked = !checkBox.IsChecked;
+                }
+            }
+            catch (Exception ex)
+            {
+                // The key names the handler, so App Center reports show where the error came from.
+                var properties = new Dictionary<string, string> { { "CoworkerListContentView_GroupHeaderCheckBoxButton_Clicked", ex.ToString() } };
+                Crashes.TrackError(ex, properties);
+            }
         }
 
         // Toggle checkbox button

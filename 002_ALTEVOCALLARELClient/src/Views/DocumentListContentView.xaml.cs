@@ -1,5 +1,6 @@
 using Prism.Navigation;
 using Syncfusion.ListView.XForms;
+using SelectionMode = Syncfusion.ListView.XForms.SelectionMode;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -11,12 +11,10 @@ using iOSPage = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 
 namespace ALTEVO.CALLAREL.Client.Views {
 
-  [XamlCompilation(XamlCompilationOptions.Compile)]
   public partial class EmailParamsPage : ContentPage {
 
-    public EmailParamsPage () {
-      this.InitializeComponent ();
-    }
+    private CustomComboBox recipientsComboBox;
+    private Grid mainGrid;
 
     /// <summary>
     /// Builds the whole page in code. This replaces the XAML-generated InitializeComponent, so the

@@ -5,16 +5,15 @@ using ALTEVO.CALLAREL.Client.Models;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EmailParamsPage : ContentPage
     {
         /// <summary>
         /// A new DataTemplate is built on every read of this property; the list calls the factory
         /// once per realized item, so each row gets its own view tree.
         /// </summary>
-        private DataTemplate RecipientItemTemplate => new DataTemplate(CreateRecipientItemView);
+        private DataTemplate RecipientItemTemplate => new DataTemplate(LoadRecipientItemTemplate);
 
-        private object CreateRecipientItemView()
+        private object LoadRecipientItemTemplate()
         {
             var layout = new StackLayout
             {

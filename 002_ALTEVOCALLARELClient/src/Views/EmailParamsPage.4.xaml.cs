@@ -5,13 +5,12 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EmailParamsPage : ContentPage
     {
         /// <summary>
         /// Builds a fresh row each time it is called, so rows never share labels.
         /// </summary>
-        object LoadDataTemplate()
+        object LoadAttachmentItemTemplate()
         {
             var dashLabel = new Label()
             {

@@ -5,6 +5,7 @@ using System.Linq;
 using ALTEVO.CALLAREL.Client.Interfaces.AppSettings;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Styles;
+using Prism;
 using Prism.DryIoc;
 using Prism.Ioc;
 using Xamarin.Forms;
@@ -142,7 +143,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 return;
 
             var appSetting = enumPicker.AppSettings.AppSettingsProvider?.GetSetting(enumPicker.AppSettingName, false);
-            if (appSetting != null && appSetting.AppSettingsConfigType == WELDAVIK.Licensing.Shared.SyncData.AppSettingsConfigTypes.SelectValue && appSetting.SelectValues != null)
+            if (appSetting != null && appSetting.AppSettingsConfigType == WELDAVIK.Licensing.Shared.SyncData.AppSettingsConfigTypes.SelectList && appSetting.SelectValues != null)
             {
                 // Only disabled values are removed; enabled ones stay as built by the base
                 // constructor.
@@ -164,7 +165,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             if (enumPicker?.AppSettings == null || enumPicker.AppSettingName == null)
                 return;
             var appSetting = enumPicker.AppSettings.AppSettingsProvider?.GetSetting(enumPicker.AppSettingName, false);
-            if (appSetting != null && appSetting.AppSettingsConfigType == WELDAVIK.Licensing.Shared.SyncData.AppSettingsConfigTypes.SelectValue && appSetting.SelectValues != null)
+            if (appSetting != null && appSetting.AppSettingsConfigType == WELDAVIK.Licensing.Shared.SyncData.AppSettingsConfigTypes.SelectList && appSetting.SelectValues != null)
             {
                 foreach (var value in appSetting.SelectValues.Where(x => !x.IsEnabled))
                 {

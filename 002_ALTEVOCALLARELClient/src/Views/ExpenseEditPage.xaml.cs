@@ -1,4 +1,6 @@
+using ALTEVO.CALLAREL.Client.Localization;
 using ALTEVO.CALLAREL.Client.ViewModels;
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views

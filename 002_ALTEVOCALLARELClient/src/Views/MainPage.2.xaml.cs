@@ -13,9 +13,12 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MainPage : MasterDetailPage
     {
+        private MasterDetailPage MainFlyout;
+        private ContentPage MasterPage;
+        private SfListView listView;
+
         /// <summary>
         /// Builds the flyout in code.
         /// </summary>
@@ -90,8 +93,8 @@ namespace ALTEVO.CALLAREL.Client.Views
             menuDataSource.GroupDescriptors.Add(new GroupDescriptor { PropertyName = "SubGroup" });
             listView.SetValue(SfListView.DataSourceProperty, menuDataSource);
 
-            listView.HeaderTemplate = new DataTemplate(LoadHeaderTemplate);
-            listView.ItemTemplate = new DataTemplate(LoadItemTemplate);
+            listView.HeaderTemplate = CreateMenuHeaderTemplate();
+            listView.ItemTemplate = CreateMainMenuItemTemplate();
             rootGrid.Children.Add(listView);
 
             var divider = new BoxView();

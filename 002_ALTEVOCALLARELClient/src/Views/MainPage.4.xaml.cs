@@ -6,9 +6,9 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MainPage : MasterDetailPage
     {
+#if MERGED_ALT_MainPage_4
         public MainPage()
         {
             InitializeComponent();
@@ -43,6 +43,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 });
             }
         }
+#endif
 
         private DataTemplate CreateMainMenuItemTemplate()
         {

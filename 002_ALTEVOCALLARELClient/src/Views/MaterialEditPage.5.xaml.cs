@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MaterialEditPage : BaseBackNavigationPage
     {
         /// <summary>

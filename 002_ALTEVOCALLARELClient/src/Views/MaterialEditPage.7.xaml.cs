@@ -9,6 +9,8 @@ namespace ALTEVO.CALLAREL.Client.Views
     {
         private sealed partial class cj
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one picker row: the bold name on top, with the article and serial number
             /// pairs in one horizontal line below it.

@@ -1,4 +1,3 @@
-using CrossCalendar.Abstraction;
 using Prism.Events;
 using Syncfusion.XForms.ComboBox;
 using System;

@@ -2,7 +2,9 @@ using System.Linq;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Localization;
 using ALTEVO.CALLAREL.Client.ViewModels;
+#if MERGED_ALT_MaterialListContentView_2
 using ALTEVO.CALLAREL.Client.ViewModels.MyTaskTabbed;
+#endif
 using ALTEVO.CALLAREL.Client.Views.CustomControls;
 using Prism.Behaviors;
 using Prism.Navigation;
@@ -15,9 +17,9 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MaterialListContentView : ContentView, IDestructible
     {
+#if MERGED_ALT_MaterialListContentView_2
         /// <summary>
         /// Clears selection in the action bar and the data store so a reused view model starts with
         /// nothing checked.
@@ -42,6 +44,11 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// Null when BindingContext is not a MaterialListContentViewModel; Destroy then throws.
         /// </summary>
         private MaterialListContentViewModel Model => BindingContext as MaterialListContentViewModel;
+#endif
+
+        private MaterialListContentView ThisPage;
+        private Grid mainGrid;
+        private SfListView MaterialListView;
 
         private void InitializeComponent()
         {
@@ -106,10 +113,13 @@ namespace ALTEVO.CALLAREL.Client.Views
             itemTappedBehavior.EventArgsConverter = (IValueConverter)resources["SfItemTappedEventArgsConverter"];
             itemTappedBehavior.EventName = "ItemTapped";
             materialList.Behaviors.Add(itemTappedBehavior);
+#if MERGED_ALT_MaterialListContentView_2
             var itemTemplateLoader = new cu { root = this };
             var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
             itemTemplateLoader.parentValues = new object[] { itemTemplate, materialList, contentGrid, rootGrid, this };
             materialList.ItemTemplate = itemTemplate;
+#endif
+            materialList.ItemTemplate = LoadDataTemplate();
             contentGrid.Children.Add(materialList);
 
             Grid.SetRow(footerGrid, 2);

@@ -24,10 +24,10 @@ namespace ALTEVO.CALLAREL.Client.Views
                     ColumnSpacing = 0,
                 };
                 grid.SetBinding(AutomationIdProperty, new Binding("Id", stringFormat: "Auto_Itm_Material_{0}"));
-                grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLengthTypeConverter().ConvertFromInvariantString("54") });
-                grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLengthTypeConverter().ConvertFromInvariantString("1") });
-                grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
-                grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLengthTypeConverter().ConvertFromInvariantString("*") });
+                grid.RowDefinitions.Add(new RowDefinition() { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("54") });
+                grid.RowDefinitions.Add(new RowDefinition() { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("1") });
+                grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+                grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") });
                 
                 /// Begin Confirm Material Icon
                 StackLayout confirmLayout = new StackLayout { BackgroundColor = Color.Transparent };
@@ -40,7 +40,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 // The binding source is the list view itself, not the row item, so the tick
                 // follows the list's selection mode. While selection is off the tick shows; while
                 // selecting, the check label takes its place.
-                confirmLayout.SetBinding(IsVisibleProperty, new Binding("SelectionMode", converter: this.Resources["SelectionModeNoneToVisibleConverter"] as IValueConverter, source: MaterialListView));
+                confirmLayout.SetBinding(IsVisibleProperty, new Binding("SelectionMode", converter: Application.Current.Resources["SelectionModeNoneToVisibleConverter"] as IValueConverter, source: MaterialListView));
                 confirmLayout.HorizontalOptions = LayoutOptions.Start;
                 confirmLayout.VerticalOptions = LayoutOptions.CenterAndExpand;
                 TapGestureRecognizer confirmTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
@@ -57,8 +57,8 @@ namespace ALTEVO.CALLAREL.Client.Views
                 // surrounding layout, so the whole padded block responds to a tap.
                 Label confirmImg = new Label { FontSize = 30, Padding = new Thickness(16, 16, 0, 16) };
                 confirmImg.SetBinding(Xamarin.Forms.Label.AutomationIdProperty, new Binding("Id", stringFormat: "Auto_Itm_MaterialConfirmImg_{0}"));
-                confirmImg.FontFamily = (string)this.Resources["FontMaterial"];
-                confirmImg.SetBinding(Label.TextColorProperty, new Binding("Status", converter: this.Resources["MaterialStatusToColorConverter"] as IValueConverter));
+                confirmImg.FontFamily = (string)Application.Current.Resources["FontMaterial"];
+                confirmImg.SetBinding(Label.TextColorProperty, new Binding("Status", converter: Application.Current.Resources["MaterialStatusToColorConverter"] as IValueConverter));
                 // The glyph comes from the FontMaterial icon font set above. Its colour comes from
                 // the material's Status through the converter, so it can show the confirm state.
                 confirmImg.Text = "\uE876";
@@ -74,9 +74,9 @@ namespace ALTEVO.CALLAREL.Client.Views
                 Grid.SetRow(lblIsImportant, 0);
                 Grid.SetColumn(lblIsImportant, 0);
                 lblIsImportant.SetBinding(IsVisibleProperty,
-                    new Binding("SelectionMode", converter: this.Resources["SelectionModeToVisibleConverter"] as IValueConverter, source: MaterialListView));
-                lblIsImportant.Style = (Style)this.Resources["CheckLabelInListStyle"];
-                lblIsImportant.SetBinding(Label.TextProperty, new Binding("IsSelected", converter: this.Resources["BoolToIsCheckedIconFontConverter"] as IValueConverter));
+                    new Binding("SelectionMode", converter: Application.Current.Resources["SelectionModeToVisibleConverter"] as IValueConverter, source: MaterialListView));
+                lblIsImportant.Style = (Style)Application.Current.Resources["CheckLabelInListStyle"];
+                lblIsImportant.SetBinding(Label.TextProperty, new Binding("IsSelected", converter: Application.Current.Resources["BoolToIsCheckedIconFontConverter"] as IValueConverter));
                 grid.Children.Add(lblIsImportant);
                 ///End Important Icon Section
                 
@@ -103,13 +103,13 @@ namespace ALTEVO.CALLAREL.Client.Views
                 // Row 0 is fixed at 54 units high, so the name and local id stacked here must fit
                 // in that height. Longer text is not given more room.
                 lblSystemName.SetBinding(Label.StyleProperty,
-                    new Binding("Status", converter: this.Resources["WorkingTimeStatusToLabelStyleConverter"] as IValueConverter));
+                    new Binding("Status", converter: Application.Current.Resources["WorkingTimeStatusToLabelStyleConverter"] as IValueConverter));
                 lblSystemName.SetBinding(Label.TextProperty, new Binding("Name"));
                 lblStatusMaterialNameLayout.Children.Add(lblSystemName);
 
                 Label lblStatusGRSIdLayout = new Label();
                 lblStatusGRSIdLayout.SetBinding(Label.StyleProperty,
-                    new Binding("Status", converter: this.Resources["MaterialStatusToLabelStyleConverter"] as IValueConverter, converterParameter: "true"));
+                    new Binding("Status", converter: Application.Current.Resources["MaterialStatusToLabelStyleConverter"] as IValueConverter, converterParameter: "true"));
                 lblStatusGRSIdLayout.SetBinding(Label.TextProperty, new Binding("IndmMaterial.GedmLocalId"));
                 lblStatusMaterialNameLayout.Children.Add(lblStatusGRSIdLayout);
 
@@ -130,12 +130,12 @@ namespace ALTEVO.CALLAREL.Client.Views
                 };
                 lblIsBillable.FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("16");
                 lblIsBillable.Margin = new Thickness(10, 0);
-                lblIsBillable.Style = (Style)this.Resources["IconFontLabelStyle"];
+                lblIsBillable.Style = (Style)Application.Current.Resources["IconFontLabelStyle"];
                 lblIsBillable.SetDynamicResource(Label.TextColorProperty, "MyTaskNotBillableIconColor");
                 // Within a visible billable column, the icon shows only when the item's IsBillable
                 // is false, so it marks materials that are not billable.
                 lblIsBillable.SetBinding(IsVisibleProperty,
-                    new Binding("IsBillable", converter: this.Resources["InverseBoolConverter"] as IValueConverter));
+                    new Binding("IsBillable", converter: Application.Current.Resources["InverseBoolConverter"] as IValueConverter));
                 lblIsBillable.Text = "\uE25C";
 
                 billableLayout.Children.Add(lblIsBillable);
@@ -151,16 +151,16 @@ namespace ALTEVO.CALLAREL.Client.Views
 
                 Label lblSystemAmount = new Label();
                 lblSystemAmount.SetBinding(Label.StyleProperty,
-                    new Binding("Status", converter: this.Resources["MaterialStatusToLabelStyleConverter"] as IValueConverter));
+                    new Binding("Status", converter: Application.Current.Resources["MaterialStatusToLabelStyleConverter"] as IValueConverter));
                 // The volume is formatted with group separators and three decimal places through
                 // the shared format string. The unit is placed in its own label beside it.
-                lblSystemAmount.SetBinding(Label.TextProperty, new Binding("Volume", converter: this.Resources["DecimalToFormatedStringConverter"] as IValueConverter,
+                lblSystemAmount.SetBinding(Label.TextProperty, new Binding("Volume", converter: Application.Current.Resources["DecimalToFormatedStringConverter"] as IValueConverter,
                     converterParameter: NumericFormatsStringFormat.DecimalGroupSeparatorThreePlaceholders));
                 lblAmountLayout.Children.Add(lblSystemAmount);
 
                 Label lblSystemAmountUM = new Label();
                 lblSystemAmountUM.SetBinding(Label.StyleProperty,
-                    new Binding("Status", converter: this.Resources["MaterialStatusToLabelStyleConverter"] as IValueConverter));
+                    new Binding("Status", converter: Application.Current.Resources["MaterialStatusToLabelStyleConverter"] as IValueConverter));
                 lblSystemAmountUM.SetBinding(Label.TextProperty, new Binding("VolumeUnit"));
                 lblAmountLayout.Children.Add(lblSystemAmountUM);
 
@@ -172,7 +172,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 ///Begin horizontal divider
                 BoxView HorizontalDivider = new BoxView
                 {
-                    Style = (Style)this.Resources["HorizontalDividerStyle"]
+                    Style = (Style)Application.Current.Resources["HorizontalDividerStyle"]
                 };
                 // The divider sits in row 1, which is fixed at 1 unit high, and spans both columns
                 // so the line runs the full width of the row.

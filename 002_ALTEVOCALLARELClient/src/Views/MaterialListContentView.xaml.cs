@@ -1,10 +1,9 @@
 using Syncfusion.ListView.XForms;
+using SelectionMode = Syncfusion.ListView.XForms.SelectionMode;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ALTEVO.CALLAREL.Client.Extension;
-using ALTEVO.CALLAREL.Client.Assets;
 using Syncfusion.DataSource;
 
 namespace ALTEVO.CALLAREL.Client.Views

@@ -1,5 +1,4 @@
 using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
-using ALTEVO.CALLAREL.Client.ViewModels.MyTask;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

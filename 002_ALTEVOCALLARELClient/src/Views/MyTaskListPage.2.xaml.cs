@@ -14,6 +14,27 @@ namespace ALTEVO.CALLAREL.Client.Views
 {
     public partial class MyTaskListPage : ContentPage, IDestructible
     {
+        private MyTaskListPage ThisPage;
+        private StackLayout mainStack;
+        private SfListView MyTasksListView;
+
+        /// <summary>
+        /// Both list views show the task card that the assistant list uses for the same task items.
+        /// </summary>
+        private sealed class NormalCardItemTemplateLoader
+        {
+            internal MyTaskListPage Root { get; set; }
+
+            internal object LoadDataTemplate() => new AssistantListContentView.ck().LoadDataTemplate();
+        }
+
+        private sealed class DetailCardItemTemplateLoader
+        {
+            internal MyTaskListPage Root { get; set; }
+
+            internal object LoadDataTemplate() => new AssistantListContentView.ck().LoadDataTemplate();
+        }
+
         /// <summary>
         /// Builds the page in code; the card templates go into Resources first so later lookups of
         /// "NormalCardItemTemplate" or "DetailCardItemTemplate" find them.

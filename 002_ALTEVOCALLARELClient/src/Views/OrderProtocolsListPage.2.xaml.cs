@@ -12,11 +12,9 @@ using Xamarin.Forms.Xaml;
 using IosPage = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 
 namespace ALTEVO.CALLAREL.Client.Views {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderProtocolsListPage : ContentPage, IDestructible {
-        public OrderProtocolsListPage() {
-            this.InitializeComponent();
-        }
+        private Grid mainGrid;
+        private SfListView ProtocolListView;
 
         /// <summary>
         /// Builds the page in code. mainGrid rows are the header, a 2-unit divider, the action bar,
@@ -102,6 +100,7 @@ namespace ALTEVO.CALLAREL.Client.Views {
             };
             openProtocolBehavior.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("OpenProtocolCommand"));
             ProtocolListView.Behaviors.Add(openProtocolBehavior);
+#if MERGED_ALT_OrderProtocolsListPage_2
             var itemTemplate = new DataTemplate();
             var protocolItemTemplate = new ProtocolItemTemplate();
             protocolItemTemplate.parentValues = new object[] { itemTemplate, ProtocolListView, mainGrid, rootGrid, this };
@@ -109,6 +108,8 @@ namespace ALTEVO.CALLAREL.Client.Views {
             itemTemplate = new DataTemplate(protocolItemTemplate.LoadDataTemplate);
             protocolItemTemplate.parentValues[0] = itemTemplate;
             ProtocolListView.ItemTemplate = itemTemplate;
+#endif
+            ProtocolListView.ItemTemplate = new DataTemplate(CreateProtocolItemView);
             mainGrid.Children.Add(ProtocolListView);
 
             // Footer

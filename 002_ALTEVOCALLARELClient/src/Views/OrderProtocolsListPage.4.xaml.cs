@@ -12,16 +12,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderProtocolsListPage : ContentPage, Prism.Navigation.IDestructible
     {
-        public OrderProtocolsListPage()
-        {
-            // Must run before CreateProtocolItemView is used, because the row bindings take
-            // ProtocolListView as their source and the page resources are loaded here.
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the view for one protocol row. Each template instance calls it again, so no view
         /// is shared between rows.
@@ -147,7 +139,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             signaturesStack.Orientation = StackOrientation.Vertical;
             signaturesStack.VerticalOptions = LayoutOptions.StartAndExpand;
             // Creates a fresh signature view for each item in Signatures.
-            BindableLayout.SetItemTemplate(signaturesStack, new DataTemplate(CreateSignatureItemView));
+            BindableLayout.SetItemTemplate(signaturesStack, CreateSignerItemTemplate());
             contentGrid.Children.Add(signaturesStack);
 
             var cloudStatusLabel = new Label();

@@ -58,14 +58,5 @@ namespace ALTEVO.CALLAREL.Client.Views
             return null;
         }
         #endregion // Templates
-
-
-        #region IDestructible
-        /// <summary>
-        /// Called by Prism when the page leaves navigation; passes the teardown on to the view
-        /// model only if it implements IDestructible, otherwise does nothing.
-        /// </summary>
-        public void Destroy() => (BindingContext as IDestructible)?.Destroy();
-        #endregion // IDestructible
     }
 }

@@ -1,6 +1,6 @@
-using ALTEVO.CALLAREL.Client.ViewModels.Protocol;
 using Prism.Navigation;
 using Syncfusion.ListView.XForms;
+using SelectionMode = Syncfusion.ListView.XForms.SelectionMode;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +19,8 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// </summary>
         public OrderProtocolsListPage()
         {
+            // Must run before CreateProtocolItemView is used, because the row bindings take
+            // ProtocolListView as their source and the page resources are loaded here.
             InitializeComponent();
         }
         #endregion
@@ -52,6 +54,8 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// </summary>
         public void Destroy()
         {
+            // Passes the teardown on to the view model only if it implements IDestructible.
+            (BindingContext as IDestructible)?.Destroy();
             // iOS-en van egy probléma a listview-val, hogy a memóriából nem akarja kirúgni az adatokat
             // ezért külön megcsináltuk ezt a chatet iOS-re ami az adtok törlése után töröli az ItemsSource-t
             // illetve visszavesszük a ListView-t a mainGridből, ha a memóriába maradna referenciaként

@@ -1,8 +1,10 @@
 using ALTEVO.CALLAREL.Client.Services;
+#if MERGED_ALT_ProtocolListContentView_4
 using ALTEVO.CALLAREL.Client.Services.Interfaces;
-using ALTEVO.CALLAREL.Client.Views.CustomControls;
 using ALTEVO.ServiceCatalogue2;
 using ALTEVO.ServiceCatalogue2.Attends;
+#endif
+using ALTEVO.CALLAREL.Client.Views.CustomControls;
 using FluentResults;
 using Prism.Commands;
 using Prism.Navigation;
@@ -13,16 +15,12 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ProtocolListContentView : ContentView, IDestructible
 	{
-        public ProtocolListContentView ()
-		{
-			InitializeComponent ();
-		}
-
         private sealed partial class ProtocolItemTemplate
         {
+            internal ProtocolListContentView root;
+
             /// <summary>
             /// Builds one protocol row for the list: a content grid in row 0 and a one-unit divider
             /// in row 1. Each call returns a new visual tree, so every realized item gets its own
@@ -139,11 +137,14 @@ namespace ALTEVO.CALLAREL.Client.Views
                 signaturesLayout.VerticalOptions = LayoutOptions.StartAndExpand;
                 // Each signature is built from its own template. It is handed the same root so it
                 // can resolve resources and named elements the same way.
+#if MERGED_ALT_ProtocolListContentView_4
                 var signatureTemplate = new SignatureItemTemplate();
                 signatureTemplate.root = root;
                 // The template is given as a factory delegate, so LoadDataTemplate runs once per
                 // signature rather than sharing one view.
                 BindableLayout.SetItemTemplate(signaturesLayout, new DataTemplate(signatureTemplate.LoadDataTemplate));
+#endif
+                BindableLayout.SetItemTemplate(signaturesLayout, root.CreateSignerTemplate());
                 contentGrid.Children.Add(signaturesLayout);
 
                 var cloudStatusLabel = new Label();

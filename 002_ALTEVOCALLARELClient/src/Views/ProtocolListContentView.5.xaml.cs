@@ -4,22 +4,17 @@ using ALTEVO.CALLAREL.Client.Resources;
 using ALTEVO.CALLAREL.Client.ViewModels;
 using Prism.Mvvm;
 using Prism.Navigation;
-using Xamarin.CommunityToolkit.Converters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+#if MERGED_ALT_ProtocolListContentView_5
+using Xamarin.CommunityToolkit.Converters;
 using i18n = ALTEVO.CALLAREL.Client.Localization.Localization;
+#endif
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProtocolListContentView : ContentView, IDestructible
     {
-        public void Destroy()
-        {
-            // Dropping the binding context on page close releases the view model and its items.
-            BindingContext = null;
-        }
-
         private DataTemplate CreateSignerTemplate()
         {
             // The factory runs once per row the list creates, so each row gets its own labels.

@@ -1,5 +1,6 @@
 using Prism.Navigation;
 using Syncfusion.ListView.XForms;
+using SelectionMode = Syncfusion.ListView.XForms.SelectionMode;
 using System;
 
 using Xamarin.Forms;
@@ -11,6 +12,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         public ProtocolListContentView()
         {
             InitializeComponent();
+            ProtocolListView.ItemTemplate = new DataTemplate(new ProtocolItemTemplate { root = this }.LoadDataTemplate);
         }
 
         private void ListActionBar_SelectAllTapped(object sender, EventArgs e) {
@@ -55,6 +57,8 @@ namespace ALTEVO.CALLAREL.Client.Views
                 ProtocolListView.DataSource = null;
                 ProtocolListView.ItemsSource = null;
             }
+            // Dropping the binding context on page close releases the view model and its items.
+            BindingContext = null;
         }
     }
 }

@@ -11,9 +11,11 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ProtocolSignatureTemplateListPage : ContentPage, IDestructible
 	{
+		private Grid mainGrid;
+		private SfListView SignatureTemplateListView;
+
 		/// <summary>
 		/// Builds the page in code: the page content is a grid that stacks the header, divider,
 		/// search bar, list and footer, with the busy indicator in the same cell on top. The list

@@ -9,6 +9,9 @@ namespace ALTEVO.CALLAREL.Client.Views
     {
         private sealed partial class ds
         {
+            internal object[] parentValues;
+            internal ProtocolSignatureTemplateListPage root;
+
             /// <summary>
             /// Builds one row per template: name, cloud status icon, open button, then a divider.
             /// </summary>

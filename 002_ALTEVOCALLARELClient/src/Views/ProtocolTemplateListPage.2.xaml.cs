@@ -8,6 +8,8 @@ namespace ALTEVO.CALLAREL.Client.Views {
     using ALTEVO.CALLAREL.Client.Views.CustomControls;
 
     public partial class ProtocolTemplateListPage : Xamarin.Forms.ContentPage, Prism.Navigation.IDestructible {
+        private Grid mainGrid;
+        private SfListView ProtocolTemplateListView;
 
         /// <summary>
         /// Builds the page in code and wires the view model through Prism's locator. Rows of

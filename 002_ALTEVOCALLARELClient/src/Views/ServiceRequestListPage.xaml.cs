@@ -1,5 +1,7 @@
 using ALTEVO.CALLAREL.Client.Helpers;
+using ALTEVO.CALLAREL.Client.ViewModels;
 using Prism.Navigation;
+using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.Border;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -10,8 +12,70 @@ namespace ALTEVO.CALLAREL.Client.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ServiceRequestListPage : ContentPage, IDestructible
     {
+        public ServiceRequestListPage()
+        {
+           
+            InitializeComponent();
+            ServiceRequestListView.ItemTemplate = new DataTemplate(new ServiceRequestItemTemplate { parentValues = new object[] { ServiceRequestListView, mainGrid, this } }.LoadDataTemplate);
+        }
+        void ListActionBar_SelectAllTapped(object sender, System.EventArgs e)
+        {
+            // Select all runs only in Multiple mode, because the other modes cannot hold every
+            // item at once.
+            if (ServiceRequestListView.SelectionMode == Syncfusion.ListView.XForms.SelectionMode.Multiple)
+            {
+                ServiceRequestListView.SelectAll();
+            }
+        }
+        void ListActionBar_UnselectAllTapped(object sender, System.EventArgs e)
+        {
+            // Clearing is skipped when selection is turned off, since no item can be selected
+            // then.
+            if (ServiceRequestListView.SelectionMode != Syncfusion.ListView.XForms.SelectionMode.None)
+            {
+                ServiceRequestListView.SelectedItems.Clear();
+            }
+        }
+        /// <summary>
+        /// Prism calls this when the page leaves the navigation stack; the list data and bindings
+        /// are released here.
+        /// </summary>
+        public void Destroy()
+        {
+        
+            if (Device.RuntimePlatform == "iOS")
+            {
+                // Any exception during the iOS teardown is caught and ignored, so Destroy still
+                // returns.
+                try
+                {
+                    if (this.ServiceRequestListView != null)
+                    {
+                        ServiceRequestListView.DataSource.Items.Clear();
+                        ServiceRequestListView.ItemsSource = null;
+                    }
+                    this.BindingContext = null;
+                    this.mainGrid.Children.Remove(this.ServiceRequestListView);
+                }
+                catch
+                {
+
+                }
+            }
+            else
+            {
+                // On other platforms only the list sources are detached; the page's BindingContext
+                // stays set.
+                ServiceRequestListView.DataSource = null;
+                ServiceRequestListView.ItemsSource = null;
+            }
+           
+        }
+
         private sealed partial class ServiceRequestItemTemplate
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one card per service request. The card has a header strip tinted by status,
             /// then a body with an optional check mark and a details grid. Bindings without an

@@ -1,4 +1,3 @@
-using Essential.LocalizedResources;
 using Syncfusion.SfBusyIndicator.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -2,8 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ALTEVO.CALLAREL.Client.ViewModels;
 using Prism.Navigation.Xaml;
-using ALTEVO.CALLAREL.DataModel.Domain;
-using ALTEVO.CALLAREL.Client.ViewModels.ViewModelInterface;
 using Prism.Services;
 
 namespace ALTEVO.CALLAREL.Client.Views

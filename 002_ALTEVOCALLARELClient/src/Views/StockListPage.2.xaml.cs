@@ -10,9 +10,11 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StockListPage : ContentPage, IDestructible
     {
+        private Grid mainGrid;
+        private SfListView StockListView;
+
         /// <summary>
         /// Builds the page in code. Resources are assigned before the controls below look them up,
         /// and the group header selector reuses the same template instances registered as
@@ -26,7 +28,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             var assemblyDateTemplate = new DataTemplate(LoadAssemblyDateTemplate);
             resources.Add("AssemblyDateTemplate", assemblyDateTemplate);
 
-            var myTaskTemplate = new DataTemplate(LoadMyTaskTemplate);
+            var myTaskTemplate = LoadMyTaskTemplate();
             resources.Add("MyTaskTemplate", myTaskTemplate);
 
             var groupHeaderTemplateSelector = new StocklistGroupHeaderTemplateSelector
@@ -95,7 +97,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 ItemTemplate = new DataTemplate(LoadStockItemTemplate)
             };
             Grid.SetRow(StockListView, 2);
-            StockListView.SetValue(Layout.PaddingProperty, new Thickness(0d));
+            StockListView.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0d));
             StockListView.SetBinding(SfListView.DataSourceProperty, "ItemsDs");
             StockListView.SetBinding(SfListView.ItemsSourceProperty, "Items");
             mainGrid.Children.Add(StockListView);

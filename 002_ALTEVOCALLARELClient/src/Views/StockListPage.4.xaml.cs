@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class StockListPage : ContentPage, IDestructible
     {
         /// <summary>
@@ -24,7 +23,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// <summary>
         /// Returns one ViewCell: a 47-unit header row plus a 1-unit divider row, 48 units tall.
         /// </summary>
-        object LoadDataTemplate()
+        object LoadAssemblyDateTemplate()
 	    {
 	        var iconLabel = new Label
 	        {

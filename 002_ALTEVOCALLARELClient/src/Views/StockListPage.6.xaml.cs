@@ -5,11 +5,10 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StockListPage : ContentPage, IDestructible
     {
         // Builds the group header template of the stock list
-        private DataTemplate LoadDataTemplate()
+        private DataTemplate LoadMyTaskTemplate()
         {
             // The factory runs once for each header cell the list creates, so every header gets
             // its own views and bindings.

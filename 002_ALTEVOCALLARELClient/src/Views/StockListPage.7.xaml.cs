@@ -1,10 +1,12 @@
 using System;
 using System.Threading;
+#if MERGED_ALT_StockListPage_7
 using ALTEVO.CALLAREL.Client.Enums;
-using ALTEVO.CALLAREL.Client.Interfaces;
-using ALTEVO.CALLAREL.Client.Localization;
 using ALTEVO.CALLAREL.Client.Messages;
 using CrossCalendar.Core.Models;
+#endif
+using ALTEVO.CALLAREL.Client.Interfaces;
+using ALTEVO.CALLAREL.Client.Localization;
 using Prism;
 using Prism.Events;
 using Prism.Navigation;
@@ -15,9 +17,9 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StockListPage : ContentPage, IDestructible
     {
+#if MERGED_ALT_StockListPage_7
         #region Fields
         int _offset;
         bool _isLoadingData;
@@ -41,9 +43,11 @@ namespace ALTEVO.CALLAREL.Client.Views
             stockListViewModel.PropertyChanged += ViewModel_PropertyChanged;
         }
         #endregion
+#endif
 
         #region Private methods
 
+#if MERGED_ALT_StockListPage_7
         #region Events
         protected override async void OnAppearing()
         {
@@ -63,13 +67,14 @@ namespace ALTEVO.CALLAREL.Client.Views
                 stockListView.SelectedItem = null;
         }
         #endregion
+#endif
 
         #region Templates
         /// <summary>
         /// Builds one list row in code: material name and number on the left, stocked/required
         /// amount with unit on the right, then the batches and a divider.
         /// </summary>
-        View CreateStockItemView()
+        View LoadStockItemTemplate()
         {
             var materialNameLabel = new Label
             {
@@ -184,7 +189,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             batchesLayout.SetBinding(BindableLayout.ItemsSourceProperty, "Batches");
             // Every entry in the item's Batches collection is rendered with the view built by
             // CreateBatchItemView, stacked vertically under the material row.
-            BindableLayout.SetItemTemplate(batchesLayout, new DataTemplate(CreateBatchItemView));
+            BindableLayout.SetItemTemplate(batchesLayout, new DataTemplate(LoadBatchItemTemplate));
 
             var divider = new BoxView
             {
@@ -220,6 +225,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         #endregion
         #endregion
 
+#if MERGED_ALT_StockListPage_7
         #region Public methods
         public void Destroy()
         {
@@ -229,5 +235,6 @@ namespace ALTEVO.CALLAREL.Client.Views
                 viewModel.PropertyChanged -= ViewModel_PropertyChanged;
         }
         #endregion
+#endif
     }
 }

@@ -11,7 +11,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// Builds one horizontal batch row per stock entry; the children's order is their order on
         /// screen.
         /// </summary>
-        private object LoadDataTemplate()
+        private object LoadBatchItemTemplate()
         {
             var batchRow = new StackLayout
             {

@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.ViewModels.Tests;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -32,10 +32,10 @@ namespace ALTEVO.CALLAREL.Client.Views
             
             var timeTypeIcon = new Label
             {
-                Style = (Style)App.Resource["IconFontLabelStyle"]
+                Style = (Style)Application.Current.Resources["IconFontLabelStyle"]
             };
             timeTypeIcon.SetDynamicResource(Label.TextColorProperty, "SecondaryColor");
-            timeTypeIcon.SetBinding(Label.TextProperty, new Binding("TimeType", converter: (IValueConverter)App.Resource["TimeTypeToImageConverter"]));
+            timeTypeIcon.SetBinding(Label.TextProperty, new Binding("TimeType", converter: (IValueConverter)Application.Current.Resources["TimeTypeToImageConverter"]));
 
             grid.Children.Add(timeTypeIcon, 0, 0);
             
@@ -44,7 +44,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             {
                 VerticalOptions = LayoutOptions.Center
             };
-            dateLabel.SetBinding(Label.TextProperty, new Binding("TrackedDateTime", converter: (IValueConverter)App.Resource["DateTimeOffsetToDisplayDateConverter"],
+            dateLabel.SetBinding(Label.TextProperty, new Binding("TrackedDateTime", converter: (IValueConverter)Application.Current.Resources["DateTimeOffsetToDisplayDateConverter"],
                 converterParameter: ALTEVO.CALLAREL.Client.Helpers.DateTimeStringFormats.GeneralDateShortTime));
 
 
@@ -54,7 +54,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             taskLabel.SetBinding(Label.TextProperty, new Binding("PauseReasonName"));
             // The pause reason row is hidden when the converter reports no text, so entries
             // without a reason do not leave an empty line.
-            taskLabel.SetBinding(Label.IsVisibleProperty, new Binding("PauseReasonName", converter: (IValueConverter)App.Resource["StringLengthToBoolConverter"]));
+            taskLabel.SetBinding(Label.IsVisibleProperty, new Binding("PauseReasonName", converter: (IValueConverter)Application.Current.Resources["StringLengthToBoolConverter"]));
             taskLabel.SetDynamicResource(Label.TextColorProperty, "SecondaryTextColor");
             grid.Children.Add(taskLabel, 1, 1);
             
@@ -68,7 +68,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.End
             };
-            durationLabel.SetBinding(Label.TextProperty, new Binding("Duration", converter: (IValueConverter)App.Resource["TimeSpanToCompactStringFormatConverter"]));
+            durationLabel.SetBinding(Label.TextProperty, new Binding("Duration", converter: (IValueConverter)Application.Current.Resources["TimeSpanToCompactStringFormatConverter"]));
             // Visibility comes from the item rather than from the duration value, so the item
             // decides which entries show a duration.
             durationLabel.SetBinding(Label.IsVisibleProperty, new Binding("IsDurationVisible"));
@@ -81,16 +81,16 @@ namespace ALTEVO.CALLAREL.Client.Views
 
             var syncIcon = new Label
             {
-                Style = (Style)App.Resource["IconFontLabelStyle"],
+                Style = (Style)Application.Current.Resources["IconFontLabelStyle"],
                 HorizontalOptions = LayoutOptions.End,
                 HorizontalTextAlignment = TextAlignment.End
             };
-            syncIcon.SetBinding(Label.TextProperty, new Binding("SyncStatus", converter: (IValueConverter)App.Resource["TimeSyncStatusToImageConverter"]));
+            syncIcon.SetBinding(Label.TextProperty, new Binding("SyncStatus", converter: (IValueConverter)Application.Current.Resources["TimeSyncStatusToImageConverter"]));
             grid.Children.Add(syncIcon, 3, 0);
             Grid.SetColumn(syncIcon, 3);
             
             
-            var divider = new BoxView { Style = (Style)App.Resource["HorizontalDividerStyle"] };
+            var divider = new BoxView { Style = (Style)Application.Current.Resources["HorizontalDividerStyle"] };
             grid.Children.Add(divider, 0, 2);
             // Spans all four columns so the divider runs the full width of the row.
             Grid.SetColumnSpan(divider, 4);

@@ -1,4 +1,5 @@
 using ALTEVO.CALLAREL.Client.ViewModels;
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
@@ -14,6 +15,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         {
             // Must run first so the named XAML elements exist before use.
             InitializeComponent();
+            BindableLayout.SetItemTemplate(TracksLayout, new DataTemplate(LoadDataTemplate));
         }
     }
 }

@@ -9,27 +9,16 @@ using Syncfusion.ListView.XForms;
 using Syncfusion.SfBusyIndicator.XForms;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TransferWorkingTimePage : ContentPage, IDestructible
     {
-        /// <summary>
-        /// Builds the whole page in code; the list, action bar and buttons all bind to the
-        /// autowired view model, so property and command names must match it exactly.
-        /// </summary>
-        public TransferWorkingTimePage()
-        {
-            InitializeComponent();
-            On<iOS>().SetUseSafeArea(true);
-
-            // Overrides the localized title binding set during InitializeComponent with a fixed
-            // string.
-            Title = Localize.Hdr_CopyWorkingTime;
-        }
+        private Grid mainGrid;
+        private SfListView TaskListView;
 
         private void InitializeComponent()
         {
@@ -86,7 +75,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             TaskListView.SetBinding(SfListView.SelectionChangedCommandProperty, "OnSelectionChangedCommand");
             TaskListView.SetBinding(SfListView.SelectionModeProperty, "SelectMode");
             TaskListView.Style = GetStyle("ListViewStyle");
-            TaskListView.ItemTemplate = new DataTemplate(LoadTaskItemTemplate);
+            TaskListView.ItemTemplate = CreateTaskItemTemplate();
             mainGrid.Children.Add(TaskListView);
 
             var buttonPanel = new StackLayout
@@ -140,9 +129,10 @@ namespace ALTEVO.CALLAREL.Client.Views
         private static Style GetStyle(string key)
         {
             // Throws if the key is absent from application resources.
-            return (Style)Application.Current.Resources[key];
+            return (Style)Xamarin.Forms.Application.Current.Resources[key];
         }
 
+#if MERGED_ALT_TransferWorkingTimePage_2
         private void ListActionBar_SelectAllTapped(object sender, EventArgs e)
         {
             TaskListView.SelectAll();
@@ -152,5 +142,6 @@ namespace ALTEVO.CALLAREL.Client.Views
         {
             TaskListView.DeselectAll();
         }
+#endif
     }
 }

@@ -1,7 +1,13 @@
 using Syncfusion.ListView.XForms;
+using SelectionMode = Syncfusion.ListView.XForms.SelectionMode;
 using System;
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
+using Prism.Navigation;
+using Syncfusion.DataSource.Extensions;
+using ALTEVO.CALLAREL.Client.ViewModels;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
@@ -11,10 +17,19 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// <summary>
         /// Page holding a multi-select task list; Prism calls Destroy when the page is removed from
         /// navigation.
+        /// Builds the whole page in code; the list, action bar and buttons all bind to the
+        /// autowired view model, so property and command names must match it exactly.
         /// </summary>
         public TransferWorkingTimePage()
         {
             InitializeComponent();
+            On<iOS>().SetUseSafeArea(true);
+
+#if MERGED_ALT_TransferWorkingTimePage_2
+            // Overrides the localized title binding set during InitializeComponent with a fixed
+            // string.
+            Title = Localize.Hdr_CopyWorkingTime;
+#endif
 
             // Multiple selection is set in code after InitializeComponent, so it overrides any
             // mode set in XAML.

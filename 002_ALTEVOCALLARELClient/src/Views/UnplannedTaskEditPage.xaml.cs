@@ -2,6 +2,7 @@ using System;
 using ALTEVO.CALLAREL.Client.ViewModels;
 using ALTEVO.CALLAREL.Client.Views.Interface;
 using Syncfusion.XForms.ComboBox;
+using SelectionChangedEventArgs = Syncfusion.XForms.ComboBox.SelectionChangedEventArgs;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,8 @@
 using ALTEVO.CALLAREL.Client.Helpers;
+#if MERGED_ALT_VacationListPage_2
 using ALTEVO.CALLAREL.Client.ViewModels.Vacations;
 using ALTEVO.CALLAREL.Client.Views.BaseTypes;
+#endif
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Runtime.CompilerServices;
@@ -17,12 +19,75 @@ using ListSelectionMode = Syncfusion.ListView.XForms.SelectionMode;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VacationListPage : ContentPage, IDestructible
     {
-        public VacationListPage()
+        private Grid mainGrid;
+        private SfListView VacationListView;
+
+        /// <summary>
+        /// One vacation per row: a state-coloured bar, the vacation type, its period and duration,
+        /// the state and the reason.
+        /// </summary>
+        private object LoadVacationItemTemplate()
         {
-            InitializeComponent();
+            var stateBar = new BoxView { WidthRequest = 6 };
+            stateBar.SetBinding(BoxView.ColorProperty, new Binding("State", converter: GetResource<IValueConverter>("VacationStateToColorConverter")));
+            Grid.SetRowSpan(stateBar, 3);
+
+            var typeLabel = new Label { FontAttributes = FontAttributes.Bold, LineBreakMode = LineBreakMode.TailTruncation };
+            typeLabel.SetBinding(Label.TextProperty, "VacationType.Name");
+            typeLabel.SetDynamicResource(Label.TextColorProperty, "PrimaryTextColor");
+            Grid.SetColumn(typeLabel, 1);
+
+            var stateLabel = new Label { HorizontalOptions = LayoutOptions.End };
+            stateLabel.SetBinding(Label.TextProperty, new Binding("State", converter: GetResource<IValueConverter>("EnumToTranslatedDescriptionConverter")));
+            stateLabel.SetDynamicResource(Label.TextColorProperty, "SecondaryTextColor");
+            Grid.SetColumn(stateLabel, 2);
+
+            var dateConverter = GetResource<IValueConverter>("DateTimeOffsetToDisplayDateConverter");
+            var startLabel = new Label();
+            startLabel.SetBinding(Label.TextProperty, new Binding("Start", converter: dateConverter));
+            var endLabel = new Label();
+            endLabel.SetBinding(Label.TextProperty, new Binding("End", converter: dateConverter));
+            var durationLabel = new Label();
+            durationLabel.SetBinding(Label.TextProperty, "Duration");
+            var durationTypeLabel = new Label();
+            durationTypeLabel.SetBinding(Label.TextProperty, new Binding("DurationType", converter: GetResource<IValueConverter>("EnumToTranslatedDescriptionConverter")));
+            var periodLayout = new StackLayout
+            {
+                Orientation = StackOrientation.Horizontal,
+                Children = { startLabel, new Label { Text = "-" }, endLabel, durationLabel, durationTypeLabel }
+            };
+            Grid.SetRow(periodLayout, 1);
+            Grid.SetColumn(periodLayout, 1);
+            Grid.SetColumnSpan(periodLayout, 2);
+
+            var reasonLabel = new Label { LineBreakMode = LineBreakMode.TailTruncation };
+            reasonLabel.SetBinding(Label.TextProperty, "Reason");
+            reasonLabel.SetDynamicResource(Label.TextColorProperty, "SecondaryTextColor");
+            Grid.SetRow(reasonLabel, 2);
+            Grid.SetColumn(reasonLabel, 1);
+            Grid.SetColumnSpan(reasonLabel, 2);
+
+            var grid = new Grid
+            {
+                Padding = new Thickness(0, 0, 8, 8),
+                RowDefinitions =
+                {
+                    new RowDefinition { Height = GridLength.Auto },
+                    new RowDefinition { Height = GridLength.Auto },
+                    new RowDefinition { Height = GridLength.Auto }
+                },
+                ColumnDefinitions =
+                {
+                    new ColumnDefinition { Width = GridLength.Auto },
+                    new ColumnDefinition { Width = GridLength.Star },
+                    new ColumnDefinition { Width = GridLength.Auto }
+                },
+                Children = { stateBar, typeLabel, stateLabel, periodLayout, reasonLabel }
+            };
+            grid.SetDynamicResource(VisualElement.BackgroundColorProperty, "AppBackgroundColor");
+            return grid;
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using ALTEVO.DataModel.Dtos;
 using ALTEVO.CALLAREL.Client.ViewModels;
 using Prism.Mvvm;
 using Syncfusion.DataSource;
@@ -17,6 +16,8 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// </summary>
         public VersionHistoryPage()
         {
+			// InitializeComponent must run here, or the compiled XAML, including the grouped list
+			// and its header template selector, is never built.
 			InitializeComponent();
 		}
     }

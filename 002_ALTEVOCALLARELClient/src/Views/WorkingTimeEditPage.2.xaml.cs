@@ -1,6 +1,8 @@
 using ALTEVO.CALLAREL.Client.Localization;
 using ALTEVO.CALLAREL.Client.ViewModels;
+#if MERGED_ALT_WorkingTimeEditPage_2
 using ALTEVO.CALLAREL.Client.ViewModels.ViewModelViews;
+#endif
 using Prism.Navigation;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

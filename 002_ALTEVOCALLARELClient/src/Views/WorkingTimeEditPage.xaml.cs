@@ -19,6 +19,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         public WorkingTimeEditPage(IEventAggregator eventAggregator)
         {
             InitializeComponent();
+            ComboBoxTimeZone.ItemTemplate = CreateDisplayNameItemTemplate();
 
             _dataLoadedEvent = eventAggregator.GetEvent<DataLoadedEvent>();
             // The subscription is held until Destroy removes it with this token, so the page must

@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class WorkingTimeListContentView : ContentView, Prism.Navigation.IDestructible
     {
         /// <summary>
@@ -22,6 +21,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         private Grid mainGrid;
         private SfListView WorkingTimeListView;
 
+#if MERGED_ALT_WorkingTimeListContentView_2
         public WorkingTimeListContentView()
         {
             InitializeComponent();
@@ -29,6 +29,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             // and list view to exist already.
             SubcribeEvents();
         }
+#endif
 
         #region === Init Methods ===
 
@@ -125,7 +126,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             itemTappedBehavior.SetBinding(EventToCommandBehavior.CommandProperty, "ItemTappedCommand");
             WorkingTimeListView.Behaviors.Add(itemTappedBehavior);
 
-            WorkingTimeListView.HeaderTemplate = new DataTemplate(LoadHeaderTemplate);
+            WorkingTimeListView.HeaderTemplate = new DataTemplate(CreateTimeZoneSelector);
             WorkingTimeListView.GroupHeaderTemplate = new DataTemplate(LoadGroupHeaderTemplate);
             WorkingTimeListView.ItemTemplate = new DataTemplate(LoadItemTemplate);
             mainGrid.Children.Add(WorkingTimeListView);
@@ -242,14 +243,63 @@ namespace ALTEVO.CALLAREL.Client.Views
 
         #endregion
 
-        #region === IDestructible Members ===
         /// <summary>
-        /// Performs application-specific tasks to free resources.
+        /// One working time per row: status icon, name, period and time worked, kind of work.
         /// </summary>
-        public void Destroy()
+        private object LoadItemTemplate()
         {
+            var statusLabel = new Label { Style = (Style)Application.Current.Resources["IconFontLabelStyle"], VerticalOptions = LayoutOptions.Center };
+            statusLabel.SetBinding(Label.TextProperty, new Binding("Status", converter: (IValueConverter)Application.Current.Resources["WorkingTimeStatusToIconFontConverter"]));
+            statusLabel.SetBinding(Label.TextColorProperty, new Binding("Status", converter: (IValueConverter)Application.Current.Resources["WorkingTimeStatusToColorConverter"]));
+            Grid.SetRowSpan(statusLabel, 2);
 
+            var nameLabel = new Label { LineBreakMode = LineBreakMode.TailTruncation };
+            nameLabel.SetBinding(Label.TextProperty, "Name");
+            nameLabel.SetDynamicResource(Label.TextColorProperty, "PrimaryTextColor");
+            Grid.SetColumn(nameLabel, 1);
+
+            var timeWorkedLabel = new Label { HorizontalOptions = LayoutOptions.End };
+            timeWorkedLabel.SetBinding(Label.TextProperty, new Binding("TimeWorked", converter: (IValueConverter)Application.Current.Resources["TimeSpanToCompactStringFormatConverter"]));
+            timeWorkedLabel.SetDynamicResource(Label.TextColorProperty, "PrimaryTextColor");
+            Grid.SetColumn(timeWorkedLabel, 2);
+
+            var periodLabel = new Label();
+            periodLabel.SetBinding(Label.TextProperty, new MultiBinding
+            {
+                Bindings = { new Binding("DisplayStart"), new Binding("DisplayEnd") },
+                StringFormat = "{0:t} - {1:t}"
+            });
+            periodLabel.SetDynamicResource(Label.TextColorProperty, "SecondaryTextColor");
+            Grid.SetRow(periodLabel, 1);
+            Grid.SetColumn(periodLabel, 1);
+
+            var kindOfWorkLabel = new Label { HorizontalOptions = LayoutOptions.End };
+            kindOfWorkLabel.SetBinding(Label.TextProperty, new Binding("KindOfWork", converter: (IValueConverter)Application.Current.Resources["EnumToTranslatedDescriptionConverter"]));
+            kindOfWorkLabel.SetDynamicResource(Label.TextColorProperty, "SecondaryTextColor");
+            Grid.SetRow(kindOfWorkLabel, 1);
+            Grid.SetColumn(kindOfWorkLabel, 2);
+
+            var divider = new BoxView { Style = (Style)Application.Current.Resources["HorizontalDividerStyle"] };
+            Grid.SetRow(divider, 2);
+            Grid.SetColumnSpan(divider, 3);
+
+            return new Grid
+            {
+                Padding = new Thickness(16, 4, 16, 0),
+                ColumnDefinitions =
+                {
+                    new ColumnDefinition { Width = GridLength.Auto },
+                    new ColumnDefinition { Width = GridLength.Star },
+                    new ColumnDefinition { Width = GridLength.Auto }
+                },
+                RowDefinitions =
+                {
+                    new RowDefinition { Height = GridLength.Auto },
+                    new RowDefinition { Height = GridLength.Auto },
+                    new RowDefinition { Height = 1 }
+                },
+                Children = { statusLabel, nameLabel, timeWorkedLabel, periodLabel, kindOfWorkLabel, divider }
+            };
         }
-        #endregion
     }
 }

@@ -77,7 +77,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             comboBox.EntryFontSize = (double)FindStaticResource("EditorsFontSize");
             comboBox.SetValue(CustomControls.ComboBox.ListViewHeightRequestProperty, 100d);
             comboBox.SetDynamicResource(CustomControls.ComboBox.EntryTextColorProperty, "SelectedTimeZoneColor");
-            comboBox.SetValue(CustomControls.ComboBox.ItemTemplateProperty, new DataTemplate(LoadTimeZoneItemTemplate));
+            comboBox.SetValue(CustomControls.ComboBox.ItemTemplateProperty, CreateDisplayNameTemplate());
 
             // Only one of the two boxes is added, by platform; on any other platform neither is
             // added and only the label shows. Both are still built and bound, and the handlers on
@@ -95,11 +95,6 @@ namespace ALTEVO.CALLAREL.Client.Views
 
             grid.Children.Add(stackLayout);
             return grid;
-        }
-
-        static BindingBase Localize(string key)
-        {
-            return ((IMarkupExtension<BindingBase>)new LocalizeExtension { Key = key }).ProvideValue(null);
         }
 
         object FindStaticResource(string key)

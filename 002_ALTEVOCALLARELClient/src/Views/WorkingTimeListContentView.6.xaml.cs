@@ -2,7 +2,6 @@ using Xamarin.Forms;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     [Xamarin.Forms.Xaml.XamlFilePath("Views\\MyTaskTabbed\\WorkingTimeListContentView.xaml")]
     public partial class WorkingTimeListContentView : Xamarin.Forms.ContentView, Prism.Navigation.IDestructible
     {
@@ -14,7 +13,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 label.SetBinding(Label.TextProperty, "DisplayName");
                 // Read once per created cell, so a later change to EditorsFontSize is not picked
                 // up; the cast throws if the resource is not a double.
-                label.FontSize = (double)FindStaticResource("EditorsFontSize");
+                label.FontSize = (double)FindStaticResourceInParents("EditorsFontSize");
                 label.SetValue(Label.PaddingProperty, new Thickness(5d, 5d, 0d, 0d));
                 // Unlike the font size, the text colour stays linked to the resource and follows
                 // changes such as a theme switch.
@@ -30,7 +29,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// Walks from this view up the parent chain, then falls back to application resources, and
         /// throws KeyNotFoundException when no level defines the key.
         /// </summary>
-        private object FindStaticResource(string key)
+        private object FindStaticResourceInParents(string key)
         {
             Element element = this;
             while (element != null)

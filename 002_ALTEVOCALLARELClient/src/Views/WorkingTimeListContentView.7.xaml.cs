@@ -6,7 +6,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// Builds the group header view: a 47-unit row holding the icon and title, over a 1-unit
         /// row holding the divider, 48 units tall in all.
         /// </summary>
-        private object LoadDataTemplate()
+        private object LoadGroupHeaderTemplate()
         {
             var grid = new Xamarin.Forms.Grid
             {

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views.CustomControls
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ListActionBar : ContentView
     {
         /// <summary>
@@ -33,14 +32,6 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls
         private StackLayout ReorderBar;
         private SfButton ReorderCloseButton;
         private SfButton ReorderAcceptButton;
-
-        public ListActionBar()
-        {
-            InitializeComponent();
-            // Subscribed only after InitializeComponent, because SearchBarEntry is created there
-            // and is null before it.
-            SearchBarEntry.Completed += SearchBarEntry_Completed;
-        }
 
         // LAYOUT
         private void InitializeComponent()
@@ -227,75 +218,28 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls
 
         public event EventHandler<EventArgs> ExpandCollapseClicked;
 
-        private void ExpandCollapseToggle_OnClicked(object sender, EventArgs e)
-        {
-            // Every event raised by this control passes the bar itself as sender, not the button,
-            // and always passes EventArgs.Empty.
-            ExpandCollapseClicked?.Invoke(this, EventArgs.Empty);
-        }
-        
         // SWITCH VIEWS
         public event EventHandler<EventArgs> SwitchViewClicked;
-
-        private void SwitchViewButton_OnTapped(object sender, EventArgs e)
-        {
-            SwitchViewClicked?.Invoke(this, EventArgs.Empty);
-        }
 
         // SELECTION BAR
         public event EventHandler<EventArgs> SelectionOpenClicked;
 
-        private void SelectionBarOpenButton_OnTapped(object sender, EventArgs e)
-        {
-            SelectionOpenClicked?.Invoke(this, EventArgs.Empty);
-        }
-
         // REORDER BAR
         public event EventHandler<EventArgs> ReorderOpenClicked;
-
-        private void ReorderOpenButton_OnTapped(object sender, EventArgs e)
-        {
-            ReorderOpenClicked?.Invoke(this, EventArgs.Empty);
-        }
 
         // FILTER
         public event EventHandler<EventArgs> FilterClicked;
 
-        private void FilterButton_OnTapped(object sender, EventArgs e)
-        {
-            FilterClicked?.Invoke(this, EventArgs.Empty);
-        }
-
         // SORT
         public event EventHandler<EventArgs> SortClicked;
-
-        private void SortButton_OnTapped(object sender, EventArgs e)
-        {
-            SortClicked?.Invoke(this, EventArgs.Empty);
-        }
 
         // SWITCH GROUPING
         public event EventHandler<EventArgs> SwitchGroupingClicked;
 
-        private void SwitchGroupingButton_OnTapped(object sender, EventArgs e)
-        {
-            SwitchGroupingClicked?.Invoke(this, EventArgs.Empty);
-        }
-
         // SEARCH
         public event EventHandler<EventArgs> SearchBarOpenClicked;
 
-        private void SearchBarOpenButton_OnTapped(object sender, EventArgs e)
-        {
-            SearchBarOpenClicked?.Invoke(this, EventArgs.Empty);
-        }
-
         public event EventHandler<EventArgs> SearchBarCloseClicked;
-
-        private void SearchBarCloseButton_OnTapped(object sender, EventArgs e)
-        {
-            SearchBarCloseClicked?.Invoke(this, EventArgs.Empty);
-        }
 
         public event EventHandler<EventArgs> OnSearch;
 
@@ -305,73 +249,20 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls
         /// ignored until the user types again.
         /// </summary>
         bool searchResetHandled = false;
-        /// <summary>
-        /// A null value counts as empty too, which covers the clear button setting Text to null.
-        /// </summary>
-        private void SearchBarEntry_TextChanged(object sender, TextChangedEventArgs e)
-        {
-            if (string.IsNullOrEmpty(e.NewTextValue))
-            {
-                if (!searchResetHandled)
-                {
-                    // The 500 ms delayed OnSearch runs in a Task continuation on a thread-pool
-                    // thread, not the UI thread. Handlers that touch views must marshal back to
-                    // the main thread themselves.
-                    Task.Delay(500).ContinueWith((t) =>
-                    {
-                        OnSearch?.Invoke(this, EventArgs.Empty);
-                    });
-                    // Set right away rather than inside the continuation, so a second empty update
-                    // within the 500 ms delay cannot schedule another search.
-                    searchResetHandled = true;
-                }
-            }
-            else
-            {
-                searchResetHandled = false;
-            }
-        }
 
         private void SearchBarEntry_Completed(object sender, EventArgs e)
         {
             OnSearch?.Invoke(this, EventArgs.Empty);
         }
 
-        private void SearchBarClearButton_OnTapped(object sender, EventArgs e)
-        {
-            // Clearing the text also fires TextChanged. If the box held text, that schedules the
-            // delayed OnSearch as well, on top of the immediate one on the next line.
-            SearchBarEntry.Text = null;
-            OnSearch?.Invoke(this, EventArgs.Empty);
-        }
-
         // SELECTION
         public event EventHandler<EventArgs> SelectionSelectAllClicked;
 
-        private void SelectionBarSelectAllButton_OnTapped(object sender, EventArgs e)
-        {
-            SelectionSelectAllClicked?.Invoke(this, EventArgs.Empty);
-        }
-
         public event EventHandler<EventArgs> SelectionCloseClicked;
-
-        private void SelectionBarCloseButton_OnTapped(object sender, EventArgs e)
-        {
-            SelectionCloseClicked?.Invoke(this, EventArgs.Empty);
-        }
 
         public event EventHandler<EventArgs> ReorderCancelClicked;
 
-        private void ReorderCloseButton_OnTapped(object sender, EventArgs e)
-        {
-            ReorderCancelClicked?.Invoke(this, EventArgs.Empty);
-        }
-
         public event EventHandler<EventArgs> ReorderFinishClicked;
 
-        private void ReorderAcceptButton_OnTapped(object sender, EventArgs e)
-        {
-            ReorderFinishClicked?.Invoke(this, EventArgs.Empty);
-        }
     }
 }

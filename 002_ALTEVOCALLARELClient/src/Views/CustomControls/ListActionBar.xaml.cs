@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.Buttons;
@@ -23,6 +24,9 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls {
         /// </summary>
         public ListActionBar() {
             InitializeComponent();
+            // Subscribed only after InitializeComponent, because SearchBarEntry is created there
+            // and is null before it.
+            SearchBarEntry.Completed += SearchBarEntry_Completed;
 
             _InitMainBar(true);
             _ActivateSearchBar(false);
@@ -205,15 +209,20 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls {
         }
         private void SearchBarOpenButton_OnTapped(object sender, EventArgs e) {
             _ActivateSearchBar(true);
+            SearchBarOpenClicked?.Invoke(this, EventArgs.Empty);
         }
         private void SearchBarCloseButton_OnTapped(object sender, EventArgs e) {
             _ActivateSearchBar(false);
             // Needed because _ActivateSearchBar(false) leaves the main bar hidden.
             _InitMainBar(true);
+            SearchBarCloseClicked?.Invoke(this, EventArgs.Empty);
         }
         private void SearchBarClearButton_OnTapped(object sender, EventArgs e) {
             // Raises TextChanged, so the bound search runs again with the cleared text.
             SearchBarEntry.Text = null;
+            // Clearing the text also fires TextChanged. If the box held text, that schedules the
+            // delayed OnSearch as well, on top of the immediate one on the next line.
+            OnSearch?.Invoke(this, EventArgs.Empty);
         }
         /// <summary>
         /// Order on each keystroke: update the bindable SearchText, raise the event, then run
@@ -224,6 +233,27 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls {
             SearchTextChanged?.Invoke(this, e);
             if (SearchCommand != null && SearchCommand.CanExecute(e.NewTextValue)) {
                 SearchCommand.Execute(e.NewTextValue);
+            }
+            // A null value counts as empty too, which covers the clear button setting Text to null.
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                if (!searchResetHandled)
+                {
+                    // The 500 ms delayed OnSearch runs in a Task continuation on a thread-pool
+                    // thread, not the UI thread. Handlers that touch views must marshal back to
+                    // the main thread themselves.
+                    Task.Delay(500).ContinueWith((t) =>
+                    {
+                        OnSearch?.Invoke(this, EventArgs.Empty);
+                    });
+                    // Set right away rather than inside the continuation, so a second empty update
+                    // within the 500 ms delay cannot schedule another search.
+                    searchResetHandled = true;
+                }
+            }
+            else
+            {
+                searchResetHandled = false;
             }
         }
 
@@ -236,21 +266,25 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls {
             if (FilterCommand != null && FilterCommand.CanExecute(null)) {
                 FilterCommand.Execute(null);
             }
+            FilterClicked?.Invoke(this, EventArgs.Empty);
         }
         private void SortButton_OnTapped(object sender, EventArgs e) {
             if (SortCommand != null && SortCommand.CanExecute(null)) {
                 SortCommand.Execute(null);
             }
+            SortClicked?.Invoke(this, EventArgs.Empty);
         }
         private void SwitchGroupingButton_OnTapped(object sender, EventArgs e) {
             if (SwitchGroupingCommand != null && SwitchGroupingCommand.CanExecute(null)) {
                 SwitchGroupingCommand.Execute(null);
             }
+            SwitchGroupingClicked?.Invoke(this, EventArgs.Empty);
         }
         private void SwitchViewButton_OnTapped(object sender, EventArgs e) {
             if (SwitchViewCommand != null && SwitchViewCommand.CanExecute(null)) {
                 SwitchViewCommand.Execute(null);
             }
+            SwitchViewClicked?.Invoke(this, EventArgs.Empty);
         }
         private void ExpandCollapseToggle_OnClicked(object sender, EventArgs e) {
             if (ExpandCollapseCommand != null && ExpandCollapseCommand.CanExecute(null)) {
@@ -258,6 +292,9 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls {
                 // The event is raised only when the command actually ran.
                 ToggleExpandTapped?.Invoke(this, e);
             }
+            // Every event raised by this control passes the bar itself as sender, not the button,
+            // and always passes EventArgs.Empty.
+            ExpandCollapseClicked?.Invoke(this, EventArgs.Empty);
         }
 
 
@@ -273,6 +310,7 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls {
         }
         private void SelectionBarOpenButton_OnTapped(object sender, EventArgs e) {
             _ActivateSelectionBar(true);
+            SelectionOpenClicked?.Invoke(this, EventArgs.Empty);
         }
         /// <summary>
         /// Alternates between unselect-all and select-all. For each, the event is raised before the
@@ -295,6 +333,7 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls {
 
                 _AllItemsSelected = true;
             }
+            SelectionSelectAllClicked?.Invoke(this, EventArgs.Empty);
         }
         /// <summary>
         /// Order matters: clear the selection, then signal close, then leave multiple-selection
@@ -314,6 +353,7 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls {
             }
 
             _ActivateSelectionBar(false);
+            SelectionCloseClicked?.Invoke(this, EventArgs.Empty);
         }
 
 
@@ -337,12 +377,14 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls {
             if (ReorderingOpenCommand != null && ReorderingOpenCommand.CanExecute(null)) {
                 ReorderingOpenCommand.Execute(null);
             }
+            ReorderOpenClicked?.Invoke(this, EventArgs.Empty);
         }
         private void ReorderCloseButton_OnTapped(object sender, EventArgs e) {
             _ActivateReorderBar(false);
             if (ReorderingCloseCommand != null && ReorderingCloseCommand.CanExecute(null)) {
                 ReorderingCloseCommand.Execute(null);
             }
+            ReorderCancelClicked?.Invoke(this, EventArgs.Empty);
         }
         private void ReorderAcceptButton_OnTapped(object sender, EventArgs e) {
             // The reorder bar is closed before the accept command runs, so the command always runs
@@ -351,6 +393,7 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls {
             if (ReorderingAcceptCommand != null && ReorderingAcceptCommand.CanExecute(null)) {
                 ReorderingAcceptCommand.Execute(null);
             }
+            ReorderFinishClicked?.Invoke(this, EventArgs.Empty);
         }
 
         public event EventHandler<EventArgs> ToggleExpandTapped;

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static ALTEVO.CALLAREL.Client.Utils.ViewUtils;
 
 namespace ALTEVO.CALLAREL.Client.Views.CustomControls
 {

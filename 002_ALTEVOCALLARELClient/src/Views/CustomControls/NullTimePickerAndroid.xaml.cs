@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using ALTEVO.CALLAREL.Client.Resx;
 using Prism;
 using Prism.DryIoc;
 using Prism.Ioc;

@@ -3,6 +3,8 @@ using ALTEVO.CALLAREL.Client.Views.CustomControls;
 using Prism.Behaviors;
 using Prism.Mvvm;
 using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
+using Prism.Services;
 using Syncfusion.SfBusyIndicator.XForms;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.TextInputLayout;
@@ -14,6 +16,18 @@ namespace ALTEVO.CALLAREL.Client.Views.Popups
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RejectTaskPopupView : PopupPage
     {
+        // The UI view for reject task popup.
+        private Grid mainGrid;
+        private CustomSfButton RejectButton;
+        private CustomSfButton ImpedimentButton;
+
+        public RejectTaskPopupView()
+        {
+            // InitializeComponent must run first; it builds the XAML-declared layout and assigns
+            // named elements before any use.
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Builds the popup in code: a header row, a scrolling content row and a footer row with
         /// the action buttons, with the busy indicator stacked over them in one root grid. Padding

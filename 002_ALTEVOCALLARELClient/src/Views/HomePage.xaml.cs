@@ -1,11 +1,14 @@
-using Prism.Navigation;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class StockListPage : ContentPage, IDestructible
+    public partial class HomePage : ContentPage
     {
-	}
+        public HomePage()
+        {
+            InitializeComponent();
+        }
+    }
 }

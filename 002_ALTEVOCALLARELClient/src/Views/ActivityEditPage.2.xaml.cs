@@ -1,8 +1,0 @@
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-
-namespace ALTEVO.CALLAREL.Client.Views {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ActivityEditPage : BaseBackNavigationPage {
-    }
-}

@@ -1,8 +1,0 @@
-using Xamarin.Forms;
-
-namespace ALTEVO.CALLAREL.Client.Views
-{
-	public partial class ActualStockListFilterPage : ContentPage
-	{
-	}
-}

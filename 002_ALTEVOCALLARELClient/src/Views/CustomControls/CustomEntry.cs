@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace ALTEVO.CALLAREL.Client.Views.CustomControls
+{
+    public class CustomEntry : Entry
+    {
+    }
+}

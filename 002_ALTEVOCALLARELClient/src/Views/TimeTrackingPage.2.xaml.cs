@@ -1,9 +1,0 @@
-using Xamarin.Forms.Xaml;
-
-namespace ALTEVO.CALLAREL.Client.Views
-{
-	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class TimeTrackingPage : BaseContentPage
-	{
-	}
-}
