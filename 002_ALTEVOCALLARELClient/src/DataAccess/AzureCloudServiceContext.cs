@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.Attributes;
 using ALTEVO.CALLAREL.Client.Authentication;
 using ALTEVO.CALLAREL.Client.Models;
 using WELDAVIK.DataModel.Domain.Interfaces;

@@ -8,7 +8,6 @@ using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
-using ALTEVO.CALLAREL.Client.Settings;
 using WELDAVIK.DataModel.Domain.Interfaces;
 using Microsoft.WindowsAzure.MobileServices;
 using Microsoft.WindowsAzure.MobileServices.Query;
@@ -467,7 +466,7 @@ namespace ALTEVO.CALLAREL.Client.DataAccess
         /// </summary>
         private bool _AllowsConnectionSynchronize()
         {
-            if (_syncSettings.GetSettings<T>().SyncByConnection == SyncByConnectionType.ViaAnyNetwork)
+            if (_syncSettings.GetSettings<T>().SyncByConnection == SyncByConnectionType.Always)
             {
                 return true;
             }

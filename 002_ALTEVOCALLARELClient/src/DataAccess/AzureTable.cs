@@ -4,7 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using ALTEVO.CALLAREL.Client.Interfaces;
-using ALTEVO.CALLAREL.Client.Models.ApiClients;
 using WELDAVIK.DataModel.Domain.Interfaces;
 using Microsoft.WindowsAzure.MobileServices;
 

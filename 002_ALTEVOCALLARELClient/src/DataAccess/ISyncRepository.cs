@@ -29,6 +29,6 @@ namespace ALTEVO.CALLAREL.Client.DataAccess
         /// <summary>
         /// A null predicate sets no filter on which local items are purged.
         /// </summary>
-        Task PurgeAsync(bool force, Expression<Func<T, bool>> predicate = null, CancellationToken cancellationToken = default(CancellationToken));
+        Task PurgeAsync(bool force = false, Expression<Func<T, bool>> predicate = null, CancellationToken cancellationToken = default(CancellationToken));
     }
 }

@@ -9,11 +9,11 @@ namespace ALTEVO.CALLAREL.Client.DataAccess
     [DefaultValue(typeof(SyncByConnectionType), "Always")]
     public enum SyncByConnectionType
     {
-        [Description(nameof(Resources.SyncByConnectionType_Always))]
+        [Description(nameof(AppResources.SyncByConnectionType_Always))]
         Always = 0,
-        [Description(nameof(Resources.SyncByConnectionType_ViaWifiOrDesktop))]
+        [Description(nameof(AppResources.SyncByConnectionType_ViaWifiOrDesktop))]
         ViaWifiOrDesktop = 2,
-        [Description(nameof(Resources.SyncByConnectionType_Off))]
+        [Description(nameof(AppResources.SyncByConnectionType_Off))]
         Off = 3
     }
 

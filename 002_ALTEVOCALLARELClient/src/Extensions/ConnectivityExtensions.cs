@@ -13,7 +13,7 @@ namespace ALTEVO.CALLAREL.Client.Extensions
         /// </summary>
         public const int ReachabilityTimeOut = 3000;
       
-        public const string ReachabilityTestingUrl = "https://www.google.com";
+        public static readonly string ReachabilityTestingUrl = Environment.GetEnvironmentVariable("CALLAREL_SERVER_URL") ?? "https://www.google.com";
 
         /// <summary>
         /// True only when access is Internet or ConstrainedInternet and a WiFi, Ethernet or

@@ -18,7 +18,7 @@ namespace ALTEVO.CALLAREL.Client.Extensions
         /// Null or empty input returns null. Upper-casing with the invariant culture first makes
         /// ids that differ only in case hash the same.
         /// </summary>
-        public static string GenerateHashId(string id)
+        public static string GenerateHashId(this string id)
         {
             if (string.IsNullOrEmpty(id))
             {
@@ -46,7 +46,7 @@ namespace ALTEVO.CALLAREL.Client.Extensions
         /// <summary>
         /// Checks only the length and the postfix.
         /// </summary>
-        public static bool IsEncodedSha256(string value)
+        public static bool IsEncodedSha256(this string value)
         {
             if (string.IsNullOrEmpty(value))
             {

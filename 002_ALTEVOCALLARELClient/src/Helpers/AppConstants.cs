@@ -7,7 +7,7 @@ namespace ALTEVO.CALLAREL.Client.Helpers
     {
         public const string QuantityUnitSecondGedmLocalId = "Std";
 
-        public const string DiscoveryServiceUri = "https://discovery.example/api";
+        public static readonly string DiscoveryServiceUri = Environment.GetEnvironmentVariable("CALLAREL_SERVER_URL") is string serverUrl ? new Uri(new Uri(serverUrl), "/discovery").ToString() : "https://discovery.example/api";
 
         public const string DiscoveryServiceAzureAdAppId = "00000000-0000-0000-0000-000000000000";
 

@@ -25,7 +25,7 @@ namespace ALTEVO.CALLAREL.Client.Helpers
         /// <param name="argument">The object that cannot be null.</param>
         /// <param name="argumentName">The name of the argument being tested.</param>
         [DebuggerStepThrough]
-        public static T NotNull<T>(T argument, string argumentName = null)
+        public static T NotNull<T>(this T argument, string argumentName = null)
         {
             if (argument == null)
             {

@@ -17,5 +17,7 @@ namespace ALTEVO.CALLAREL.Client.Interfaces
         Task<byte[]> GetThumbnailAsync(string filePath, uint requestedSize);
 
         Task<FileResult> TakePhotoAsync();
+
+        Task<FileResult> CaptureVideoAsync();
     }
 }

@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.ViewModels;
 using System.Threading.Tasks;
 
 namespace ALTEVO.CALLAREL.Client.Interfaces

@@ -23,6 +23,7 @@ namespace ALTEVO.CALLAREL.Client.Interfaces
         Audio,
         Xls,
         Other,
-        Html
+        Html,
+        Unknown
     }
 }

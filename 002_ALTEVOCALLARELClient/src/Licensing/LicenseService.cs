@@ -39,7 +39,7 @@ namespace ALTEVO.CALLAREL.Client.Licensing
             var info = new LicenseInfo
             {
                 IsLicensed = false,
-                LicenceStatus = LicenseStatus.Unknown
+                LicenceStatus = LicenseStatus.InternalError
             };
 
             // Only a Pending status is retried: up to LicenseServiceRetryCount more times, with
@@ -49,7 +49,7 @@ namespace ALTEVO.CALLAREL.Client.Licensing
             info.LicenceStatus = response.StatusCode;
 
             var i = 0;
-            while (info.LicenceStatus == LicenseStatus.Pending && i < _licenseServiceSettings.Value.LicenseServiceRetryCount)
+            while (info.LicenceStatus == LicenseStatus.DeviceRegistration_Started && i < _licenseServiceSettings.Value.LicenseServiceRetryCount)
             {
                 await Task.Delay(_licenseServiceSettings.Value.RegisterDeviceRetryDelay);
                 response = await _SendRegisterRequest(deviceAppId);
@@ -66,7 +66,7 @@ namespace ALTEVO.CALLAREL.Client.Licensing
             // false.
             switch (info.LicenceStatus)
             {
-                case LicenseStatus.Success:
+                case LicenseStatus.Valid:
                     info.IsLicensed = true;
                     break;
                 default:
@@ -91,7 +91,7 @@ namespace ALTEVO.CALLAREL.Client.Licensing
             var info = new LicenseInfo
             {
                 IsLicensed = false,
-                LicenceStatus = LicenseStatus.Unknown
+                LicenceStatus = LicenseStatus.InternalError
             };
 
             // Any status other than Unregistered is retried. With 3 retries and 10000 ms, that
@@ -100,7 +100,7 @@ namespace ALTEVO.CALLAREL.Client.Licensing
             var result = response.StatusCode;
 
             var i = 0;
-            while (result != LicenseStatus.Unregistered && i < _licenseServiceSettings.Value.LicenseServiceRetryCount)
+            while (result != LicenseStatus.DeviceRegistration_RemovalStarted && i < _licenseServiceSettings.Value.LicenseServiceRetryCount)
             {
                 await Task.Delay(_licenseServiceSettings.Value.UnregisterDeviceRetryDelay);
                 response = await _SendUnregisterRequest(deviceAppId);
@@ -110,7 +110,7 @@ namespace ALTEVO.CALLAREL.Client.Licensing
 
             // If unregistering never succeeds, the returned status stays Unknown rather than the
             // last status from the server.
-            if (result == LicenseStatus.Unregistered)
+            if (result == LicenseStatus.DeviceRegistration_RemovalStarted)
             {
                 info.IsLicensed = false;
                 info.LicenceStatus = result;

@@ -4,7 +4,6 @@ using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
-using ALTEVO.CALLAREL.Client.ViewModelContainers;
 using Prism.Events;
 using System;
 using System.Collections.Generic;

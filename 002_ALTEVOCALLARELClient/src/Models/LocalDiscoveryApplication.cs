@@ -1,4 +1,3 @@
-using WELDAVIK.Discovery.Shared.Models;
 
 namespace ALTEVO.CALLAREL.Client.Models
 {

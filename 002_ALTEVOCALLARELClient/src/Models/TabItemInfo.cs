@@ -1,5 +1,4 @@
 using ALTEVO.CALLAREL.Client.Interfaces;
-using ALTEVO.CALLAREL.Client.Interfaces.MyWorksheets;
 using System;
 using System.Collections.Generic;
 

@@ -31,7 +31,7 @@ namespace ALTEVO.CALLAREL.Client.Models
 
         public string Detail { get; set; }
 
-        public WareHouseInfo(string name, string detail, decimal? volume, string volumeUnit)
+        public WareHouseInfo(string name, string detail, decimal? volume = null, string volumeUnit = null)
         {
             Name = name;
             Detail = detail;

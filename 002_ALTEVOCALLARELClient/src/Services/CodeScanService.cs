@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Infrastructure;
-using ALTEVO.CALLAREL.Client.Platform;
 using Plugin.Media;
 using Xamarin.Essentials;
 using PermissionStatus = Xamarin.Essentials.PermissionStatus;

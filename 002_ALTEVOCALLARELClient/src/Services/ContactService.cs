@@ -5,7 +5,6 @@ using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Email;
 using ALTEVO.CALLAREL.Client.Models;
 using WELDAVIK.DataModel.Configuration.Configuration.Isdm;
-using WELDAVIK.DataModel.Configuration.Configuration.Locatum;
 using WELDAVIK.DataModel.Confirmation.Confirmation.Indm;
 using Newtonsoft.Json;
 using System;
@@ -345,7 +344,7 @@ namespace ALTEVO.CALLAREL.Client.Services
 			{
 				// With terms "Smith, Berlin" the server returns contacts matching either term;
 				// only those containing both are kept here.
-				result = result.Where(x => texts.All(t => x.ContainsSearchText(t.Trim()))).ToList();
+				result = result.Where(x => texts.All(t => x.ContainsValueInAnyField(t.Trim()))).ToList();
 			}
 
 			return result;
@@ -498,7 +497,7 @@ namespace ALTEVO.CALLAREL.Client.Services
 			{
 				try
 				{
-					SmsMessage composer = new SmsMessage(message, contact.Mobile);
+					Xamarin.Essentials.SmsMessage composer = new Xamarin.Essentials.SmsMessage(message, contact.Mobile);
 					await _smsService.Value.ComposeAsync(composer);
 				}
 				catch (Xamarin.Essentials.FeatureNotSupportedException)

@@ -9,6 +9,7 @@ namespace ALTEVO.CALLAREL.Client.Services
     using WELDAVIK.DataModel.Configuration.Configuration.Isdm;
     using FluentResults;
     using Microsoft.Extensions.Logging;
+    using LogLevel = Microsoft.Extensions.Logging.LogLevel;
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
@@ -97,7 +98,7 @@ namespace ALTEVO.CALLAREL.Client.Services
             {
                 // Syncs the configuration only when the first lookup finds nothing, so a found
                 // employee costs no network round trip.
-                await DataContext.IsdmConfigurationEmployeeResource.SyncAsync(forceSettings: true);
+                await DataContext.IsdmConfigurationEmployeeResource.SyncAsync(force: true);
                 employee = await getEmployee();
                 if (employee is null)
                 {
@@ -147,7 +148,7 @@ namespace ALTEVO.CALLAREL.Client.Services
 
         public async Task SynchronizeAsync(bool forceSettings = false)
         {
-            await DataContext.IsdmConfigurationEmployeeResource.SyncAsync(forceSettings: forceSettings);
+            await DataContext.IsdmConfigurationEmployeeResource.SyncAsync(force: forceSettings);
         }
     }
 }

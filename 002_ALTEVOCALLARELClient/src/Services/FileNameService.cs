@@ -262,7 +262,7 @@ namespace ALTEVO.CALLAREL.Client.Services
 
             if (preset.Contains("<Counter>"))
             {
-                IList<IServiceRequestAttachment> attachmentsAsync = await _serviceRequestAttachmentService.Value.GetAttachmentsAsync(serviceRequest);
+                ICollection<IServiceRequestAttachment> attachmentsAsync = await _serviceRequestAttachmentService.Value.GetAttachmentsAsync(serviceRequest);
 
                 IEnumerable<IBaseAttachment> list = attachmentsAsync.Select(x => x as IBaseAttachment).Where(x => x != null);
                 int counter = _CalculateCounter(list.ToList(), preset, result);
@@ -294,7 +294,7 @@ namespace ALTEVO.CALLAREL.Client.Services
 
             if (preset.Contains("<Counter>"))
             {
-                IList<IActivityAttachment> attachmentsAsync = await _activityAttachmentService.Value.GetAttachmentsAsync(activity);
+                ICollection<IActivityAttachment> attachmentsAsync = await _activityAttachmentService.Value.GetAttachmentsAsync(activity);
 
                 IEnumerable<IBaseAttachment> list = attachmentsAsync.Select(x => x as IBaseAttachment).Where(x => x != null);
                 int counter = _CalculateCounter(list.ToList(), preset, result);

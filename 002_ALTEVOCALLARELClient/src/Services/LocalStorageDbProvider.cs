@@ -1,5 +1,4 @@
 using ALTEVO.CALLAREL.Client.DataAccess;
-using ALTEVO.CALLAREL.Client.DataAccess.Data;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using Prism.Events;
 using System;

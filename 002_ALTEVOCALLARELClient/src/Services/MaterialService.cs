@@ -343,8 +343,8 @@ namespace ALTEVO.CALLAREL.Client.Services
         public async Task<Material> GetMaterialAsync(ConfigurationMaterial cm, MaterialEntityType entityType, bool isBillable = true)
         {
             await _threadManager.Value.Run(
-                _dataContext.Value.IsdmConfigurationMaterial.SyncAsync(canSynchronize: false),
-                _dataContext.Value.IsdmConfigurationMaterialAllocation.SyncAsync(canSynchronize: false));
+                _dataContext.Value.IsdmConfigurationMaterial.SyncAsync(force: false),
+                _dataContext.Value.IsdmConfigurationMaterialAllocation.SyncAsync(force: false));
 
             //IsdmConfigurationMaterial
             var item = await _dataContext.Value.IsdmConfigurationMaterial.GetAsync(cm.Id);
@@ -458,7 +458,7 @@ namespace ALTEVO.CALLAREL.Client.Services
         public async Task<ServiceRequestItem> GetServiceRequestItemAsync(ConfigurationMaterial cm)
         {
             //IsdmConfigurationMaterial
-            await _dataContext.Value.IsdmConfigurationMaterial.SyncAsync(canSynchronize: false);
+            await _dataContext.Value.IsdmConfigurationMaterial.SyncAsync(force: false);
             var item = await _dataContext.Value.IsdmConfigurationMaterial.GetAsync(cm.Id);
 
             var material = new ServiceRequestItem
@@ -1220,7 +1220,7 @@ namespace ALTEVO.CALLAREL.Client.Services
             // The copy leaves out the identity, type, plan link, version and sequence fields, so
             // the new row gets its own identity and is stored as a separate record rather than
             // overwriting the plan.
-            mtlPlan.CopyPropertiesTo(mtlActual, except: new[] { "Id", "IndmObjectType", "IndmPlanResourceAllocationId", "Version", "GedmSequenceNumberInternal" });
+            mtlPlan.CopyPropertiesTo(mtlActual, excludeProperties: new[] { "Id", "IndmObjectType", "IndmPlanResourceAllocationId", "Version", "GedmSequenceNumberInternal" });
 
             // A serial-tracked item can only be confirmed as a single unit. A plan quantity other
             // than 1 is dropped so the user has to enter it.

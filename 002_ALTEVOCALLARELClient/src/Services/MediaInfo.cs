@@ -5,6 +5,7 @@ using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using WELDAVIK.Cloud.Extention.Client.Helpers;
+using MimeTypeMap = ALTEVO.CALLAREL.Client.Helpers.MimeTypeMap;
 using FFImageLoading;
 using PCLExt.FileStorage;
 using PCLExt.FileStorage.Files;

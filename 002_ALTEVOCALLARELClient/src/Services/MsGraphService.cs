@@ -1,7 +1,6 @@
 using ALTEVO.CALLAREL.Client.Interfaces;
 using WELDAVIK.Cloud.Extention.Client.Contracts;
 using Microsoft.Graph;
-using Syncfusion.Data.Extensions;
 using System;
 using System.IO;
 using System.Net.Http;
@@ -36,7 +35,7 @@ namespace ALTEVO.CALLAREL.Client.Services
 
                 // ResponseContentRead buffers the whole body, so the stream's Length is known
                 // before reading.
-                using (var photoStream = await client.Me.Photo.Content.Request().GetAsync(default(System.Threading.CancellationToken), HttpCompletionOption.ResponseContentRead))
+                using (var photoStream = await client.Me.Photo.Content.GetAsync())
                 {
                     if (photoStream != null)
                     {
@@ -63,16 +62,32 @@ namespace ALTEVO.CALLAREL.Client.Services
             {
                 return Task.FromResult(_graphServiceClient);
             }
-            _graphServiceClient = new GraphServiceClient("https://graph.microsoft.com/beta",
+            _graphServiceClient = new GraphServiceClient(
                     new DelegateAuthenticationProvider(async (requestMessage) =>
                     {
                         string token = await _delegateTokenProvider.GetAuthToken("https://graph.microsoft.com");
-                        requestMessage.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+                        requestMessage.Headers.Add("Authorization", new AuthenticationHeaderValue("Bearer", token).ToString());
 
                         return;
-                    }));
+                    }), "https://graph.microsoft.com/beta");
 
             return Task.FromResult(_graphServiceClient);
         }
+    }
+
+    /// <summary>
+    /// Lets a delegate authenticate each Graph request (the Graph 5 client takes a Kiota provider).
+    /// </summary>
+    internal class DelegateAuthenticationProvider : Microsoft.Kiota.Abstractions.Authentication.IAuthenticationProvider
+    {
+        private readonly Func<Microsoft.Kiota.Abstractions.RequestInformation, Task> _authenticate;
+
+        public DelegateAuthenticationProvider(Func<Microsoft.Kiota.Abstractions.RequestInformation, Task> authenticate)
+        {
+            _authenticate = authenticate;
+        }
+
+        public Task AuthenticateRequestAsync(Microsoft.Kiota.Abstractions.RequestInformation request, System.Collections.Generic.Dictionary<string, object> additionalAuthenticationContext = null, System.Threading.CancellationToken cancellationToken = default)
+            => _authenticate(request);
     }
 }

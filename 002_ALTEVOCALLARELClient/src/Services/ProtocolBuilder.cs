@@ -335,7 +335,7 @@ namespace ALTEVO.CALLAREL.Client.Services
             var signaturePdfImageSize = new SizeF(_protocolSettings.PdfSignatureWidth, _protocolSettings.PdfSignatureHeight);
             var signatureData = _protocolDataService.GetSignatureReportData(signature, signatureImageStream);
 
-            if (signature.SignerRole == SingerRoleType.ServicePartner)
+            if (signature.SignerRole == SingerRoleType.User)
             {
                 // Each field is removed after its value is drawn, so a second signature of the
                 // same role finds no field and draws nothing over the first one.
@@ -442,6 +442,44 @@ namespace ALTEVO.CALLAREL.Client.Services
             return true;
         }
 
+        /// <summary>
+        /// Fills the signer's picture and text form fields (SignUser* for the technician, SignCust*
+        /// for the customer); the file is rewritten only when something was filled.
+        /// </summary>
+        private async Task<bool> _WriteSignatureToDocx(string protocolPath, ISignature signature, System.IO.Stream signatureImageStream)
+        {
+            var protocol = new FileFromPath(protocolPath);
+            var signatureData = _protocolDataService.GetSignatureReportData(signature, signatureImageStream);
+            var prefix = signature.SignerRole == SingerRoleType.Customer ? "SignCust" : "SignUser";
+            WordDocument doc;
+            using (var fileStream = await protocol.OpenAsync(FileAccess.Read))
+            {
+                doc = new WordDocument(fileStream, FormatType.Docx);
+            }
+
+            _isChanged = false;
+            foreach (WPicture picture in doc.FindAllItemsByProperty(EntityType.Picture, null, null))
+                _WriteSignatureToPicture(signature, picture, signatureData);
+
+            foreach (WTextFormField textField in doc.FindAllItemsByProperty(EntityType.TextFormField, null, null))
+            {
+                if (textField.Name == prefix + "Name")
+                    WriteSignatureFieldText(textField, signatureData.Name);
+                else if (textField.Name == prefix + "Date")
+                    WriteSignatureFieldText(textField, signatureData.Date);
+                else if (textField.Name == prefix + "Time")
+                    WriteSignatureFieldText(textField, signatureData.Time);
+                else if (textField.Name == prefix + "DateTime")
+                    WriteSignatureFieldText(textField, signatureData.DateTime);
+                else if (textField.Name == prefix + "Role")
+                    WriteSignatureFieldText(textField, signatureData.Role);
+            }
+
+            if (_isChanged)
+                await doc.SaveTo(protocol, FormatType.Docx);
+            return _isChanged;
+        }
+
         private void WriteSignatureFieldText(WTextFormField textField, string text)
         {
             // The trailing space and the renamed field make each written field unique, so a later
@@ -459,7 +497,7 @@ namespace ALTEVO.CALLAREL.Client.Services
         /// </summary>
         private void _WriteSignatureToPicture(ISignature signature, WPicture picture, SignatureReport signatureData)
         {
-            if ((signature.SignerRole == SingerRoleType.ServicePartner && picture.AlternativeText == "SignUserImage")
+            if ((signature.SignerRole == SingerRoleType.User && picture.AlternativeText == "SignUserImage")
                 || (signature.SignerRole == SingerRoleType.Customer && picture.AlternativeText == "SignCustImage"))
             {
                 // Dirty way to replace image (maintain the size), but original sizes (width and height) were lost when using picture.LoadImage(<bytestream>).

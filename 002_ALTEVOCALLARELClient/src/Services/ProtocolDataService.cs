@@ -1216,7 +1216,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
             // unset.
             if (contact == null)
             {
-                await this._contactService.SynchronizeAsync(assertOffline: true);
+                await this._contactService.SynchronizeAsync();
 
                 contact = await this._contactService.GetContactAsync(myTask.ContactId);
             }

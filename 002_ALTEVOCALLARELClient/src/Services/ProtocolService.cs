@@ -1,6 +1,4 @@
 using ALTEVO.CALLAREL.Client.DataAccess;
-using ALTEVO.CALLAREL.Client.DataModel;
-using ALTEVO.CALLAREL.Client.DataModel.Enums;
 using ALTEVO.CALLAREL.Client.DataModelLocal;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
@@ -13,7 +11,6 @@ using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Models;
 using ALTEVO.CALLAREL.Client.Models.MyTasks;
 using ALTEVO.CALLAREL.Client.Services.Protocols;
-using ALTEVO.CALLAREL.Client.Services.Protocols.PdfMerge;
 using FluentResults;
 using PCLExt.FileStorage;
 using System;

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using XF.Essential.Interfaces.Contents;
 
 namespace ALTEVO.CALLAREL.Client.Services
 {

@@ -9,13 +9,12 @@ using WELDAVIK.DataModel.Confirmation.Confirmation.Indm;
 using WELDAVIK.DataModel.Generic;
 using FluentResults;
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using WELDAVIK.DataModel.Configuration.Configuration.Indm;
-using static ALTEVO.CALLAREL.Client.Models.BaseErrors.ErrorArgument;
-using ALTEVO.CALLAREL.Client.Logging.Extensions;
 using WELDAVIK.DataModel.Enums.Confirmation;
 
 namespace ALTEVO.CALLAREL.Client.Services

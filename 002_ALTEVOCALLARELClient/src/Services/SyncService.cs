@@ -6,7 +6,6 @@ using ALTEVO.CALLAREL.Client.Interfaces.Attachments;
 using ALTEVO.CALLAREL.Client.Interfaces.Calendar;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
-using WELDAVIK.DataModel.Domain.Core.Enums;
 using WELDAVIK.DataModel.Enums;
 using FluentResults;
 using Microsoft.WindowsAzure.MobileServices;
@@ -212,7 +211,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
                 reason = e.Message.Contains("Bad Request") ? SyncFailedReason.BadRequest : SyncFailedReason.UnknownError;
             else if (e is InvalidOperationException)
                 reason = e.Message == "Could not synchronize data because device is unauthorized"
-                    ? SyncFailedReason.Unauthorized
+                    ? SyncFailedReason.UnauthorizedDevice
                     : SyncFailedReason.UnknownError;
             else if (e is SocketException)
                 reason = SyncFailedReason.NetworkError;
@@ -233,7 +232,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
                     reason = invalidOperationEx.Message.Contains("Bad Request") ? SyncFailedReason.BadRequest : SyncFailedReason.UnknownError;
                 else if(aggEx.InnerExceptions.FirstOrDefault(x => x is InvalidOperationException) is InvalidOperationException unauthorizedEx) {
                     reason = unauthorizedEx.Message == "Could not synchronize data because device is unauthorized"
-                                     ? SyncFailedReason.Unauthorized
+                                     ? SyncFailedReason.UnauthorizedDevice
                                      : SyncFailedReason.UnknownError;
                 } else if(aggEx.InnerExceptions.Any(x => x is SocketException))
                     reason = SyncFailedReason.NetworkError;

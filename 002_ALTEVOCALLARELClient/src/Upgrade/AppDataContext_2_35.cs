@@ -4,6 +4,7 @@ using ALTEVO.CALLAREL.Client.DataModelLocal;
 using ALTEVO.CALLAREL.Client.Interfaces;
 
 using WELDAVIK.DataModel;
+using Old = WELDAVIK.DataModel.Old;
 
 using DryIoc;
 

@@ -1,5 +1,4 @@
 using ALTEVO.CALLAREL.Client.DataAccess;
-using ALTEVO.CALLAREL.Client.DataAccess.DataContext;
 using WELDAVIK.DataModel.Old.V2_36.Activity.Activity.Isdm;
 using WELDAVIK.DataModel.Old.V2_36.Configuration.Configuration.Indm;
 using WELDAVIK.DataModel.Old.V2_36.Configuration.Configuration.Isdm;

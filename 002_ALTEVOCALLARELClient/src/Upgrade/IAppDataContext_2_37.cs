@@ -1,5 +1,4 @@
 using ALTEVO.CALLAREL.Client.DataAccess;
-using ALTEVO.CALLAREL.Client.DataAccess.DataContext;
 using WELDAVIK.DataModel.Old.V2_37.Activity.Activity.Isdm;
 using WELDAVIK.DataModel.Old.V2_37.Configuration.Configuration.Indm;
 using WELDAVIK.DataModel.Old.V2_37.Configuration.Configuration.Isdm;

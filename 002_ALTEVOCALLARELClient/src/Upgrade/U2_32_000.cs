@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.Core.ViewModels;
 using ALTEVO.CALLAREL.Client.DataAccess;
 using ALTEVO.CALLAREL.Client.DataModelLocal;
 using ALTEVO.CALLAREL.Client.Helpers;
@@ -14,6 +13,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 using Prism.DryIoc;
 using Prism.Ioc;
 using Xamarin.Forms;

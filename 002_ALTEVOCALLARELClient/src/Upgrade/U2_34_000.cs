@@ -3,6 +3,7 @@ using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Services.Infrastructure;
 using FluentResults;
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 using Prism.DryIoc;
 using Prism.Ioc;
 

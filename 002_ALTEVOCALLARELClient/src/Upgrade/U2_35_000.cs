@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.Core.ViewModels;
 using ALTEVO.CALLAREL.Client.DataAccess;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
@@ -8,6 +7,7 @@ using ALTEVO.CALLAREL.Client.Services.Infrastructure;
 using FluentResults;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 using Prism.DryIoc;
 using Prism.Ioc;
 using Xamarin.Forms;

@@ -4,7 +4,6 @@ using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.DataModelLocal;
 using ALTEVO.CALLAREL.Client.Helpers;
-using ALTEVO.CALLAREL.Client.Helpers.Enum;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Services.Infrastructure;
 using ALTEVO.CALLAREL.Client.Views;
@@ -66,7 +65,7 @@ namespace ALTEVO.CALLAREL.Client.Upgrade
             if (t != null)
             {
                 // The stored tab needs the new icon id.
-                t.IconFont = FondMenuId.Sorting.GetFontIdString();
+                t.IconFont = "\uEA3C";
                 await _dataContext.TabbedPagesSetting.UpdateAsync(t);
                 // Re-initializing only after the update lets the environment pick up the changed
                 // tab setting.

@@ -11,7 +11,6 @@ using Prism.Ioc;
 using System;
 using System.Threading.Tasks;
 using ALTEVO.CALLAREL.Client.DataModelLocal;
-using ALTEVO.CALLAREL.Client.Views;
 using System.Linq.Expressions;
 using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 

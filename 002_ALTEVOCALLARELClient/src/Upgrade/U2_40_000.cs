@@ -4,10 +4,8 @@ using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.DataModelLocal;
 using ALTEVO.CALLAREL.Client.Helpers;
-using ALTEVO.CALLAREL.Client.Helpers.Enum;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Services.Infrastructure;
-using ALTEVO.CALLAREL.Client.Views;
 using FluentResults;
 using Prism.DryIoc;
 using Prism.Ioc;
@@ -44,7 +42,7 @@ namespace ALTEVO.CALLAREL.Client.Upgrade
         {
             try
             {
-                await ((PrismApplication)PrismApplication.Current).Container.Resolve<AppDataContext_2_39>().InitializeContextAsync();
+                await ((PrismApplication)PrismApplication.Current).Container.Resolve<AppDataContext_2_40>().InitializeContextAsync();
                 return Result.Ok();
             }
             catch (Exception ex)

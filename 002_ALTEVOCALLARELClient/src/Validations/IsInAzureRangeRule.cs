@@ -1,3 +1,5 @@
+using System;
+
 namespace ALTEVO.CALLAREL.Client.Validations
 {
     public partial class IsInAzureRangeRule<T> : IValidationRule<T>
@@ -29,5 +31,26 @@ namespace ALTEVO.CALLAREL.Client.Validations
         #endregion Properties
 
         public IsInAzureRangeRule() { }
+
+        /// <summary>
+        /// Integers must fit the exactly representable range; decimals with a fraction must keep
+        /// within fifteen digits. A null value passes.
+        /// </summary>
+        public bool Check(T value)
+        {
+            switch (value)
+            {
+                case long l:
+                    return l >= -(long)maxLongMagnitude && l <= (long)maxLongMagnitude;
+                case ulong ul:
+                    return ul <= maxUnsignedLongMagnitude;
+                case decimal d:
+                    return decimal.Truncate(d) == d ? Math.Abs(d) <= maxLongMagnitude : Math.Abs(d) <= maxDecimalNotWholeNumberMagnitude;
+                case double db:
+                    return Math.Abs(db) <= maxLongMagnitude;
+                default:
+                    return true;
+            }
+        }
     }
 }

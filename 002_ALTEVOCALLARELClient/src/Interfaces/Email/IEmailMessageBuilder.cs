@@ -18,7 +18,7 @@ namespace ALTEVO.CALLAREL.Client.Interfaces.Email
         IEmailMessageBuilder Bcc(string bcc);
         IEmailMessageBuilder Bcc(IEnumerable<string> bcc);
         IEmailMessageBuilder Body(string body);
-        IEmailMessageBuilder Attachment(EmailAttachment attachment);
+        IEmailMessageBuilder Attachment(Xamarin.Essentials.EmailAttachment attachment);
         /// <summary>
         /// Marks the body as HTML so an HTML template renders.
         /// </summary>

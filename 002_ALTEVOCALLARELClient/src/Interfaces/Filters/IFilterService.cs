@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.Interfaces.Filters.Inner;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

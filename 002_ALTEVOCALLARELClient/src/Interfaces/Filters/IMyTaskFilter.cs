@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.Interfaces.Filters.Inner;
 using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
 
 namespace ALTEVO.CALLAREL.Client.Interfaces.Filters

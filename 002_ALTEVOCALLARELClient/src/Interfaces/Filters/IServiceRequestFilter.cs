@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.Interfaces.Filters.Inner;
 using ALTEVO.CALLAREL.Client.Interfaces.ServiceRequest;
 using WELDAVIK.DataModel.Enums.ServiceRequest;
 using System.Collections;

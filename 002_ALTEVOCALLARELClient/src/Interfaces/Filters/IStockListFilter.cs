@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.Interfaces.Filters.Inner;
 using ALTEVO.CALLAREL.Client.Interfaces.Stock;
 using ALTEVO.CALLAREL.Client.Models;
 using WELDAVIK.DataModel.Enums.Confirmation;

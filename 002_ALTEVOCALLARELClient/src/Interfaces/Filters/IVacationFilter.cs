@@ -1,5 +1,4 @@
 using ALTEVO.CALLAREL.Client.Interfaces.Attendance;
-using ALTEVO.CALLAREL.Client.Interfaces.Filters.Inner;
 using WELDAVIK.DataModel.Enums.VacationRequest;
 using System;
 using System.Collections;

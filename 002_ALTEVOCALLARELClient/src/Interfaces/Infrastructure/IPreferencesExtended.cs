@@ -10,7 +10,7 @@ namespace ALTEVO.CALLAREL.Client.Interfaces.Infrastructure
         /// <summary>
         /// Restricted to reference types; defaultValue is the fallback for a missing key.
         /// </summary>
-        T GetObject<T>(string key, T defaultValue) where T : class;
+        T GetObject<T>(string key, T defaultValue = null) where T : class;
         void SetObject<T>(string key, T value) where T : class;
     }
 }

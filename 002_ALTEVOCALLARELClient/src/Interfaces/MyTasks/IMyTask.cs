@@ -1,7 +1,5 @@
-using ALTEVO.CALLAREL.Client.Interfaces.Shipments;
 using ALTEVO.CALLAREL.Client.Models;
 using WELDAVIK.DataModel.Enums.Confirmation;
-using WELDAVIK.DataModel.Enums.Wim;
 
 namespace ALTEVO.CALLAREL.Client.Interfaces.MyTasks
 {

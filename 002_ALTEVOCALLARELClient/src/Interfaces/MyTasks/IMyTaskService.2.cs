@@ -1,12 +1,11 @@
 using ALTEVO.CALLAREL.Client.DataAccess;
 using WELDAVIK.DataModel.View;
-using ALTEVO.CALLAREL.Client.Interfaces.MyTasks.TestUI;
 using FluentResults;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using WELDAVIK.DataModel.Enums.Confirmation;
-using ALTEVO.CALLAREL.Client.Interfaces.UnplannedTask;
 
+using ALTEVO.CALLAREL.Client.Interfaces.UnplannedTask;
 namespace ALTEVO.CALLAREL.Client.Interfaces.MyTasks
 {
     /// <summary>

@@ -1,9 +1,7 @@
-using ALTEVO.CALLAREL.Client.Enums.Order;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using FluentResults;
 using ALTEVO.CALLAREL.Client.Models.Filters;
-using WELDAVIK.DataModel.Enums.Wim;
 
 namespace ALTEVO.CALLAREL.Client.Interfaces.MyTasks
 {

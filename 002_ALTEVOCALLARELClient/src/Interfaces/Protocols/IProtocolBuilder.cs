@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.Exceptions;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Interfaces.Attachments;
 using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;

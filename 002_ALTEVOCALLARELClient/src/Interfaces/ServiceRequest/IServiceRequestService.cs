@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.Exceptions;
 using ALTEVO.CALLAREL.Client.Models;
 using FluentResults;
 using System.Collections.Generic;

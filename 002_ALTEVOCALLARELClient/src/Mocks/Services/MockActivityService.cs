@@ -93,7 +93,6 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             ActivityTemplates = new List<IActivityTemplate>();
             ActivityTemplates.Add(new ActivityTemplate
             {
-                CategoryId = CategoryId1,
                 Id = "activity_template_1",
                 Name = "Activity Template 1",
                 CategoryId = CategoryId1,
@@ -103,7 +102,6 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             });
             ActivityTemplates.Add(new ActivityTemplate
             {
-                CategoryId = CategoryId1,
                 Id = "activity_template_2",
                 Name = "Activity Template 2",
                 CategoryId = CategoryId2,

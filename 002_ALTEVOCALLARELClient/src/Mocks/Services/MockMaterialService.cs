@@ -420,7 +420,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
 			// A dismantled part takes no stock, so it is never reported as available.
 			if (material.IsDismantled)
 			{
-				return Result.Fail();
+				return Result.Fail("");
 			}
 
 			// A zero or empty quantity needs no stock and always counts as available.
@@ -431,7 +431,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
 
 			if (material.IndmMaterial == null)
 			{
-				return Result.Fail();
+				return Result.Fail("");
 			}
 
 			var result = await _GetAvailableVolume(material.IndmMaterial?.GedmLocalId, myTask);
@@ -439,12 +439,12 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
 			// No stock at all fails even before the quantity is compared.
 			if (result.IsFailed || result.Value.GetValueOrDefault() == 0M)
 			{
-				return Result.Fail();
+				return Result.Fail("");
 			}
 
 			// The per-location breakdown is attached whether the check passes or fails, so the
 			// caller can offer other locations either way.
-			Result<List<MaterialAllocationSuccess>> materialsResult = result.Value >= material.Volume ? Result.Ok() : Result.Fail();
+			Result<List<MaterialAllocationSuccess>> materialsResult = result.Value >= material.Volume ? Result.Ok() : Result.Fail("");
 			var materialAllocationSuccesses = new List<MaterialAllocationSuccess>();
 
 			foreach (var success in result.Successes)

@@ -6,7 +6,6 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
     using System.Linq;
     using System.Threading.Tasks;
     using ALTEVO.CALLAREL.Client.DataModelLocal;
-    using ALTEVO.CALLAREL.Client.Exceptions;
     using ALTEVO.CALLAREL.Client.Extensions;
     using ALTEVO.CALLAREL.Client.Helpers;
     using ALTEVO.CALLAREL.Client.Interfaces;
@@ -59,7 +58,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             var copied = new Signature();
             // Id and both attachment ids are excluded so the copy gets a new id on its next upsert
             // and points at the target protocol rather than the source.
-            source.CopyPropertiesTo(copied, excludedProperties: new[]
+            source.CopyPropertiesTo(copied, excludeProperties: new[]
             {
                 nameof(source.Id),
                 nameof(source.IndmAttachmentId),

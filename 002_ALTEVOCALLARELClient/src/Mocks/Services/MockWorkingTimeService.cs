@@ -10,6 +10,7 @@ using ALTEVO.CALLAREL.Client.Models.MyTasks;
 using ALTEVO.CALLAREL.Client.Models.NavigationParameters;
 using WELDAVIK.DataModel.Enums.Confirmation;
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 using Prism.Events;
 using System;
 using System.Collections.Generic;
@@ -517,7 +518,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                         }
                         else
                         {
-                            copyResult = copyResult.WithError(Localizer.GetText("Err_CopyWorkingTimeSave", copyDate.ToString(DateTimeStringFormats.ShortDate, Localizer.CurrentCulture))).CausedBy(copyResult.Errors).Log(AnalyticsName.DataSave, LogLevel.Information);
+                            copyResult = copyResult.WithError(new FluentResults.Error(Localizer.GetText("Err_CopyWorkingTimeSave", copyDate.ToString(DateTimeStringFormats.ShortDate, Localizer.CurrentCulture))).CausedBy(saveResult.Errors)).Log(AnalyticsName.DataSave, LogLevel.Information);
                         }
                     }
 

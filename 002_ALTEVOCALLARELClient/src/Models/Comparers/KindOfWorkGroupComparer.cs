@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using ALTEVO.CALLAREL.Client.DependencyInjections;
 using ALTEVO.CALLAREL.Client.Extensions;
 using WELDAVIK.DataModel.Enums.Confirmation;
 using Prism.Navigation;

@@ -1,5 +1,4 @@
 using ALTEVO.CALLAREL.Client.Interfaces.Filters;
-using ALTEVO.CALLAREL.Client.Utilities;
 
 namespace ALTEVO.CALLAREL.Client.Models.Filters
 {

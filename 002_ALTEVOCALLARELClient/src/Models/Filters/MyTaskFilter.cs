@@ -1,8 +1,6 @@
-using ALTEVO.CALLAREL.Client.Enums.Order;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Interfaces.Filters;
 using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
-using ALTEVO.CALLAREL.Client.Settings;
 using WELDAVIK.DataModel.Enums.Confirmation;
 using System;
 using System.Collections.Generic;
@@ -140,11 +138,11 @@ namespace ALTEVO.CALLAREL.Client.Models.Filters
 				// value never matches when this is set.
 				if (IsAssistantRole.Value == true)
 				{
-					predicate = predicate.And(t => (int)t.UserTaskRole == (int)TaskRole.Assistant);
+					predicate = predicate.And(t => (int)t.UserTaskRole == (int)UserTaskRole.Assistant);
 				}
 				else
 				{
-					predicate = predicate.And(t => (int)t.UserTaskRole == (int)TaskRole.Responsible);
+					predicate = predicate.And(t => (int)t.UserTaskRole == (int)UserTaskRole.Manager);
 				}
 			}
 

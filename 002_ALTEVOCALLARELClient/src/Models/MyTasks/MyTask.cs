@@ -143,7 +143,7 @@ namespace ALTEVO.CALLAREL.Client.Models.MyTasks
 			}
 		}
 
-		public bool IsUserRoleVisible => UserTaskRole != UserTaskRole.None;
+		public bool IsUserRoleVisible => UserTaskRole != UserTaskRole.Normal;
 
 		public string Note
 		{

@@ -8,7 +8,7 @@ namespace ALTEVO.CALLAREL.Client.Models.NavigationParameters
     /// </summary>
     public class WorkingTimeParams
     {
-        public WorkingTime.WorkingTime WorkingTime { get; set; }
+        public WorkingTime WorkingTime { get; set; }
 
         public IMyTask MyTask { get; set; }
     }

@@ -19,12 +19,10 @@ using WELDAVIK.DataModel.Activity;
 using WELDAVIK.DataModel.Configuration.Configuration.Isdm;
 using WELDAVIK.DataModel.Confirmation.Confirmation.Isdm.Project;
 using WELDAVIK.DataModel.Confirmation.Confirmation.Isdm.Service;
-using WELDAVIK.DataModel.Confirmation.Confirmation.Isdm.Timesheets;
 using WELDAVIK.DataModel.Domain.Data;
 using WELDAVIK.DataModel.Enums.Activity;
 using WELDAVIK.DataModel.Enums.Confirmation;
 using WELDAVIK.DataModel.Enums.ServiceRequest;
-using WELDAVIK.DataModel.Service;
 
 namespace ALTEVO.CALLAREL.Client.Services.Activities
 {

@@ -12,7 +12,6 @@ using ALTEVO.CALLAREL.Client.Models;
 using ALTEVO.CALLAREL.Client.Models.Attachments;
 using ALTEVO.CALLAREL.Client.Services.Activities;
 using WELDAVIK.DataModel.Activity;
-using WELDAVIK.DataModel.Thier;
 using WELDAVIK.FileService.Client;
 using PCLExt.FileStorage;
 using Prism.Events;

@@ -2,7 +2,6 @@ using PCLExt.FileStorage;
 using PCLExt.FileStorage.Exceptions;
 using PCLExt.FileStorage.Files;
 using PCLExt.FileStorage.Folders;
-using CrossCalendar.Abstraction.Helpers;
 using WELDAVIK.DataModel.Enums.Confirmation;
 using WELDAVIK.FileService.Client;
 using WELDAVIK.FileService.Client.Services;

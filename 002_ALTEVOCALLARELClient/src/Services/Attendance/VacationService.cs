@@ -13,6 +13,7 @@ using WELDAVIK.DataModel.VacationRequest.VacationRequest.Indm;
 using WELDAVIK.DataModel.VacationRequest.VacationRequest.Isdm;
 using FluentResults;
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

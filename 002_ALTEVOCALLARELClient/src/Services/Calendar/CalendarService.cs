@@ -17,6 +17,7 @@ using ALTEVO.CALLAREL.Client.Logging;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using FluentResults;
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 using ALTEVO.CALLAREL.Client.Models.Attendance;
 using System.Linq.Expressions;
 using ALTEVO.CALLAREL.Client.Extensions;
@@ -232,7 +233,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Calendar
             {
                 // An ArgumentException is reported as an edit or read-only error and is not
                 // logged.
-                return Result.Fail(new CalendarDeleteError(calendar.Name, isEditOrReadOnlyExc: true));
+                return Result.Fail(new CalendarDeleteError(calendar.Name, isReadonly: true));
             }
             catch (Exception e)
             {
@@ -1093,7 +1094,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Calendar
             try
             {
                 // sync Calendar Items - table that ensures connecting IMyTask or IVacation with "extenal" event separate from them
-                await DataContext.Value.UserCalendar.SyncAsync(reSync: true);
+                await DataContext.Value.UserCalendar.SyncAsync(force: true);
                 return Result.Ok();
             }
             catch (Exception e)

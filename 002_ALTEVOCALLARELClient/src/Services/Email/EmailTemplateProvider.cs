@@ -125,7 +125,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Email
                     attachment.Md5 = "";
                     attachment.CloudStatus = AttachmentCloudStatus.ToDownload;
                 }
-                await _attachmentService.Value.SyncAttachmentAsync(attachment, shouldResolveConflict: true, force: true);
+                await _attachmentService.Value.SyncAttachmentAsync(attachment, ignoreConnectionSettingsAttachmentInfo: true, ignoreConnectionSettingsAttachmentContent: true);
             }
 
             attachment = await _attachmentService.Value.GetAttachmentAsync(template.AttachmentId);
@@ -200,7 +200,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Email
             try
             {
                 // Any failure opening or reading the stream falls back to the placeholder below.
-                using (var sr = new StreamReader(await _attachmentService.Value.GetAttachmentStreamAsync(attachment, optimize: true)))
+                using (var sr = new StreamReader(await _attachmentService.Value.GetAttachmentStreamAsync(attachment)))
                 {
                     var emailTemplateContent = sr.ReadToEnd();
 

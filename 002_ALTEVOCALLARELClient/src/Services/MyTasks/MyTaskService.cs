@@ -18,6 +18,7 @@ using WELDAVIK.DataModel.Enums.Confirmation;
 using WELDAVIK.DataModel.View;
 using FluentResults;
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 using Prism.Events;
 using System;
 using System.Collections.Generic;
@@ -560,7 +561,7 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
             {
                 // Both protocol and document attachments count. They must belong to the same order
                 // item and the same resource allocation.
-                var hasProto = !(await DataContext.LocalAttachment.GetAllAsync(t => t.OrderItemId == myTask.OrderItemId && t.ResourceAllocationId == myTask.Id && (t.AttachmentType == AttachmentType.Protocol || t.AttachmentType == AttachmentType.Document))).IsNullOrEmpty();
+                var hasProto = !(await DataContext.LocalAttachment.GetAllAsync(t => t.OrderItemId == myTask.OrderItemId && t.ResourceAllocationId == myTask.Id && (t.AttachmentType == IndmAttachmentType.Protocol || t.AttachmentType == IndmAttachmentType.Document))).IsNullOrEmpty();
                 return hasProto;
             }
             catch
@@ -978,7 +979,7 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
         {
             foreach (var at in await GetAssistentsTasksAsync(myTask))
             {
-                if ((await _workingTimeService.GetWorkingTimesAsync(at, IndmConfirmationObjectType.ServiceMobile)).Count(x => x.Status != WorkingTimeStatus.WorkingTime) == 0)
+                if ((await _workingTimeService.GetWorkingTimesAsync(at, IndmConfirmationObjectType.ServiceMobile)).Count(x => x.Status != WorkingTimeStatus.Scheduled) == 0)
                     return true;
             }
 

@@ -5,7 +5,6 @@ using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Attachments;
 using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
 using ALTEVO.CALLAREL.Client.Interfaces.ServiceRequest;
-using DataModel.Configuration;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Models;
 using ALTEVO.CALLAREL.Client.Models.BaseErrors;

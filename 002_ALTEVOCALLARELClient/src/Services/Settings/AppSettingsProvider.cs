@@ -8,6 +8,7 @@ using WELDAVIK.Licensing.Shared.SyncData;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -115,7 +116,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
             AppSettingDTO? appSetting = GetSetting(key, false);
             if (appSetting != null)
             {
-                if (appSetting.AppSettingsConfigType == AppSettingsConfigTypes.FromSelectValue)
+                if (appSetting.AppSettingsConfigType == AppSettingsConfigTypes.SelectList)
                 {
                     if (appSetting.SelectValues?.Any(x => x.IsEnabled) == true)
                     {
@@ -155,7 +156,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
                         }
                         catch (Exception ex)
                         {
-                            _logger.Value.Log(AnalyticsName.AppSettings, $"Failed to get SelectValues for key <{key}>", ex, priority: LogPriority.High);
+                            _logger.Value.Log(AnalyticsName.AppSettings, $"Failed to get SelectValues for key <{key}>", ex, logPriority: LogPriority.High);
                             res = defaultValue;
                         }
                     }
@@ -179,6 +180,33 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
         /// settings it is the current Value. Any failure, including calling this before
         /// initialization, is logged and the caller's default is returned.
         /// </summary>
+        /// <summary>
+        /// A value the user stored for this environment wins, unless the remote setting is not
+        /// editable by the user; otherwise the remote (default) value is returned.
+        /// </summary>
+        public T GetSettingValue<T>(string key, T defaultValue)
+        {
+            string stored = _preferences.Get($"{_sharedName}_{key}", (string)null);
+            if (stored != null && (_appSettingsCache == null || !_appSettingsCache.TryGetValue(key, out AppSettingDTO appSetting) || appSetting.IsEditByUser))
+            {
+                try
+                {
+                    return typeof(T).IsEnum ? (T)Enum.Parse(typeof(T), stored) : (T)Convert.ChangeType(stored, typeof(T), CultureInfo.InvariantCulture);
+                }
+                catch (Exception ex)
+                {
+                    _logger.Value.Log(AnalyticsName.AppSettings, $"Failed to read stored AppSetting value, key: {key}.", ex, logPriority: LogPriority.High);
+                }
+            }
+
+            return GetSettingDefaultValue(key, defaultValue);
+        }
+
+        public void SetSettingValue<T>(string key, T value)
+        {
+            _preferences.Set($"{_sharedName}_{key}", Convert.ToString(value, CultureInfo.InvariantCulture));
+        }
+
         public T? GetSettingDefaultValue<T>(string key, T? defaultValue)
         {
             T? res = defaultValue;
@@ -188,7 +216,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
             {
                 if (_appSettingsCache.TryGetValue(key, out appSetting))
                 {
-                    if (appSetting.AppSettingsConfigType == AppSettingsConfigTypes.FromSelectValue)
+                    if (appSetting.AppSettingsConfigType == AppSettingsConfigTypes.SelectList)
                     {
                         string? value = appSetting.SelectValues?.FirstOrDefault(x => x.IsSelected)?.Value;
                         // When no choice is marked as selected, the caller's default is kept
@@ -213,7 +241,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
             }
             catch (Exception ex)
             {
-                _logger.Value.Log(AnalyticsName.AppSettings, $"Failed to get default AppSetting value, key: {key}{(appSetting == null ? "" : $", stored default value: {appSetting.Value}")}.", ex, priority: LogPriority.High);
+                _logger.Value.Log(AnalyticsName.AppSettings, $"Failed to get default AppSetting value, key: {key}{(appSetting == null ? "" : $", stored default value: {appSetting.Value}")}.", ex, logPriority: LogPriority.High);
             }
             return res;
         }
@@ -239,7 +267,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
                 AppSettingsGroupId = item.AppSettingsGroupName,
             };
 
-            if (item.AppSettingsConfigType == AppSettingsConfigTypes.FromSelectValue)
+            if (item.AppSettingsConfigType == AppSettingsConfigTypes.SelectList)
             {
                 // For select-value settings the stored value is replaced by the selected choice,
                 // or by an empty string when none is selected.
@@ -309,7 +337,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
             }
             catch (Exception ex)
             {
-                _logger.Value.Log(AnalyticsName.AppSettings, $"Failed to init app setting file for {localEnvironment.Id}", ex, priority: LogPriority.High);
+                _logger.Value.Log(AnalyticsName.AppSettings, $"Failed to init app setting file for {localEnvironment.Id}", ex, logPriority: LogPriority.High);
             }
 
             //  Application settings groups
@@ -327,7 +355,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
             }
             catch (Exception ex)
             {
-                _logger.Value.Log(AnalyticsName.AppSettings, $"Failed to init app setting file for {localEnvironment.Id}", ex, priority: LogPriority.High);
+                _logger.Value.Log(AnalyticsName.AppSettings, $"Failed to init app setting file for {localEnvironment.Id}", ex, logPriority: LogPriority.High);
             }
         }
 

@@ -429,73 +429,73 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
                     // My tasks, contacts and systems need either planning or projects. Most other
                     // work entries need planning alone.
                     MenuItemId = MyTasksMenuItemId,
-                    Destination = nameof(NavigationPages.MyTaskListPage),
+                    Destination = NavigationConstants.MyTaskListPage,
                     IsAllowed = isCallarelPlanningAllowed || isCallarelProjectsAllowed
                 },
                 new MenuItemMap
                 {
                     MenuItemId = AssistantTasksMenuItemId,
-                    Destination = nameof(NavigationPages.AssistantTaskListPage),
+                    Destination = NavigationConstants.AssistantTaskListPage,
                     IsAllowed = isCallarelAssistantsAllowed
                 },
                 new MenuItemMap
                 {
                     MenuItemId = StockListMenuItemId,
-                    Destination = nameof(NavigationPages.StockListPage),
+                    Destination = NavigationConstants.StockListPage,
                     IsAllowed = isCallarelPlanningAllowed
                 },
                 new MenuItemMap
                 {
                     MenuItemId = ActualStockListMenuItemId,
-                    Destination = nameof(NavigationPages.ActualStockListPage),
+                    Destination = NavigationConstants.ActualStockListPage,
                     IsAllowed = isCallarelPlanningAllowed
                 },
                 new MenuItemMap
                 {
                     MenuItemId = CommunicationMenuItemId,
-                    Destination = nameof(NavigationPages.CommunicationPage),
+                    Destination = NavigationConstants.CommunicationPage,
                     IsAllowed = isCallarelPlanningAllowed,
                 },
                 new MenuItemMap
                 {
                     MenuItemId = ServiceRequestMenuItemId,
-                    Destination = nameof(NavigationPages.ServiceRequestListPage),
+                    Destination = NavigationConstants.ServiceRequestListPage,
                     IsAllowed = isCallarelPlanningAllowed,
                 },
                 new MenuItemMap
                 {
                     MenuItemId = ActivityMenuItemId,
-                    Destination = nameof(NavigationPages.ActivityListPage),
+                    Destination = NavigationConstants.ActivityListPage,
                     IsAllowed = isCallarelPlanningAllowed,
                 },
                 new MenuItemMap
                 {
                     MenuItemId = AttendanceMenuItemId,
-                    Destination = nameof(NavigationPages.AttendanceHubPage),
+                    Destination = NavigationConstants.Attendance,
                     IsAllowed = isCallarelTimeAllowed,
                 },
                 new MenuItemMap
                 {
                     MenuItemId = TimeTrackingMenuItemId,
-                    Destination = nameof(NavigationPages.TimeTrackingPage),
+                    Destination = NavigationConstants.TimeTracking,
                     IsAllowed = isCallarelTimeAllowed,
                 },
                 new MenuItemMap
                 {
                     MenuItemId = VacationMenuItemId,
-                    Destination = nameof(NavigationPages.VacationListPage),
+                    Destination = NavigationConstants.VacationListPage,
                     IsAllowed = isCallarelTimeAllowed,
                 },
                 new MenuItemMap
                 {
                     MenuItemId = ContactsMenuItemId,
-                    Destination = nameof(NavigationPages.ContactListPage),
+                    Destination = NavigationConstants.ContactListPage,
                     IsAllowed = isCallarelPlanningAllowed||isCallarelProjectsAllowed,
                 },
                 new MenuItemMap
                 {
                     MenuItemId = SystemsMenuItemId,
-                    Destination = nameof(NavigationPages.ServiceSystemListPage),
+                    Destination = NavigationConstants.ServiceSystemListPage,
                     IsAllowed = isCallarelPlanningAllowed||isCallarelProjectsAllowed,
                 },
                 new MenuItemMap
@@ -507,25 +507,25 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
                 new MenuItemMap
                 {
                     MenuItemId = AboutMenuItemId,
-                    Destination = nameof(NavigationPages.AboutPage),
+                    Destination = NavigationConstants.AboutPage,
                     IsAllowed = true,
                 },
                 new MenuItemMap
                 {
                     MenuItemId = InfoMenuItemId,
-                    Destination = nameof(NavigationPages.InfoTabbedPage),
+                    Destination = NavigationConstants.InfoPage,
                     IsAllowed = LocalEnvironmentService.IsAllowedFeature(Features.InfoPage),
                 },
                 new MenuItemMap
                 {
                     MenuItemId = TestUIMenuItemId,
-                    Destination = nameof(NavigationPages.TestUIPage),
+                    Destination = NavigationConstants.TestUIPage,
                     IsAllowed = LocalEnvironmentService.IsAllowedFeature(Features.InfoPage),
                 },
                 new MenuItemMap
                 {
                     MenuItemId = LoadTestMenuItemId,
-                    Destination = nameof(NavigationPages.TestPage),
+                    Destination = NavigationConstants.TestPageUri,
                     IsAllowed = LocalEnvironmentService.IsAllowedFeature(Features.LoadTestPage)
                 },
             };
@@ -546,13 +546,13 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
                 new MenuItemMap
                 {
                     MenuItemId = TimeTrackingMenuItemId,
-                    Destination = nameof(NavigationPages.TimeTrackingPage),
+                    Destination = NavigationConstants.TimeTracking,
                     IsAllowed = isCallarelTimeAllowed,
                 },
                 new MenuItemMap
                 {
                     MenuItemId = VacationMenuItemId,
-                    Destination = nameof(NavigationPages.VacationListPage),
+                    Destination = NavigationConstants.VacationListPage,
                     IsAllowed = isCallarelTimeAllowed,
                 },
             };
@@ -566,13 +566,13 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
                 new MenuItemMap
                 {
                     MenuItemId = ServiceRequestMenuItemId,
-                    Destination = nameof(NavigationPages.ServiceRequestListPage),
+                    Destination = NavigationConstants.ServiceRequestListPage,
                     IsAllowed = isCallarelPlanningAllowed
                 },
                 new MenuItemMap
                 {
                     MenuItemId = ActivityMenuItemId,
-                    Destination = nameof(NavigationPages.ActivityListPage),
+                    Destination = NavigationConstants.ActivityListPage,
                     IsAllowed = isCallarelPlanningAllowed,
                 },
             };

@@ -6,6 +6,7 @@ using WELDAVIK.Licensing.Shared.SyncData;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -52,6 +53,33 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
             return setting;
         }
 
+        /// <summary>
+        /// A value the user stored for this environment wins, unless the remote setting is not
+        /// editable by the user; otherwise the remote (default) value is returned.
+        /// </summary>
+        public T GetSettingValue<T>(string key, T defaultValue)
+        {
+            string stored = _preferences.Get($"{_sharedName}_{key}", (string)null);
+            if (stored != null && (_appSettingsCache == null || !_appSettingsCache.TryGetValue(key, out AppSettingDTO appSetting) || appSetting.IsEditByUser))
+            {
+                try
+                {
+                    return typeof(T).IsEnum ? (T)Enum.Parse(typeof(T), stored) : (T)Convert.ChangeType(stored, typeof(T), CultureInfo.InvariantCulture);
+                }
+                catch (Exception ex)
+                {
+                    _logger.Value.Log(AnalyticsName.AppSettings, $"Failed to read stored AppSetting value, key: {key}.", ex, logPriority: LogPriority.High);
+                }
+            }
+
+            return GetSettingDefaultValue(key, defaultValue);
+        }
+
+        public void SetSettingValue<T>(string key, T value)
+        {
+            _preferences.Set($"{_sharedName}_{key}", Convert.ToString(value, CultureInfo.InvariantCulture));
+        }
+
         public T GetSettingDefaultValue<T>(string key, T defaultValue) 
         {
             // The caller's fallback is returned when the key is missing, the selected value is
@@ -66,7 +94,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
                 {
                     // For SELECT settings the default is the select value flagged IsSelected, not
                     // the stored Value.
-                    if (appSettingItem.AppSettingsConfigType == AppSettingsConfigTypes.SELECT)
+                    if (appSettingItem.AppSettingsConfigType == AppSettingsConfigTypes.SelectList)
                     {
                         var selectedStrValue = appSettingItem.SelectValues?.FirstOrDefault(x => x.IsSelected)?.Value;
                         if (!selectedStrValue.IsNullOrEmpty())
@@ -101,7 +129,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
             List<string> appSettingStrValues = new List<string>();
             // GetSetting returns the cached object without localizing it.
             var appSetting = GetSetting(key);
-            if (appSetting != null && appSetting.AppSettingsConfigType == AppSettingsConfigTypes.SELECT)
+            if (appSetting != null && appSetting.AppSettingsConfigType == AppSettingsConfigTypes.SelectList)
             {
                 // Only enabled options are offered, in ascending Order.
                 if (appSetting.SelectValues?.Any(x => x.IsEnabled) ?? false)
@@ -153,7 +181,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
             };
             // SELECT settings take their Value from the option marked IsSelected, or an empty
             // string when none is marked.
-            if (item.AppSettingsConfigType == AppSettingsConfigTypes.SELECT) // Mark default value
+            if (item.AppSettingsConfigType == AppSettingsConfigTypes.SelectList) // Mark default value
                 appSetting.Value = item.SelectValues?.FirstOrDefault(x => x.IsSelected)?.Value ?? "";
             return appSetting;
         }

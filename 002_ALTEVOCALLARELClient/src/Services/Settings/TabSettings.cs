@@ -82,13 +82,13 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
             // Only the first platform name of each OnPlatform entry is compared, so an entry
             // listing several platforms is matched only by its first one. A platform with no entry
             // yields null.
-            _materialFontUwp = _fontMaterialFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "UWP")?.Value;
-            _materialFontIos = _fontMaterialFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "iOS")?.Value;
-            _materialFontAndroid = _fontMaterialFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "Android")?.Value;
+            _materialFontUwp = _fontMaterialFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "UWP")?.Value as string;
+            _materialFontIos = _fontMaterialFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "iOS")?.Value as string;
+            _materialFontAndroid = _fontMaterialFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "Android")?.Value as string;
 
-            _awesomeFontIos = _fontAwesomeFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "iOS")?.Value;
-            _awesomeFontAndroid = _fontAwesomeFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "Android")?.Value;
-            _awesomeFontUwp = _fontAwesomeFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "UWP")?.Value;
+            _awesomeFontIos = _fontAwesomeFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "iOS")?.Value as string;
+            _awesomeFontAndroid = _fontAwesomeFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "Android")?.Value as string;
+            _awesomeFontUwp = _fontAwesomeFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "UWP")?.Value as string;
 
             // A language change resets all stored tab settings, dropping the user's visibility and
             // order choices.

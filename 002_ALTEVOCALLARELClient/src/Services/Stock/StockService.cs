@@ -61,7 +61,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Stock
         /// </summary>
         public async Task<List<IStockInfo>> GetStockInfosAsync(int days, List<WareHouseInfo>? wareHouses = null, List<IndmConfirmationStatus>? statuses = null)
         {
-            var materialAllocationPlans = await _dataContext.IndmConfirmationMaterial.GetAllAsync(t => t.IndmObjectType == IndmConfirmationPlanObjectType.MaterialAllocation && t.IndmIsCustomerStock == false);
+            var materialAllocationPlans = await _dataContext.IndmConfirmationMaterial.GetAllAsync(t => t.IndmObjectType == IndmConfirmationObjectType.MaterialAllocation && t.IndmIsCustomerStock == false);
 
             var resourceAllocations = (await _dataContext.IsdmConfirmationServiceResourceAllocation.GetAllAsync()).ToList();
 

@@ -132,7 +132,7 @@ namespace ALTEVO.CALLAREL.Client.Services.TestDefinitions
                             };
 
                             // Saved locally only; the backend is skipped during this test.
-                            await this._workingTimeService.SaveWorkingTimeAsync (wt, skipBackendSaving: true);
+                            await this._workingTimeService.SaveWorkingTimeAsync (wt);
                             this._LogMessage ("Saved RA: Id=" + newResourceAllocationId + ", Name=" + myTask.Name);
 
                             var filename = $"TEST_IMG_{suffix}.png";

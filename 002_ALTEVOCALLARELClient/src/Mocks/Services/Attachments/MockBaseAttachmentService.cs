@@ -1,5 +1,4 @@
 using ALTEVO.CALLAREL.Client.DataAccess;
-using ALTEVO.CALLAREL.Client.DataAccess.SqlLite.Repositories;
 using ALTEVO.CALLAREL.Client.DataModelLocal;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
@@ -8,18 +7,14 @@ using ALTEVO.CALLAREL.Client.Interfaces.Attachments;
 using ALTEVO.CALLAREL.Client.Interfaces.Infrastructure;
 using ALTEVO.CALLAREL.Client.Localization;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
-using ALTEVO.CALLAREL.Client.Mocks.Operations;
 using ALTEVO.CALLAREL.Client.Mocks.Services.Attachments;
 using ALTEVO.CALLAREL.Client.Models.Dialogs;
 using ALTEVO.CALLAREL.Client.Services.Attachments;
-using ALTEVO.CALLAREL.Client.Singletons;
-using ALTEVO.CALLAREL.Client.ViewModels.Dialogs;
-using WELDAVIK.DataModel.Entities;
-using WELDAVIK.DataModel.Enums.Abstractions;
 using WELDAVIK.DataModel.Enums.Confirmation;
 using WELDAVIK.FileService.Client;
 using FluentResults;
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 using PCLExt.FileStorage;
 using PCLExt.FileStorage.Exceptions;
 using PCLExt.FileStorage.Extensions;
@@ -101,23 +96,20 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
 
             var creatorId = GetCurrentCreatorId();
 
-            var fileCategory = await FileCategoryService.Value.GetAttachmentCategory(mediaInfo);
+            var fileCategory = await FileCategoryService.Value.GetDefaultFileCategoryAsync();
 
             var attachment = GetInstance();
             attachment.Id = Ulid.NewUlid().ToString();
             // The name is the relative storage path, so it holds folder parts as well as the file
             // name.
             attachment.Name = relativeLocalStoragePath;
-            attachment.CreatedOn = DateTime.UtcNow;
-            attachment.ModifiedOn = DateTime.UtcNow;
+            attachment.LastUpdatedAt = DateTime.UtcNow;
             attachment.CreatorId = creatorId;
             attachment.LocalStoragePath = relativeLocalStoragePath;
-            attachment.Type = attachmentType;
-            attachment.CloudPath = null;
+            attachment.AttachmentType = attachmentType;
+            attachment.OnlineStorageUrl = null;
             attachment.CloudStatus = AttachmentCloudStatus.Downloaded;
             attachment.FileCategory = fileCategory;
-            attachment.FileAction = null;
-            attachment.SubFolderPath = null;
             return attachment;
         }
 
@@ -128,11 +120,9 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
         protected async Task UpdateMedia(T attachment, IMediaInfo mediaInfo)
         {
 
-            if (!string.IsNullOrEmpty(attachment.CloudPath))
+            if (!string.IsNullOrEmpty(attachment.OnlineStorageUrl))
             {
-                var file = await CloudFileService.Value.InstancesApi.GetFileModelAsync(this.HandleMissingFileErrorAsync, attachment.CloudPath);
-
-                var allContent = await file.Content.ReadAsByteArrayAsync();
+                var file = await CloudFileService.Value.DownloadFileAsync(attachment.OnlineStorageUrl);
 
             }
         }

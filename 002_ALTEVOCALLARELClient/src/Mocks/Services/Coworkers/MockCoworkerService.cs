@@ -1,10 +1,12 @@
-using ALTEVO.CALLAREL.Client.ChangeNotifications;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using ALTEVO.CALLAREL.Client.DataModelLocal;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Attachments;
 using ALTEVO.CALLAREL.Client.Interfaces.Coworkers;
-using ALTEVO.CALLAREL.Client.Interfaces.ResourceAllocations;
 using ALTEVO.CALLAREL.Client.Models;
 using ALTEVO.CALLAREL.Client.Models.Coworkers;
 using WELDAVIK.DataModel.Enums.Confirmation;

@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Interfaces.Filters;

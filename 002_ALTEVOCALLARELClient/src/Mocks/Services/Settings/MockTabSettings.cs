@@ -4,7 +4,6 @@ using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.AppSettings;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
-using ALTEVO.CALLAREL.Client.Interfaces.Styles;
 using ALTEVO.CALLAREL.Client.Models;
 using ALTEVO.CALLAREL.Client.Models.Settings;
 using ALTEVO.CALLAREL.Client.Navigation;
@@ -84,13 +83,13 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Settings
 
             // Takes the first platform entry whose first platform name matches. When no entry
             // matches, the field stays null and that platform gets no icon font family.
-            _materialFontUwp = (string)_fontMaterialFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "UWP")?.Value;
-            _materialFontIos = (string)_fontMaterialFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "iOS")?.Value;
-            _materialFontAndroid = (string)_fontMaterialFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "Android")?.Value;
+            _materialFontUwp = (string)_fontMaterialFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "UWP")?.Value as string;
+            _materialFontIos = (string)_fontMaterialFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "iOS")?.Value as string;
+            _materialFontAndroid = (string)_fontMaterialFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "Android")?.Value as string;
 
-            _awesomeFontIos = (string)_fontAwesomeFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "iOS")?.Value;
-            _awesomeFontAndroid = (string)_fontAwesomeFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "Android")?.Value;
-            _awesomeFontUwp = (string)_fontAwesomeFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "UWP")?.Value;
+            _awesomeFontIos = (string)_fontAwesomeFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "iOS")?.Value as string;
+            _awesomeFontAndroid = (string)_fontAwesomeFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "Android")?.Value as string;
+            _awesomeFontUwp = (string)_fontAwesomeFamily.Platforms.FirstOrDefault(p => p.Platform[0] == "UWP")?.Value as string;
         }
         #endregion Constructor
 

@@ -1,0 +1,9 @@
+namespace ALTEVO.CALLAREL.Client.Authentication
+{
+    /// <summary>
+    /// Credentials object sent as the body of a custom backend login.
+    /// </summary>
+    public class User
+    {
+    }
+}
