@@ -23,7 +23,7 @@ namespace ALTEVO.CALLAREL.Client.Services
                 // A 403 whose server message says the blob does not exist is permanent, so
                 // retrying would only waste the delay.
                 if (!string.IsNullOrEmpty(responseEx.ResponseResult?.ServerErrorMessage) &&
-                    responseEx.ResponseResult.StatusCode == 403 &&
+                    (int)responseEx.ResponseResult.StatusCode == 403 &&
                     responseEx.ResponseResult.ServerErrorMessage.Contains(@"The specified blob does not exist."))
                 {
                     return false;

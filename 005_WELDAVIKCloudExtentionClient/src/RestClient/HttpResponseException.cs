@@ -11,6 +11,21 @@ namespace WELDAVIK.Cloud.Extention.Client.RestClient
         public HttpResponseException(HttpResponse response)
             : base($"{(int)response.StatusCode} {response.StatusCode} from {response.Url}: {response.ErrorMessage} {response.ServerErrorMessage}".TrimEnd())
         {
+            ResponseResult = response;
+        }
+
+        public HttpResponse ResponseResult { get; }
+    }
+
+    /// <summary>
+    /// The name the app's retry policy tests for.
+    /// </summary>
+    [Serializable]
+    public class HttpResponseResultException : HttpResponseException
+    {
+        public HttpResponseResultException(HttpResponse response)
+            : base(response)
+        {
         }
     }
 }
