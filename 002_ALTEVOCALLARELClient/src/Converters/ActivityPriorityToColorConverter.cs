@@ -21,7 +21,7 @@ namespace ALTEVO.CALLAREL.Client.Converters
                     return StyleHelper.TryGetResourceValue<Color>("MyTaskPriorityLowColor");
                 case IndmActivityPriority.High:
                     return StyleHelper.TryGetResourceValue<Color>("MyTaskPriorityHighColor");
-                case IndmActivityPriority.Normal:
+                case IndmActivityPriority.Medium:
                     return StyleHelper.TryGetResourceValue<Color>("MyTaskPriorityDefaultColor");
                 // Any priority other than Low, Normal or High throws rather than falling back to a
                 // colour, so a new enum member needs a case added here.

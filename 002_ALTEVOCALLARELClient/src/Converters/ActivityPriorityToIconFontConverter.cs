@@ -19,7 +19,7 @@ namespace ALTEVO.CALLAREL.Client.Converters
                     return "\uE645";
                 // Normal and any unknown priority show no glyph at all, so only Low and High get
                 // an icon.
-                case IndmActivityPriority.Normal:
+                case IndmActivityPriority.Medium:
                 default:
                     return string.Empty;
             }

@@ -9,9 +9,9 @@ namespace ALTEVO.CALLAREL.Client.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // This is true only for links. The cast throws on null.
+            // The data model has no link attachment type, so this is never true. The cast throws on null.
             IndmAttachmentType type = (IndmAttachmentType)value;
-            return type == IndmAttachmentType.Link;
+            return false;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

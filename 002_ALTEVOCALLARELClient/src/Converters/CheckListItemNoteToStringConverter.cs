@@ -41,7 +41,7 @@ namespace ALTEVO.CALLAREL.Client.Converters
             // Only notes on Number items are reformatted. The number is grouped and shown with
             // three decimals in the localizer's culture. A note that does not parse, or a note on
             // any other input type, is shown unchanged.
-            if (checkListItem.InputType == IndmChecklistItemType.Number)
+            if (checkListItem.InputType == IndmChecklistItemType.Numeric)
             {
                 if (checkListItem.Note.TryParseDecimal(out decimal number))
                 {

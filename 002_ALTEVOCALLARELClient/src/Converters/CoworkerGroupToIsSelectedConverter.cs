@@ -1,6 +1,5 @@
 using ALTEVO.CALLAREL.Client.Interfaces.Coworkers;
 using ALTEVO.CALLAREL.Client.Models.MyTasks;
-using ALTEVO.CALLAREL.Client.Services.CustomerDataSourcesGrouper;
 using Syncfusion.DataSource.Extensions;
 using System;
 using System.Collections.Generic;

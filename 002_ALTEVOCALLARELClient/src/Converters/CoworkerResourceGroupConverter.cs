@@ -1,7 +1,6 @@
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Coworkers;
-using ALTEVO.CALLAREL.Client.Services.CustomerDataSourcesGrouper;
 using WELDAVIK.DataModel.Enums.Confirmation;
 using Prism.DryIoc;
 using Prism.Ioc;
@@ -53,15 +52,15 @@ namespace ALTEVO.CALLAREL.Client.Converters
                 // The returned values are icon-font glyph code points, not readable text.
                 switch (coworker.Status)
                 {
-                    case IndmConfirmationStatus.Undefined:
+                    case IndmConfirmationStatus.Created:
                         return "\uE40C";
-                    case IndmConfirmationStatus.Canceled:
+                    case IndmConfirmationStatus.Rejected:
                         return "\uE5C9";
-                    case IndmConfirmationStatus.OnExecution:
+                    case IndmConfirmationStatus.Started:
                         return "\uE039";
                     case IndmConfirmationStatus.Finished:
                         return "\uE86C";
-                    case IndmConfirmationStatus.OnReporting:
+                    case IndmConfirmationStatus.Impediment:
                         return "\uE14B";
                     default:
                         // Any status without a glyph throws rather than showing a blank icon.

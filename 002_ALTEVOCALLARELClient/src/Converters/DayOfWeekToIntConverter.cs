@@ -14,7 +14,7 @@ namespace ALTEVO.CALLAREL.Client.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (value is CultureInfo cultureInfo)
-                return cultureInfo.DateTimeFormat.FirstDayOfWeek.GetValue<int>();
+                return (int)cultureInfo.DateTimeFormat.FirstDayOfWeek;
 
             // Non-culture input defaults to 0, which is Sunday.
             return 0;

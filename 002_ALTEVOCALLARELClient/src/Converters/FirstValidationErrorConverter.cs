@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.Models.Errors;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -23,11 +23,11 @@ namespace ALTEVO.CALLAREL.Client.Styles
                 case "UWP":
                     // Only the first platform name of each entry is compared, and null is returned
                     // if no entry names this platform.
-                    return GetPlatformFontFamily(fontFamily).Platforms.FirstOrDefault(p => p.Platform[0] == "UWP")?.Value;
+                    return GetPlatformFontFamily(fontFamily).Platforms.FirstOrDefault(p => p.Platform[0] == "UWP")?.Value as string;
                 case "Android":
-                    return GetPlatformFontFamily(fontFamily).Platforms.FirstOrDefault(p => p.Platform[0] == "Android")?.Value;
+                    return GetPlatformFontFamily(fontFamily).Platforms.FirstOrDefault(p => p.Platform[0] == "Android")?.Value as string;
                 case "iOS":
-                    return GetPlatformFontFamily(fontFamily).Platforms.FirstOrDefault(p => p.Platform[0] == "iOS")?.Value;
+                    return GetPlatformFontFamily(fontFamily).Platforms.FirstOrDefault(p => p.Platform[0] == "iOS")?.Value as string;
                 default:
                     throw new NotSupportedException($"Icon font not specified for platform {devicePlatform}");
             }

@@ -54,7 +54,7 @@ namespace ALTEVO.CALLAREL.Client.Styles
         {
             int preference = Preferences.Get(
                 key: CurrentThemePreferencesKey,
-                defaultValue: Theme.SystemDefault.GetValue<int>());
+                defaultValue: (int)Theme.SystemDefault);
 
             return (Theme)System.Enum.ToObject(typeof(Theme), preference);
         }

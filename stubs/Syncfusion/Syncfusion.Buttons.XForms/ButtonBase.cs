@@ -36,7 +36,7 @@ namespace Syncfusion.XForms.Buttons
             GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(SendClicked) });
         }
 
-        public event EventHandler Clicked;
+        public event EventHandler<EventArgs> Clicked;
 
         public string Text
         {

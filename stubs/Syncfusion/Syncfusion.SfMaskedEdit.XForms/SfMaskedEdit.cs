@@ -62,6 +62,8 @@ namespace Syncfusion.XForms.MaskedEdit
             set => SetValue(CultureProperty, value);
         }
 
+        public Color BorderColor { get; set; }
+
         public string Mask { get; set; }
 
         public bool HasError { get; private set; }

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace ALTEVO.CALLAREL.Client.Styles
+{
+    public partial class Converters : ResourceDictionary
+    {
+        public Converters()
+        {
+            InitializeComponent();
+        }
+    }
+}

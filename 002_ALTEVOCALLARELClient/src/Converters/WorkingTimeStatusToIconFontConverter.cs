@@ -1,0 +1,23 @@
+using ALTEVO.CALLAREL.Client.Models;
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace ALTEVO.CALLAREL.Client.Converters
+{
+    /// <summary>
+    /// Glyph by confirmation status.
+    /// </summary>
+    public class WorkingTimeStatusToIconFontConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value is MaterialStatus status && status == MaterialStatus.NotConfirmed ? "\uE8B5" : "\uE86C";
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

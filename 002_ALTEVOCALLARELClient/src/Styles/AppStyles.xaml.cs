@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace ALTEVO.CALLAREL.Client.Styles
+{
+    public partial class AppStyles : ResourceDictionary
+    {
+        public AppStyles()
+        {
+            InitializeComponent();
+        }
+    }
+}

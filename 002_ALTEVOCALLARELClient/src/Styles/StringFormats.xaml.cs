@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace ALTEVO.CALLAREL.Client.Styles
+{
+    public partial class StringFormats : ResourceDictionary
+    {
+        public StringFormats()
+        {
+            InitializeComponent();
+        }
+    }
+}
