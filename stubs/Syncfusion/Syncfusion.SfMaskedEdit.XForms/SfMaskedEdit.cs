@@ -31,6 +31,9 @@ namespace Syncfusion.XForms.MaskedEdit
             BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(SfMaskedEdit), Color.Default,
                 propertyChanged: (b, o, n) => ((SfMaskedEdit)b)._entry.TextColor = (Color)n);
 
+        public static readonly BindableProperty BorderColorProperty =
+            BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(SfMaskedEdit), Color.Default);
+
         public static readonly BindableProperty CultureProperty =
             BindableProperty.Create(nameof(Culture), typeof(CultureInfo), typeof(SfMaskedEdit), CultureInfo.CurrentCulture);
 
@@ -62,7 +65,11 @@ namespace Syncfusion.XForms.MaskedEdit
             set => SetValue(CultureProperty, value);
         }
 
-        public Color BorderColor { get; set; }
+        public Color BorderColor
+        {
+            get => (Color)GetValue(BorderColorProperty);
+            set => SetValue(BorderColorProperty, value);
+        }
 
         public string Mask { get; set; }
 
