@@ -11,8 +11,8 @@ namespace ALTEVO.CALLAREL.Client.Extensions
         {
             switch (kindOfWork)
             {
-                case IndmKindOfWork.Traveling: return 0;
-                case IndmKindOfWork.Work: return 1;
+                case IndmKindOfWork.Arrival: return 0;
+                case IndmKindOfWork.Worktime: return 1;
                 case IndmKindOfWork.Break: return 2;
                 case IndmKindOfWork.Departure: return 3;
                 default: return 4;

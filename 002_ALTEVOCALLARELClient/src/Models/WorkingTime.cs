@@ -346,7 +346,7 @@ namespace ALTEVO.CALLAREL.Client.Models
         {
             get
             {
-                return this.KindOfWork == IndmKindOfWork.Travel || this.KindOfWork == IndmKindOfWork.Accompanying;
+                return this.KindOfWork == IndmKindOfWork.Arrival || this.KindOfWork == IndmKindOfWork.Departure;
             }
         }
 

@@ -169,9 +169,9 @@ namespace ALTEVO.CALLAREL.Client.Services
 			var contactIds = systemContactAssignments.Select(x => x.SystemContactId).ToList();
 
             // attach location
-            if (system != null && !system.IsdmLocationId.IsNullOrWhiteSpace() && !contactIds.Contains(system.IsdmLocationId))
+            if (system != null && !system.IndmLocationId.IsNullOrWhiteSpace() && !contactIds.Contains(system.IndmLocationId))
 			{
-				contactIds.Add(system.IsdmLocationId);
+				contactIds.Add(system.IndmLocationId);
 			}
 
 

@@ -96,7 +96,7 @@ namespace ALTEVO.CALLAREL.Client.Services
 
             expense.OrderItem = orderItem;
 
-            var attachments = await _attachmentService.Value.GetAttachmentsAsync(expense, IndmAttachmentType.Expense);
+            var attachments = await _attachmentService.Value.GetAttachmentsAsync(expense, IndmAttachmentType.Attachment);
 
             if (attachments != null)
             {
@@ -299,7 +299,7 @@ namespace ALTEVO.CALLAREL.Client.Services
         {
             try
             {
-                var attachments = await _attachmentService.Value.GetAttachmentsAsync(expense, IndmAttachmentType.Expense);
+                var attachments = await _attachmentService.Value.GetAttachmentsAsync(expense, IndmAttachmentType.Attachment);
 
                 // This assumes GetAttachmentsAsync does not return null. GetExpenseAsync checks
                 // for null, but this loop does not.

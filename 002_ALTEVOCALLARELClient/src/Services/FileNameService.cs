@@ -61,7 +61,7 @@ namespace ALTEVO.CALLAREL.Client.Services
 
             if (preset.Contains("<Counter>"))
             {
-                IEnumerable<IAttachment> attachmentsAsync = await _attachmentService.Value.GetAttachmentsAsync(myTask, IndmAttachmentType.File);
+                IEnumerable<IAttachment> attachmentsAsync = await _attachmentService.Value.GetAttachmentsAsync(myTask, IndmAttachmentType.Attachment);
 
                 IEnumerable<IBaseAttachment> list = attachmentsAsync.Select(x => x as IBaseAttachment).Where(x => x != null);
                 int counter = _CalculateCounter(list.ToList(), preset, result);
@@ -117,7 +117,7 @@ namespace ALTEVO.CALLAREL.Client.Services
             // Calulate file counter.
             if (preset.Contains("<Counter>"))
             {
-                IEnumerable<IAttachment> attachmentsAsync = await _attachmentService.Value.GetAttachmentsAsync(expense, IndmAttachmentType.File);
+                IEnumerable<IAttachment> attachmentsAsync = await _attachmentService.Value.GetAttachmentsAsync(expense, IndmAttachmentType.Attachment);
 
                 IEnumerable<IBaseAttachment> source = attachmentsAsync.Select(x => x as IBaseAttachment).Where(x => x != null);
                 int counter = _CalculateCounter(source.ToList(), preset, result);
@@ -165,7 +165,7 @@ namespace ALTEVO.CALLAREL.Client.Services
             // Calulate file counter.
             if (preset.Contains("<Counter>"))
             {
-                IEnumerable<IAttachment> attachmentsAsync = await _attachmentService.Value.GetAttachmentsAsync(checkListItem, IndmAttachmentType.File);
+                IEnumerable<IAttachment> attachmentsAsync = await _attachmentService.Value.GetAttachmentsAsync(checkListItem, IndmAttachmentType.Attachment);
 
                 IEnumerable<IBaseAttachment> source = attachmentsAsync.Select(x => x as IBaseAttachment).Where(x => x != null);
                 int counter = _CalculateCounter(source.ToList(), preset, result);
@@ -230,7 +230,7 @@ namespace ALTEVO.CALLAREL.Client.Services
             {
                 // Protocol names are checked against both file and protocol attachments, so the
                 // two kinds share one number sequence.
-                IEnumerable<IAttachment> attachmentsAsync = await _attachmentService.Value.GetAttachmentsAsync(myTask, IndmAttachmentType.File, IndmAttachmentType.Protocol);
+                IEnumerable<IAttachment> attachmentsAsync = await _attachmentService.Value.GetAttachmentsAsync(myTask, IndmAttachmentType.Attachment, IndmAttachmentType.Protocol);
 
                 IEnumerable<IBaseAttachment> source = attachmentsAsync.Select(x => x as IBaseAttachment).Where(x => x != null);
                 int counter = _CalculateCounter(source.ToList(), preset, result);

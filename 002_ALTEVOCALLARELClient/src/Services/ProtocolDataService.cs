@@ -191,7 +191,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
                     if (isIncludeUnfinished == true)
                     {
                         allResourceAllocations.AddRange(mytasksInOrder.Where(x =>
-                            x.Status == IndmConfirmationStatus.Open || x.Status == IndmConfirmationStatus.InProgress));
+                            x.Status == IndmConfirmationStatus.Created || x.Status == IndmConfirmationStatus.Started));
                     }
                     
                     // The summary lists allocations by order item reference.
@@ -208,7 +208,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
                     // remain.
                     MyTask task = new MyTask { Id = resourceAllocation.Id, TimeZone = myTask.TimeZone};
                     //WorkingTime
-                    List<WorkingTime> workingTimesForTask = (await this._workingTimeService.GetWorkingTimesAsync(task, IndmConfirmationObjectType.Task)).Where(x=>x.ObjectType == IndmConfirmationObjectType.Task).ToList();
+                    List<WorkingTime> workingTimesForTask = (await this._workingTimeService.GetWorkingTimesAsync(task, IndmConfirmationObjectType.Actual)).Where(x=>x.ObjectType == IndmConfirmationObjectType.Actual).ToList();
 
                     workingTimes.AddRange(workingTimesForTask);
                 }
@@ -267,14 +267,14 @@ namespace ALTEVO.CALLAREL.Client.Services {
                 // been gathered.
                 switch (protocolUsageType)
                 {
-                    case IndmAttachmentUsageType.Default:
-                        checkListUsageType = IndmUsageType.Default;
+                    case IndmAttachmentUsageType.External:
+                        checkListUsageType = IndmUsageType.External;
                         break;
-                    case IndmAttachmentUsageType.CustomerExport:
-                        checkListUsageType = IndmUsageType.CustomerExport;
+                    case IndmAttachmentUsageType.Internal:
+                        checkListUsageType = IndmUsageType.Internal;
                         break;
-                    case IndmAttachmentUsageType.ServiceProtocol:
-                        checkListUsageType = IndmUsageType.ServiceProtocol;
+                    case IndmAttachmentUsageType.Personal:
+                        checkListUsageType = IndmUsageType.Personal;
                         break;
                     default:
                         throw new ArgumentOutOfRangeException(nameof(protocolUsageType), protocolUsageType, null);
@@ -397,7 +397,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
             //work time
             var sumWorkingTime = workingTimesFinished
                 .Where(t => t.Status == WorkingTimeStatus.Finished && t.TimeWorked.HasValue &&
-                            t.KindOfWork == IndmKindOfWork.Work).ToList()
+                            t.KindOfWork == IndmKindOfWork.Worktime).ToList()
                 .Sum(t => t.TimeWorked);
 
             r.SumWorkingTime = sumWorkingTime.ToHoursAndMinutesString(this._localizer.GetText("Lbl_HourAbbreviation"),
@@ -408,7 +408,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
 
             List<IGrouping<bool, WorkingTime>> arrivalTimes = workingTimesFinished
                 .Where(t => t.Status == WorkingTimeStatus.Finished && t.TimeWorked.HasValue &&
-                            t.KindOfWork == IndmKindOfWork.Traveling).ToList().GroupBy(x => x.IsDriver).ToList();
+                            t.KindOfWork == IndmKindOfWork.Arrival).ToList().GroupBy(x => x.IsDriver).ToList();
 
             // Travel is split by IsDriver: active is time driven and passive is time as a
             // passenger. A missing group counts as zero. For example, 1h10 driving and 0h50 riding
@@ -603,7 +603,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
                         this._localizer.GetText("Lbl_HourAbbreviation"),
                         this._localizer.GetText("Lbl_MinuteAbbreviation"));
 
-                wtd.DistanceTraveled = (wt.KindOfWork == IndmKindOfWork.Traveling ||
+                wtd.DistanceTraveled = (wt.KindOfWork == IndmKindOfWork.Arrival ||
                                         wt.KindOfWork == IndmKindOfWork.Departure) &&
                                        wt.DistanceTraveled.HasValue
                     ? wt.DistanceTraveled.Value.ToString(NumericFormatsToString.GeneralNumber,
@@ -629,7 +629,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
                         r.WorkingTimesTravelingPassive.Add(wtd);
                     }
                 }
-                else if (wt.KindOfWork == IndmKindOfWork.Work)
+                else if (wt.KindOfWork == IndmKindOfWork.Worktime)
                 {
                     r.WorkingTimesProductive.Add(wtd);
                 }
@@ -657,7 +657,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
 
                 // Arrival per day means Traveling entries, matching the arrival totals above.
                 var arrivalTime = workingTimesGroup.Where(t =>
-                        t.KindOfWork == IndmKindOfWork.Traveling && t.TimeWorked.HasValue)
+                        t.KindOfWork == IndmKindOfWork.Arrival && t.TimeWorked.HasValue)
                     .Sum(x => x.TimeWorked);
                 
                 wtdd.ArrivalTime = arrivalTime == TimeSpan.Zero ? string.Empty : arrivalTime.ToHoursAndMinutesString(
@@ -673,7 +673,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
                     this._localizer.GetText("Lbl_MinuteAbbreviation"));
                 
                 var workTime = workingTimesGroup.Where(t =>
-                        t.KindOfWork == IndmKindOfWork.Work && t.TimeWorked.HasValue)
+                        t.KindOfWork == IndmKindOfWork.Worktime && t.TimeWorked.HasValue)
                     .Sum(x => x.TimeWorked);
                 
                 wtdd.WorkTime = workTime == TimeSpan.Zero ? string.Empty : workTime.ToHoursAndMinutesString(
@@ -699,7 +699,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
                     this._localizer.GetText("Lbl_MinuteAbbreviation"));
                 
                 var distance = workingTimesGroup.Where(t =>
-                        (t.KindOfWork == IndmKindOfWork.Departure || t.KindOfWork == IndmKindOfWork.Traveling) &&
+                        (t.KindOfWork == IndmKindOfWork.Departure || t.KindOfWork == IndmKindOfWork.Arrival) &&
                         t.DistanceTraveled.HasValue)
                     .Sum(x => x.DistanceTraveled ?? 0);
                 
@@ -807,7 +807,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
                 {
                     MyTask task = new MyTask { Id = resourceAllocation.Id };
 
-                    List<Material> materialsForTask = await this._materialService.GetMaterialsAsync(task, IndmConfirmationObjectType.Task);
+                    List<Material> materialsForTask = await this._materialService.GetMaterialsAsync(task, IndmConfirmationObjectType.Actual);
 
                     materials.AddRange(materialsForTask);
 
@@ -881,12 +881,12 @@ namespace ALTEVO.CALLAREL.Client.Services {
                 foreach (MyTaskView resourceAllocation in allResourceAllocations.Where(x=>x.OrderItemId == orderItem.Id))
                 {
                     MyTask task = new MyTask{Id = resourceAllocation.Id, OrderItemId = resourceAllocation.OrderItemId};
-                    ICollection<IAttachment> attachmentsAll = await this._attachmentService.GetAttachmentsAsync(task, IndmAttachmentType.Task);
+                    ICollection<IAttachment> attachmentsAll = await this._attachmentService.GetAttachmentsAsync(task, IndmAttachmentType.Attachment);
                     
                     List<IAttachment> attachments = attachmentsAll.OrderBy(x => x.Name).ToList();
-                    if (usageType == IndmAttachmentUsageType.Default)
+                    if (usageType == IndmAttachmentUsageType.External)
                     {
-                        attachments = attachments.Where(t => t.UsageType == IndmAttachmentUsageType.Default).ToList();
+                        attachments = attachments.Where(t => t.UsageType == IndmAttachmentUsageType.External).ToList();
                     }
                     
                     if (attachments.Any())
@@ -1012,12 +1012,12 @@ namespace ALTEVO.CALLAREL.Client.Services {
             {
                 OrderItem orderItem = new OrderItem{Id = resourceAllocation.OrderItemId, OrderId = resourceAllocation.OrderId};
                 
-                ICollection<IAttachment> attachmentsAll = await this._attachmentService.GetAttachmentsAsync(orderItem, IndmAttachmentType.Task);
+                ICollection<IAttachment> attachmentsAll = await this._attachmentService.GetAttachmentsAsync(orderItem, IndmAttachmentType.Attachment);
                     
                 List<IAttachment> attachments = attachmentsAll.OrderBy(x => x.Name).ToList();
-                if (usageType == IndmAttachmentUsageType.Default)
+                if (usageType == IndmAttachmentUsageType.External)
                 {
-                    attachments = attachments.Where(t => t.UsageType == IndmAttachmentUsageType.Default).ToList();
+                    attachments = attachments.Where(t => t.UsageType == IndmAttachmentUsageType.External).ToList();
                 }
                 
                 if (attachments.Any())
@@ -1120,9 +1120,9 @@ namespace ALTEVO.CALLAREL.Client.Services {
                     
                     List<CheckListItem> checkListItems = await this._checkListService.GetCheckListItems(task);
                 
-                    if (usageType == IndmUsageType.Default)
+                    if (usageType == IndmUsageType.External)
                     {
-                        checkListItems = checkListItems.Where(t => t.UsageType == IndmUsageType.Default).ToList();
+                        checkListItems = checkListItems.Where(t => t.UsageType == IndmUsageType.External).ToList();
                     }
                     foreach (CheckListItem checkListItemresult in checkListItems)
                     {
@@ -1150,7 +1150,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
                         
                         // Decimal answers are stored as text. They are reformatted in the protocol
                         // culture when they parse, and printed unchanged when they do not.
-                        if (checkListItemresult.InputType == IndmChecklistItemType.Decimal)
+                        if (checkListItemresult.InputType == IndmChecklistItemType.Numeric)
                         {
                             cld.Note = checkListItemresult.Note.TryParseDecimal(out decimal res)
                                 ? $"{string.Format(this._protocolCulture, NumericFormatsStringFormat.DecimalGroupSeparatorThreePlaceholders, res)}"

@@ -111,8 +111,8 @@ namespace ALTEVO.CALLAREL.Client.Services
         public async Task<ICollection<IAttachment>> GetProtocolsAsync(IMyTask myTask)
         {
             ICollection<IAttachment> protocols = await _attachmentservice.GetAttachmentsAsync(myTask,
-                IndmAttachmentType.Generated,
-                IndmAttachmentType.Partial);
+                IndmAttachmentType.Protocol,
+                IndmAttachmentType.PartialProtocol);
 
             // load signatures
             foreach (var protocol in protocols)
@@ -127,7 +127,7 @@ namespace ALTEVO.CALLAREL.Client.Services
         /// </summary>
         public async Task<ICollection<IAttachment>> GetProtocolsForOrderAsync(IMyTask myTask)
         {
-            ICollection<IAttachment> protocols = await _attachmentservice.GetAttachmentsForOrderAsync(myTask, IndmAttachmentType.Generated);
+            ICollection<IAttachment> protocols = await _attachmentservice.GetAttachmentsForOrderAsync(myTask, IndmAttachmentType.Protocol);
 
             // load signatures for each protocol
             foreach (var protocol in protocols)
@@ -320,7 +320,7 @@ namespace ALTEVO.CALLAREL.Client.Services
         public async Task<Result> CanMergeProtocol(IAttachment protocol)
         {
             // Only partial reports are merge inputs, and their files must be available locally.
-            if (protocol.AttachmentType != IndmAttachmentType.Partial)
+            if (protocol.AttachmentType != IndmAttachmentType.PartialProtocol)
             {
                 return Result.Fail(new Error(_localizer.GetText(AppResources.Err_ProtocolOnlyPartialCanMerge, protocol.Name)));
             }
@@ -413,7 +413,7 @@ namespace ALTEVO.CALLAREL.Client.Services
             // Summary reports can be referenced by several local attachment rows sharing one
             // online URL. After a sync, those rows receive the same local paths and cloud status
             // so they point to the synced file.
-            if (protocol.AttachmentType == IndmAttachmentType.SummaryReport || protocol.AttachmentType==IndmAttachmentType.PartialSummaryReport)
+            if (protocol.AttachmentType == IndmAttachmentType.Protocol || protocol.AttachmentType==IndmAttachmentType.PartialProtocol)
             {
                 //update local storage path of duplicated entries 
                 var duplicatedAttachments = (await _dataContext.LocalAttachment.GetAllAsync(x => x.OnlineStorageUrl == protocol.OnlineStorageUrl && x.Id != protocol.Id)).ToList();
@@ -692,7 +692,7 @@ namespace ALTEVO.CALLAREL.Client.Services
         {
             // Only the Partial kind creates a partial attachment; every other kind is stored as
             // generated.
-            IndmAttachmentType indmAttachmentType = protocolKind == ProtocolKind.Partial ? IndmAttachmentType.Partial : IndmAttachmentType.Generated;
+            IndmAttachmentType indmAttachmentType = protocolKind == ProtocolKind.Partial ? IndmAttachmentType.PartialProtocol : IndmAttachmentType.Protocol;
 
             IMediaInfo mediaInfo;
 

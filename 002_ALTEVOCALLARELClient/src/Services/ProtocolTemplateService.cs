@@ -175,22 +175,22 @@ namespace ALTEVO.CALLAREL.Client.Services
 
         public async Task<ICollection<IAttachment>> GetTemplatesAsync(IOrderItem orderItem, ProtocolOutputFormat outputFormat)
         {
-            return await _GetTemplateAsync(orderItem, outputFormat, IndmAttachmentType.AttachmentProtocol);
+            return await _GetTemplateAsync(orderItem, outputFormat, IndmAttachmentType.Template);
         }
 
         public async Task<ICollection<IAttachment>> GetSignatureTemplatesAsync(IOrderItem orderItem, ProtocolOutputFormat outputFormat)
         {
-            return await _GetTemplateAsync(orderItem, outputFormat, IndmAttachmentType.AttachmentSignatureTemplate);
+            return await _GetTemplateAsync(orderItem, outputFormat, IndmAttachmentType.SignatureTemplate);
         }
 
         public async Task SyncTemplatesAsync()
         {
-            await _attachmentService.Value.SyncAttachmentsAsync(true, true, IndmAttachmentType.AttachmentProtocol);
+            await _attachmentService.Value.SyncAttachmentsAsync(true, true, IndmAttachmentType.Template);
         }
 
         public async Task SyncSignatureTemplateContentAsync()
         {
-            await _attachmentService.Value.SyncContentFor(IndmAttachmentType.AttachmentSignatureTemplate);
+            await _attachmentService.Value.SyncContentFor(IndmAttachmentType.SignatureTemplate);
         }
 
         /// <summary>

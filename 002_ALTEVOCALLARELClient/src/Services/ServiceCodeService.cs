@@ -53,15 +53,15 @@ namespace ALTEVO.CALLAREL.Client.Services
             // Default.
             switch (e)
             {
-                case IndmServiceCodeType.Default:
+                case IndmServiceCodeType.ConditionCode:
                     return 10;
-                case IndmServiceCodeType.Reason:
+                case IndmServiceCodeType.ConditionCodeExtended:
                     return 20;
-                case IndmServiceCodeType.Symptom:
+                case IndmServiceCodeType.SymptomCode:
                     return 30;
-                case IndmServiceCodeType.Cause:
+                case IndmServiceCodeType.ErrorCode:
                     return 40;
-                case IndmServiceCodeType.Measure:
+                case IndmServiceCodeType.RepairCode:
                     return 50;
                 default:
                     return 10;

@@ -75,7 +75,7 @@ namespace ALTEVO.CALLAREL.Client.Services
             {
                 ResourceAllocationId = myTask.Id,
                 ObjectType = IndmConfirmationObjectType.Actual,
-                KindOfWork = IndmKindOfWork.GoodsManufacture,
+                KindOfWork = IndmKindOfWork.Worktime,
                 Start = DateTimeOffset.Now.Floor(DateTimeResolution.Minute),
                 End = null
             };
@@ -422,8 +422,8 @@ namespace ALTEVO.CALLAREL.Client.Services
 
                 // Distance only applies to Travel and FuelPurchase. It is cleared for other kinds
                 // before the entity is built, so the caller's object changes too.
-                if (workingTime.KindOfWork != IndmKindOfWork.Travel
-                    && workingTime.KindOfWork != IndmKindOfWork.FuelPurchase)
+                if (workingTime.KindOfWork != IndmKindOfWork.Arrival
+                    && workingTime.KindOfWork != IndmKindOfWork.Departure)
                 {
                     workingTime.DistanceTraveled = null;
                 }
@@ -503,8 +503,8 @@ namespace ALTEVO.CALLAREL.Client.Services
         public async Task<Result> IsValid(WorkingTime workingTime)
         {
             // Expenses are only permitted on Travel and FuelPurchase entries.
-            if (workingTime.KindOfWork != IndmKindOfWork.Travel
-                && workingTime.KindOfWork != IndmKindOfWork.FuelPurchase
+            if (workingTime.KindOfWork != IndmKindOfWork.Arrival
+                && workingTime.KindOfWork != IndmKindOfWork.Departure
                 && workingTime.Expenses.Any())
             {
                 return Result.Fail(new WorkingTimeTravelZeroExpensesError());
@@ -821,7 +821,7 @@ namespace ALTEVO.CALLAREL.Client.Services
                 wTime.TotalExpenseAmount = expenses.Sum(t => t.Price);
             }
 
-            if (wTime.KindOfWork == IndmKindOfWork.GoodsManufacture)
+            if (wTime.KindOfWork == IndmKindOfWork.Worktime)
             {
                 double? seconds = (double?)item.IndmVolume;
                 if (seconds != null)

@@ -110,7 +110,7 @@ namespace ALTEVO.CALLAREL.Client.Upgrade
                 IsdmCustomerId = serviceRequest.CustomerId,
                 IsdmEmployeeId = loggedEmployee?.Id,
                 IsdmSystemId = serviceRequest.SystemId,
-                IndmStatus = WELDAVIK.DataModel.Enums.ServiceRequest.IndmServiceRequestStatus.InPreparation,
+                IndmStatus = WELDAVIK.DataModel.Enums.ServiceRequest.IndmServiceRequestStatus.Created,
                 IndmCreatedDate = serviceRequest.TimeStamp
             };
 

@@ -20,7 +20,7 @@ namespace ALTEVO.CALLAREL.Client.Interfaces.Attachments
         /// Image is the type used when the caller gives none; pass another IndmAttachmentType for
         /// other kinds of task files.
         /// </summary>
-        Task<IAttachment> CreateAttachmentAsync(IMyTask myTask, IMediaInfo mediaInfo, IndmAttachmentType attachmentType = IndmAttachmentType.Image);
+        Task<IAttachment> CreateAttachmentAsync(IMyTask myTask, IMediaInfo mediaInfo, IndmAttachmentType attachmentType = IndmAttachmentType.Attachment);
         Task<IAttachment> GetAttachmentAsync(string id);
         /// <summary>
         /// With params, callers may pass no types at all, so an empty array reaches the
@@ -28,11 +28,11 @@ namespace ALTEVO.CALLAREL.Client.Interfaces.Attachments
         /// </summary>
         Task<ICollection<IAttachment>> GetAttachmentsAsync(IMyTask myTask, params IndmAttachmentType[] attachmentTypes);
         Task<ICollection<IAttachment>> GetAttachmentsAsync(string orderItemId, string resourceAllocationId, params IndmAttachmentType[] attachmentTypes);
-        Task<ICollection<IAttachment>> GetAttachmentsAsync(Expense expense, IndmAttachmentType attachmentType = IndmAttachmentType.Image);
-        Task<ICollection<IAttachment>> GetAttachmentsAsync(CheckListItem checkListItem, IndmAttachmentType attachmentType = IndmAttachmentType.Image);
-        Task<ICollection<IAttachment>> GetAttachmentsAsync(WorkingTime workingTime, IndmAttachmentType attachmentType = IndmAttachmentType.Image);
-        Task<ICollection<IAttachment>> GetAttachmentsAsync(Material material, IndmAttachmentType attachmentType = IndmAttachmentType.Image);
-        Task<ICollection<IAttachment>> GetAttachmentsAsync(IOrderItem orderItem, IndmAttachmentType attachmentType = IndmAttachmentType.Image);
+        Task<ICollection<IAttachment>> GetAttachmentsAsync(Expense expense, IndmAttachmentType attachmentType = IndmAttachmentType.Attachment);
+        Task<ICollection<IAttachment>> GetAttachmentsAsync(CheckListItem checkListItem, IndmAttachmentType attachmentType = IndmAttachmentType.Attachment);
+        Task<ICollection<IAttachment>> GetAttachmentsAsync(WorkingTime workingTime, IndmAttachmentType attachmentType = IndmAttachmentType.Attachment);
+        Task<ICollection<IAttachment>> GetAttachmentsAsync(Material material, IndmAttachmentType attachmentType = IndmAttachmentType.Attachment);
+        Task<ICollection<IAttachment>> GetAttachmentsAsync(IOrderItem orderItem, IndmAttachmentType attachmentType = IndmAttachmentType.Attachment);
         /// <summary>
         /// This overload and the one above it both match a call with a single type, and C# prefers
         /// the non-params one; only zero or several types reach this overload.

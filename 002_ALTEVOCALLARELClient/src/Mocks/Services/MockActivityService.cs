@@ -72,7 +72,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
 
                 // If the service request cannot be loaded, the send is still allowed; only a
                 // request that loads and is in Draft state blocks it.
-                if (serviceRequestResult.IsSuccess && serviceRequestResult.Value.Status == WELDAVIK.DataModel.Enums.ServiceRequest.IndmServiceRequestStatus.Draft)
+                if (serviceRequestResult.IsSuccess && serviceRequestResult.Value.Status == WELDAVIK.DataModel.Enums.ServiceRequest.IndmServiceRequestStatus.Created)
                 {
                     return Result.Fail(new ActivityWithDraftServiceRequestSendError(serviceRequestResult.Value.Name));
                 }
@@ -127,7 +127,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 CategoryId = CategoryId1,
                 Category = this.Categories.FirstOrDefault(x => x.Id == CategoryId1),
                 ResubmissionDate = DateTimeOffset.Now.AddDays(10),
-                Status = IndmActivityStatus.Open,
+                Status = IndmActivityStatus.Created,
                 Priority = IndmActivityPriority.Medium,
                 CustomerId = "JohnConor1",
             });
@@ -142,7 +142,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 Category = this.Categories.FirstOrDefault(x => x.Id == CategoryId2),
                 ResubmissionDate = DateTimeOffset.Now.AddDays(-5),
                 DoneDate = DateTimeOffset.Now.AddDays(-5),
-                Status = IndmActivityStatus.Processed,
+                Status = IndmActivityStatus.Done,
                 Priority = IndmActivityPriority.High,
                 CustomerId = MockContactService.TestContact2Id
             });
@@ -156,7 +156,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 CategoryId = CategoryId3,
                 Category = Categories.FirstOrDefault(x => x.Id == CategoryId3),
                 ResubmissionDate = DateTimeOffset.Now.AddDays(2),
-                Status = IndmActivityStatus.OpenSent,
+                Status = IndmActivityStatus.Sent,
                 Priority = IndmActivityPriority.Low,
                 CustomerId = MockContactService.TestContact3Id,
             });
@@ -173,7 +173,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 CategoryId = CategoryId3,
                 Category = Categories.FirstOrDefault(x => x.Id == CategoryId3),
                 ResubmissionDate = DateTimeOffset.Now.AddDays(6),
-                Status = IndmActivityStatus.Open,
+                Status = IndmActivityStatus.Created,
                 Priority = IndmActivityPriority.Low,
                 CustomerId = MockContactService.TestContact3Id,
             });
@@ -188,7 +188,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 ResubmissionDate = DateTimeOffset.Now,
                 Priority = IndmActivityPriority.Low,
                 EmployeeId = MockEmployeeService.LoggedEmployeeId,
-                Status = IndmActivityStatus.Open,
+                Status = IndmActivityStatus.Created,
             };
 
             var employees = await EmployeeService.Value.GetEmployees();
@@ -208,7 +208,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 Priority = _GetIndmActivityPriority(myTask.Priority),
                 EmployeeId = loggedEmployee?.Id,
                 Employee = loggedEmployee,
-                Status = IndmActivityStatus.Open,
+                Status = IndmActivityStatus.Created,
                 ResourceAllocationId = myTask.Id,
                 CustomerId = myTask.ContactId
             });
@@ -223,7 +223,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 Priority = IndmActivityPriority.Low,
                 EmployeeId = loggedEmployee?.Id,
                 Employee = loggedEmployee,
-                Status = IndmActivityStatus.Open,
+                Status = IndmActivityStatus.Created,
                 ServiceRequestId = serviceRequest.Id,
                 CustomerId = serviceRequest.ContactId
             });
@@ -338,7 +338,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             Result sendResult = await CanSendAsync(activity);
             if (sendResult.IsSuccess)
             {
-                activity.Status = IndmActivityStatus.OpenSent;
+                activity.Status = IndmActivityStatus.Sent;
                 await UpsertActivityAsync(activity);
                 return Result.Ok();
             }

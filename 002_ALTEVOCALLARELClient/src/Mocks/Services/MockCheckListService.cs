@@ -25,7 +25,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
         {
             _records = new List<CheckListItem>();
             
-            var item = new CheckListItem { Id = "1", InputType = IndmChecklistItemType.Confirm, SortSequence = 1, HeaderLine = "Are you wearing helmet?", IsDone = false, IsAccomplished = true, IsMandatory = true, UsageType = IndmUsageType.Mandatory, ResourceAllocationId = "ra1",   OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "1", GroupDescription = "Maintenance" };
+            var item = new CheckListItem { Id = "1", InputType = IndmChecklistItemType.Boolean, SortSequence = 1, HeaderLine = "Are you wearing helmet?", IsDone = false, IsAccomplished = true, IsMandatory = true, UsageType = IndmUsageType.External, ResourceAllocationId = "ra1",   OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "1", GroupDescription = "Maintenance" };
 
             _records.Add(item);
 
@@ -35,37 +35,37 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
 
             _records.Add(item);
 
-            item = new CheckListItem { Id = "703", InputType = IndmChecklistItemType.Confirm, SortSequence = 10, HeaderLine = "Cover closed?", IsDone = false, IsMandatory = false, UsageType = IndmUsageType.Optional, ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "3", GroupDescription = "Statuses" };
+            item = new CheckListItem { Id = "703", InputType = IndmChecklistItemType.Boolean, SortSequence = 10, HeaderLine = "Cover closed?", IsDone = false, IsMandatory = false, UsageType = IndmUsageType.Internal, ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "3", GroupDescription = "Statuses" };
 
             _records.Add(item);
 
-            item = new CheckListItem { Id = "2", InputType = IndmChecklistItemType.Description, SortSequence = 2, HeaderLine = "Describe current machine status. We have info that it is in failure state!", IsDone = false, IsMandatory = false, ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "1", GroupDescription = "Maintenance group decription of checklist item" };
+            item = new CheckListItem { Id = "2", InputType = IndmChecklistItemType.Text, SortSequence = 2, HeaderLine = "Describe current machine status. We have info that it is in failure state!", IsDone = false, IsMandatory = false, ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "1", GroupDescription = "Maintenance group decription of checklist item" };
 
             _records.Add(item);
             
-            item = new CheckListItem { Id = "3", InputType = IndmChecklistItemType.Measurement, SortSequence = 3, HeaderLine = "What is the latest oil pressure?", IsDone = false, IsMandatory = true, VolumeUnit="Bar", ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "1", Note = "123", GroupDescription = "Maintenance" };
+            item = new CheckListItem { Id = "3", InputType = IndmChecklistItemType.Numeric, SortSequence = 3, HeaderLine = "What is the latest oil pressure?", IsDone = false, IsMandatory = true, VolumeUnit="Bar", ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "1", Note = "123", GroupDescription = "Maintenance" };
 
             _records.Add(item);
 
-            item = new CheckListItem { Id = "702", InputType = IndmChecklistItemType.Measurement, SortSequence = 4, HeaderLine = "Measure the temperature", VolumeUnit="°C", IsDone = false, IsMandatory = true, ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "3", GroupDescription = "Statuses" };
+            item = new CheckListItem { Id = "702", InputType = IndmChecklistItemType.Numeric, SortSequence = 4, HeaderLine = "Measure the temperature", VolumeUnit="°C", IsDone = false, IsMandatory = true, ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "3", GroupDescription = "Statuses" };
 
             _records.Add(item);
 
-            item = new CheckListItem { Id = "703", InputType = IndmChecklistItemType.Measurement, SortSequence = 5, HeaderLine = "Measure the pressure", VolumeUnit="Bar", IsDone = false, IsMandatory = true, ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "3", GroupDescription = "Statuses" };
+            item = new CheckListItem { Id = "703", InputType = IndmChecklistItemType.Numeric, SortSequence = 5, HeaderLine = "Measure the pressure", VolumeUnit="Bar", IsDone = false, IsMandatory = true, ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "3", GroupDescription = "Statuses" };
 
             _records.Add(item);
             
             // Already done but not accomplished, so it is not mandatory and never affects
             // IsMandatoryItemsDoneAsync.
-            item = new CheckListItem { Id = "654", InputType = IndmChecklistItemType.Confirm, SortSequence = 2, HeaderLine = "Got protocol?", IsAccomplished = false, IsDone = true, IsMandatory = false, ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "2", GroupDescription = "Security" };
+            item = new CheckListItem { Id = "654", InputType = IndmChecklistItemType.Boolean, SortSequence = 2, HeaderLine = "Got protocol?", IsAccomplished = false, IsDone = true, IsMandatory = false, ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "2", GroupDescription = "Security" };
             _records.Add(item);
 
-            item = new CheckListItem { Id = "4", InputType = IndmChecklistItemType.List, SortSequence = 1, HeaderLine = "How was the food?", Note="quite good", IsDone = false, IsMandatory = false, UsageType=IndmUsageType.Optional,  PickListItems = new ObservableCollectionExt<PickListItem>(new List<PickListItem> { new PickListItem{ Id="1", Value="not so bad", SortSequence=2 }, new PickListItem{Id="123", Value="quite good", SortSequence=3 }, new PickListItem{Id="344", Value="delicious", SortSequence=4 }, new PickListItem{Id="654", Value="bad", SortSequence=1 } }.OrderBy(x=>x.SortSequence).ToList()), ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "2", GroupDescription = "Security" };
+            item = new CheckListItem { Id = "4", InputType = IndmChecklistItemType.List, SortSequence = 1, HeaderLine = "How was the food?", Note="quite good", IsDone = false, IsMandatory = false, UsageType=IndmUsageType.Internal,  PickListItems = new ObservableCollectionExt<PickListItem>(new List<PickListItem> { new PickListItem{ Id="1", Value="not so bad", SortSequence=2 }, new PickListItem{Id="123", Value="quite good", SortSequence=3 }, new PickListItem{Id="344", Value="delicious", SortSequence=4 }, new PickListItem{Id="654", Value="bad", SortSequence=1 } }.OrderBy(x=>x.SortSequence).ToList()), ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "2", GroupDescription = "Security" };
 
             _records.Add(item);
 
             // Left without GroupDescription to exercise grouping when the description is missing.
-            item = new CheckListItem { Id = "888", InputType = IndmChecklistItemType.Confirm, SortSequence = 1, HeaderLine = "Item without group descr", IsDone = false, IsMandatory = false, ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "6" } /*without description*/;
+            item = new CheckListItem { Id = "888", InputType = IndmChecklistItemType.Boolean, SortSequence = 1, HeaderLine = "Item without group descr", IsDone = false, IsMandatory = false, ResourceAllocationId = "ra1", OrderItem = MockServiceOrderItemService.ServiceOrderItem, GroupId = "6" } /*without description*/;
 
             _records.Add(item);
         }
@@ -130,7 +130,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
 
             // The attachment service is resolved lazily here, so the first count request is what
             // creates it; only attachments of the MeasuringInstrument type are counted.
-            var res = await _attachmentService.Value.GetAttachmentsAsync(item, IndmAttachmentType.MeasuringInstrument);
+            var res = await _attachmentService.Value.GetAttachmentsAsync(item, IndmAttachmentType.Attachment);
 
             return res.Count;
         }

@@ -119,7 +119,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             {
                 // Attachments are deleted before the record is removed; if an attachment delete
                 // throws, the record stays in the list.
-                var attachments = await _attachmentService.Value.GetAttachmentsAsync(expense, IndmAttachmentType.Expense);
+                var attachments = await _attachmentService.Value.GetAttachmentsAsync(expense, IndmAttachmentType.Attachment);
                 foreach (var attachment in attachments)
                 {
                     await _attachmentService.Value.DeleteAttachmentAsync(attachment);
@@ -153,7 +153,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
 
         public async Task<int> GetExpenseDocumentsCount(Expense expense)
         {
-            var attachments = await _attachmentService.Value.GetAttachmentsAsync(expense, IndmAttachmentType.Expense);
+            var attachments = await _attachmentService.Value.GetAttachmentsAsync(expense, IndmAttachmentType.Attachment);
             return attachments.Count;
         }
 
@@ -165,7 +165,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
 
             foreach (var item in items)
             {
-                var attachments = await _attachmentService.Value.GetAttachmentsAsync(item, IndmAttachmentType.Expense);
+                var attachments = await _attachmentService.Value.GetAttachmentsAsync(item, IndmAttachmentType.Attachment);
                 foreach (var attachment in attachments)
                 {
                     await _attachmentService.Value.DeleteAttachmentAsync(attachment);

@@ -93,7 +93,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
         /// <returns>List of attachments filtered by attachment type</returns>
         public virtual async Task<ICollection<IAttachment>> GetProtocolsAsync(IMyTask myTask)
         {
-            var protocols = await _attachmentservice.Value.GetAttachmentsAsync(myTask, IndmAttachmentType.SignedProtocolTask, IndmAttachmentType.ProtocolPartial);
+            var protocols = await _attachmentservice.Value.GetAttachmentsAsync(myTask, IndmAttachmentType.Protocol, IndmAttachmentType.PartialProtocol);
             // Signatures are loaded one protocol at a time, each awaited before the next.
             foreach (var protocol in protocols)
             {
@@ -110,7 +110,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
         /// <returns>List of attachments filtered by attachment type</returns>
         public virtual async Task<ICollection<IAttachment>> GetProtocolsForOrderAsync(IMyTask myTask)
         {
-            var protocols = await _attachmentservice.Value.GetAttachmentsForOrderAsync(myTask, IndmAttachmentType.SignedProtocolTask, IndmAttachmentType.ProtocolPartial);
+            var protocols = await _attachmentservice.Value.GetAttachmentsForOrderAsync(myTask, IndmAttachmentType.Protocol, IndmAttachmentType.PartialProtocol);
             foreach (var protocol in protocols)
             {
                 protocol.Signatures = await _signatureService.Value.GetSignaturesAsync(protocol);
@@ -287,7 +287,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             }
 
             // Only partial protocols may be merged.
-            if (protocol.AttachmentType != IndmAttachmentType.ProtocolPartial)
+            if (protocol.AttachmentType != IndmAttachmentType.PartialProtocol)
             {
                 return Result.Fail(new Error(_localizer.Value.GetText("Err_ProtocolOnlyPartialCanMerge", protocol.Name)));
             }
@@ -677,8 +677,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             // Only a Partial kind maps to a partial protocol; every other kind becomes a signed
             // task protocol.
             var indmAttachmentType = protocolKind == ProtocolKind.Partial ?
-                IndmAttachmentType.ProtocolPartial :
-                IndmAttachmentType.SignedProtocolTask;
+                IndmAttachmentType.PartialProtocol :
+                IndmAttachmentType.Protocol;
 
             // With overwrite enabled, every existing attachment of the same type on the task is
             // deleted before the new one is created, so a task holds one protocol per type.

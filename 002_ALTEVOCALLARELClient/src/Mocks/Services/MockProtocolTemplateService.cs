@@ -155,13 +155,13 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 case ProtocolOutputFormat.Pdf:
                     return _templates.Where(x =>
                             x.MediaType == MediaTypeEnum.Document &&
-                            x.AttachmentType == IndmAttachmentType.ProtocolTemplate)
+                            x.AttachmentType == IndmAttachmentType.Template)
                         .ToList();
 
                 case ProtocolOutputFormat.Html:
                     return _templates.Where(x =>
                             x.MediaType == MediaTypeEnum.Html &&
-                            x.AttachmentType == IndmAttachmentType.ProtocolTemplate)
+                            x.AttachmentType == IndmAttachmentType.Template)
                         .ToList();
             }
 
@@ -179,12 +179,12 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 case ProtocolOutputFormat.Pdf:
                     return _templates.Where(x =>
                             x.MediaType == MediaTypeEnum.Document &&
-                            x.AttachmentType == IndmAttachmentType.SignTemplate)
+                            x.AttachmentType == IndmAttachmentType.SignatureTemplate)
                         .ToList();
 
                 case ProtocolOutputFormat.Html:
                     return _templates.Where(x =>
-                            x.MediaType == MediaTypeEnum.Html && x.AttachmentType == IndmAttachmentType.SignTemplate)
+                            x.MediaType == MediaTypeEnum.Html && x.AttachmentType == IndmAttachmentType.SignatureTemplate)
                         .ToList();
             }
 
@@ -208,7 +208,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             var pt = new Attachment
             {
                 Id = MockProtocolTemplateId1,
-                AttachmentType = IndmAttachmentType.ProtocolTemplate,
+                AttachmentType = IndmAttachmentType.Template,
                 MimeType = "application/vnd.openxmlformats-officedocument.wordprocessingml.document",
                 OrderItemId = MockServiceOrderItemService.ServiceOrderItem.Id,
                 CloudStatus = AttachmentCloudStatus.Downloaded,
@@ -219,7 +219,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             var pt1 = new Attachment
             {
                 Id = MockProtocolTemplateId2,
-                AttachmentType = IndmAttachmentType.ProtocolTemplate,
+                AttachmentType = IndmAttachmentType.Template,
                 MimeType = "application/vnd.openxmlformats-officedocument.wordprocessingml.document",
                 OrderItemId = MockServiceOrderItemService.ProjectOrderItem.Id,
                 CloudStatus = AttachmentCloudStatus.ToDownload,
@@ -233,7 +233,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             var st = new Attachment
             {
                 Id = MockProtocolSignatureTemplateId1,
-                AttachmentType = IndmAttachmentType.SignTemplate,
+                AttachmentType = IndmAttachmentType.SignatureTemplate,
                 MimeType = "application/vnd.openxmlformats-officedocument.wordprocessingml.document",
                 OrderItemId = MockServiceOrderItemService.ServiceOrderItem.Id,
                 CloudStatus = AttachmentCloudStatus.Downloaded,
@@ -244,7 +244,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             var st1 = new Attachment
             {
                 Id = MockProtocolSignatureTemplateId2,
-                AttachmentType = IndmAttachmentType.SignTemplate,
+                AttachmentType = IndmAttachmentType.SignatureTemplate,
                 MimeType = "application/vnd.openxmlformats-officedocument.wordprocessingml.document",
                 OrderItemId = MockServiceOrderItemService.ProjectOrderItem.Id,
                 CloudStatus = AttachmentCloudStatus.ToDownload,

@@ -43,103 +43,103 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
 
 
             //Active command codes (CC)
-            ServiceCode tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId="CC_01",IndmServiceCodeType = IndmServiceCodeType.ActiveCommandCodes, Name = "Allways present" };
+            ServiceCode tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId="CC_01",IndmServiceCodeType = IndmServiceCodeType.ConditionCode, Name = "Allways present" };
             // GedmLocalId prefixes (CC, CCX, EC, RC, SC) follow the type groups, and numbering
             // restarts at 01 in each group.
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(),GedmLocalId = "CC_02", IndmServiceCodeType = IndmServiceCodeType.ActiveCommandCodes, Name = "Occurring at times" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(),GedmLocalId = "CC_02", IndmServiceCodeType = IndmServiceCodeType.ConditionCode, Name = "Occurring at times" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CC_03", IndmServiceCodeType = IndmServiceCodeType.ActiveCommandCodes, Name = "After some time" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CC_03", IndmServiceCodeType = IndmServiceCodeType.ConditionCode, Name = "After some time" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CC_04", IndmServiceCodeType = IndmServiceCodeType.ActiveCommandCodes, Name = "When switching on / off" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CC_04", IndmServiceCodeType = IndmServiceCodeType.ConditionCode, Name = "When switching on / off" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CC_05", IndmServiceCodeType = IndmServiceCodeType.ActiveCommandCodes, Name = "After lightning strike" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CC_05", IndmServiceCodeType = IndmServiceCodeType.ConditionCode, Name = "After lightning strike" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CC_06", IndmServiceCodeType = IndmServiceCodeType.ActiveCommandCodes, Name = "Only certain inputs" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CC_06", IndmServiceCodeType = IndmServiceCodeType.ConditionCode, Name = "Only certain inputs" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CC_07", IndmServiceCodeType = IndmServiceCodeType.ActiveCommandCodes, Name = "Only certain outputs" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CC_07", IndmServiceCodeType = IndmServiceCodeType.ConditionCode, Name = "Only certain outputs" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CC_08", IndmServiceCodeType = IndmServiceCodeType.ActiveCommandCodes, Name = "For a short moment after switching on" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CC_08", IndmServiceCodeType = IndmServiceCodeType.ConditionCode, Name = "For a short moment after switching on" };
             _serviceCodes.Add(tmp);
 
             //Codes of the condition (CCX)
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_01", IndmServiceCodeType = IndmServiceCodeType.CodeOfTheCondition, Name = "Door" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_01", IndmServiceCodeType = IndmServiceCodeType.ConditionCodeExtended, Name = "Door" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_02", IndmServiceCodeType = IndmServiceCodeType.CodeOfTheCondition, Name = "Filter area" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_02", IndmServiceCodeType = IndmServiceCodeType.ConditionCodeExtended, Name = "Filter area" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_03", IndmServiceCodeType = IndmServiceCodeType.CodeOfTheCondition, Name = "Washing chamber" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_03", IndmServiceCodeType = IndmServiceCodeType.ConditionCodeExtended, Name = "Washing chamber" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_04", IndmServiceCodeType = IndmServiceCodeType.CodeOfTheCondition, Name = "Bottom" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_04", IndmServiceCodeType = IndmServiceCodeType.ConditionCodeExtended, Name = "Bottom" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_05", IndmServiceCodeType = IndmServiceCodeType.CodeOfTheCondition, Name = "Top" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_05", IndmServiceCodeType = IndmServiceCodeType.ConditionCodeExtended, Name = "Top" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_06", IndmServiceCodeType = IndmServiceCodeType.CodeOfTheCondition, Name = "Front" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_06", IndmServiceCodeType = IndmServiceCodeType.ConditionCodeExtended, Name = "Front" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_07", IndmServiceCodeType = IndmServiceCodeType.CodeOfTheCondition, Name = "Back" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_07", IndmServiceCodeType = IndmServiceCodeType.ConditionCodeExtended, Name = "Back" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_08", IndmServiceCodeType = IndmServiceCodeType.CodeOfTheCondition, Name = "During filling" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_08", IndmServiceCodeType = IndmServiceCodeType.ConditionCodeExtended, Name = "During filling" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_09", IndmServiceCodeType = IndmServiceCodeType.CodeOfTheCondition, Name = "During the pre-rinse" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_09", IndmServiceCodeType = IndmServiceCodeType.ConditionCodeExtended, Name = "During the pre-rinse" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_10", IndmServiceCodeType = IndmServiceCodeType.CodeOfTheCondition, Name = "During the water issue" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "CCX_10", IndmServiceCodeType = IndmServiceCodeType.ConditionCodeExtended, Name = "During the water issue" };
             _serviceCodes.Add(tmp);
 
             //Error codes (EC)
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_01", IndmServiceCodeType = IndmServiceCodeType.ErrorCodes, Name = "Malfunction (component, module)" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_01", IndmServiceCodeType = IndmServiceCodeType.ErrorCode, Name = "Malfunction (component, module)" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_02", IndmServiceCodeType = IndmServiceCodeType.ErrorCodes, Name = "Dirty, clumped" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_02", IndmServiceCodeType = IndmServiceCodeType.ErrorCode, Name = "Dirty, clumped" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_03", IndmServiceCodeType = IndmServiceCodeType.ErrorCodes, Name = "Vibrations" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_03", IndmServiceCodeType = IndmServiceCodeType.ErrorCode, Name = "Vibrations" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_04", IndmServiceCodeType = IndmServiceCodeType.ErrorCodes, Name = "Dry (no oil, fat)" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_04", IndmServiceCodeType = IndmServiceCodeType.ErrorCode, Name = "Dry (no oil, fat)" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_05", IndmServiceCodeType = IndmServiceCodeType.ErrorCodes, Name = "Clogged / blocked" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_05", IndmServiceCodeType = IndmServiceCodeType.ErrorCode, Name = "Clogged / blocked" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_06", IndmServiceCodeType = IndmServiceCodeType.ErrorCodes, Name = "Bad earth connection" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_06", IndmServiceCodeType = IndmServiceCodeType.ErrorCode, Name = "Bad earth connection" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_07", IndmServiceCodeType = IndmServiceCodeType.ErrorCodes, Name = "Installation error" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_07", IndmServiceCodeType = IndmServiceCodeType.ErrorCode, Name = "Installation error" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_08", IndmServiceCodeType = IndmServiceCodeType.ErrorCodes, Name = "Frozen, iced" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_08", IndmServiceCodeType = IndmServiceCodeType.ErrorCode, Name = "Frozen, iced" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_09", IndmServiceCodeType = IndmServiceCodeType.ErrorCodes, Name = "No function" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_09", IndmServiceCodeType = IndmServiceCodeType.ErrorCode, Name = "No function" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_10", IndmServiceCodeType = IndmServiceCodeType.ErrorCodes, Name = "Cyclic switching on / off" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "EC_10", IndmServiceCodeType = IndmServiceCodeType.ErrorCode, Name = "Cyclic switching on / off" };
             _serviceCodes.Add(tmp);
 
             //Repair codes(RC)
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_01", IndmServiceCodeType = IndmServiceCodeType.RepairCodes, Name = "Recovery" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_01", IndmServiceCodeType = IndmServiceCodeType.RepairCode, Name = "Recovery" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_02", IndmServiceCodeType = IndmServiceCodeType.RepairCodes, Name = "Software upgrade" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_02", IndmServiceCodeType = IndmServiceCodeType.RepairCode, Name = "Software upgrade" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_03", IndmServiceCodeType = IndmServiceCodeType.RepairCodes, Name = "Functional test" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_03", IndmServiceCodeType = IndmServiceCodeType.RepairCode, Name = "Functional test" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_04", IndmServiceCodeType = IndmServiceCodeType.RepairCodes, Name = "Device replacement (repair too expensive)" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_04", IndmServiceCodeType = IndmServiceCodeType.RepairCode, Name = "Device replacement (repair too expensive)" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_05", IndmServiceCodeType = IndmServiceCodeType.RepairCodes, Name = "Device replacement (too many repeat repairs)" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_05", IndmServiceCodeType = IndmServiceCodeType.RepairCode, Name = "Device replacement (too many repeat repairs)" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_06", IndmServiceCodeType = IndmServiceCodeType.RepairCodes, Name = "Device replacement (repair not possible)" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_06", IndmServiceCodeType = IndmServiceCodeType.RepairCode, Name = "Device replacement (repair not possible)" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_07", IndmServiceCodeType = IndmServiceCodeType.RepairCodes, Name = "Mechanical adjustment" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_07", IndmServiceCodeType = IndmServiceCodeType.RepairCode, Name = "Mechanical adjustment" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_08", IndmServiceCodeType = IndmServiceCodeType.RepairCodes, Name = "Preventive parts exchange" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "RC_08", IndmServiceCodeType = IndmServiceCodeType.RepairCode, Name = "Preventive parts exchange" };
             _serviceCodes.Add(tmp);
 
             //Secondary error codes (SC)
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_01", IndmServiceCodeType = IndmServiceCodeType.SecondaryErrorCodes, Name = "No acoustic warning signal" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_01", IndmServiceCodeType = IndmServiceCodeType.SymptomCode, Name = "No acoustic warning signal" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_02", IndmServiceCodeType = IndmServiceCodeType.SecondaryErrorCodes, Name = "No power with car battery" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_02", IndmServiceCodeType = IndmServiceCodeType.SymptomCode, Name = "No power with car battery" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_03", IndmServiceCodeType = IndmServiceCodeType.SecondaryErrorCodes, Name = "No electricity" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_03", IndmServiceCodeType = IndmServiceCodeType.SymptomCode, Name = "No electricity" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_04", IndmServiceCodeType = IndmServiceCodeType.SecondaryErrorCodes, Name = "Menu function problem" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_04", IndmServiceCodeType = IndmServiceCodeType.SymptomCode, Name = "Menu function problem" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_05", IndmServiceCodeType = IndmServiceCodeType.SecondaryErrorCodes, Name = "Selector switch damaged" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_05", IndmServiceCodeType = IndmServiceCodeType.SymptomCode, Name = "Selector switch damaged" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_06", IndmServiceCodeType = IndmServiceCodeType.SecondaryErrorCodes, Name = "Temperature setting is stuck" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_06", IndmServiceCodeType = IndmServiceCodeType.SymptomCode, Name = "Temperature setting is stuck" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_07", IndmServiceCodeType = IndmServiceCodeType.SecondaryErrorCodes, Name = "Lint filter damaged" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_07", IndmServiceCodeType = IndmServiceCodeType.SymptomCode, Name = "Lint filter damaged" };
             _serviceCodes.Add(tmp);
-            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_08", IndmServiceCodeType = IndmServiceCodeType.SecondaryErrorCodes, Name = "Foreign substance on / in the device" };
+            tmp = new ServiceCode { Id = Guid.NewGuid().ToString(), GedmLocalId = "SC_08", IndmServiceCodeType = IndmServiceCodeType.SymptomCode, Name = "Foreign substance on / in the device" };
             _serviceCodes.Add(tmp);
 
 
@@ -269,15 +269,15 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             // others.
             switch (e)
             {
-                case IndmServiceCodeType.ActiveCommandCodes:
+                case IndmServiceCodeType.ConditionCode:
                     return 10;
-                case IndmServiceCodeType.CodeOfTheCondition:
+                case IndmServiceCodeType.ConditionCodeExtended:
                     return 20;
-                case IndmServiceCodeType.ErrorCodes:
+                case IndmServiceCodeType.ErrorCode:
                     return 30;
-                case IndmServiceCodeType.RepairCodes:
+                case IndmServiceCodeType.RepairCode:
                     return 40;
-                case IndmServiceCodeType.SecondaryErrorCodes:
+                case IndmServiceCodeType.SymptomCode:
                     return 50;
             }
             // Any enum value not listed falls back to 10 and sorts together with

@@ -80,7 +80,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             this._serviceRequests.Add(new ServiceRequest
             {
                 Id = ServiceRequestId01,
-                Status = IndmServiceRequestStatus.New,
+                Status = IndmServiceRequestStatus.Created,
                 CreatedDate = DateTimeOffset.Now.AddDays(-20),
                 Name = "Replace oil filter",
                 Note = "Oil filter in machine must be replaced",
@@ -142,7 +142,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             this._serviceRequests.Add(new ServiceRequest
             {
                 Id = ServiceRequestId04,
-                Status = IndmServiceRequestStatus.Completed,
+                Status = IndmServiceRequestStatus.Finished,
                 CreatedDate = DateTimeOffset.Now.AddDays(-30),
                 Name = "Repair CNC machine 9567",
                 Note = "Repair, clean, update software",
@@ -301,8 +301,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                     x.OrderReference == myTaskItem.OrderReference ||
                     x.OrderItem.OrderReference != null &&
                     x.OrderItem.OrderReference == myTaskItem.OrderItem.OrderReference)
-                .ToList().Any(x => x.Status == WELDAVIK.DataModel.Enums.Confirmation.IndmConfirmationStatus.New
-            || x.Status == WELDAVIK.DataModel.Enums.Confirmation.IndmConfirmationStatus.InProgress))
+                .ToList().Any(x => x.Status == WELDAVIK.DataModel.Enums.Confirmation.IndmConfirmationStatus.Created
+            || x.Status == WELDAVIK.DataModel.Enums.Confirmation.IndmConfirmationStatus.Started))
             {
                 return Result.Ok();
             }
@@ -312,7 +312,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             // task's own reference or its order item's reference.
             var serviceRequests = this._serviceRequests
                 .Where(x => (x.OrderReference == myTaskItem.OrderReference ||
-                    x.OrderReference == myTaskItem.OrderItem.OrderReference) && x.Status == IndmServiceRequestStatus.New)
+                    x.OrderReference == myTaskItem.OrderItem.OrderReference) && x.Status == IndmServiceRequestStatus.Created)
                 .ToList();
 
             if (serviceRequests.Any())

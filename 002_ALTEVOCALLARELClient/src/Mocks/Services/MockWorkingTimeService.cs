@@ -59,8 +59,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             return new WorkingTime
             {
                 ResourceAllocationId = myTask.Id,
-                ObjectType = IndmConfirmationObjectType.Technology,
-                KindOfWork = IndmKindOfWork.Produktivita,
+                ObjectType = IndmConfirmationObjectType.Actual,
+                KindOfWork = IndmKindOfWork.Worktime,
                 Start = DateTimeOffset.Now.Floor(DateTimeResolution.Minute),
                 End = null
             };
@@ -135,7 +135,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 var start = DateTimeOffset.Now;
                 // Only finished technology records of the same allocation count, because records
                 // without an end cannot supply a latest end.
-                var workingTimes = await _GetWorkingTimesOrdered(_records.Where(t => t.ResourceAllocationId == workingTime.ResourceAllocationId && t.ObjectType == IndmConfirmationObjectType.Technology && t.End != null).ToList());
+                var workingTimes = await _GetWorkingTimesOrdered(_records.Where(t => t.ResourceAllocationId == workingTime.ResourceAllocationId && t.ObjectType == IndmConfirmationObjectType.Actual && t.End != null).ToList());
 
                 if (workingTimes.Any())
                 {
@@ -199,8 +199,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 Start = DateTime.Today.AddDays(-1).AddHours(8).AddMinutes(30),
                 End = DateTime.Today.AddDays(-1).AddHours(10).AddMinutes(30),
                 Note = "Note for installation cutter",
-                KindOfWork = IndmKindOfWork.Produktivita,
-                ObjectType = IndmConfirmationObjectType.Technology,
+                KindOfWork = IndmKindOfWork.Worktime,
+                ObjectType = IndmConfirmationObjectType.Actual,
                 ResourceAllocationId = "ra1",
                 PauseTime = null
             };
@@ -212,8 +212,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 Name = "Check switches",
                 ScheduledTime = TimeSpan.FromMinutes(180),
                 Note = "Note for check switches",
-                KindOfWork = IndmKindOfWork.Produktivita,
-                ObjectType = IndmConfirmationObjectType.Technology,
+                KindOfWork = IndmKindOfWork.Worktime,
+                ObjectType = IndmConfirmationObjectType.Actual,
                 ResourceAllocationId = "ra1",
                 IsFixed = true,
                 PauseTime = howLongToWaitForCar
@@ -229,8 +229,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 Start = DateTime.Today.AddDays(-1).AddHours(7).AddMinutes(30),
                 End = DateTime.Today.AddDays(-1).AddHours(8).AddMinutes(30),
                 Note = "It was very very very very very long trip",
-                KindOfWork = IndmKindOfWork.Prijezd,
-                ObjectType = IndmConfirmationObjectType.Technology,
+                KindOfWork = IndmKindOfWork.Arrival,
+                ObjectType = IndmConfirmationObjectType.Actual,
                 ResourceAllocationId = "ra1",
                 PauseTime = howLongHeTalkingWithDepartmentManager,
                 DistanceTraveled = howMuchKilometersHeNeedToRideToOtherHall,
@@ -243,8 +243,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 Start = DateTime.Today.AddDays(-1).AddHours(10).AddMinutes(30),
                 End = DateTime.Today.AddDays(-1).AddHours(11),
                 Note = "It was short trip",
-                KindOfWork = IndmKindOfWork.Prijezd,
-                ObjectType = IndmConfirmationObjectType.Technology,
+                KindOfWork = IndmKindOfWork.Arrival,
+                ObjectType = IndmConfirmationObjectType.Actual,
                 ResourceAllocationId = "ra1",
                 PauseTime = null,
                 DistanceTraveled = howMuchKilometersHeNeedToRideToServiceHall
@@ -257,8 +257,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 Start = DateTime.Today.AddDays(-1).AddHours(15).AddMinutes(30),
                 End = DateTime.Today.AddDays(-1).AddHours(16).AddMinutes(35),
                 Note = "Serviceman goes home",
-                KindOfWork = IndmKindOfWork.Jizda,
-                ObjectType = IndmConfirmationObjectType.Technology,
+                KindOfWork = IndmKindOfWork.Departure,
+                ObjectType = IndmConfirmationObjectType.Actual,
                 ResourceAllocationId = "ra1",
                 PauseTime = 0m,
                 DistanceTraveled = howMuchKilometersHeNeedToRideFromTheServiceHallToHome
@@ -280,8 +280,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 Name = "Remove cover",
                 Note = "Remove 6 hidden screws",
                 ScheduledTime = TimeSpan.FromMinutes(20),
-                KindOfWork = IndmKindOfWork.Produktivita,
-                ObjectType = IndmConfirmationObjectType.Technology,
+                KindOfWork = IndmKindOfWork.Worktime,
+                ObjectType = IndmConfirmationObjectType.Actual,
                 ResourceAllocationId = "ra2"
             };
 
@@ -293,8 +293,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 Name = "Check the engine",
                 Note = "Do a complete check up, all parts.",
                 ScheduledTime = TimeSpan.FromHours(2),
-                KindOfWork = IndmKindOfWork.Produktivita,
-                ObjectType = IndmConfirmationObjectType.Technology,
+                KindOfWork = IndmKindOfWork.Worktime,
+                ObjectType = IndmConfirmationObjectType.Actual,
                 ResourceAllocationId = "ra2"
             };
 
@@ -307,8 +307,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 Name = "Put the cover back",
                 Note = "Ensure it is tied perfectly",
                 ScheduledTime = TimeSpan.FromMinutes(40),
-                KindOfWork = IndmKindOfWork.Produktivita,
-                ObjectType = IndmConfirmationObjectType.Technology,
+                KindOfWork = IndmKindOfWork.Worktime,
+                ObjectType = IndmConfirmationObjectType.Actual,
                 ResourceAllocationId = "ra2"
             };
 
@@ -323,8 +323,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 End = DateTime.Today.AddDays(-3).AddHours(16).AddMinutes(30),
                 PauseTime = howMuchKilometersHeNeedToRideToOtherHall,
                 ScheduledTime = TimeSpan.FromHours(7),
-                KindOfWork = IndmKindOfWork.Produktivita,
-                ObjectType = IndmConfirmationObjectType.Technology,
+                KindOfWork = IndmKindOfWork.Worktime,
+                ObjectType = IndmConfirmationObjectType.Actual,
                 ResourceAllocationId = "ra3",
 
             };
@@ -340,8 +340,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 End = DateTime.Today.AddDays(-2).AddHours(16).AddMinutes(30),
                 PauseTime = howMuchKilometersHeNeedToRideToOtherHall,
                 ScheduledTime = TimeSpan.FromHours(7),
-                KindOfWork = IndmKindOfWork.Produktivita,
-                ObjectType = IndmConfirmationObjectType.Technology,
+                KindOfWork = IndmKindOfWork.Worktime,
+                ObjectType = IndmConfirmationObjectType.Actual,
                 ResourceAllocationId = "ra3",
             };
             serviceman1_5 = serviceman2_2;
@@ -356,8 +356,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 Start = DateTime.Today.AddHours(8).AddMinutes(30),
                 End = DateTime.Today.AddHours(9).AddMinutes(30),
                 ScheduledTime = TimeSpan.FromHours(1),
-                KindOfWork = IndmKindOfWork.Produktivita,
-                ObjectType = IndmConfirmationObjectType.Technology,
+                KindOfWork = IndmKindOfWork.Worktime,
+                ObjectType = IndmConfirmationObjectType.Actual,
                 ResourceAllocationId = "ra4",
 
 
@@ -372,8 +372,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 Note = "Fully...",
                 Start = DateTime.Today.AddHours(9).AddMinutes(30),
                 ScheduledTime = TimeSpan.FromHours(4),
-                KindOfWork = IndmKindOfWork.Produktivita,
-                ObjectType = IndmConfirmationObjectType.Technology,
+                KindOfWork = IndmKindOfWork.Worktime,
+                ObjectType = IndmConfirmationObjectType.Actual,
                 ResourceAllocationId = "ra4",
 
             };
@@ -606,7 +606,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
             if (workingTime != null)
             {
                 var myTask = new MyTask { Id = workingTime.ResourceAllocationId };
-                var records = (await GetWorkingTimesAsync(myTask, IndmConfirmationObjectType.Technology)).Where(x => x.Id != workingTime?.Id && x.Status == WorkingTimeStatus.Started).ToList();
+                var records = (await GetWorkingTimesAsync(myTask, IndmConfirmationObjectType.Actual)).Where(x => x.Id != workingTime?.Id && x.Status == WorkingTimeStatus.Started).ToList();
 
                 if (records.Any(x => x.Status == WorkingTimeStatus.Started))
                 {
@@ -631,7 +631,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 return false;
             }
 
-            var records = _records.Where(t => t.ResourceAllocationId == workingTime.ResourceAllocationId && t.ObjectType == IndmConfirmationObjectType.Technology).ToList();
+            var records = _records.Where(t => t.ResourceAllocationId == workingTime.ResourceAllocationId && t.ObjectType == IndmConfirmationObjectType.Actual).ToList();
 
             if (records.IsNullOrEmpty())
             {
@@ -682,7 +682,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 var myTask = new MyTask { Id = workingTime.ResourceAllocationId };
                 // Scheduled records and the record itself are ignored; a started record blocks
                 // outright.
-                var records = (await GetWorkingTimesAsync(myTask, IndmConfirmationObjectType.Technology)).Where(x => x.Id != workingTime?.Id && x.Status != WorkingTimeStatus.Scheduled).ToList();
+                var records = (await GetWorkingTimesAsync(myTask, IndmConfirmationObjectType.Actual)).Where(x => x.Id != workingTime?.Id && x.Status != WorkingTimeStatus.Scheduled).ToList();
 
                 if (records.Any(x => x.Status == WorkingTimeStatus.Started))
                 {
@@ -716,8 +716,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
         public async Task<FluentResults.Result> IsValid(WorkingTime workingTime)
         {
             // Only the two travel kinds may carry expenses; any other kind with expenses fails.
-            if (workingTime.KindOfWork != IndmKindOfWork.Prijezd
-                && workingTime.KindOfWork != IndmKindOfWork.Jizda
+            if (workingTime.KindOfWork != IndmKindOfWork.Arrival
+                && workingTime.KindOfWork != IndmKindOfWork.Departure
                 && workingTime.Expenses.Any())
             {
                 return FluentResults.Result.Fail(new WorkingTimeTravelZeroExpensesError());

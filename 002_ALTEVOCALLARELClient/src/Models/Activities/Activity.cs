@@ -70,7 +70,7 @@ namespace ALTEVO.CALLAREL.Client.Models.Activities
                     RaisePropertyChanged(nameof(IsReadyToSend));
                     // IsEditable is stored rather than computed, so it is correct only after
                     // Status has been set through this setter.
-                    IsEditable = Status == IndmActivityStatus.Empty;
+                    IsEditable = Status == IndmActivityStatus.Created;
                 });
             }
         }
@@ -161,14 +161,14 @@ namespace ALTEVO.CALLAREL.Client.Models.Activities
         /// <summary>
         /// Deleting, applying a template and sending are all allowed only in the Empty status.
         /// </summary>
-        public bool CanDelete => Status == IndmActivityStatus.Empty;
-        public bool CanApplyTemplate => Status == IndmActivityStatus.Empty;
+        public bool CanDelete => Status == IndmActivityStatus.Created;
+        public bool CanApplyTemplate => Status == IndmActivityStatus.Created;
         /// <summary>
         /// Only ClosedSCreated blocks partial editing; every other status, even when not fully
         /// editable, allows it.
         /// </summary>
-        public bool IsPartiallyEditable => Status != IndmActivityStatus.ClosedSCreated;
-        public bool IsReadyToSend => Status == IndmActivityStatus.Empty;
+        public bool IsPartiallyEditable => Status != IndmActivityStatus.Done;
+        public bool IsReadyToSend => Status == IndmActivityStatus.Created;
 
         /// <summary>
         /// Compares ids and scalar fields only. The linked Category, Employee, Processor and

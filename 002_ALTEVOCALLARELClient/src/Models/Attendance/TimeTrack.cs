@@ -77,6 +77,6 @@ namespace ALTEVO.CALLAREL.Client.Models.Attendance
         /// <summary>
         /// Every time type except Focus shows a duration.
         /// </summary>
-        public bool IsDurationVisible => TimeType != IndmTimeType.Focus;
+        public bool IsDurationVisible => TimeType != IndmTimeType.CheckOut;
     }
 }

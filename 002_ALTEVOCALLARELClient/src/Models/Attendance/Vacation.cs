@@ -86,14 +86,14 @@ namespace ALTEVO.CALLAREL.Client.Models.Attendance
         /// Sending, editing and deleting are allowed only while the request is still in the Empty
         /// state.
         /// </summary>
-        public bool CanSendToApprove => State == IndmVacationRequestState.Empty;
-        public bool CanEdit => State == IndmVacationRequestState.Empty;
-        public bool CanDelete => State == IndmVacationRequestState.Empty;
+        public bool CanSendToApprove => State == IndmVacationRequestState.Created;
+        public bool CanEdit => State == IndmVacationRequestState.Created;
+        public bool CanDelete => State == IndmVacationRequestState.Created;
         /// <summary>
         /// A request can be cancelled only while it waits for review or approval.
         /// </summary>
-        public bool CanCancel => State == IndmVacationRequestState.ReadyForReview
-                                 || State == IndmVacationRequestState.ReadyForApproval;
+        public bool CanCancel => State == IndmVacationRequestState.Sent
+                                 || State == IndmVacationRequestState.Approved;
 
         public override string ToString()
         {

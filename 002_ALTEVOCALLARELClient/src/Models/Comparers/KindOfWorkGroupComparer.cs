@@ -51,13 +51,13 @@ namespace ALTEVO.CALLAREL.Client.Models.Comparers
             // the first one wins.
             switch (Enum.GetValues(typeof(IndmKindOfWork)).Cast<IndmKindOfWork>().FirstOrDefault(x => _localizer.GetText(x.GetDescription()) == key))
             {
-                case IndmKindOfWork.Cleaning:
+                case IndmKindOfWork.Worktime:
                     return 1;
-                case IndmKindOfWork.Installation:
+                case IndmKindOfWork.Departure:
                     return 2;
-                case IndmKindOfWork.Removal:
+                case IndmKindOfWork.Break:
                     return 3;
-                case IndmKindOfWork.UnspecifiedKindOfWork:
+                case IndmKindOfWork.Arrival:
                     return 4;
                 default:
                     return 0;

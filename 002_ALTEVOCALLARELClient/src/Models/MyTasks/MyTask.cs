@@ -548,7 +548,7 @@ namespace ALTEVO.CALLAREL.Client.Models.MyTasks
 		/// </summary>
 		private void _SetIsEditable()
 		{
-			if (Status == IndmConfirmationStatus.Confirmed || UserTaskRole == UserTaskRole.Assistant)
+			if (Status == IndmConfirmationStatus.Finished || UserTaskRole == UserTaskRole.Assistant)
 			{
 				// Is assistant or finished - not editable
 				IsEditable = false;

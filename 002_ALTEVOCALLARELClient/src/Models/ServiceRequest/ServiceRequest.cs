@@ -75,7 +75,7 @@ namespace ALTEVO.CALLAREL.Client.Models.ServiceRequest
 				// becomes editable; setting the same status again leaves IsEditable untouched.
 				SetProperty(ref _status, value, () =>
 				{
-					IsEditable = (value == IndmServiceRequestStatus.Open);
+					IsEditable = (value == IndmServiceRequestStatus.Created);
 				});
 			}
 		}

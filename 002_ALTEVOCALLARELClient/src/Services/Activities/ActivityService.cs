@@ -87,7 +87,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Activities
                 var getServiceRequestResult = await ServiceRequestService.GetServiceRequestAsync(activity.ServiceRequestId);
                 // A request that cannot be loaded does not block sending; only a successfully
                 // loaded request still in Draft does.
-                if (getServiceRequestResult.IsSuccess && getServiceRequestResult.Value.Status == IndmServiceRequestStatus.Draft)
+                if (getServiceRequestResult.IsSuccess && getServiceRequestResult.Value.Status == IndmServiceRequestStatus.Created)
                 {
                     return Result.Fail(new ActivityWithDraftServiceRequestSendError(getServiceRequestResult.Value.Name));
                 }
@@ -110,10 +110,10 @@ namespace ALTEVO.CALLAREL.Client.Services.Activities
                     new Activity
                     {
                         ResubmissionDate = DateTimeOffset.Now.WithZeroTimeAndOffset(),
-                        Priority = IndmActivityPriority.Normal,
+                        Priority = IndmActivityPriority.Medium,
                         EmployeeId = getEmployeeResult.Value?.Id,
                         Employee = getEmployeeResult.Value,
-                        Status = IndmActivityStatus.Draft
+                        Status = IndmActivityStatus.Created
                     });
             }
 
@@ -140,7 +140,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Activities
                         Priority = GetIndmActivityPriority(myTask.Priority),
                         EmployeeId = getEmployeeResult.Value?.Id,
                         Employee = getEmployeeResult.Value,
-                        Status = IndmActivityStatus.Draft,
+                        Status = IndmActivityStatus.Created,
                         ResourceAllocationId = serviceResourceAllocation?.GedmGlobalId,
                         CustomerId = myTask.ContactId,
                         OrderReference = myTask.ReferenceOrder,
@@ -161,10 +161,10 @@ namespace ALTEVO.CALLAREL.Client.Services.Activities
                     new Activity
                     {
                         ResubmissionDate = DateTimeOffset.Now.WithZeroTimeAndOffset(),
-                        Priority = IndmActivityPriority.Normal,
+                        Priority = IndmActivityPriority.Medium,
                         EmployeeId = getEmployeeResult.Value?.Id,
                         Employee = getEmployeeResult.Value,
-                        Status = IndmActivityStatus.Draft,
+                        Status = IndmActivityStatus.Created,
                         ServiceRequestId = serviceRequest.Id,
                         CustomerId = serviceRequest.ContactId,
                         OrderReference = serviceRequest.OrderReference,
@@ -382,7 +382,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Activities
                 // happens later in SynchronizeAsync. The status is set on the caller's object even
                 // if the save below fails, and the save result is not checked, so this still
                 // returns Ok.
-                activity.Status = IndmActivityStatus.ToSend;
+                activity.Status = IndmActivityStatus.Sent;
                 await UpsertActivityAsync(activity);
 
                 return Result.Ok();
@@ -703,8 +703,8 @@ namespace ALTEVO.CALLAREL.Client.Services.Activities
                 GedmGlobalId = Guid.NewGuid().ToString(),
                 GedmTimestamp = DateTimeOffset.Now,
                 IsdmActivityId = newIsmdActivity.Id,
-                GedmOperation = GedmDataOperationKind.None,
-                GedmAssociationType = GedmAssociationType.None
+                GedmOperation = GedmDataOperationKind.NotSet,
+                GedmAssociationType = GedmAssociationType.NotSet
             };
             // The header's global id is overwritten with its local id, so the second generated
             // Guid is discarded and both ids of a new header are always equal.
@@ -726,11 +726,11 @@ namespace ALTEVO.CALLAREL.Client.Services.Activities
                 case IndmPriority.Low:
                     return IndmActivityPriority.Low;
                 case IndmPriority.Medium:
-                    return IndmActivityPriority.Normal;
+                    return IndmActivityPriority.Medium;
                 case IndmPriority.High:
                     return IndmActivityPriority.High;
                 default:
-                    return IndmActivityPriority.Normal;
+                    return IndmActivityPriority.Medium;
             }
         }
 

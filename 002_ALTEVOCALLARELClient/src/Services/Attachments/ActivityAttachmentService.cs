@@ -55,7 +55,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
             // for example "ab-12" gives "ab12/photo.jpg"; with no activity id the folder is
             // "Activity".
             string localStorageUploadPath = _GetAttachmentUploadPath(activity, mediaInfo.FileName);
-            IActivityAttachment attachment = await CreateAttachment(mediaInfo, WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Confirmation, localStorageFolder, localStorageUploadPath);
+            IActivityAttachment attachment = await CreateAttachment(mediaInfo, WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Attachment, localStorageFolder, localStorageUploadPath);
             attachment.IsdmActivityId = activity.Id;
 
             // The name must be unique among the attachments already stored for this activity, so
@@ -146,7 +146,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
         }
         public async Task<ICollection<IActivityAttachment>> GetAttachmentsAsync(IActivity activity)
         {
-            ICollection<LocalActivityAttachment> localAttachments = await _dataContext.Value.LocalActivityAttachment.GetAllAsync(t => t.IsdmActivityId == activity.Id && t.AttachmentType == WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Confirmation);
+            ICollection<LocalActivityAttachment> localAttachments = await _dataContext.Value.LocalActivityAttachment.GetAllAsync(t => t.IsdmActivityId == activity.Id && t.AttachmentType == WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Attachment);
             ICollection<IActivityAttachment> attachments = await _ConvertToActivityAttachmentsAsync(localAttachments);
             return attachments;
         }

@@ -51,7 +51,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
             if (expense == null || mediaInfo == null)
                 return null;
 
-            var attachment = await _CreateAttachmentAsync(mediaInfo, expense.OrderItem, IndmAttachmentType.Document);
+            var attachment = await _CreateAttachmentAsync(mediaInfo, expense.OrderItem, IndmAttachmentType.Attachment);
             attachment.OrderItemId = expense.OrderItem.Id!;
             attachment.ResourceAllocationId = expense.ResourceAllocationId!;
             attachment.ExpenseId = expense.Id!;
@@ -64,21 +64,21 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
             if (checkListItem == null || mediaInfo == null)
                 return null;
 
-            var attachment = await _CreateAttachmentAsync(mediaInfo, checkListItem.OrderItem, IndmAttachmentType.Document);
+            var attachment = await _CreateAttachmentAsync(mediaInfo, checkListItem.OrderItem, IndmAttachmentType.Attachment);
             attachment.OrderItemId = checkListItem.OrderItem.Id!;
             attachment.ResourceAllocationId = checkListItem.ResourceAllocationId!;
             attachment.CheckListItemId = checkListItem.Id;
             // Other usage types leave the attachment's usage type at its default.
             switch (checkListItem.UsageType)
             {
-                case IndmUsageType.ToDo:
-                    attachment.UsageType = IndmAttachmentUsageType.CheckListToDo;
+                case IndmUsageType.External:
+                    attachment.UsageType = IndmAttachmentUsageType.External;
                     break;
-                case IndmUsageType.Done:
-                    attachment.UsageType = IndmAttachmentUsageType.CheckListDone;
+                case IndmUsageType.Internal:
+                    attachment.UsageType = IndmAttachmentUsageType.Internal;
                     break;
-                case IndmUsageType.Resource:
-                    attachment.UsageType = IndmAttachmentUsageType.CheckListResource;
+                case IndmUsageType.Personal:
+                    attachment.UsageType = IndmAttachmentUsageType.Personal;
                     break;
             }
 
@@ -93,7 +93,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
 
             // A null orderItem is accepted when building the upload path, but reading its Id below
             // would then throw.
-            var attachment = await _CreateAttachmentAsync(mediaInfo, orderItem, IndmAttachmentType.Document);
+            var attachment = await _CreateAttachmentAsync(mediaInfo, orderItem, IndmAttachmentType.Attachment);
             attachment.OrderItemId = orderItem.Id!;
             attachment.ResourceAllocationId = workingTime.ResourceAllocationId!;
             attachment.WorkingTimeId = workingTime.Id;
@@ -102,7 +102,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
         }
 
         public async Task<IAttachment> CreateAttachmentAsync(IMyTask myTask, IMediaInfo mediaInfo,
-            IndmAttachmentType attachmentType = IndmAttachmentType.Document)
+            IndmAttachmentType attachmentType = IndmAttachmentType.Attachment)
         {
             if (myTask == null || mediaInfo == null)
                 return null;
@@ -324,7 +324,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
         }
 
         public async Task<ICollection<IAttachment>> GetAttachmentsAsync(Expense expense,
-            IndmAttachmentType attachmentType = IndmAttachmentType.Document)
+            IndmAttachmentType attachmentType = IndmAttachmentType.Attachment)
         {
             if (expense == null)
                 return new List<IAttachment>();
@@ -348,7 +348,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
         }
 
         public async Task<ICollection<IAttachment>> GetAttachmentsAsync(WorkingTime workingTime,
-            IndmAttachmentType attachmentType = IndmAttachmentType.Document)
+            IndmAttachmentType attachmentType = IndmAttachmentType.Attachment)
         {
             if (workingTime == null)
                 return new List<IAttachment>();
@@ -360,7 +360,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
         }
 
         public async Task<ICollection<IAttachment>> GetAttachmentsAsync(Material material,
-            IndmAttachmentType attachmentType = IndmAttachmentType.Document)
+            IndmAttachmentType attachmentType = IndmAttachmentType.Attachment)
         {
             if (material == null)
                 return new List<IAttachment>();
@@ -372,7 +372,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
         }
 
         public async Task<ICollection<IAttachment>> GetAttachmentsAsync(IOrderItem orderItem,
-            IndmAttachmentType attachmentType = IndmAttachmentType.Document)
+            IndmAttachmentType attachmentType = IndmAttachmentType.Attachment)
         {
             if (orderItem == null)
                 return new List<IAttachment>();
@@ -385,7 +385,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
             // Unplanned tasks share Photo and Other attachments across all order items. All such
             // rows with a cloud URL are returned, and the order item is not used as a filter.
             if (order?.IsdmIsUnplannedTask == true)
-                if (attachmentType == IndmAttachmentType.Other || attachmentType == IndmAttachmentType.Photo)
+                if (attachmentType == IndmAttachmentType.ReferenceData || attachmentType == IndmAttachmentType.Attachment)
                 {
                     var localAttach =
                         (await _dataContext.Value.LocalAttachment.GetAllAsync(t =>
@@ -400,7 +400,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
                     t.OrderItemId == orderItem.Id && t.AttachmentType == attachmentType);
 
             //try to find for each files file that is already downloaded
-            if (attachmentType == IndmAttachmentType.Other || attachmentType == IndmAttachmentType.Photo)
+            if (attachmentType == IndmAttachmentType.ReferenceData || attachmentType == IndmAttachmentType.Attachment)
             {
                 var itemsToDownload =
                     localAttachments.Where(x => x.CloudStatus != AttachmentCloudStatus.Downloaded).ToList();

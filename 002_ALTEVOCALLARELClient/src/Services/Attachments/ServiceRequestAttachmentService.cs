@@ -61,10 +61,10 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
             var uploadPath = _GetAttachmentUploadPath(serviceRequest, mediaInfo.FileName);
             var localStorageFolder = await GetLocalStorageFolder();
 
-            var attachment = await CreateAttachment(mediaInfo, WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Picture3D, localStorageFolder, uploadPath);
+            var attachment = await CreateAttachment(mediaInfo, WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Attachment, localStorageFolder, uploadPath);
             attachment.ServiceRequestId = serviceRequest.Id;
             attachment.CloudStatus = AttachmentCloudStatus.ToUpload;
-            attachment.UsageType = WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentUsageType.Normal;
+            attachment.UsageType = WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentUsageType.External;
             var names = (await DataContext.LocalServiceRequestAttachment.GetAllAsync(x => x.ServiceRequestId == serviceRequest.Id)).Select(x => x.Name).ToList();
             attachment.Name = _GetUniqueAttachmentName(attachment.Name, names);
             return attachment;
@@ -142,7 +142,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
 
         public async Task<ICollection<IServiceRequestAttachment>> GetAttachmentsAsync(IServiceRequest serviceRequest)
         {
-            var locals = await DataContext.LocalServiceRequestAttachment.GetAllAsync(t => t.ServiceRequestId == serviceRequest.Id && t.AttachmentType == WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Picture3D);
+            var locals = await DataContext.LocalServiceRequestAttachment.GetAllAsync(t => t.ServiceRequestId == serviceRequest.Id && t.AttachmentType == WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Attachment);
             var attachments = await _ConvertToServiceRequestAttachmentsAsync(locals);
             return attachments;
         }

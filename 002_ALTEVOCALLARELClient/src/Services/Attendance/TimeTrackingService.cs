@@ -109,7 +109,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
                 return null;
             }
 
-            var result = await _CreateTimeTrack(IndmTimeType.Pause, pauseReason);
+            var result = await _CreateTimeTrack(IndmTimeType.PauseIndication, pauseReason);
             CurrentState = TimeTrackingState.Paused;
             return result;
         }
@@ -260,7 +260,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
                 Id = uniqueId,
                 IndmDateTime = DateTimeOffset.Now,
                 IndmDevice = _environmentService.CurrentEnvironment?.DeviceAppId,
-                IndmTimeSyncStatus = IndmTimeSyncStatus.Unsynchronized,
+                IndmTimeSyncStatus = IndmTimeSyncStatus.Offline,
                 IndmTimeType = timeType,
                 IsdmEmployeeId = await _GetLoggedUserId(),
                 IsdmPauseReasonId = pauseReasonId,
@@ -286,8 +286,8 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
                 GedmGlobalId = uniqueId,
                 GedmTimestamp = DateTimeOffset.Now,
                 IsdmTimeId = isdmTime.Id,
-                GedmOperation = WELDAVIK.DataModel.Domain.Data.GedmDataOperationKind.Insert,
-                GedmAssociationType = WELDAVIK.DataModel.Domain.Data.GedmAssociationType.Direct
+                GedmOperation = WELDAVIK.DataModel.Domain.Data.GedmDataOperationKind.C,
+                GedmAssociationType = WELDAVIK.DataModel.Domain.Data.GedmAssociationType.NotSet
             };
 
             await _dataContext.IsdmTimeHeader.InsertAsync(timeHdr);
@@ -358,7 +358,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
                     case IndmTimeType.CheckOut:
                         return TimeTrackingState.CheckedOut;
 
-                    case IndmTimeType.Pause:
+                    case IndmTimeType.PauseIndication:
                         return TimeTrackingState.Paused;
 
                     // A time type outside the three known ones throws here, which aborts the whole

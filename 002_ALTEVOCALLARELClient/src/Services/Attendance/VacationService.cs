@@ -52,9 +52,9 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
 				{
 					Start = DateTimeOffset.Now.Date,
 					End = DateTimeOffset.Now.Date,
-					DurationType = IndmDurationType.Day,
+					DurationType = IndmDurationType.Allday,
 					EmployeeId = loggedEmployeeResult.Value.Id,
-					State = IndmVacationRequestState.SavedLocal
+					State = IndmVacationRequestState.Created
 				});
 			}
 			else
@@ -175,7 +175,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
 		/// </summary>
 		public async Task<Result> CanSendToApprove(IVacation vacation)
 		{
-			if (vacation.State != IndmVacationRequestState.SavedLocal)
+			if (vacation.State != IndmVacationRequestState.Created)
 				return Result.Fail(new Error(Localizer.GetText("Err_VacationCantSend")));
 			if (await IsOverlapping(vacation))
 				return Result.Fail(new Error(Localizer.GetText("Err_VacationOverlapping")));
@@ -206,7 +206,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
 
 			var backupState = vacation.State;
 
-			vacation.State = IndmVacationRequestState.SentToManager;
+			vacation.State = IndmVacationRequestState.Sent;
 			var result = await UpsertVacationAsync(vacation);
 			if (result.IsFailed) vacation.State = backupState; //restore state if not success
 			return result;
@@ -223,7 +223,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
 
 			var backupState = vacation.State;
 
-			vacation.State = IndmVacationRequestState.RequestCancellationLocal;
+			vacation.State = IndmVacationRequestState.CancelRequested;
 			var result = await UpsertVacationAsync(vacation);
 			if (result.IsFailed) vacation.State = backupState; //restore state if not success
 			return result;
@@ -327,9 +327,9 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
 		{
 			var vacations = (await DataContext.IsdmVacationRequest.GetAllAsync()).Where(t =>
 				t.IndmRequestState == IndmVacationRequestState.Approved ||
-				t.IndmRequestState == IndmVacationRequestState.SavedLocal ||
-				t.IndmRequestState == IndmVacationRequestState.SentToManager ||
-				t.IndmRequestState == IndmVacationRequestState.RequestCancellationLocal);
+				t.IndmRequestState == IndmVacationRequestState.Created ||
+				t.IndmRequestState == IndmVacationRequestState.Sent ||
+				t.IndmRequestState == IndmVacationRequestState.CancelRequested);
 
 			var range = new DateTimeRange(start, end);
 			if (!vacations.IsNullOrEmpty())
@@ -411,8 +411,8 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
 				GedmGlobalId = newId,
 				GedmTimestamp = DateTimeOffset.Now,
 				IsdmVacationRequestId = vacationRequest.Id,
-				GedmOperation = WELDAVIK.DataModel.Domain.Data.GedmDataOperationKind.Add,
-				GedmAssociationType = WELDAVIK.DataModel.Domain.Data.GedmAssociationType.Local
+				GedmOperation = WELDAVIK.DataModel.Domain.Data.GedmDataOperationKind.C,
+				GedmAssociationType = WELDAVIK.DataModel.Domain.Data.GedmAssociationType.NotSet
 			};
 			await DataContext.IsdmVacationRequestHeader.InsertAsync(isdmVacationRequestHeader);
 			await Task.Delay(50);

@@ -634,7 +634,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Calendar
                 // Full-day requests become all-day events spanning the start of the first day to
                 // the end of the last day. Other requests keep their exact times, converted to
                 // UTC.
-                if (vacation.DurationType == WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.FullDay)
+                if (vacation.DurationType == WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Allday)
                 {
                     calendarEvent.AllDay = true;
                     calendarEvent.Start = vacation.Start.StartOfDay().UtcDateTime;
@@ -1160,7 +1160,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Calendar
                     // Creation needs the default calendar, a status other than Canceled, and a
                     // Start value. _FillEventData would fail without a start, so tasks lacking one
                     // are skipped silently rather than reported as errors.
-                    if (calendarResult.IsSuccess && task.Status != WELDAVIK.DataModel.Enums.Confirmation.IndmConfirmationStatus.Canceled)
+                    if (calendarResult.IsSuccess && task.Status != WELDAVIK.DataModel.Enums.Confirmation.IndmConfirmationStatus.Rejected)
                     {
                         if (task.Start.HasValue)
                         {
@@ -1191,7 +1191,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Calendar
                             // For a canceled task the event is deleted. A successful delete also
                             // removes its link row, so later syncs will not recreate the event,
                             // since the status check above blocks creation.
-                            if (task.Status == WELDAVIK.DataModel.Enums.Confirmation.IndmConfirmationStatus.Canceled)
+                            if (task.Status == WELDAVIK.DataModel.Enums.Confirmation.IndmConfirmationStatus.Rejected)
                             {
                                 var deleteResult = await _DeleteCalendarEventAsync(userCalItem.CalendarId, userCalItem.EventId);
                                 if (deleteResult.IsFailed)
@@ -1288,15 +1288,15 @@ namespace ALTEVO.CALLAREL.Client.Services.Calendar
             // operation succeeded, so failed items appear only as errors in syncResult.
             int deletedCount = 0;
             // for any vac request other then under development we need to create calendar event
-            foreach (var vacation in vacations.Where(t => t.State != WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.UnderDevelopment))
+            foreach (var vacation in vacations.Where(t => t.State != WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Created))
             {
                 var userCalendarItem = vacationUserCalendarItems.FindAll(x => x.EntityId == vacation.Id);
                 // if not found and wasnt archived/deleted, create one
                 if (userCalendarItem.IsNullOrEmpty())
                 {
                     // only add event for vacation not in refused or cancelled state
-                    if (calendarResult.IsSuccess && calendarResult.Value != null && (vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.New
-                                                                                    || vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.ConfirmVacation))
+                    if (calendarResult.IsSuccess && calendarResult.Value != null && (vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Sent
+                                                                                    || vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Approved))
                     {
                         // add Calendar event
                         var addEventResult = await AddEventAsync(vacation, calendarResult.Value, calendarConfigResult.Value.DefaultWhenRemind);
@@ -1321,8 +1321,8 @@ namespace ALTEVO.CALLAREL.Client.Services.Calendar
                             // The update and delete branches check disjoint state sets. A linked
                             // vacation in any other state, for example one that is neither active
                             // nor refused, keeps its event unchanged.
-                            if (vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.New
-                                || vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.ConfirmVacation)
+                            if (vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Sent
+                                || vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Approved)
                             {
                                 var updateEventResult = await UpdateEventAsync(calendarEventResult.Value, userCalItem.CalendarId, vacation);
                                 if (updateEventResult.IsFailed)
@@ -1337,8 +1337,8 @@ namespace ALTEVO.CALLAREL.Client.Services.Calendar
                             // A successful delete also removes the link row inside
                             // _DeleteCalendarEventAsync, so the next sync sees no link. Since the
                             // state is refused or cancelled, it will not recreate the event.
-                            if (vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Cancelled
-                                || vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.ARefusedBost || vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.BRefused)
+                            if (vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Canceled
+                                || vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Rejected || vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Rejected)
                             {
                                 var deleteResult = await _DeleteCalendarEventAsync(userCalItem.CalendarId, userCalItem.EventId);
                                 if (deleteResult.IsFailed)

@@ -54,7 +54,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Coworkers
                         t.EmployeeId == coworkerView.EmployeeId &&
                         t.ResourceAllocationId == coworkerView.ResourceAllocationId);
 
-                    var localOnlyAttachments = await AttachmentService.GetAttachmentsAsync(orderItemId, coworkerView.ResourceAllocationId, WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Signature);
+                    var localOnlyAttachments = await AttachmentService.GetAttachmentsAsync(orderItemId, coworkerView.ResourceAllocationId, WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Protocol);
                     // Without this early add, a coworker with no signatures would vanish from the
                     // list, because both loops below only add rows when attachments exist.
                     if (!attachments.Any() && !localOnlyAttachments.Any())
@@ -75,7 +75,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Coworkers
                             var attachmentModel = await AttachmentService.GetAttachmentAsync(attachment.AttachmentId);
                             // Server attachment rows of any type other than signature, or ones the
                             // attachment service cannot resolve, are skipped and produce no row.
-                            if (attachmentModel != null && attachmentModel.AttachmentType == WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Signature)
+                            if (attachmentModel != null && attachmentModel.AttachmentType == WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Protocol)
                             {
                                 coworkerModel.Attachment = attachmentModel;
                                 coworkerModel.AttachmentId = attachment.AttachmentId;

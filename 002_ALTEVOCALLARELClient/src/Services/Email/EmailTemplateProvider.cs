@@ -140,11 +140,11 @@ namespace ALTEVO.CALLAREL.Client.Services.Email
         /// </summary>
         public async Task<List<IEmailMessageTemplate>> GetTemplatesAsync(Interfaces.MyTasks.IOrderItem orderItem)
         {
-            var attachments = await _attachmentService.Value.GetAttachmentsAsync(orderItem, IndmAttachmentType.EmailTemplate);
+            var attachments = await _attachmentService.Value.GetAttachmentsAsync(orderItem, IndmAttachmentType.MailTemplate);
 
             if (attachments.IsNullOrEmpty())
             {
-                attachments = await _attachmentService.Value.GetAttachmentsAsync(IndmAttachmentType.EmailTemplate);
+                attachments = await _attachmentService.Value.GetAttachmentsAsync(IndmAttachmentType.MailTemplate);
             }
 
             var result = new List<IEmailMessageTemplate>();
@@ -244,7 +244,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Email
 
         public async Task SyncTemplatesAsync()
         {
-            await _attachmentService.Value.SyncAttachmentsAsync(shouldResolveConflict: true, force: true, attachmentTypes: IndmAttachmentType.EmailTemplate);
+            await _attachmentService.Value.SyncAttachmentsAsync(true, true, IndmAttachmentType.MailTemplate);
         }
 
         /// <summary>

@@ -503,7 +503,7 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
             // assistant, mandatory checklist, then required protocol.
             if (item == null)
                 return Result.Fail(new RecordIsNullError(Localizer.GetText("Ent_MyTask")));
-            if (item?.Status == IndmConfirmationStatus.Done)
+            if (item?.Status == IndmConfirmationStatus.Finished)
                 return Result.Fail(new Error(Localizer.GetText("Msg_TaskIsAlreadyFinished")));
             if (item.UserTaskRole == UserTaskRole.Assistant)
                 return Result.Fail(new Error(Localizer.GetText("Msg_OnlyManagerCanFinishTask")));
@@ -561,7 +561,7 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
             {
                 // Both protocol and document attachments count. They must belong to the same order
                 // item and the same resource allocation.
-                var hasProto = !(await DataContext.LocalAttachment.GetAllAsync(t => t.OrderItemId == myTask.OrderItemId && t.ResourceAllocationId == myTask.Id && (t.AttachmentType == IndmAttachmentType.Protocol || t.AttachmentType == IndmAttachmentType.Document))).IsNullOrEmpty();
+                var hasProto = !(await DataContext.LocalAttachment.GetAllAsync(t => t.OrderItemId == myTask.OrderItemId && t.ResourceAllocationId == myTask.Id && (t.AttachmentType == IndmAttachmentType.Protocol || t.AttachmentType == IndmAttachmentType.PartialProtocol))).IsNullOrEmpty();
                 return hasProto;
             }
             catch
@@ -793,7 +793,7 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
                 IndmKindOfWork = originalActual.IndmKindOfWork,
                 IndmPauseTime = originalActual.IndmPauseTime,
                 IndmDistanceTravelled = originalActual.IndmDistanceTravelled,
-                IndmObjectType = ra == null ? IndmConfirmationObjectType.ServiceScript : IndmConfirmationObjectType.ServiceMobile,
+                IndmObjectType = ra == null ? IndmConfirmationObjectType.Plan : IndmConfirmationObjectType.Actual,
                 IndmActualResourceAllocationId = ra?.Id,
                 IndmType = originalActual.IndmType,
                 GedmEntityType = originalActual.GedmEntityType
@@ -824,11 +824,11 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
                 IndmStart = item.Start,
                 IndmEnd = item.End,
                 IndmVolume = item.Start != null && item.End != null ? (long)(item.End - item.Start)?.TotalSeconds : 0,
-                IndmObjectType = ra == null ? IndmConfirmationObjectType.ServiceScript : IndmConfirmationObjectType.ServiceMobile,
+                IndmObjectType = ra == null ? IndmConfirmationObjectType.Plan : IndmConfirmationObjectType.Actual,
                 IndmActualResourceAllocationId = ra?.Id,
-                IndmType = IndmConfirmationType.Working,
-                IndmKindOfWork = IndmKindOfWork.Standard,
-                GedmEntityType = IndmConfirmationOrderApplicationType.Service.ToString()
+                IndmType = IndmConfirmationType.Productive,
+                IndmKindOfWork = IndmKindOfWork.Worktime,
+                GedmEntityType = IndmConfirmationOrderApplicationType.ServiceOrder.ToString()
             };
 
             // If the configured quantity unit is missing, the object is still inserted with no
@@ -865,12 +865,12 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
                 IndmNote = item.Note,
                 IndmEmployeeId = employee.Id,
                 IsdmConfirmationServiceOrderItemId = orderItem.Id,
-                IndmStatus = IndmConfirmationStatus.Planned,
+                IndmStatus = IndmConfirmationStatus.Created,
                 IndmPlanId = task.Id,
                 IndmOrder = 1,
                 IndmRead = false,
-                IndmResourceApplicationType = IndmConfirmationResourceApplicationType.Configuration,
-                GedmEntityType = IndmConfirmationOrderApplicationType.Service.ToString()
+                IndmResourceApplicationType = IndmConfirmationResourceApplicationType.Person,
+                GedmEntityType = IndmConfirmationOrderApplicationType.ServiceOrder.ToString()
             };
             await DataContext.IsdmConfirmationServiceResourceAllocation.InsertAsync(ra);
             return ra;
@@ -892,9 +892,9 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
                 IndmOperationTypeId = item?.OperationType?.Id,
                 IsdmConfirmationServiceOrderId = order?.Id,
                 IndmPriority = item?.Priority ?? WELDAVIK.DataModel.Enums.Confirmation.IndmPriority.Medium,
-                IndmStatus = IndmConfirmationStatus.Planned,
-                IndmOrderApplicationType = IndmConfirmationOrderApplicationType.Service,
-                GedmEntityType = IndmConfirmationOrderApplicationType.Service.ToString()
+                IndmStatus = IndmConfirmationStatus.Created,
+                IndmOrderApplicationType = IndmConfirmationOrderApplicationType.ServiceOrder,
+                GedmEntityType = IndmConfirmationOrderApplicationType.ServiceOrder.ToString()
             };
             await DataContext.IsdmConfirmationServiceOrderItem.InsertAsync(orderItem);
             return orderItem;
@@ -915,9 +915,9 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
                 IndmBusinessPartnerContactId = item?.ContactId ?? null, // OrderSelection/ContactSelection
                 GedmName = item?.Name,
                 IndmNote = item?.Note,
-                IndmStatus = IndmConfirmationStatus.Planned,
-                IndmOrderApplicationType = IndmConfirmationOrderApplicationType.Service,
-                GedmEntityType = IndmConfirmationOrderApplicationType.Service.ToString(), //Order/GedmEntityType
+                IndmStatus = IndmConfirmationStatus.Created,
+                IndmOrderApplicationType = IndmConfirmationOrderApplicationType.ServiceOrder,
+                GedmEntityType = IndmConfirmationOrderApplicationType.ServiceOrder.ToString(), //Order/GedmEntityType
 
                 IndmReferenceOrder = item?.ReferenceOrder,
 
@@ -935,9 +935,9 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
             // Planned or Started throws.
             switch (currentStatus)
             {
-                case IndmConfirmationStatus.Done:
+                case IndmConfirmationStatus.Finished:
                 case IndmConfirmationStatus.Rejected:
-                case IndmConfirmationStatus.Canceled:
+                case IndmConfirmationStatus.Impediment:
                     //only change in user hand anymore
                     break;
                 case IndmConfirmationStatus.Started:
@@ -954,8 +954,8 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
                     }
 
                     //Last job stopped
-                    return IndmConfirmationStatus.Planned;
-                case IndmConfirmationStatus.Planned:
+                    return IndmConfirmationStatus.Created;
+                case IndmConfirmationStatus.Created:
                     var wJobs = await DataContext.IndmConfirmationObject.GetAllAsync(
                         t => t.IndmActualResourceAllocationId == resourceAllocationId || t.IndmResidualResourceAllocationId == resourceAllocationId || t.IndmExternalWorkStepReferenceId == resourceAllocationId);
                     // Any running job moves a Planned task to Started.
@@ -979,7 +979,7 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
         {
             foreach (var at in await GetAssistentsTasksAsync(myTask))
             {
-                if ((await _workingTimeService.GetWorkingTimesAsync(at, IndmConfirmationObjectType.ServiceMobile)).Count(x => x.Status != WorkingTimeStatus.Scheduled) == 0)
+                if ((await _workingTimeService.GetWorkingTimesAsync(at, IndmConfirmationObjectType.Actual)).Count(x => x.Status != WorkingTimeStatus.Scheduled) == 0)
                     return true;
             }
 

@@ -576,8 +576,8 @@ namespace ALTEVO.CALLAREL.Client.Services.ServiceRequest
                 GedmTimestamp = DateTimeOffset.Now,
                 GedmEntityType = "IsdmServiceRequestHeader",
                 IsdmServiceRequestId = request.Id,
-                GedmOperation = GedmDataOperationKind.Any,
-                GedmAssociationType = GedmAssociationType.Undefined
+                GedmOperation = GedmDataOperationKind.NotSet,
+                GedmAssociationType = GedmAssociationType.NotSet
             };
 
             await DataContext.IsdmServiceRequestHeader.InsertAsync(entity);
@@ -795,13 +795,13 @@ namespace ALTEVO.CALLAREL.Client.Services.ServiceRequest
 
             // A job's requests are held back while any of its tasks is still Pending or InProcess;
             // the call then reports success even though nothing was sent.
-            if (activities.Any(x => x.Status == IndmConfirmationStatus.Pending || x.Status == IndmConfirmationStatus.InProcess))
+            if (activities.Any(x => x.Status == IndmConfirmationStatus.Created || x.Status == IndmConfirmationStatus.Started))
             {
                 return Result.Ok();
             }
 
             // Send all service requests of the item
-            var entities = await DataContext.IsdmServiceRequest.GetAllAsync(x => x.IndmReferenceOrder == myTaskItem.OrderReference && x.IndmStatus == IndmServiceRequestStatus.Stored);
+            var entities = await DataContext.IsdmServiceRequest.GetAllAsync(x => x.IndmReferenceOrder == myTaskItem.OrderReference && x.IndmStatus == IndmServiceRequestStatus.Created);
             var ens = entities.ToList();
 
             if (ens.Any())

@@ -61,7 +61,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Stock
         /// </summary>
         public async Task<List<IStockInfo>> GetStockInfosAsync(int days, List<WareHouseInfo>? wareHouses = null, List<IndmConfirmationStatus>? statuses = null)
         {
-            var materialAllocationPlans = await _dataContext.IndmConfirmationMaterial.GetAllAsync(t => t.IndmObjectType == IndmConfirmationObjectType.MaterialAllocation && t.IndmIsCustomerStock == false);
+            var materialAllocationPlans = await _dataContext.IndmConfirmationMaterial.GetAllAsync(t => t.IndmObjectType == IndmConfirmationObjectType.Plan && t.IndmIsCustomerStock == false);
 
             var resourceAllocations = (await _dataContext.IsdmConfirmationServiceResourceAllocation.GetAllAsync()).ToList();
 
@@ -73,7 +73,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Stock
             }
             else
             {
-                resourceAllocations = resourceAllocations.Where(x => x.IndmStatus == IndmConfirmationStatus.Open || x.IndmStatus == IndmConfirmationStatus.Error || x.IndmStatus == IndmConfirmationStatus.InWork).ToList();
+                resourceAllocations = resourceAllocations.Where(x => x.IndmStatus == IndmConfirmationStatus.Created || x.IndmStatus == IndmConfirmationStatus.Impediment || x.IndmStatus == IndmConfirmationStatus.Started).ToList();
             }
 
             var orderItems = await _dataContext.IsdmConfirmationServiceOrderItem.GetAllAsync();

@@ -84,7 +84,7 @@ namespace ALTEVO.CALLAREL.Client.Services.TestDefinitions
                 try
                 {
                     this._LogMessage ("Sync started");
-                    var allResourceAllocations = await _myTaskService.GetTasksAsync (new List<IndmConfirmationStatus> { IndmConfirmationStatus.ToDo, IndmConfirmationStatus.InProgress });
+                    var allResourceAllocations = await _myTaskService.GetTasksAsync (new List<IndmConfirmationStatus> { IndmConfirmationStatus.Created, IndmConfirmationStatus.Started });
                     this._LogMessage ("Sync ended");
 
                     // Drops entries with neither start nor end but a positive volume, so tasks
@@ -123,8 +123,8 @@ namespace ALTEVO.CALLAREL.Client.Services.TestDefinitions
                             WorkingTime wt = new WorkingTime ()
                             {
                                 ResourceAllocationId = newResourceAllocationId,
-                                ObjectType = IndmConfirmationObjectType.ResourceAllocation,
-                                KindOfWork = IndmKindOfWork.Productive,
+                                ObjectType = IndmConfirmationObjectType.Actual,
+                                KindOfWork = IndmKindOfWork.Worktime,
                                 Start = now.Floor (DateTimeResolution.Minute),
                                 End = now.AddHours (1).Floor (DateTimeResolution.Minute),
                                 Name = "Test working time",
@@ -140,7 +140,7 @@ namespace ALTEVO.CALLAREL.Client.Services.TestDefinitions
                             // calls then run into the catch below.
                             var media = await this._CreateTestImage (filename);
 
-                            var attachment = await this._attachmentService.CreateAttachmentAsync (myTask, media, IndmAttachmentType.Image);
+                            var attachment = await this._attachmentService.CreateAttachmentAsync (myTask, media, IndmAttachmentType.Attachment);
                             attachment.CloudStatus = AttachmentCloudStatus.ToUpload;
 
                             await this._attachmentService.InsertAttachmentAsync (attachment);

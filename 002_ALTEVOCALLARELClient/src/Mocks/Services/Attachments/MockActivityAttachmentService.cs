@@ -86,7 +86,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
             // The upload path is worked out from the activity and the file name. The new
             // attachment is not stored here; it is stored only when InsertAttachmentAsync is
             // called.
-            var attach = await CreateAttachment(mediaInfo, IndmAttachmentType.ConstructionAndAssembly, baseFolder, _GetUploadPath(activity, mediaInfo.FileName));
+            var attach = await CreateAttachment(mediaInfo, IndmAttachmentType.Attachment, baseFolder, _GetUploadPath(activity, mediaInfo.FileName));
             attach.IsdmActivityId = activity.Id;
             return attach;
         }

@@ -44,7 +44,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
 
             // Expense attachments are stored under the Order type and the expense's order item
             // path; ExpenseId is what tells them apart from other order attachments.
-            var attachment = await _CreateAttachmentAsync(mediaInfo, expense.OrderItem, IndmAttachmentType.Order);
+            var attachment = await _CreateAttachmentAsync(mediaInfo, expense.OrderItem, IndmAttachmentType.Attachment);
             attachment.OrderItemId = expense.OrderItem.Id;
             attachment.ResourceAllocationId = expense.ResourceAllocationId;
             attachment.ExpenseId = expense.Id;
@@ -56,7 +56,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
         {
             if (checkListItem is null || mediaInfo == null) { return null; }
 
-            var attachment = await _CreateAttachmentAsync(mediaInfo, checkListItem.OrderItem, IndmAttachmentType.Order);
+            var attachment = await _CreateAttachmentAsync(mediaInfo, checkListItem.OrderItem, IndmAttachmentType.Attachment);
             attachment.OrderItemId = checkListItem.OrderItem.Id;
             attachment.ResourceAllocationId = checkListItem.ResourceAllocationId;
             attachment.CheckListItemId = checkListItem.Id;
@@ -70,7 +70,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
             // folders but throws when its Id is read below.
             if (workingTime is null || mediaInfo == null) { return null; }
 
-            var attachment = await _CreateAttachmentAsync(mediaInfo, orderItem, IndmAttachmentType.Order);
+            var attachment = await _CreateAttachmentAsync(mediaInfo, orderItem, IndmAttachmentType.Attachment);
             attachment.OrderItemId = orderItem.Id;
             attachment.ResourceAllocationId = workingTime.ResourceAllocationId;
             attachment.WorkingTimeId = workingTime.Id;
@@ -78,7 +78,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
             return attachment;
         }
 
-        public async Task<IAttachment> CreateAttachmentAsync(IMyTask myTask, IMediaInfo mediaInfo, IndmAttachmentType attachmentType = IndmAttachmentType.Order)
+        public async Task<IAttachment> CreateAttachmentAsync(IMyTask myTask, IMediaInfo mediaInfo, IndmAttachmentType attachmentType = IndmAttachmentType.Attachment)
         {
             if (myTask is null || mediaInfo == null) { return null; }
 
@@ -150,7 +150,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
             return _attachments.Where(t => t.OrderItemId == orderItemId && t.ResourceAllocationId == resourceAllocationId && attachmentTypes.Contains(t.AttachmentType)).ToList();
         }
 
-        public async Task<ICollection<IAttachment>> GetAttachmentsAsync(Expense expense, IndmAttachmentType attachmentType = IndmAttachmentType.Order)
+        public async Task<ICollection<IAttachment>> GetAttachmentsAsync(Expense expense, IndmAttachmentType attachmentType = IndmAttachmentType.Attachment)
         {
             if (expense is null) { return new List<IAttachment>(); }
 
@@ -164,21 +164,21 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
             return _attachments.Where(t => t.CheckListItemId == checkListItem?.Id && t.AttachmentType == attachmentType).ToList();
         }
 
-        public async Task<ICollection<IAttachment>> GetAttachmentsAsync(WorkingTime workingTime, IndmAttachmentType attachmentType = IndmAttachmentType.Order)
+        public async Task<ICollection<IAttachment>> GetAttachmentsAsync(WorkingTime workingTime, IndmAttachmentType attachmentType = IndmAttachmentType.Attachment)
         {
             if (workingTime is null) { return new List<IAttachment>(); }
 
             return _attachments.Where(t => t.WorkingTimeId == workingTime.Id && t.AttachmentType == attachmentType).ToList();
         }
 
-        public async Task<ICollection<IAttachment>> GetAttachmentsAsync(Material material, IndmAttachmentType attachmentType = IndmAttachmentType.Order)
+        public async Task<ICollection<IAttachment>> GetAttachmentsAsync(Material material, IndmAttachmentType attachmentType = IndmAttachmentType.Attachment)
         {
             if (material is null) { return new List<IAttachment>(); }
 
             return _attachments.Where(t => t.MaterialId == material.Id && t.AttachmentType == attachmentType).ToList();
         }
 
-        public async Task<ICollection<IAttachment>> GetAttachmentsAsync(IOrderItem orderItem, IndmAttachmentType attachmentType = IndmAttachmentType.Order)
+        public async Task<ICollection<IAttachment>> GetAttachmentsAsync(IOrderItem orderItem, IndmAttachmentType attachmentType = IndmAttachmentType.Attachment)
         {
             if (orderItem is null) { return new List<IAttachment>(); }
 

@@ -36,9 +36,9 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
             var uploadPath = _GetAttachmentUploadPath(serviceRequest, mediaInfo.FileName);
             var localFolder = await GetLocalStorageFolder();
 
-            var attachment = await CreateAttachment(mediaInfo, IndmAttachmentType.Service, localFolder, uploadPath);
+            var attachment = await CreateAttachment(mediaInfo, IndmAttachmentType.Attachment, localFolder, uploadPath);
             attachment.CloudStatus = AttachmentCloudStatus.ToUpload;
-            attachment.UsageType = IndmAttachmentUsageType.Unspecified;
+            attachment.UsageType = IndmAttachmentUsageType.External;
 
             return attachment;
         }

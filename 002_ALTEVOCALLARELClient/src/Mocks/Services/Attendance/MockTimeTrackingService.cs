@@ -94,7 +94,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
 
             // pauseReason must not be null, because its Id is read here. Only the Id is stored in
             // the record; the full reason object is attached to the returned track alone.
-            var isdmTime = await _CreateIsdmTime(IndmTimeType.Pause, pauseReason.Id);
+            var isdmTime = await _CreateIsdmTime(IndmTimeType.PauseIndication, pauseReason.Id);
             var track = _ConvertToTimeTrack(isdmTime);
             track.PauseReason = pauseReason;
 
@@ -117,7 +117,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
                     case IndmTimeType.CheckOut:
                         CurrentState = TimeTrackingState.CheckedOut;
                         break;
-                    case IndmTimeType.Pause:
+                    case IndmTimeType.PauseIndication:
                         CurrentState = TimeTrackingState.Paused;
                         break;
                     default:
@@ -222,7 +222,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
             foreach (var track in _times)
             {
                 // This marks every stored record, for all employees, not only the logged-in one.
-                track.IndmTimeSyncStatus = IndmTimeSyncStatus.Synced;
+                track.IndmTimeSyncStatus = IndmTimeSyncStatus.Sent;
             }
         }
 
@@ -248,7 +248,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
             {
                 IndmDateTime = DateTimeOffset.Now,
                 IndmDevice = _environmentService.Value.CurrentEnvironment?.DeviceAppId,
-                IndmTimeSyncStatus = IndmTimeSyncStatus.NotSynced,
+                IndmTimeSyncStatus = IndmTimeSyncStatus.Offline,
                 IndmTimeType = timeType,
                 IsdmEmployeeId = await _GetLoggedUserId(),
                 IsdmPauseReasonId = pauseReasonId
@@ -321,7 +321,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
                         return TimeTrackingState.CheckedIn;
                     case IndmTimeType.CheckOut:
                         return TimeTrackingState.CheckedOut;
-                    case IndmTimeType.Pause:
+                    case IndmTimeType.PauseIndication:
                         return TimeTrackingState.Paused;
                     default:
                         // Any time type outside CheckIn, CheckOut and Pause throws, which stops

@@ -53,10 +53,10 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
                 EmployeeId = employeeId,
                 Start = DateTimeOffset.UtcNow.AddDays(3),
                 End = DateTimeOffset.UtcNow.AddDays(5),
-                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Day,
+                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Allday,
                 Address = "12 Sample Street, 00000 Exampletown, Germany",
                 Reason = "Holiday with family",
-                State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.New,
+                State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Created,
                 VacationType = VacationTypes.First(t => t.Id == "vt1"),
             };
             newVacation1.Duration = GetDuration(newVacation1);
@@ -68,7 +68,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
                 EmployeeId = employeeId,
                 Start = DateTimeOffset.UtcNow.AddDays(10),
                 End = DateTimeOffset.UtcNow.AddDays(10),
-                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.HalfDayAfternoon,
+                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Afternoon,
                 Reason = "Compensation for work overtime",
                 State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Approved,
                 VacationType = VacationTypes.First(t => t.Id == "vt4"),
@@ -82,7 +82,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
                 EmployeeId = employeeId,
                 Start = DateTimeOffset.UtcNow.AddDays(30),
                 End = DateTimeOffset.UtcNow.AddDays(55),
-                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Day,
+                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Allday,
                 Reason = "Tour of USA",
                 Address = "1 Example Avenue, Sampleville, NV 00000, United States",
                 State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Rejected,
@@ -97,9 +97,9 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
                 EmployeeId = employeeId,
                 Start = DateTimeOffset.UtcNow.AddDays(20),
                 End = DateTimeOffset.UtcNow.AddDays(20),
-                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.HalfDayMorning,
+                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Morning,
                 Reason = "Visit doctor",
-                State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.ToApprove,
+                State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Sent,
                 VacationType = VacationTypes.First(t => t.Id == "vt2"),
             };
             newVacation4.Duration = GetDuration(newVacation4);
@@ -111,8 +111,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
                 EmployeeId = employeeId,
                 Start = DateTimeOffset.UtcNow.AddDays(80),
                 End = DateTimeOffset.UtcNow.AddDays(90),
-                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Day,
-                State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.New,
+                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Allday,
+                State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Created,
                 VacationType = VacationTypes.First(t => t.Id == "vt1"),
             };
             newVacation5.Duration = GetDuration(newVacation5);
@@ -124,10 +124,10 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
                 EmployeeId = employeeId,
                 Start = DateTimeOffset.UtcNow.AddDays(30),
                 End = DateTimeOffset.UtcNow.AddDays(32),
-                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Day,
+                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Allday,
                 Address = "Paris",
                 Reason = "Visit museum",
-                State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.ToCancel,
+                State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.CancelRequested,
                 VacationType = VacationTypes.First(t => t.Id == "vt1"),
             };
             newVacation6.Duration = GetDuration(newVacation6);
@@ -139,7 +139,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
                 EmployeeId = employeeId,
                 Start = DateTimeOffset.UtcNow.AddDays(45),
                 End = DateTimeOffset.UtcNow.AddDays(47),
-                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Day,
+                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Allday,
                 Address = "Brasil",
                 Reason = "Dance on carneval",
                 State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Canceled,
@@ -159,9 +159,9 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
                 Id = Guid.NewGuid().ToString(),
                 Start = new DateTimeOffset(DateTime.Today),
                 End = new DateTimeOffset(DateTime.Today),
-                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Day,
+                DurationType = WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Allday,
                 EmployeeId = MockEmployeeService.LoggedEmployeeId,
-                State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.New
+                State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Created
             });
         }
 
@@ -222,7 +222,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
         /// </summary>
         public async Task<Result> CanSendToApprove(IVacation vacation)
         {
-            if (vacation.State != WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.New)
+            if (vacation.State != WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Created)
             {
                 return Result.Fail(new Error(Localizer.GetText("Err_VacationCantSend")));
             }
@@ -261,7 +261,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
             // that hold the same object therefore never see ToApprove left behind after a failed
             // send.
             var backupState = vacation.State;
-            vacation.State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.ToApprove;
+            vacation.State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Sent;
             Result saveResult = await UpsertVacationAsync(vacation);
             if (saveResult.IsFailed)
             {
@@ -279,7 +279,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
             // This follows the same rollback rule as sending: the earlier state comes back only if
             // the upsert fails.
             var backupState = vacation.State;
-            vacation.State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.ToCancel;
+            vacation.State = WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.CancelRequested;
             Result saveResult = await UpsertVacationAsync(vacation);
             if (saveResult.IsFailed)
             {
@@ -334,8 +334,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
             // ToCancel and Canceled requests are ignored here.
             var states = new List<WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState>
             {
-                WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.New,
-                WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.ToApprove,
+                WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Created,
+                WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Sent,
                 WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Approved,
             };
             var vacations = Vacations.Where(t => states.Contains(t.State)).ToList();
@@ -362,13 +362,13 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
                     {
                         return true;
                     }
-                    else if (durationType == WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.HalfDayMorning
-                            && vac.DurationType == WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.HalfDayAfternoon)
+                    else if (durationType == WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Morning
+                            && vac.DurationType == WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Afternoon)
                     {
                         continue;
                     }
-                    else if (durationType == WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.HalfDayAfternoon
-                            && vac.DurationType == WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.HalfDayMorning)
+                    else if (durationType == WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Afternoon
+                            && vac.DurationType == WELDAVIK.DataModel.Enums.VacationRequest.IndmDurationType.Morning)
                     {
                         continue;
                     }

@@ -39,12 +39,12 @@ public class MockCoworkerService : ICoworkerService
             CreatorId = creatorId,
             OrderItemId = MockServiceOrderItemService.OrderItemId1,
             ResourceAllocationId = resourceAllocationId,
-            UsageType = IndmAttachmentUsageType.Both,
+            UsageType = IndmAttachmentUsageType.External,
             OnlineStorageUrl = "some online storage path for " + name,
             CloudStatus = AttachmentCloudStatus.ToDownload,
             MimeType = @"application/msword",
             LocalStoragePath = "local storage path for " + name,
-            AttachmentType = IndmAttachmentType.Document,
+            AttachmentType = IndmAttachmentType.Protocol,
             FileSize = 2000
         };
     }
@@ -63,7 +63,7 @@ public class MockCoworkerService : ICoworkerService
 
     private void _FillResourceAllocation1(Coworker c)
     {
-        c.Status = IndmConfirmationStatus.Confirmed;
+        c.Status = IndmConfirmationStatus.Finished;
         c.ResourceAllocationId = "ResourceAllocationId1";
         c.ResourceAllocationName = "Repair CNC machine";
         // Start dates are relative to now (+2, +5, +8 days), so the sample always lies in the
@@ -73,7 +73,7 @@ public class MockCoworkerService : ICoworkerService
 
     private void _FillResourceAllocation2(Coworker c)
     {
-        c.Status = IndmConfirmationStatus.NotConfirmed;
+        c.Status = IndmConfirmationStatus.Created;
         c.ResourceAllocationId = "ResourceAllocationId2";
         c.ResourceAllocationName = "Machine burn in";
         c.ResourceAllocationStart = DateTime.UtcNow.AddDays(5);
@@ -81,7 +81,7 @@ public class MockCoworkerService : ICoworkerService
 
     private void _FillResourceAllocation3(Coworker c)
     {
-        c.Status = IndmConfirmationStatus.Declined;
+        c.Status = IndmConfirmationStatus.Rejected;
         c.ResourceAllocationId = "ResourceAllocationId3";
         c.ResourceAllocationName = "Service coffee machine";
         c.ResourceAllocationStart = DateTime.UtcNow.AddDays(8);
@@ -89,7 +89,7 @@ public class MockCoworkerService : ICoworkerService
 
     private void _FillResourceAllocation4(Coworker c)
     {
-        c.Status = IndmConfirmationStatus.Declined;
+        c.Status = IndmConfirmationStatus.Rejected;
         c.ResourceAllocationId = "ResourceAllocationId4";
         c.ResourceAllocationName = "Clean my computer";
         // A null start covers allocations without a scheduled date.
@@ -98,7 +98,7 @@ public class MockCoworkerService : ICoworkerService
 
     private void _FillResourceAllocation5(Coworker c)
     {
-        c.Status = IndmConfirmationStatus.Confirmed;
+        c.Status = IndmConfirmationStatus.Finished;
         c.ResourceAllocationId = "ResourceAllocationId5";
         c.ResourceAllocationName = "Clean my table";
         c.ResourceAllocationStart = null;
