@@ -4,7 +4,6 @@ using ALTEVO.CALLAREL.Client.Interfaces.Activities;
 using ALTEVO.CALLAREL.Client.Interfaces.Attachments;
 using ALTEVO.CALLAREL.Client.Interfaces.ServiceRequest;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
-using ALTEVO.CALLAREL.Client.Messages;
 using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.ViewModels.Base;
 using FluentResults;

@@ -129,7 +129,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // unchanged.
             if (resultWithMaterials.IsFailed)
             {
-                await ShowResultAsync(resultWithMaterials, isSilent: false);
+                await ShowResultAsync(resultWithMaterials);
                 return;
             }
             // Items are replaced before the filter state is applied.
@@ -140,7 +140,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         public override async Task LoadItemsCommandExecuteAsync()
         {
             Logger.LogActivity(AnalyticsName.DataLoad, $"ActualStockListViewModel - Load data");
-            await RunSafe(_LoadData(), busyText: Localizer.GetText("Bsy_Loading"), errorMessage: Localizer.GetText("Err_DataLoadFailed"));
+            await RunSafe(_LoadData(), busyMessage: Localizer.GetText("Bsy_Loading"), errorMessage: Localizer.GetText("Err_DataLoadFailed"));
         }
 
         public override void OnAppearing()

@@ -143,8 +143,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                // The parameter "1" scans the serial number; any other value, including null, scans
                // the exchange serial number.
-               await NavigationService.NavigateToAsync<CodeScanParams>(nameof(Pages.CodeScanPage),
-                    new CodeScanParams() { CodeScanActionType = p is "1" ? Interfaces.CodeScanActionType.ScanSerialNumber : Interfaces.CodeScanActionType.ScanExchangeSerialNumber }, null, true);
+               await NavigationService.NavigateToAsync<CodeScanParams>(ALTEVO.CALLAREL.Client.Navigation.NavigationConstants.CodeScanPage,
+                    new CodeScanParams() { CodeScanActionType = p is "1" ? Interfaces.CodeScanActionType.InstallSerialNumber : Interfaces.CodeScanActionType.DismantleSerialNumber }, null, true);
             }
             else
             {

@@ -313,7 +313,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
             // The initial grouping comes from the task settings; any value other than ByEmloyees
             // groups by order item.
-            if (TaskSettings.AssistantTasksGrouping == Settings.AssistantTasksGroupingType.ByEmloyees)
+            if (TaskSettings.AssistantTasksGrouping == AssistantTaskGroupingMode.EmployeeName)
             {
                 GroupingParameters.Add(_employeeNameGroupDescriptor);
                 IsGroupedByEmployeeName = true;

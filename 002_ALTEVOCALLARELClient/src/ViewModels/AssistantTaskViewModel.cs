@@ -20,6 +20,7 @@ using Prism.Regions;
 using ALTEVO.CALLAREL.Client.Services;
 using Xamarin.Forms;
 using ALTEVO.CALLAREL.Client.Interfaces.ServiceRequest;
+using WELDAVIK.DataModel.Enums.Confirmation;
 using MenuItem = ALTEVO.CALLAREL.Client.Models.MenuItem;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels
@@ -109,7 +110,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             var menuItems = new List<MenuItem>();
 
             // Complete task
-            if (MyTaskItem?.Status <= MyTaskStatus.InProgress)
+            if (MyTaskItem?.Status <= IndmConfirmationStatus.Started)
             {
                 menuItems.Add(new MenuItem
                 {
@@ -132,7 +133,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             });
 
             // Reject task
-            if (MyTaskItem?.Status <= MyTaskStatus.InProgress)
+            if (MyTaskItem?.Status <= IndmConfirmationStatus.Started)
             {
                 menuItems.Add(new MenuItem
                 {
@@ -145,7 +146,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             }
 
             // Restart task
-            if (MyTaskItem?.Status >= MyTaskStatus.Closed)
+            if (MyTaskItem?.Status >= IndmConfirmationStatus.Finished)
             {
                 menuItems.Add(new MenuItem
                 {

@@ -108,7 +108,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // then navigation follows.
             if (mainMenuItem.Command != null)
             {
-                mainMenuItem.Command.Execute();
+                mainMenuItem.Command.Execute(null);
             }
             if (!string.IsNullOrEmpty(mainMenuItem.DestinationPageName))
             {

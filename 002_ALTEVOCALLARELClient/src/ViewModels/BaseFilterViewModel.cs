@@ -197,15 +197,15 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             }
             catch (Exception ex)
             {
-                Logger.Log(AnalyticsName.Error, "Filter delete failed", exception: ex, LogPriority.High);
+                Logger.Log(AnalyticsName.Error, "Filter delete failed", e: ex, LogPriority.High);
                 await ShowErrorAsync(Localizer.GetText("Msg_FilterDeleteFailed", ActiveFilter.FilterName));
                 return;
             }
             bool navigateBack = await ShowDialogAsync(
                                     title: Localizer.GetText("Dlg_Info"),
                                     message: Localizer.GetText("Msg_FilterDeleted", deletedFilterName),
-                                    cancel: Localizer.GetText("Dlg_No"),
-                                    Localizer.GetText("Dlg_Yes"));
+                                    cancellationButtonText: Localizer.GetText("Dlg_No"),
+                                    acceptButtonText: Localizer.GetText("Dlg_Yes"));
             if (navigateBack)
             {
                 await NavigationService.NavigateBackAsync();

@@ -136,7 +136,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         /// <returns></returns>
         private async Task _SaveItemCommandExecute()
         {
-            Logger.LogActivity(AnalyticsName.Command, $"{GetType().Name} - Save", level: LogLevel.Information);
+            Logger.LogActivity(AnalyticsName.Command, $"{GetType().Name} - Save", logLevel: LogLevel.Information);
             // Falls back to LightBlue only if no item is selected; _InitColors always selects the
             // first item, so this fallback is rarely used.
             Color selectedColor = Colors?.FirstOrDefault(t => t.IsSelected)?.SystemColor ?? Color.LightBlue;
@@ -169,7 +169,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         /// <returns></returns>
         private async Task _CancelItemCommandExecute()
         {
-            Logger.LogActivity(AnalyticsName.Command, $"{GetType().Name} - Cancel", level: LogLevel.Information);
+            Logger.LogActivity(AnalyticsName.Command, $"{GetType().Name} - Cancel", logLevel: LogLevel.Information);
             await NavigationService.NavigateBackAsync();
         }
 

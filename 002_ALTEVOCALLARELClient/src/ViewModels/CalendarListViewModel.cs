@@ -68,13 +68,13 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
         private async Task _AddCalendarCommandExecute()
         {
-            Logger.LogActivity(AnalyticsName.Command, $"{GetType().Name} - Add", level: LogLevel.Information);
+            Logger.LogActivity(AnalyticsName.Command, $"{GetType().Name} - Add", logLevel: LogLevel.Information);
             await NavigationService.NavigateToAsync(NavigationConstants.CalendarEditPage);
         }
 
         private async Task _EditCalendarCommandExecute(Calendar c)
         {
-            Logger.LogActivity(AnalyticsName.Command, $"{GetType().Name} - Edit", level: LogLevel.Information);
+            Logger.LogActivity(AnalyticsName.Command, $"{GetType().Name} - Edit", logLevel: LogLevel.Information);
             // Passing the calendar puts the edit page in edit mode; the add command passes none,
             // so that page creates a new calendar.
             await NavigationService.NavigateToAsync(NavigationConstants.CalendarEditPage, c);
@@ -82,7 +82,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
         private async Task _DeleteCalendarCommandExecute(Calendar c)
         {
-            Logger.LogActivity(AnalyticsName.Command, $"{GetType().Name} - Delete", level: LogLevel.Information);
+            Logger.LogActivity(AnalyticsName.Command, $"{GetType().Name} - Delete", logLevel: LogLevel.Information);
             // Calendars that cannot be edited are skipped without any message to the user.
             if (c.CanEditCalendar)
             {

@@ -182,14 +182,14 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
         public int Count { get => this._count; set => SetProperty(ref this._count, value); }
 
-        public bool IsPickList => this.Item?.InputType == IndmChecklistItemType.Dropdown;
+        public bool IsPickList => this.Item?.InputType == IndmChecklistItemType.List;
         /// <summary>
         /// Date items use the free text editor, as switch items do. Switch items are also told
         /// apart by IsBoolean.
         /// </summary>
-        public bool IsEditor => this.Item?.InputType == IndmChecklistItemType.Switch || this.Item?.InputType == IndmChecklistItemType.Date;
+        public bool IsEditor => this.Item?.InputType == IndmChecklistItemType.Boolean || this.Item?.InputType == IndmChecklistItemType.Text;
         public bool IsNumeric => this.Item?.InputType == IndmChecklistItemType.Numeric;
-        public bool IsBoolean => this.Item?.InputType == IndmChecklistItemType.Switch;
+        public bool IsBoolean => this.Item?.InputType == IndmChecklistItemType.Boolean;
 
         public string Documents
         {
@@ -280,8 +280,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 await this.ShowResultAsync(
                     result,
-                    subTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"),
-                    showOnlyReasons: false);
+                    shortFailTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"));
                 return;
             }
 
@@ -465,8 +464,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 await this.ShowResultAsync(
                     result,
-                    subTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"),
-                    showOnlyReasons: false);
+                    shortFailTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"));
                 return;
             }
             await this._SaveAndBackupAsync();
@@ -495,8 +493,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 await this.ShowResultAsync(
                     result,
-                    subTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"),
-                    showOnlyReasons: false);
+                    shortFailTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"));
                 return;
             }
             await this._SaveAndBackupAsync();
@@ -557,8 +554,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 await this.ShowResultAsync(
                     result,
-                    subTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"),
-                    showOnlyReasons: false);
+                    shortFailTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"));
                 return;
             }
             await this._SaveAndBackupAsync();
@@ -598,7 +594,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         }
         private async Task<MediaNameOptions> _GetMediaNameOptions(MediaTypeEnum mediaType)
         {
-            return await this._fileNameService.Value.GetMediaNameOptionsFor(this.Item, mediaType, addIndexPostfix: true);
+            return await this._fileNameService.Value.GetMediaNameOptionsFor(this.Item, mediaType, hasToReplaceCounter: true);
         }
         private async Task _GoPreviousCommandExecute()
         {
@@ -925,7 +921,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // updated, otherwise a new attachment is created.
             if (this.ImageEditResult != null)
             {
-                var attachments = await this._attachmentService.Value.GetAttachmentsAsync(Item, IndmAttachmentType.Drawing);
+                var attachments = await this._attachmentService.Value.GetAttachmentsAsync(Item, IndmAttachmentType.Attachment);
                 IMediaInfo media = this._mediaService.Value.GetMediaInfo(this.ImageEditResult.Path, this.ImageEditResult.ImageName);
                 string relativeSketchPath = await this._attachmentService.Value.GetRelativePath(this.ImageEditResult.Path);
                 var sketchAttachment = attachments?.FirstOrDefault(t => t.LocalStoragePath == relativeSketchPath);
@@ -1036,7 +1032,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 if (this.IsEditor || this.IsPickList)
                 {
-                    if (this.Item.InputType == IndmChecklistItemType.Switch)
+                    if (this.Item.InputType == IndmChecklistItemType.Boolean)
                     {
                         this._noteText.IsValid = true;
                     }

@@ -122,7 +122,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         private async Task _ConfirmItems(IList<CheckListItem> items)
         {
             //ako stavka nije obavezna ili je obavezna i ima sadrzaja za notes tada update, a obavezne i prazan note odbacuje
-            var _items = items.Where(i => i.InputType == IndmChecklistItemType.ToggleButton ||
+            var _items = items.Where(i => i.InputType == IndmChecklistItemType.Boolean ||
                                           !i.IsMandatory ||
                                           (i.IsMandatory && !string.IsNullOrWhiteSpace(i.Note)))
                            .ToList();
@@ -167,7 +167,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
             Logger.LogActivity(AnalyticsName.Command, $"CheckListViewModel - Item tapped {item.HeaderLine}", null, LogLevel.Information);
 
-            await NavigationService.NavigateToAsync<CheckListItem>( "CheckListRotatorPage", item, trackHistory: true);
+            await NavigationService.NavigateToAsync<CheckListItem>( "CheckListRotatorPage", item);
         }
 
         private async Task _IsDoneTappedCommandExecute(CheckListItem item)
@@ -185,7 +185,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
             //ima jos 2 slucaja sa note - da je IsAccomplishedit postoje tada dopustimo promjenu
 
-            if (item.InputType == IndmChecklistItemType.ToggleButton && (item.IsDone || item.IsAccomplished != null))
+            if (item.InputType == IndmChecklistItemType.Boolean && (item.IsDone || item.IsAccomplished != null))
             {
                 item.IsDone = !item.IsDone;
                 item.IsSelected = true;
@@ -197,11 +197,11 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
                 await _checkListService.Value.UpdateItem(item);
             }
-            else if (item.InputType == IndmChecklistItemType.ToggleButton)
+            else if (item.InputType == IndmChecklistItemType.Boolean)
             {
-                await NavigationService.NavigateToAsync<CheckListItem>("CheckListRotatorPage", item, trackHistory: true);
+                await NavigationService.NavigateToAsync<CheckListItem>("CheckListRotatorPage", item);
             }
-            else if (item.InputType != IndmChecklistItemType.ToggleButton && string.IsNullOrWhiteSpace(item.Note))
+            else if (item.InputType != IndmChecklistItemType.Boolean && string.IsNullOrWhiteSpace(item.Note))
             {
                 if (item.IsDone)
                 {
@@ -210,7 +210,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 }
                 else
                 {
-                    await NavigationService.NavigateToAsync<CheckListItem>("CheckListRotatorPage", item, trackHistory: true);
+                    await NavigationService.NavigateToAsync<CheckListItem>("CheckListRotatorPage", item);
                 }
             }
             else

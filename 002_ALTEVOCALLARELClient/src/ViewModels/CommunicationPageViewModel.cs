@@ -72,7 +72,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
             // A null item passed as the command parameter throws here, since only the command
             // itself is null-checked.
-            mainMenuItem.Command?.Execute();
+            mainMenuItem.Command?.Execute(null);
 
             if (!string.IsNullOrEmpty(mainMenuItem.DestinationPageName))
             {

@@ -20,6 +20,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Range = ALTEVO.CALLAREL.Client.Validations.Range;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels
 {
@@ -271,8 +272,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
         #endregion StringDistanceTraveled
 
-        public bool IsTraveling => SelectedKindOfWork == IndmKindOfWork.Travel
-            || SelectedKindOfWork == IndmKindOfWork.TravelCompany;
+        public bool IsTraveling => SelectedKindOfWork == IndmKindOfWork.Departure
+            || SelectedKindOfWork == IndmKindOfWork.Arrival;
 
         public bool IsWorkBreakVisible
         {
@@ -284,7 +285,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                     // always show it. It is never shown for the WorkBreak kind, nor before a task
                     // is known.
                     var showbreak = _workingTimeSettings.IsWorkBreakAllowed && _myTask.IsService || !_myTask.IsService;
-                    return showbreak && SelectedKindOfWork != IndmKindOfWork.WorkBreak;
+                    return showbreak && SelectedKindOfWork != IndmKindOfWork.Break;
                 }
                 return false;
             }

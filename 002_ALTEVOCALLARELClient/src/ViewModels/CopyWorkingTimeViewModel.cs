@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
-using ALTEVO.CALLAREL.Client.Interfaces.Resources.Allocations;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Models.NavigationParameters;
 using ALTEVO.CALLAREL.Client.Services;

@@ -13,7 +13,7 @@ using ALTEVO.CALLAREL.Client.Models.Checklist;
 using ALTEVO.CALLAREL.Client.Models.Dialogs;
 using ALTEVO.CALLAREL.Client.Models.NavigationParameters;
 using ALTEVO.CALLAREL.Client.Navigation;
-using ALTEVO.CALLAREL.Client.Resources.Strings;
+using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.ViewModels.Base;
 using WELDAVIK.DataModel.Enums.Confirmation;
 using Prism.Commands;
@@ -29,6 +29,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using SelectionMode = Syncfusion.ListView.XForms.SelectionMode;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels
 {
@@ -494,7 +495,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                     string imagePath = await _attachmentService.GetFullLocalStoragePathAsync(attachment);
                     // The trailing true is passed through to NavigateToAsync here, in the same way
                     // as in _DrawSketchExecute.
-                    await NavigationService.NavigateToAsync<ImageEditorInputParams>(nameof(PageNames.ImageEditorPage),
+                    await NavigationService.NavigateToAsync<ImageEditorInputParams>(NavigationConstants.ImageEditorPage,
                                                                                     new ImageEditorInputParams()
                                                                                     {
                                                                                         ImagePath = imagePath,
@@ -561,7 +562,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                                                                                                                 MyTaskItem.OrderItem,
                                                                                                                 _sortSettings.GetSfListSortDescriptors(SortGroupId),ci);
 
-                await NavigationService.NavigateToAsync<IAttachmentEditPageNavigationArgument>(nameof(PageNames.AttachmentEditPage), attachmentArg);
+                await NavigationService.NavigateToAsync<IAttachmentEditPageNavigationArgument>(NavigationConstants.AttachmentEditPage, attachmentArg);
             }
         }
 
@@ -628,7 +629,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // photo that could not be stored.
             if (checkCanCreateAttachment.IsFailed)
             {
-                await ShowResultAsync(checkCanCreateAttachment, errorSubTitle: Localizer.GetText(LocConst.Err_SubTitleCannotCreateAttachment));
+                await ShowResultAsync(checkCanCreateAttachment, shortFailTitle: Localizer.GetText(LocConst.Err_SubTitleCannotCreateAttachment));
                 return;
             }
 
@@ -656,7 +657,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                     // and synchronized separately.
                     foreach (var media in result.Value)
                     {
-                        var attachment = await _attachmentService.CreateAttachmentAsync(MyTaskItem, media, IndmAttachmentType.Document);
+                        var attachment = await _attachmentService.CreateAttachmentAsync(MyTaskItem, media, IndmAttachmentType.Attachment);
                         await _attachmentService.InsertAttachmentAsync(attachment);
                         Items?.Add(attachment);
                         await RunSafe(_attachmentService.SyncAttachmentAsync(attachment),
@@ -694,7 +695,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             var checkCanCreateAttachment = await _attachmentService.CanCreateAttachment();
             if (checkCanCreateAttachment.IsFailed)
             {
-                await ShowResultAsync(checkCanCreateAttachment, errorSubTitle: Localizer.GetText(LocConst.Err_SubTitleCannotCreateAttachment));
+                await ShowResultAsync(checkCanCreateAttachment, shortFailTitle: Localizer.GetText(LocConst.Err_SubTitleCannotCreateAttachment));
                 return;
             }
 
@@ -720,7 +721,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                     if (media is null)
                         return;
 
-                    var attachment = await _attachmentService.CreateAttachmentAsync(MyTaskItem, media, IndmAttachmentType.Document);
+                    var attachment = await _attachmentService.CreateAttachmentAsync(MyTaskItem, media, IndmAttachmentType.Attachment);
                     await _attachmentService.InsertAttachmentAsync(attachment);
                     Items?.Add(attachment);
                     await RunSafe(_attachmentService.SyncAttachmentAsync(attachment),
@@ -752,7 +753,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             var checkCanCreateAttachment = await _attachmentService.CanCreateAttachment();
             if (checkCanCreateAttachment.IsFailed)
             {
-                await ShowResultAsync(checkCanCreateAttachment, errorSubTitle: Localizer.GetText(LocConst.Err_SubTitleCannotCreateAttachment));
+                await ShowResultAsync(checkCanCreateAttachment, shortFailTitle: Localizer.GetText(LocConst.Err_SubTitleCannotCreateAttachment));
                 return;
             }
 
@@ -957,7 +958,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             try
             {
                 SetIsBusy(Localizer.GetText(LocConst.Bsy_Saving));
-                attachment = await _attachmentService.CreateAttachmentAsync(MyTaskItem, media, IndmAttachmentType.Document);
+                attachment = await _attachmentService.CreateAttachmentAsync(MyTaskItem, media, IndmAttachmentType.Attachment);
                 if (attachment != null)
                 {
                     await _attachmentService.InsertAttachmentAsync(attachment);
@@ -996,7 +997,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             var checkCanCreateAttachment = await _attachmentService.CanCreateAttachment();
             if (checkCanCreateAttachment.IsFailed)
             {
-                await ShowResultAsync(checkCanCreateAttachment, errorSubTitle: Localizer.GetText(LocConst.Err_SubTitleCannotCreateAttachment));
+                await ShowResultAsync(checkCanCreateAttachment, shortFailTitle: Localizer.GetText(LocConst.Err_SubTitleCannotCreateAttachment));
                 return;
             }
 
@@ -1008,7 +1009,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 imageParams.MediaNameOptions = options;
             }
 
-            await NavigationService.NavigateToAsync<ImageEditorInputParams>(nameof(PageNames.ImageEditorPage), imageParams, true);
+            await NavigationService.NavigateToAsync<ImageEditorInputParams>(NavigationConstants.ImageEditorPage, imageParams, true);
         }
            
 
@@ -1096,7 +1097,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                     else if (!Items.Any(t => t.IsSynchronizing))
                     {
                         Items.Clear();
-                        var result = await _attachmentService.GetAttachmentsAsync(MyTaskItem.OrderItem, IndmAttachmentType.Document);
+                        var result = await _attachmentService.GetAttachmentsAsync(MyTaskItem.OrderItem, IndmAttachmentType.Attachment);
 
                         DefaultAttachmentUsageType = _attachmentService.GetDefaultAttachmentType();
                         if (result != null)
@@ -1115,7 +1116,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                         var attachment = Items?.FirstOrDefault(t => t.LocalStoragePath == imageRelativePath);
                         if (attachment == null)
                         {
-                            attachment = await _attachmentService.CreateAttachmentAsync(MyTaskItem, media, IndmAttachmentType.Document);
+                            attachment = await _attachmentService.CreateAttachmentAsync(MyTaskItem, media, IndmAttachmentType.Attachment);
                             if (attachment != null)
                             {
                                 await _attachmentService.InsertAttachmentAsync(attachment);

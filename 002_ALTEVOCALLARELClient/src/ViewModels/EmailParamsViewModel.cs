@@ -391,7 +391,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                                           Localizer.GetText(nameof(CommonLang.Dlg_Yes)),
                                           Localizer.GetText(nameof(CommonLang.Dlg_No))))
                 {
-                    SetIsBusy(isBusyMessage: Localizer.GetText(nameof(CommonLang.Bsy_Downloading)));
+                    SetIsBusy(busyText: Localizer.GetText(nameof(CommonLang.Bsy_Downloading)));
                     try
                     {
                         // The synced template replaces the argument, so the local-storage check

@@ -13,6 +13,7 @@ using Prism.Navigation;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Range = ALTEVO.CALLAREL.Client.Validations.Range;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels
 {

@@ -71,7 +71,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 			base.OnAppearing();
 
 			//Handling sync ended event for refreshing data propertyly
-			StoreSubscribedEvent<DataSyncEndedEvent>(_dataSyncEndedEvent, _dataSyncEndedEvent.Subscribe(() => LoadItemsCommand.Execute()));
+			StoreSubscribedEvent(_dataSyncEndedEvent, _dataSyncEndedEvent.Subscribe(() => LoadItemsCommand.Execute()));
 		}
 
 		public override async Task LoadItemsCommandExecuteAsync()

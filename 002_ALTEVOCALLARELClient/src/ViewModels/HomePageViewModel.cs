@@ -10,6 +10,7 @@ using ALTEVO.CALLAREL.Client.Services;
 using Prism.Commands;
 using Prism.Navigation;
 using Xamarin.Forms;
+using MenuItem = ALTEVO.CALLAREL.Client.Models.MenuItem;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels
 {
@@ -54,7 +55,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
             // A menu item may carry a command, a destination page, or both; the command runs
             // before navigation.
-            mainMenuItem.Command?.Execute();
+            mainMenuItem.Command?.Execute(null);
 
             if (!String.IsNullOrEmpty(mainMenuItem.DestinationPageName))
             {

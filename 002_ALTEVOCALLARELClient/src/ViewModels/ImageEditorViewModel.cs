@@ -17,6 +17,7 @@ using PCLExt.FileStorage.Folders;
 using Prism.Commands;
 using Prism.Navigation;
 using Xamarin.Forms;
+using FileAccess = PCLExt.FileStorage.FileAccess;
 using MediaNameOptions = ALTEVO.CALLAREL.Client.Interfaces.MediaNameOptions;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels

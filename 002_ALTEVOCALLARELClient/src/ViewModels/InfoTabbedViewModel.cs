@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.Analytics;
 using ALTEVO.CALLAREL.Client.DataAccess;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Services;

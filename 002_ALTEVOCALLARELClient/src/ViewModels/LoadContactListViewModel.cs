@@ -8,7 +8,6 @@ using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
-using ALTEVO.CALLAREL.Client.Resources.Localization;
 using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.ViewModels.Base;
 using Prism.Commands;

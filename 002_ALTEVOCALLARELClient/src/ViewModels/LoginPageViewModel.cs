@@ -20,6 +20,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using UserInfo = ALTEVO.CALLAREL.Client.Models.UserInfo;
+using WELDAVIK.Licensing.Shared;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels
 {
@@ -484,24 +486,24 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 var title = Localizer.GetText("Dlg_LicenseCheckDialogHeader");
                 switch (licenseInfo.LicenceStatus)
                 {
-                    case LicenseStatus.OK:
+                    case LicenseStatus.Valid:
                         return true;
-                    case LicenseStatus.NOK:
+                    case LicenseStatus.Invalid:
                         await ShowErrorAsync(Localizer.GetText("Dlg_LicenseInvalid"), title);
                         return false;
                     case LicenseStatus.NumberOfAllowedDevicesExceed:
                         await ShowErrorAsync(Localizer.GetText("Dlg_LicenseNumberOfAllowedDevicesExceed"), title);
                         return false;
-                    case LicenseStatus.NotFound:
+                    case LicenseStatus.LicenseNotFound:
                         await ShowErrorAsync(Localizer.GetText("Dlg_LicenseNotFound"), title);
                         return false;
-                    case LicenseStatus.DeviceRegistrationRequestSignalized:
+                    case LicenseStatus.DeviceRegistration_Started:
                         await ShowInfoAsync(Localizer.GetText("Dlg_LicenseDeviceRegistrationStarted"));
                         return false;
-                    case LicenseStatus.DeviceRemovalRequestSignalized:
+                    case LicenseStatus.DeviceRegistration_RemovalStarted:
                         await ShowInfoAsync(Localizer.GetText("Dlg_LicenseDeviceRegistrationRemovalStarted"));
                         return false;
-                    case LicenseStatus.DeviceRegistrationDataNotFound:
+                    case LicenseStatus.DeviceRegistration_NotFound:
                         await ShowErrorAsync(Localizer.GetText("Dlg_LicenseDeviceRegistrationNotFound"), title);
                         return false;
                     case LicenseStatus.AccessForbidden:

@@ -17,6 +17,7 @@ using Prism.Navigation;
 using Xamarin.Essentials;
 using Xamarin.Essentials.Interfaces;
 using Xamarin.Forms;
+using MenuItem = ALTEVO.CALLAREL.Client.Models.MenuItem;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels
 {
@@ -214,7 +215,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 if (item.Command != null)
                 {
                     Logger.LogActivity(ALTEVO.CALLAREL.Client.Logging.Abstractions.AnalyticsName.Command, $"{nameof(MainPageViewModel)} - Menu item {item.Command} tapped");
-                    item.Command.Execute();
+                    item.Command.Execute(null);
                 }
 
                 if (!string.IsNullOrEmpty(item.DestinationPageName))
@@ -572,7 +573,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // NoSynchronization returns true, so a sync starts on any restored connection;
             // ViaWifiOrDesktop requires a Wi-Fi or Ethernet profile, and any other setting never
             // syncs on reconnection.
-            if (_applicationSettings.SyncTablesByConnection == SyncByConnectionType.NoSynchronization)
+            if (_applicationSettings.SyncTablesByConnection == SyncByConnectionType.Always)
             {
                 return true;
             }

@@ -11,19 +11,17 @@ using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Models;
-using ALTEVO.CALLAREL.Client.Models.EntityViews;
 using ALTEVO.CALLAREL.Client.Models.NavigationParameters;
 using ALTEVO.CALLAREL.Client.Navigation;
 using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.Styles;
-using ALTEVO.CALLAREL.Client.TemplateSelectors;
 using ALTEVO.CALLAREL.Client.Validations;
 using ALTEVO.CALLAREL.Client.ViewModels.Base;
-using ALTEVO.CALLAREL.Client.Views.Popups.CodeScanPopup;
 using FluentResults;
 using Prism.Commands;
 using Prism.Navigation;
 using Xamarin.Forms;
+using Range = ALTEVO.CALLAREL.Client.Validations.Range;
 using MenuItem = ALTEVO.CALLAREL.Client.Models.MenuItem;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels
@@ -545,7 +543,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 // Changes are ignored on leaving, so the scan page can be opened without a discard
                 // prompt. The scanned code comes back through OnNavigatedToExecuteAsync.
                 OnEditLeave = OnEditLeaveBehaviour.IgnoreChanges;
-                await NavigationService.NavigateToAsync(nameof(CodeScanPage), parameters);
+                await NavigationService.NavigateToAsync(NavigationConstants.CodeScanPage, parameters);
             }
             else
             {
@@ -1464,7 +1462,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 var isBillableFlag = await _materialService.Value.GetIsBillableFlagFromOrderItem(_myTask.OrderItemId, _myTask.IsService);
 
                 var material = await _materialService.Value.GetMaterialAsync(item,
-                    _myTask.IsService ? MaterialEntityType.ServiceRequestItem : MaterialEntityType.MyTaskRequestItem,
+                    _myTask.IsService ? MaterialEntityType.ServiceOrder : MaterialEntityType.Project,
                     isBillableFlag);
                 material.ResourceAllocationId = _myTask.Id;
                 material.IsInstalled = true;

@@ -17,7 +17,7 @@ using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
 using ALTEVO.CALLAREL.Client.Services;
 using Syncfusion.ListView.XForms;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
-using Entity = ALTEVO.CALLAREL.Client.Models.Entity;
+using Entity = ALTEVO.CALLAREL.Client.Models.BaseEntity;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 
 
@@ -457,7 +457,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
                     // The lookup uses the service or material type from the task and the billable
                     // flag from its order item.
-                    List<Material> materials = await _materialService.Value.GetMaterialsAsync(ScannedCode.Code, MyTaskItem.IsService ? MaterialEntityType.Service : MaterialEntityType.Material,isBillable);
+                    List<Material> materials = await _materialService.Value.GetMaterialsAsync(ScannedCode.Code, MyTaskItem.IsService ? MaterialEntityType.ServiceOrder : MaterialEntityType.Project,isBillable);
                     ScannedCode = null;
 
                     if (materials.Any())

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using ALTEVO.CALLAREL.Client.Services;
-using ALTEVO.CALLAREL.Client.Enums;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
@@ -419,7 +418,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 // Only attachments of the Document type belonging to the task's order item are
                 // loaded.
-                var documents = await _attachmentService.Value.GetAttachmentsAsync(Item.OrderItem, IndmAttachmentType.Document);
+                var documents = await _attachmentService.Value.GetAttachmentsAsync(Item.OrderItem, IndmAttachmentType.Attachment);
 
                 if (documents.Any())
                 {

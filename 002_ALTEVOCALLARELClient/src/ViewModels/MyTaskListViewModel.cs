@@ -18,6 +18,7 @@ using Prism.Commands;
 using Prism.Navigation;
 using Syncfusion.DataSource;
 using Syncfusion.ListView.XForms;
+using ListSortDirection = Syncfusion.DataSource.ListSortDirection;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels
 {

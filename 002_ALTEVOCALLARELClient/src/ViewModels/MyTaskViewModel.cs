@@ -18,6 +18,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
     using ALTEVO.CALLAREL.Client.Models.Dialogs;
     using ALTEVO.CALLAREL.Client.Models.MyTasks;
     using ALTEVO.CALLAREL.Client.Models.NavigationParameters;
+    using ALTEVO.CALLAREL.Client.Models.Settings;
     using ALTEVO.CALLAREL.Client.Navigation;
     using ALTEVO.CALLAREL.Client.Services;
     using ALTEVO.CALLAREL.Client.Styles;
@@ -169,7 +170,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                                                           }, () =>
                                                           {
                                                               return this.MyTaskItem != null &&
-                                                                     this.MyTaskItem.Status <= IndmConfirmationStatus.StartPlanned;
+                                                                     this.MyTaskItem.Status <= IndmConfirmationStatus.Started;
                                                           }).ObservesProperty(() => this.MyTaskItem));
 
         public DelegateCommand ShowTaskDetailCommand => this._showTaskDetailCommand ?? (this._showTaskDetailCommand = new DelegateCommand(this._ShowTaskDetailCommandExecute));
@@ -187,7 +188,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                                                             await this._RejectTaskCommandExecute();
                                                         }, () =>
                                                         {
-                                                            return this.MyTaskItem != null && this.MyTaskItem.Status <= IndmConfirmationStatus.StartPlanned;
+                                                            return this.MyTaskItem != null && this.MyTaskItem.Status <= IndmConfirmationStatus.Started;
                                                         }).ObservesProperty(() => this.MyTaskItem));
 
         public DelegateCommand RestartTaskCommand => this._restartTaskCommand ?? (this._restartTaskCommand = new DelegateCommand(async () =>
@@ -196,7 +197,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                                                          }, () =>
                                                          {
                                                              return this.MyTaskItem != null &&
-                                                                    this.MyTaskItem.Status <= IndmConfirmationStatus.StartPlanned;
+                                                                    this.MyTaskItem.Status <= IndmConfirmationStatus.Started;
                                                          }).ObservesProperty(() => this.MyTaskItem));
 
         public DelegateCommand CreateUnplannedTaskCommand => this._createUnplannedTaskCommand ?? (this._createUnplannedTaskCommand = new DelegateCommand(async () =>
@@ -205,7 +206,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                                                                  }, () =>
                                                                  {
                                                                      return this.MyTaskItem != null &&
-                                                                            this.MyTaskItem.Status <= IndmConfirmationStatus.StartPlanned;
+                                                                            this.MyTaskItem.Status <= IndmConfirmationStatus.Started;
                                                                  }).ObservesProperty(() => this.MyTaskItem));
 
         public DelegateCommand CreateServiceRequestCommand => this._createServiceRequestCommand ?? (this._createServiceRequestCommand = new DelegateCommand(async () =>
@@ -368,7 +369,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 // Deletes and saves pass sync: false; the single full synchronisation further down
                 // sends all of them together with the finished status.
-                await this._workingTimeService.Value.DeleteWorkingTimeAsync(workingTime, sync: false);
+                await this._workingTimeService.Value.DeleteWorkingTimeAsync(workingTime, isNotifyWorkingTimeChanged: false);
             }
 
             this.SetIsBusy(this.Localizer.GetText("Bsy_Saving"));
@@ -379,7 +380,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             foreach (var workingTime in workingTimesToFinish)
             {
                 workingTime.End = end;
-                await this._workingTimeService.Value.SaveWorkingTimeAsync(workingTime, sync: false);
+                await this._workingTimeService.Value.SaveWorkingTimeAsync(workingTime, isNotifyWorkingTimeChanged: false);
             }
 
             // When completing offline is not allowed, the user must be online. If not, the method
@@ -452,7 +453,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                     // reverts to StartPlanned whatever the status was before.
                     if (!isSyncDone)
                     {
-                        this.MyTaskItem.Status = IndmConfirmationStatus.StartPlanned;
+                        this.MyTaskItem.Status = IndmConfirmationStatus.Started;
                         var revertResult = await this._myTaskService.Value.SaveMyTaskAsync(this.MyTaskItem);
                         if (revertResult.IsFailed)
                         {
@@ -551,8 +552,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 var yesNoResult = await this.ShowDialogAsync(
                     title: this.Localizer.GetText("Dlg_Warning"),
                     message: this.Localizer.GetText("Dlg_QuestionUploadProtocols", notUploadedProtocols.Count),
-                    okBtnTxt: this.Localizer.GetText("Dlg_Yes"),
-                    cancelBtnTxt: this.Localizer.GetText("Dlg_No"));
+                    acceptButtonText: this.Localizer.GetText("Dlg_Yes"),
+                    cancellationButtonText: this.Localizer.GetText("Dlg_No"));
                 if (yesNoResult)
                 {
                     // RunSafe wraps the sync with its own busy text and error message, so a failed
@@ -580,7 +581,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
             // Only photo attachments are checked here; other attachment types are not offered for
             // upload before completion.
-            var attachments = await this._attachmentService.Value.GetAttachmentsAsync(this.MyTaskItem, IndmAttachmentType.Photo);
+            var attachments = await this._attachmentService.Value.GetAttachmentsAsync(this.MyTaskItem, IndmAttachmentType.Attachment);
             var notUploadedAttachments = attachments.Where(t => t.CloudStatus == AttachmentCloudStatus.ToUpload).ToList();
 
             this.SetIsNotBusy();
@@ -590,8 +591,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 var yesNoResult = await this.ShowDialogAsync(
                     title: this.Localizer.GetText("Dlg_Warning"),
                     message: this.Localizer.GetText("Dlg_QuestionFinishTaskUploadAttachments", notUploadedAttachments.Count),
-                    okBtnTxt: this.Localizer.GetText("Dlg_Yes"),
-                    cancelBtnTxt: this.Localizer.GetText("Dlg_No"));
+                    acceptButtonText: this.Localizer.GetText("Dlg_Yes"),
+                    cancellationButtonText: this.Localizer.GetText("Dlg_No"));
                 if (yesNoResult)
                 {
                     await this.RunSafe(
@@ -687,7 +688,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 // Restart sets the status back to NewDoNotUse. The previous status is restored in
                 // memory only when the save fails, so the screen matches what is stored.
                 var backupstate = this.MyTaskItem.Status;
-                this.MyTaskItem.Status = IndmConfirmationStatus.NewDoNotUse;
+                this.MyTaskItem.Status = IndmConfirmationStatus.Created;
                 var taskSaveRes = await this._myTaskService.Value.SaveMyTaskAsync(this.MyTaskItem);
                 if (taskSaveRes.IsFailed)
                 {
@@ -724,7 +725,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
             // With no task loaded, the lifted comparison on a null status is false, so
             // status-based entries are left out.
-            if (this.MyTaskItem?.Status <= IndmConfirmationStatus.StartPlanned)
+            if (this.MyTaskItem?.Status <= IndmConfirmationStatus.Started)
             {
                 menuItems.Add(new MenuItem
                 {
@@ -745,7 +746,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 Command = this.CreateActivityCommand,
             });
 
-            if (this.MyTaskItem?.Status <= IndmConfirmationStatus.StartPlanned)
+            if (this.MyTaskItem?.Status <= IndmConfirmationStatus.Started)
             {
                 menuItems.Add(new MenuItem
                 {
@@ -760,7 +761,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // Restart is offered only from FinishedEvaluated upwards, while its command's
             // CanExecute needs StartPlanned or lower. With these settings the entry is shown but
             // its command cannot run.
-            if (this.MyTaskItem?.Status >= IndmConfirmationStatus.FinishedEvaluated)
+            if (this.MyTaskItem?.Status >= IndmConfirmationStatus.Finished)
             {
                 menuItems.Add(new MenuItem
                 {

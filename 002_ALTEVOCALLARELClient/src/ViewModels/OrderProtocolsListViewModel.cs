@@ -230,9 +230,9 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 // The current sort descriptors are passed along so the edit page can keep the same
                 // order of protocols as this list.
-                var param = new AttachmentEditPageNavigationArgument(protocol, MyTaskItem.OrderItem, _sortSettings.GetSfListSortDescriptors(SortGroupId));
+                IAttachmentEditPageNavigationArgument param = new AttachmentEditPageNavigationArgument(protocol, MyTaskItem.OrderItem, _sortSettings.GetSfListSortDescriptors(SortGroupId));
 
-                await NavigationService.NavigateToAsync(PageNames.AttachmentEditPage, param);
+                await NavigationService.NavigateToAsync(ALTEVO.CALLAREL.Client.Navigation.NavigationConstants.AttachmentEditPage, param);
             }
         }
 
@@ -278,7 +278,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // returns with an image.
             if (!await ProtocolService.CanAutoSignAsync(_signatureParams))
             {
-                await NavigationService.NavigateToAsync(PageNames.SignaturePadPage, _signatureParams, useModalNavigation: true);
+                await NavigationService.NavigateToAsync(ALTEVO.CALLAREL.Client.Navigation.NavigationConstants.SignaturePage, _signatureParams, useModalNavigation: true);
             }
             else
                 await _SignProtocols();
@@ -316,7 +316,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 MyTask = MyTaskItem,
             };
 
-            await NavigationService.NavigateToAsync(PageNames.ContactSelectionPage, param);
+            await NavigationService.NavigateToAsync(ALTEVO.CALLAREL.Client.Navigation.NavigationConstants.ContactSelectionPage, param);
         }
 
         /// <summary>
@@ -516,7 +516,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
         private async Task _GoToSignaturePage()
         {
-            await NavigationService.NavigateToAsync(PageNames.SignaturePadPage, _signatureParams, useModalNavigation: true);
+            await NavigationService.NavigateToAsync(ALTEVO.CALLAREL.Client.Navigation.NavigationConstants.SignaturePage, _signatureParams, useModalNavigation: true);
         }
 
         /// <summary>

@@ -7,12 +7,10 @@ using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
 using ALTEVO.CALLAREL.Client.Interfaces.Protocols;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
-using ALTEVO.CALLAREL.Client.Messages;
 using ALTEVO.CALLAREL.Client.Models.MyTasks;
 using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.Services.Protocols;
 using ALTEVO.CALLAREL.Client.Validations;
-using WELDAVIK.DataModel.Dto.Confirmation;
 using WELDAVIK.DataModel.Enums.Confirmation;
 using FluentResults;
 using Prism.Commands;
@@ -227,7 +225,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             }
 
             //overwriting protocol
-            var canOverwriteProtocolResult = await _protocolService.CanOverwriteProtocol(MyTaskItem,ProtocolKind==ProtocolKind.Partial? IndmAttachmentType.PartialProtocol: IndmAttachmentType.FinalProtocol);
+            var canOverwriteProtocolResult = await _protocolService.CanOverwriteProtocol(MyTaskItem,ProtocolKind==ProtocolKind.Partial? IndmAttachmentType.PartialProtocol: IndmAttachmentType.Protocol);
 
 
             // Only an existing signed protocol needs confirmation; the message shown is the first

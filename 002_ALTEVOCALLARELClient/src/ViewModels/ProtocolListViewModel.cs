@@ -8,7 +8,6 @@ using ALTEVO.CALLAREL.Client.Interfaces.Email;
 using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
-using ALTEVO.CALLAREL.Client.Messages;
 using ALTEVO.CALLAREL.Client.Models;
 using ALTEVO.CALLAREL.Client.Models.Attachments;
 using ALTEVO.CALLAREL.Client.Models.NavigationParameters;
@@ -953,7 +952,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                         // With no stored copy, the status is advanced locally: None becomes
                         // Downloaded and ToUpload becomes Uploaded; any other status is left as it
                         // is.
-                        if (protocol.CloudStatus == AttachmentCloudStatus.None)
+                        if (protocol.CloudStatus == AttachmentCloudStatus.ToDownload)
                         {
                             protocol.CloudStatus = AttachmentCloudStatus.Downloaded;
                         }

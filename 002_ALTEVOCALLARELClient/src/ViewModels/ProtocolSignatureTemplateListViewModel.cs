@@ -161,7 +161,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 					// disabled until the sync finishes.
 					SetIsBusy(Localizer.GetText("Bsy_Downloading"));
 
-					await RunSafe(_protocolService.Value.SyncProtocolAsync(template, downloadAttachmentData: true), Localizer.GetText("Bsy_Synchronizing"),
+					await RunSafe(_protocolService.Value.SyncProtocolAsync(template, ignoreConnectionSettingsAttachmentContent: true), Localizer.GetText("Bsy_Synchronizing"),
 							   Localizer.GetText("Err_SynchronizationFailed"));
 					SetIsNotBusy();
 				} else
@@ -275,7 +275,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 			}
 			catch (MissingConfigurationDataException ex)
 			{
-				Logger.Log(AnalyticsName.ProtocolGeneration, "Protocol generation failed.", exception: ex, priority: LogPriority.High);
+				Logger.Log(AnalyticsName.ProtocolGeneration, "Protocol generation failed.", e: ex, logPriority: LogPriority.High);
 				await ShowErrorAsync(Localizer.GetText("Msg_UserNotConfigured"));
 				// Skips the navigation below, so the user stays on this screen after the
 				// configuration message.

@@ -40,6 +40,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         private IMyTask _myTaskItem;
         private ProtocolGenerationParams _generationParams;
         private ObservableCollectionExt<IAttachment> _items = new ObservableCollectionExt<IAttachment>();
+        private string ViewName => GetType().Name;
 
         public ProtocolTemplateListViewModel(BaseServices baseServices, Lazy<IMediaService> mediaService, IProtocolService protocolService, IProtocolTemplateService protocolTemplateService, IProtocolSettings protocolSettings, ISortSettings sortSettings) : base(baseServices, sortSettings)
         {

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
-using ALTEVO.CALLAREL.Client.Analytics;
-using ALTEVO.CALLAREL.Client.Auth;
-using ALTEVO.CALLAREL.Client.Commands;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
@@ -212,7 +209,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 SetIsBusy();
 
-                Result sendResult = await _serviceRequestService.SendServiceRequestAsync(Item, showOfflineMessage: true);
+                Result sendResult = await _serviceRequestService.SendServiceRequestAsync(Item);
 
                 // The backup is taken after sending whether it worked or not, so the item is no
                 // longer treated as changed when the page is left.
@@ -260,7 +257,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // Leaving for a search page must not prompt about unsaved changes, because the user
             // comes back to this same edit.
             OnEditLeave = OnEditLeaveBehaviour.IgnoreChanges;
-            await NavigationService.NavigateToAsync(NavigationConstants.SearchCustomerPage, customers);
+            await NavigationService.NavigateToAsync(NavigationConstants.SearchCustomerPopup, customers);
         }
 
         async Task _SelectReferenceOrderCommandExecute()
@@ -271,7 +268,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
             _isFillingSubEntity = true;
             OnEditLeave = OnEditLeaveBehaviour.IgnoreChanges;
-            await NavigationService.NavigateToAsync(NavigationConstants.SearchReferenceOrderPage, orders);
+            await NavigationService.NavigateToAsync(NavigationConstants.SearchReferenceOrderPopup, orders);
         }
 
         async Task _SelectSystemCommandExecute()
@@ -520,7 +517,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         /// </summary>
         protected override async Task LoadItemToPropertiesAsync()
         {
-            IsDraft = Item?.Status == WELDAVIK.DataModel.Enums.ServiceRequest.IndmServiceRequestStatus.Draft;
+            IsDraft = Item?.Status == WELDAVIK.DataModel.Enums.ServiceRequest.IndmServiceRequestStatus.Created;
             Topic.Value = Item?.Name;
             Description = Item?.Note;
             CustomerId = Item?.CustomerId;
@@ -545,7 +542,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                     // when one is passed.
                     item = new ServiceRequest()
                     {
-                        Status = WELDAVIK.DataModel.Enums.ServiceRequest.IndmServiceRequestStatus.Draft,
+                        Status = WELDAVIK.DataModel.Enums.ServiceRequest.IndmServiceRequestStatus.Created,
                         CreatedDate = DateTimeOffset.Now
                     };
 

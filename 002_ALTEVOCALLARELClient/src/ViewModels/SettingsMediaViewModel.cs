@@ -1,5 +1,6 @@
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Interfaces;
+using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.Validations;
 using Prism.Commands;
 using Prism.Navigation;

@@ -10,8 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using ALTEVO.CALLAREL.Client.Commands;
-using ALTEVO.CALLAREL.Client.Enums;
 using ALTEVO.CALLAREL.Client.Helpers;
 using Prism.AppModel;
 using Prism.Events;

@@ -100,9 +100,9 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 // Only these three confirmation states can be picked here, so a saved filter
                 // holding any other status loses it on load, because the lookup below finds no
                 // matching item.
-                if (status.Value == (int)IndmConfirmationStatus.New ||
-                    status.Value == (int)IndmConfirmationStatus.InProgressKitting ||
-                    status.Value == (int)IndmConfirmationStatus.PartlyReadyForProduction)
+                if (status.Value == (int)IndmConfirmationStatus.Created ||
+                    status.Value == (int)IndmConfirmationStatus.Started ||
+                    status.Value == (int)IndmConfirmationStatus.Impediment)
                 {
                     Statuses.Add(status);
                 }

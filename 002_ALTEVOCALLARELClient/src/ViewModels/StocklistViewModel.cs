@@ -1,7 +1,4 @@
 #region Using Directives
-
-using ALTEVO.CALLAREL.Client.Domains;
-using ALTEVO.CALLAREL.Client.Events;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
@@ -9,11 +6,9 @@ using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Interfaces.Stock;
 using ALTEVO.CALLAREL.Client.Models;
 using ALTEVO.CALLAREL.Client.Models.Comparers;
-using ALTEVO.CALLAREL.Client.Models.RequestParameters;
 using ALTEVO.CALLAREL.Client.Models.Stock;
 using ALTEVO.CALLAREL.Client.Navigation;
 using ALTEVO.CALLAREL.Client.Services;
-using ALTEVO.CALLAREL.Client.Services.Odata;
 using ALTEVO.CALLAREL.Client.ViewModels.Base;
 using Prism.Commands;
 using Prism.Events;
@@ -25,10 +20,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using ListSortDirection = Syncfusion.DataSource.ListSortDirection;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
-using static ALTEVO.CALLAREL.Client.Extensions.LogExtensions;
 using ALTEVO.CALLAREL.Client.Interfaces.Filters;
-using ALTEVO.CALLAREL.Client.Interfaces.Resources;
 using WELDAVIK.DataModel.Enums.Confirmation;
 
 #endregion
@@ -204,7 +198,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             AssemblyDateGroupDescriptor = _GetAssemblyDateGroupDescriptor();
             MyTaskGroupDescriptor = _GetMyTaskGroupDescriptor();
             GroupingParameters = new List<GroupDescriptor>();
-            if (StockService.GetStocklistGrouping() == GroupingMode.AssemblyDate)
+            if (StockService.GetStocklistGrouping() == StocklistGroupingMode.AssemblyDate)
             {
                 GroupingParameters.Add(AssemblyDateGroupDescriptor);
                 IsGroupedByMyTask = false;

@@ -6,7 +6,6 @@ using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Models;
 using ALTEVO.CALLAREL.Client.Navigation;
 using ALTEVO.CALLAREL.Client.Services;
-using ALTEVO.CALLAREL.Client.Services.Navigation;
 using ALTEVO.CALLAREL.Client.ViewModels.Base;
 using Prism.Commands;
 

@@ -11,7 +11,6 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
     using ALTEVO.CALLAREL.Client.Models;
     using ALTEVO.CALLAREL.Client.Navigation;
     using ALTEVO.CALLAREL.Client.Services;
-    using ALTEVO.CALLAREL.Client.Services.Navigation;
     using ALTEVO.CALLAREL.Client.ViewModels.Base;
     using Prism.Commands;
     using Syncfusion.ListView.XForms;
@@ -85,7 +84,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             Logger.LogActivity(AnalyticsName.Command, "SystemListViewModel - Open");
 
             // The detail page reads this id as a string parameter, so Id must arrive as a string.
-            await NavigationService.NavigateToAsync("SystemDetailPage", system.Id);
+            await NavigationService.NavigateToAsync<string>("SystemDetailPage", system.Id);
         }
 
         private async Task OpenAddSystemCommandExecute()

@@ -1,11 +1,8 @@
 #region Using Directives
-
-using ALTEVO.CALLAREL.Client.Events;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Stock;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
-using ALTEVO.CALLAREL.Client.Models.RequestParameters;
 using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.Services.TestDefinitions;
 using ALTEVO.CALLAREL.Client.ViewModels.Base;
@@ -13,7 +10,6 @@ using Prism.Commands;
 using Prism.Navigation;
 using System.Collections.Generic;
 using ALTEVO.CALLAREL.Client.Extensions;
-using static ALTEVO.CALLAREL.Client.Extensions.LogExtensions;
 
 #endregion
 

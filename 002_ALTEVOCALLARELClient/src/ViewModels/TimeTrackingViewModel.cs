@@ -1,7 +1,6 @@
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces.Attendance;
-using ALTEVO.CALLAREL.Client.Interfaces.Common.Services;
 using ALTEVO.CALLAREL.Client.Interfaces.Exceptions;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Models.Attendance;
@@ -393,19 +392,19 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // The day starts at the earliest work record dated today. It stays null when only
             // older records are loaded.
             TimeTrack todayFirst = Tracks
-                .Where(t => t.TimeType == WELDAVIK.DataModel.Enums.Time.IndmTimeType.WorkTime && t.TrackedDateTime.Date.Equals(DateTime.Now.Date))
+                .Where(t => t.TimeType == WELDAVIK.DataModel.Enums.Time.IndmTimeType.CheckIn && t.TrackedDateTime.Date.Equals(DateTime.Now.Date))
                 .OrderBy(t => t.TrackedDateTime)
                 .FirstOrDefault();
             TodayStart = todayFirst?.TrackedDateTime;
 
             // Only records dated today count toward the totals, so the fallback record from an
             // earlier day contributes nothing.
-            TodayWorkTime = Tracks.Where(t => t.TimeType == WELDAVIK.DataModel.Enums.Time.IndmTimeType.WorkTime && t.TrackedDateTime.Date.Equals(DateTime.Now.Date)).Sum(x => x.Duration);
-            TodayPauseTime = Tracks.Where(t => t.TimeType == WELDAVIK.DataModel.Enums.Time.IndmTimeType.PauseTime && t.TrackedDateTime.Date.Equals(DateTime.Now.Date)).Sum(x => x.Duration);
+            TodayWorkTime = Tracks.Where(t => t.TimeType == WELDAVIK.DataModel.Enums.Time.IndmTimeType.CheckIn && t.TrackedDateTime.Date.Equals(DateTime.Now.Date)).Sum(x => x.Duration);
+            TodayPauseTime = Tracks.Where(t => t.TimeType == WELDAVIK.DataModel.Enums.Time.IndmTimeType.PauseIndication && t.TrackedDateTime.Date.Equals(DateTime.Now.Date)).Sum(x => x.Duration);
             TodayPauseTimeDetailInfo = string.Empty;
             // This builds a comma-separated breakdown per pause record, such as "Lunch: 00:30,
             // Break: 00:10". Two pauses with the same reason appear as separate entries.
-            foreach (TimeTrack pauseTrack in Tracks.Where(t => t.TimeType == WELDAVIK.DataModel.Enums.Time.IndmTimeType.PauseTime && t.TrackedDateTime.Date.Equals(DateTime.Now.Date)))
+            foreach (TimeTrack pauseTrack in Tracks.Where(t => t.TimeType == WELDAVIK.DataModel.Enums.Time.IndmTimeType.PauseIndication && t.TrackedDateTime.Date.Equals(DateTime.Now.Date)))
             {
                 if (TodayPauseTimeDetailInfo != string.Empty)
                 {

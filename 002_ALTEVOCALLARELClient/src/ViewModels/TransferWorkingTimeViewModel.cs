@@ -1,8 +1,6 @@
 #region Using Directives
 
 using System;
-using ALTEVO.CALLAREL.Client.Domains;
-using ALTEVO.CALLAREL.Client.Events;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
@@ -10,7 +8,6 @@ using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Models.NavigationParameters;
 using ALTEVO.CALLAREL.Client.Services;
-using ALTEVO.CALLAREL.Client.Services.Odata;
 using ALTEVO.CALLAREL.Client.ViewModels.Base;
 using Prism.Commands;
 using Prism.Navigation;
@@ -21,8 +18,6 @@ using Prism.Events;
 using Xamarin.Forms;
 using static ALTEVO.CALLAREL.Client.Interfaces.Features;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
-using static ALTEVO.CALLAREL.Client.Extensions.LogExtensions;
-using ALTEVO.CALLAREL.Client.Interfaces.MyTaskFilters;
 using System.Collections.Specialized;
 
 #endregion

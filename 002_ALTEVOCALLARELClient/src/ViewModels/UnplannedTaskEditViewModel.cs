@@ -11,11 +11,9 @@ using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Interfaces.UnplannedTask;
 using ALTEVO.CALLAREL.Client.Localization;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
-using ALTEVO.CALLAREL.Client.Migration_20211123.Helpers;
 using ALTEVO.CALLAREL.Client.Models;
 using ALTEVO.CALLAREL.Client.Models.MyTasks;
 using ALTEVO.CALLAREL.Client.Navigation;
-using ALTEVO.CALLAREL.Client.Resources.Languages;
 using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.Validations;
 using Prism.Commands;
@@ -256,7 +254,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 // With a customer chosen, the system search starts from that customer.
                 await NavigationService.NavigateToAsync(NavigationConstants.SearchServiceSystem,
-                    Customer, withAdvancedSearch: true);
+                    Customer);
             }
         }
 
@@ -301,13 +299,13 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             catch (MissingConfigurationDataException exception)
             {
                 Logger.Log(AnalyticsName.DataSave, "Save unplanned task failed.", exception, LogPriority.High);
-                await ShowErrorAsync(Localizer.GetText(Ixsalix.Msg_UserNotConfigured));
+                await ShowErrorAsync(Localizer.GetText(LocConst.Msg_UserNotConfigured));
                 return false;
             }
             catch (Exception exception)
             {
                 Logger.Log(AnalyticsName.DataSave, "Save unplanned task failed.", exception, LogPriority.High);
-                await ShowExceptionAsync(exception, Localizer.GetText(Exceptions.Err_DataSaveFailed));
+                await ShowExceptionAsync(exception, Localizer.GetText(LocConst.Err_DataSaveFailed));
                 return false;
             }
             finally
@@ -548,12 +546,12 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             catch (MissingConfigurationDataException exception)
             {
                 Logger.Log(AnalyticsName.DataInconsistency, "Operation types are missing", exception, LogPriority.High);
-                await ShowErrorAsync(Localizer.GetText(Exceptions.Err_DataLoadFailed));
+                await ShowErrorAsync(Localizer.GetText(LocConst.Err_DataLoadFailed));
             }
             catch (Exception exception)
             {
                 Logger.Log(AnalyticsName.DataLoad, "Load of Operation Types failed.", exception, LogPriority.High);
-                await ShowExceptionAsync(exception, Localizer.GetText(Exceptions.Err_DataLoadFailed));
+                await ShowExceptionAsync(exception, Localizer.GetText(LocConst.Err_DataLoadFailed));
             }
         }
 
@@ -808,7 +806,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 StartTime.IsValid = false;
                 EndTime.IsValid = true;
                 StartEndTimeValidationMessage =
-                    Localizer.GetText(Validations.Vld_WorkingTimeStartIsEmpty);
+                    Localizer.GetText(LocConst.Vld_WorkingTimeStartIsEmpty);
                 return false;
             }
 
@@ -823,7 +821,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                         StartTime.IsValid = true;
                         EndTime.IsValid = false;
                         StartEndTimeValidationMessage =
-                            Localizer.GetText(Validations.Vld_WorkingTimeEndIsLowerThanStart);
+                            Localizer.GetText(LocConst.Vld_WorkingTimeEndIsLowerThanStart);
                         return false;
                     }
                 }
@@ -842,7 +840,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
             _topic.Validations.Add(new IsNotNullOrEmptyRule<string>()
             {
-                ValidationMessage = Localizer.GetText(Validations.Vld_UnplannedTaskTopicMustBeFilled)
+                ValidationMessage = Localizer.GetText(LocConst.Vld_UnplannedTaskTopicMustBeFilled)
             });
         }
 

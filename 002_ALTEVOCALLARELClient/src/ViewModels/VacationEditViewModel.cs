@@ -209,7 +209,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
             // A calendar event is offered only for a request in the Send state. In every other
             // case it falls through to the navigation back.
-            if (vacation.State == IndmVacationRequestState.Send)
+            if (vacation.State == IndmVacationRequestState.Sent)
             {
                 // CalendarCfg is set only when the config lookup succeeded during navigation. Here
                 // it is dereferenced without a null check, so reaching this line relies on that

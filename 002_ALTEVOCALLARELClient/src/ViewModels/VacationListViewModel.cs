@@ -187,7 +187,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
 			// This branch and the Canceled branch below act on vacation.State after the request,
 			// so the state decides whether an event is added, removed or left alone.
-			if (vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.NewPlanned)
+			if (vacation.State == WELDAVIK.DataModel.Enums.VacationRequest.IndmVacationRequestState.Sent)
 			{
 				// CalendarCfg is only set in OnNavigatedTo when the calendar config loads
 				// successfully. If it never loaded, this line dereferences null.

@@ -21,6 +21,7 @@ using System.Threading.Tasks;
 using ALTEVO.CALLAREL.Client.Models.MyTasks;
 using WELDAVIK.DataModel.Enums.Confirmation;
 using Syncfusion.DataSource.Extensions;
+using Range = ALTEVO.CALLAREL.Client.Validations.Range;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels
 {
@@ -206,7 +207,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             }
         }
 
-        public bool IsTraveling => SelectedKindOfWork == IndmKindOfWork.Crossing || SelectedKindOfWork == IndmKindOfWork.Traveling;
+        public bool IsTraveling => SelectedKindOfWork == IndmKindOfWork.Departure || SelectedKindOfWork == IndmKindOfWork.Arrival;
 
         public bool IsWorkBreakVisible
         {

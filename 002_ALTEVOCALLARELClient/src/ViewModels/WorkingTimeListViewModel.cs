@@ -2,11 +2,9 @@ using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Filters;
-using ALTEVO.CALLAREL.Client.Interfaces.Modules;
 using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Models;
-using ALTEVO.CALLAREL.Client.Models.Attributes;
 using ALTEVO.CALLAREL.Client.Models.Comparers;
 using ALTEVO.CALLAREL.Client.Models.MyTasks;
 using ALTEVO.CALLAREL.Client.Models.NavigationParameters;
@@ -24,6 +22,7 @@ using Prism.Commands;
 using Prism.Events;
 using Syncfusion.DataSource;
 using Syncfusion.DataSource.Extensions;
+using ListSortDirection = Syncfusion.DataSource.ListSortDirection;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels
 {
@@ -454,7 +453,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // sync must finish before the load so the list shows the synchronised data.
             _SetSelectedTimeZone();
             await _SyncData();
-            await RunSafe(_LoadWorkingTimes(IndmConfirmationObjectType.Progress));
+            await RunSafe(_LoadWorkingTimes(IndmConfirmationObjectType.Actual));
         }
 
         private void _SetSelectedTimeZone()
@@ -557,8 +556,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 IsBillable = isBillableFlag,
                 ResourceAllocationId = MyTaskItem.Id,
-                ObjectType = IndmConfirmationObjectType.Progress,
-                KindOfWork = WELDAVIK.DataModel.Enums.Confirmation.IndmKindOfWork.Project,
+                ObjectType = IndmConfirmationObjectType.Actual,
+                KindOfWork = WELDAVIK.DataModel.Enums.Confirmation.IndmKindOfWork.Worktime,
             };
 
             await NavigationService.NavigateToAsync(NavigationConstants.WorkingTimeEditPage, new WorkingTimeParams

@@ -9,6 +9,7 @@ using System;
 using System.Linq;
 using Xamarin.Essentials.Interfaces;
 using ALTEVO.CALLAREL.Client.Models.Attachments;
+using ALTEVO.CALLAREL.Client.Interfaces.Attachments.Model;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Services;
@@ -110,7 +111,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
                 // The current sort descriptors are passed so the edit page can use the same order
                 // as this list.
                 var arg = new AttachmentEditPageNavigationArgument(t, Activity, _sortSettings.GetSfListSortDescriptors(SortGroupId));
-                await NavigationService.NavigateToAsync("AttachmentEditPage", arg, syncNavigation: true);
+                await NavigationService.NavigateToAsync<IAttachmentEditPageNavigationArgument>("AttachmentEditPage", arg);
             }
         }
     }

@@ -2,13 +2,11 @@ using ALTEVO.CALLAREL.Client.DataModelLocal;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Attachments;
 using ALTEVO.CALLAREL.Client.Interfaces.Attachments.Model;
-using ALTEVO.CALLAREL.Client.Interfaces.Controller;
 using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Models;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Services;
-using ALTEVO.CALLAREL.Client.Services.Misc;
 using ALTEVO.CALLAREL.Client.ViewModels.Base;
 using ALTEVO.CALLAREL.Client.Validations;
 using WELDAVIK.DataModel.Enums.Confirmation;
@@ -125,7 +123,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
 
         public bool IsRelevantProtocolKind
         {
-            get => (Item != null && (Item.AttachmentType == IndmAttachmentType.FinalProtocol || Item.AttachmentType == IndmAttachmentType.PartialProtocol));
+            get => (Item != null && (Item.AttachmentType == IndmAttachmentType.Protocol || Item.AttachmentType == IndmAttachmentType.PartialProtocol));
         }
 
         /// <summary>
@@ -445,7 +443,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
             Item.FileCategory = SelectedFileCategory;
             if (IsRelevantProtocolKind)
             {
-                Item.AttachmentType = (ProtocolKind == ProtocolKind.Partial) ? IndmAttachmentType.PartialProtocol : IndmAttachmentType.FinalProtocol;
+                Item.AttachmentType = (ProtocolKind == ProtocolKind.Partial) ? IndmAttachmentType.PartialProtocol : IndmAttachmentType.Protocol;
             }
         }
 
@@ -529,7 +527,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
                 return true;
 
             // validate if the checklist type is less or equal to given type
-            bool isValidUsageType = _checkListItem.UsageType <= SelectedAttachmentUsageType;
+            bool isValidUsageType = (IndmAttachmentUsageType)_checkListItem.UsageType <= SelectedAttachmentUsageType;
 
             UsageTypeErrorMessage = !isValidUsageType ? Localizer.GetText("Err_CheckListAttachmentUsageTypeMismatch") : "";
 
@@ -641,7 +639,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
         private int GetCurrentIndex(ICollection<IBaseAttachment> attachments)
         {
             var item = attachments.FirstOrDefault(x => x.Id == Item.Id);
-            return attachments.IndexOf(item);
+            return attachments.ToList().IndexOf(item);
         }
 
         /// <summary>
@@ -654,15 +652,15 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
             IEnumerable<IBaseAttachment> all = null;
             if (_checkListItem != null)
             {
-                all = await AttachmentService.GetAttachmentsAsync(_checkListItem, IndmAttachmentType.Photo);
+                all = await AttachmentService.GetAttachmentsAsync(_checkListItem, IndmAttachmentType.Attachment);
             }
             else if (_orderItem != null)
             {
-                all = await AttachmentService.GetAttachmentsAsync(_orderItem, IndmAttachmentType.Photo);
+                all = await AttachmentService.GetAttachmentsAsync(_orderItem, IndmAttachmentType.Attachment);
             }
             else if (_expense != null)
             {
-                all = await AttachmentService.GetAttachmentsAsync(_expense, IndmAttachmentType.Photo);
+                all = await AttachmentService.GetAttachmentsAsync(_expense, IndmAttachmentType.Attachment);
             }
             else if (_isServiceRequestAttachment) 
             {

@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.Constants;
 using ALTEVO.CALLAREL.Client.DataModelLocal;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
@@ -261,7 +260,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
             // case nothing is written.
             if (fileSaveParams != null)
             {
-                var result = await _fileSystemHelper.SaveFileAttachmentToDevice(selectedItem, fileSaveParams.FileName);
+                var result = await _fileSystemHelper.SaveFileAttachmentToDevice(selectedItem, fileSaveParams.TargetName);
             }
         }
 
@@ -517,7 +516,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
 
                 // Busy is cleared before RunSafe, which sets its own busy text for the sync.
                 SetIsNotBusy();
-                await RunSafe(AttachmentService.SyncAttachmentAsync(sketchAttachment, synchroneous: false),
+                await RunSafe(AttachmentService.SyncAttachmentAsync(sketchAttachment),
                               Localizer.GetText("Bsy_Synchronizing"),
                               Localizer.GetText("Err_SynchronizationFailed"));
             }
@@ -586,7 +585,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
                 // online. Offline attachments remain local until a later sync.
                 if (attachment != null && synchronize && this.ConnectivityService.IsConnected())
                 {
-                    await RunSafe(AttachmentService.SyncAttachmentAsync(attachment, synchroneous: false),
+                    await RunSafe(AttachmentService.SyncAttachmentAsync(attachment),
                                    Localizer.GetText("Bsy_Synchronizing"),
                                    Localizer.GetText("Err_SynchronizationFailed"));
                 }
@@ -673,7 +672,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
 
             foreach (var item in Items.Where(x => x.IsSelected).ToList())
             {
-                if (item.CloudStatus == AttachmentCloudStatus.NotSet)
+                if (item.CloudStatus == AttachmentCloudStatus.ToDownload)
                 {
                     canBeDownloaded = true;
                     break;
@@ -704,7 +703,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
                         await AttachmentService.DownloadContentFromCloudAsync(attachment);
                         SetIsNotBusy();
                     }
-                    else if (AttachmentService.CanDownload(attachment, canBeCached: true))
+                    else if (AttachmentService.CanDownload(attachment, ignoreConnectionSettings: true))
                     {
                         if (await ShowDialogAsync(Localizer.GetText("Dlg_Warning"),
                                                                 Localizer.GetText("Dlg_QuestionDownloadAttachment"),
@@ -727,7 +726,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
                 {
                     // Images in an editable context open in the image editor; every other case
                     // opens with the platform handler.
-                    if (CanEdit && attachment.MediaType == MediaType.Image)
+                    if (CanEdit && attachment.MediaType == MediaTypeEnum.Image)
                     {
                         var fullLocation = await AttachmentService.GetFullLocalStoragePathAsync(attachment);
 
@@ -792,7 +791,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
             var canCreateResult = await AttachmentService.CanCreateAttachment();
             if (canCreateResult.IsFailed)
             {
-                await base.ShowResultAsync(canCreateResult, subTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"), updateIsBusyState: false);
+                await base.ShowResultAsync(canCreateResult, shortFailTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"));
                 return;
             }
 
@@ -848,7 +847,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
             var canCreateResult = await AttachmentService.CanCreateAttachment();
             if (canCreateResult.IsFailed)
             {
-                await base.ShowResultAsync(canCreateResult, subTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"), updateIsBusyState: false);
+                await base.ShowResultAsync(canCreateResult, shortFailTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"));
                 return;
             }
 
@@ -902,7 +901,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
             var canCreateResult = await AttachmentService.CanCreateAttachment();
             if (canCreateResult.IsFailed)
             {
-                await base.ShowResultAsync(canCreateResult, subTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"), updateIsBusyState: false);
+                await base.ShowResultAsync(canCreateResult, shortFailTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"));
                 return;
             }
 
@@ -1116,7 +1115,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
             var canCreateResult = await AttachmentService.CanCreateAttachment();
             if (canCreateResult.IsFailed)
             {
-                await base.ShowResultAsync(canCreateResult, subTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"), updateIsBusyState: false);
+                await base.ShowResultAsync(canCreateResult, shortFailTitle: Localizer.GetText("Err_SubTitleCannotCreateAttachment"));
                 return;
             }
 
@@ -1185,7 +1184,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
             {
                 // NotSet becomes Downloaded and ToUpload becomes Uploaded; any other status stays
                 // the same.
-                if (item.CloudStatus == AttachmentCloudStatus.NotSet)
+                if (item.CloudStatus == AttachmentCloudStatus.ToDownload)
                 {
                     item.CloudStatus = AttachmentCloudStatus.Downloaded;
                 }

@@ -5,7 +5,6 @@ using Prism.Navigation;
 
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Interfaces;
-using ALTEVO.CALLAREL.Client.Interfaces.Services;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Models.Dialogs;

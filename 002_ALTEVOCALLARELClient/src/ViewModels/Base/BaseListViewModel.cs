@@ -2,7 +2,6 @@ using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Filters;
-using ALTEVO.CALLAREL.Client.Interfaces.Services;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Navigation;
 using ALTEVO.CALLAREL.Client.Services;
@@ -373,7 +372,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Base
 
         private void ItemsDs_FilterChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            RaisePropertyChanged(() => IsListFiltered);
+            RaisePropertyChanged(nameof(IsListFiltered));
             _RefreshListInfo();
         }
 
@@ -388,7 +387,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Base
             FilterPredicate = EmptyFilter;
             ItemsDs.Filter = EmptyFilter;
             ItemsDs.RefreshFilter();
-            RaisePropertyChanged(() => IsListFiltered);
+            RaisePropertyChanged(nameof(IsListFiltered));
         }
 
         protected void _RefreshFilterCommandExecute()
@@ -435,7 +434,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Base
             {
                 ClearFiltersCommand.Execute();
             }
-            RaisePropertyChanged(() => IsListFiltered);
+            RaisePropertyChanged(nameof(IsListFiltered));
         }
 
         protected virtual Task ReorderAcceptCommandExecuteAsync()

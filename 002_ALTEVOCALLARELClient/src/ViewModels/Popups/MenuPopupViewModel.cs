@@ -33,7 +33,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Popups
                     // The popup is closed before the item's command runs, so any navigation that
                     // command starts begins with the popup already dismissed.
                     CloseCommand.Execute();
-                    i.Command.Execute();
+                    i.Command.Execute(null);
                 }
             }));
 

@@ -146,7 +146,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Popups
                             : Localizer.GetText("Lbl_ReportedImpediment"));
                     activity.Note = Reason.Value;
                     await NavigationService.NavigateToAsync<IActivity>("ActivityEditPage",
-                        activity, isModal: true);
+                        activity, useModalNavigation: true);
                 }
                 else
                 {

@@ -1,7 +1,6 @@
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services.Dialogs;
-using ALTEVO.CALLAREL.Client.DataModel;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
@@ -9,7 +8,6 @@ using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
 using ALTEVO.CALLAREL.Client.Models.Dialogs;
 using ALTEVO.CALLAREL.Client.Navigation;
 using ALTEVO.CALLAREL.Client.Services;
-using ALTEVO.CALLAREL.Client.Services.Dialog;
 using System.Collections.Generic;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials.Interfaces;

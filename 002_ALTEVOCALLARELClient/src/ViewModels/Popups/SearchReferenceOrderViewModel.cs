@@ -1,12 +1,10 @@
 using System.Collections.Generic;
-using ALTEVO.CALLAREL.Client.DataModel;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
 using ALTEVO.CALLAREL.Client.Models.Dialogs;
 using ALTEVO.CALLAREL.Client.Services;
-using ALTEVO.CALLAREL.Client.Services.Dialog;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services.Dialogs;

@@ -8,12 +8,10 @@ using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Models.Dialogs;
 using ALTEVO.CALLAREL.Client.Navigation;
 using ALTEVO.CALLAREL.Client.Services;
-using ALTEVO.CALLAREL.Client.Services.Dialog;
 using Prism.Commands;
 using Prism.Navigation;
 using Syncfusion.SfDataGrid.XForms;
 using ALTEVO.CALLAREL.Client.Models;
-using ALTEVO.CALLAREL.Client.DataModel;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels.Popups

@@ -42,13 +42,13 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Popups
         private DelegateCommand _cancelCommand;
         public DelegateCommand CancelCommand =>
             _cancelCommand ?? (_cancelCommand = new DelegateCommand(async () => await NavigationService.NavigateBackAsync(
-                new List<WareHouseInfo>() { new WareHouseInfo() }, isModal: true)));
+                new List<WareHouseInfo>() { new WareHouseInfo(null, null) }, useModalNavigation: true)));
 
         private DelegateCommand _okCommand;
         public DelegateCommand OkCommand =>
             _okCommand ?? (_okCommand = new DelegateCommand(async () => await NavigationService.NavigateBackAsync(
                 SelectedChips?.Select(x => x.ItemValue).ToList(),
-                isModal: true)));
+                useModalNavigation: true)));
 
         /// <summary>
         /// async void: exceptions from loading warehouses are not observed by the navigation

@@ -1,4 +1,3 @@
-using ALTEVO.CALLAREL.Client.Controls.Dialogs;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;

@@ -1,14 +1,12 @@
-using ALTEVO.CALLAREL.Client.Exceptions;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Calendar;
-using ALTEVO.CALLAREL.Client.Interfaces.Features;
+using static ALTEVO.CALLAREL.Client.Interfaces.Features;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Models.Settings;
 using ALTEVO.CALLAREL.Client.Navigation;
 using ALTEVO.CALLAREL.Client.Services;
-using ALTEVO.CALLAREL.Client.Services.Localization;
 using DryIoc;
 using System;
 using System.Collections.Generic;
@@ -76,7 +74,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Settings
         /// </summary>
         async Task _RestoreDefaultsCommandExecute()
         {
-            Logger.LogActivity(AnalyticsName.Command, $"SettingsViewModel - Restore default settings", log: LogLevel.Information);
+            Logger.LogActivity(AnalyticsName.Command, $"SettingsViewModel - Restore default settings", logLevel: LogLevel.Information);
 
             if (await ShowDialogAsync(Localizer.GetText(nameof(Labels.Dlg_Warning)), Localizer.GetText(nameof(Labels.Dlg_RestoreDefaultSettingsQuestion)), 
                     Localizer.GetText(nameof(Labels.Dlg_OK)), Localizer.GetText(nameof(Labels.Dlg_Cancel))))

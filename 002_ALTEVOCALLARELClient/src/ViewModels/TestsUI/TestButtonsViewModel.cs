@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using ALTEVO.CALLAREL.Client.Extensions;
-using ALTEVO.CALLAREL.Client.Models.TestsUI;
 using ALTEVO.CALLAREL.Client.Services;
-using ALTEVO.CALLAREL.Client.Views.Parents;
 using Prism.Commands;
 using Prism.Navigation;
 

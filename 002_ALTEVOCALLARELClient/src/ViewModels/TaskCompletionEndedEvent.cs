@@ -1,0 +1,11 @@
+using Prism.Events;
+
+namespace ALTEVO.CALLAREL.Client.ViewModels
+{
+    /// <summary>
+    /// Published by the task page when completing a task has ended.
+    /// </summary>
+    public class TaskCompletionEndedEvent : PubSubEvent
+    {
+    }
+}
