@@ -53,6 +53,7 @@ namespace ALTEVO.CALLAREL.Client
         public const string Err_ClearDataFailed = nameof(Err_ClearDataFailed);
         public const string Err_ContactsForSignLoadFailed = nameof(Err_ContactsForSignLoadFailed);
         public const string Err_DataLoadFailed = nameof(Err_DataLoadFailed);
+        public const string Err_DataSaveFailed = nameof(Err_DataSaveFailed);
         public const string Err_EmailAttachProtocolFailed = nameof(Err_EmailAttachProtocolFailed);
         public const string Err_FailedToSaveAttachments = nameof(Err_FailedToSaveAttachments);
         public const string Err_NoInternet = nameof(Err_NoInternet);
@@ -113,6 +114,7 @@ namespace ALTEVO.CALLAREL.Client
         public const string Msg_ProcessAllMandatoryCheckListItemsSummary = nameof(Msg_ProcessAllMandatoryCheckListItemsSummary);
         public const string Msg_SaveChanges = nameof(Msg_SaveChanges);
         public const string Msg_SelectedDocumentsAreBeingSynchronized = nameof(Msg_SelectedDocumentsAreBeingSynchronized);
+        public const string Msg_UserNotConfigured = nameof(Msg_UserNotConfigured);
         public const string ProtocolDateTimeFormatType_Custom = nameof(ProtocolDateTimeFormatType_Custom);
         public const string ProtocolDateTimeFormatType_Long = nameof(ProtocolDateTimeFormatType_Long);
         public const string ProtocolDateTimeFormatType_Short = nameof(ProtocolDateTimeFormatType_Short);
@@ -128,7 +130,10 @@ namespace ALTEVO.CALLAREL.Client
         public const string VideoQualityType_Low = nameof(VideoQualityType_Low);
         public const string VideoQualityType_Medium = nameof(VideoQualityType_Medium);
         public const string Vld_FieldIsRequired = nameof(Vld_FieldIsRequired);
+        public const string Vld_UnplannedTaskTopicMustBeFilled = nameof(Vld_UnplannedTaskTopicMustBeFilled);
         public const string Vld_UwpNoEmailTemplate = nameof(Vld_UwpNoEmailTemplate);
         public const string Vld_UwpTxtEmailTemplates = nameof(Vld_UwpTxtEmailTemplates);
+        public const string Vld_WorkingTimeEndIsLowerThanStart = nameof(Vld_WorkingTimeEndIsLowerThanStart);
+        public const string Vld_WorkingTimeStartIsEmpty = nameof(Vld_WorkingTimeStartIsEmpty);
     }
 }

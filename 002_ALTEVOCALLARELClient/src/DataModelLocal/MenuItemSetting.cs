@@ -9,7 +9,7 @@ namespace ALTEVO.CALLAREL.Client.DataModelLocal
         public MenuGroup MenuGroup { get; set; }
         public string TitleResxCode { get; set; }
         public string IconFont { get; set; }
-        public string IconFontFamily { get; set; }
+        public Styles.FontFamily IconFontFamily { get; set; }
         public int Order { get; set; }
         public bool IsVisible { get; set; }
     }

@@ -55,6 +55,11 @@ namespace ALTEVO.CALLAREL.Client.Extensions
             return new DateTimeOffset(dt.Ticks, offset);
         }
 
+        /// <summary>
+        /// The time of day on the given date, with the local offset of that date.
+        /// </summary>
+        public static DateTimeOffset? ToCurrentDateTimeOffset(this TimeSpan? time, DateTime date) => time.HasValue ? new DateTimeOffset(date.Date + time.Value) : (DateTimeOffset?)null;
+
         // get DateTimeOffset  with hour, minute and second and offset  set to zero
         public static DateTimeOffset ToDateTimeOffsetWithZeroTimeAndOffset(this DateTime dt)
         {

@@ -34,6 +34,8 @@ namespace ALTEVO.CALLAREL.Client.Extensions
         public static T DeepCopy<T>(this T source)
             => JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto }), new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
 
+        public static bool IsNotNull(this object value) => value != null;
+
         /// <summary>
         /// The Description attribute of an enum value, else the value's text.
         /// </summary>

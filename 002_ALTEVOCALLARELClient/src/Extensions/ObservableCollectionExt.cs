@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Linq;
 
 namespace ALTEVO.CALLAREL.Client.Extensions
 {
@@ -30,8 +32,15 @@ namespace ALTEVO.CALLAREL.Client.Extensions
             _RaiseReset();
         }
 
-        public void AddRange(IEnumerable<T> items)
+        public void AddRange(IEnumerable<T> items, NotifyCollectionChangedAction notificationMode = NotifyCollectionChangedAction.Reset)
         {
+            if (notificationMode != NotifyCollectionChangedAction.Reset)
+            {
+                foreach (var item in items)
+                    Add(item);
+                return;
+            }
+
             foreach (var item in items)
                 Items.Add(item);
             _RaiseReset();
@@ -49,6 +58,11 @@ namespace ALTEVO.CALLAREL.Client.Extensions
             foreach (var item in new List<T>(items))
                 Items.Remove(item);
             _RaiseReset();
+        }
+
+        public void RemoveRange(Func<T, bool> predicate)
+        {
+            RemoveRange(this.Where(predicate));
         }
 
         /// <summary>

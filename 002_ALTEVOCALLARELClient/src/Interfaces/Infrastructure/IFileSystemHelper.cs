@@ -1,3 +1,4 @@
+using ALTEVO.CALLAREL.Client.Interfaces.Attachments;
 using System.Threading.Tasks;
 
 namespace ALTEVO.CALLAREL.Client.Interfaces.Infrastructure
@@ -22,5 +23,10 @@ namespace ALTEVO.CALLAREL.Client.Interfaces.Infrastructure
         /// Ověří povolení k zápisu
         /// </summary>
         Task<bool> CheckPermission();
+
+        /// <summary>
+        /// Writes the attachment's local file to the target the user chose.
+        /// </summary>
+        Task<bool> SaveFileAttachmentToDevice(IBaseAttachment attachment, string targetName);
     }
 }

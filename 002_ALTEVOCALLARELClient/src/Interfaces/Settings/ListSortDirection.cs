@@ -6,6 +6,7 @@ namespace ALTEVO.CALLAREL.Client.Interfaces.Settings
     public enum ListSortDirection
     {
         Ascending,
-        Descending
+        Descending,
+        Unspecified
     }
 }

@@ -11,7 +11,7 @@ namespace ALTEVO.CALLAREL.Client.Logging.Abstractions
     {
         void Log(IAnalyticLogEntry analyticLogEntry);
         void Log(string name, string message, string details = null, string userMessage = null);
-        void Log(string name, string message, LogType logType, LogLevel logLevel, LogPriority logPriority);
+        void Log(string name, string message, LogType logType, LogLevel logLevel, LogPriority logPriority = LogPriority.Low);
         /// <summary>
         /// Exceptions default to High priority so they are not filtered out with routine entries.
         /// </summary>

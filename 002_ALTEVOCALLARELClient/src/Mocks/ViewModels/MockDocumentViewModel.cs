@@ -3,7 +3,7 @@ using Prism.Navigation;
 
 namespace ALTEVO.CALLAREL.Client.Mocks.ViewModels
 {
-    public class MockDocumentViewModel : ViewModels.BaseViewModel
+    public class MockDocumentViewModel : Client.ViewModels.BaseViewModel
     {
 
         public MockDocumentViewModel(BaseServices baseServices) : base(baseServices)

@@ -23,7 +23,7 @@ namespace ALTEVO.CALLAREL.Plugin.CrossCalendar.Abstractions
     {
         public string ExternalID { get; set; }
         public string Name { get; set; }
-        public string Color { get; set; }
+        public System.Drawing.Color Color { get; set; }
         public bool CanEditCalendar { get; set; }
         public bool CanEditEvents { get; set; }
     }
