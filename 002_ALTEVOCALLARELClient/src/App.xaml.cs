@@ -33,16 +33,12 @@ using Prism.Navigation.Xaml;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.ViewModels.Dialog;
 using System.Reflection;
-using ALTEVO.CALLAREL.Client.Services.Services;
 using ALTEVO.CALLAREL.Client.Views.Popups;
 using ALTEVO.CALLAREL.Client.ViewModels.Popups;
 using Prism.Plugin.Popups;
 using ALTEVO.CALLAREL.Client.Styles;
-using ALTEVO.CALLAREL.Client.Styles.ThemeExtensions;
-using ALTEVO.CALLAREL.Client.Services.Databases;
 using Syncfusion.Licensing;
 using Xamarin.Essentials;
-using ALTEVO.CALLAREL.Client.Domain.Entities.Local;
 
 namespace ALTEVO.CALLAREL.Client
 {

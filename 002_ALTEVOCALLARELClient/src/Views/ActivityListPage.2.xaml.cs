@@ -137,7 +137,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             var button = new FooterButton
             {
                 AutomationId = automationId,
-                IconFontFamily = FromResources<string>("FontMaterial")
+                IconFontFamily = FromResources<OnPlatform<string>>("FontMaterial")
             };
             button.SetBinding(SfButton.CommandProperty, commandPath);
             button.SetValue(FooterButton.IconFontImageProperty, icon);

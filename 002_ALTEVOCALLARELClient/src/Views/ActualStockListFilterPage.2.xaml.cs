@@ -316,7 +316,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             button.SetBinding(SfButton.CommandProperty, new Binding(commandPath));
             // The cast assumes the FontMaterial resource is a string; any other type throws
             // InvalidCastException.
-            button.IconFontFamily = (string)FindResource("FontMaterial");
+            button.IconFontFamily = (OnPlatform<string>)FindResource("FontMaterial");
             button.SetValue(FooterButton.IconFontImageProperty, glyph);
             button.SetBinding(FooterButton.IconLabelProperty, Localize(labelKey));
             return button;

@@ -152,7 +152,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         {
             var label = new Label
             {
-                FontFamily = (string)GetStaticResource("FontMaterial"),
+                FontFamily = (OnPlatform<string>)GetStaticResource("FontMaterial"),
                 FontSize = (double)GetStaticResource("FooterButtonIconFontSize"),
                 HorizontalOptions = horizontalOptions,
                 HorizontalTextAlignment = textAlignment,
@@ -376,7 +376,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
             var placeholderLabel = new Label
             {
-                FontFamily = (string)GetStaticResource("FontAwesome"),
+                FontFamily = (OnPlatform<string>)GetStaticResource("FontAwesome"),
                 FontSize = 250,
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center

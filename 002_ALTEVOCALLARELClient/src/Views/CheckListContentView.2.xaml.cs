@@ -83,7 +83,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             var confirmButton = new FooterButton
             {
                 AutomationId = "Auto_Btn_CheckListConfirmAll",
-                IconFontFamily = (string)GetResource("FontMaterial")
+                IconFontFamily = (OnPlatform<string>)GetResource("FontMaterial")
             };
             confirmButton.SetBinding(SfButton.CommandProperty, "ConfirmCommand");
             confirmButton.SetValue(FooterButton.IconFontImageProperty, "\uE877");

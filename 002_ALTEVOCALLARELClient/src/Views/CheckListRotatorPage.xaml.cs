@@ -80,8 +80,8 @@ namespace ALTEVO.CALLAREL.Client.Views
                     {
                         switch (_context.Item.InputType)
                         {
-                            case WELDAVIK.DataModel.Enums.Confirmation.IndmChecklistItemType.YesNo:
-                            case WELDAVIK.DataModel.Enums.Confirmation.IndmChecklistItemType.YesNoWithAlert:
+                            case WELDAVIK.DataModel.Enums.Confirmation.IndmChecklistItemType.Boolean:
+                            case WELDAVIK.DataModel.Enums.Confirmation.IndmChecklistItemType.Text:
                                 {
                                     // Unfocusing the other field first keeps only one of the two
                                     // inputs focused. Item types not listed leave focus as it is.
@@ -89,7 +89,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                                     NoteEditor.Focus();
                                     break;
                                 }
-                            case WELDAVIK.DataModel.Enums.Confirmation.IndmChecklistItemType.QuantitativeLabel:
+                            case WELDAVIK.DataModel.Enums.Confirmation.IndmChecklistItemType.Numeric:
                                 {
                                     NoteEditor.Unfocus();
                                     CustomNumericEntry.Focus();

@@ -169,7 +169,7 @@ namespace ALTEVO.CALLAREL.Client.Views {
 
       // Footer
       var syncTemplatesButton = new FooterButton {
-        IconFontFamily = GetResource<string> ("FontMaterial")
+        IconFontFamily = GetResource<OnPlatform<string>>("FontMaterial")
       };
       syncTemplatesButton.SetBinding (SfButton.CommandProperty, new Binding ("SyncTemplatesCommand"));
       // This is a glyph code in the FontMaterial icon font. It only shows correctly with that font
@@ -178,7 +178,7 @@ namespace ALTEVO.CALLAREL.Client.Views {
       syncTemplatesButton.SetBinding (FooterButton.IconLabelProperty, Localize ("Btn_SynchronizeTemplates"));
 
       var createEmailButton = new FooterButton {
-        IconFontFamily = GetResource<string> ("FontMaterial")
+        IconFontFamily = GetResource<OnPlatform<string>>("FontMaterial")
       };
       createEmailButton.SetBinding (SfButton.CommandProperty, new Binding ("GenerateEmailCommand"));
       createEmailButton.SetValue (FooterButton.IconFontImageProperty, "\uE0BE");

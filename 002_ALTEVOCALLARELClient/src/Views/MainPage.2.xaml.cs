@@ -179,7 +179,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
             var logoutIcon = new Label
             {
-                FontFamily = (string)GetStaticResource(masterResources, "FontMaterial"),
+                FontFamily = (OnPlatform<string>)GetStaticResource(masterResources, "FontMaterial"),
                 FontSize = 18d,
                 HorizontalOptions = LayoutOptions.Start,
                 Text = "\uE8AC",
@@ -227,7 +227,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
             var syncIcon = new Label
             {
-                FontFamily = (string)GetStaticResource(masterResources, "FontMaterial"),
+                FontFamily = (OnPlatform<string>)GetStaticResource(masterResources, "FontMaterial"),
                 FontSize = 18d,
                 HorizontalOptions = LayoutOptions.Start
             };
@@ -256,7 +256,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
             var syncFailedIcon = new Label
             {
-                FontFamily = (string)GetStaticResource(masterResources, "FontMaterial"),
+                FontFamily = (OnPlatform<string>)GetStaticResource(masterResources, "FontMaterial"),
                 FontSize = 18d,
                 HorizontalOptions = LayoutOptions.Start
             };
@@ -283,7 +283,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
             var versionWarningIcon = new Label
             {
-                FontFamily = (string)GetStaticResource(masterResources, "FontMaterial"),
+                FontFamily = (OnPlatform<string>)GetStaticResource(masterResources, "FontMaterial"),
                 FontSize = 18d,
                 HorizontalOptions = LayoutOptions.Start
             };

@@ -135,7 +135,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
             var addButton = new FooterButton();
             addButton.SetBinding(SfButton.CommandProperty, "AddMaterialCommand");
-            addButton.IconFontFamily = (string)resources["FontMaterial"];
+            addButton.IconFontFamily = (OnPlatform<string>)resources["FontMaterial"];
             addButton.SetValue(FooterButton.IconFontImageProperty, "\uE145");
             addButton.SetBinding(FooterButton.IconLabelProperty,
                 ((IMarkupExtension<BindingBase>)new LocalizeExtension { Key = "Btn_Add" }).ProvideValue(null));
@@ -143,7 +143,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
             var scanButton = new FooterButton();
             scanButton.SetBinding(SfButton.CommandProperty, "ScanCodeCommand");
-            scanButton.IconFontFamily = (string)resources["FontMaterial"];
+            scanButton.IconFontFamily = (OnPlatform<string>)resources["FontMaterial"];
             scanButton.SetValue(FooterButton.IconFontImageProperty, "\uF206");
             scanButton.SetBinding(FooterButton.IconLabelProperty,
                 ((IMarkupExtension<BindingBase>)new LocalizeExtension { Key = "Btn_ScanQr" }).ProvideValue(null));
@@ -151,7 +151,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
             var confirmAllButton = new FooterButton();
             confirmAllButton.SetBinding(SfButton.CommandProperty, "ConfirmAllCommand");
-            confirmAllButton.IconFontFamily = (string)resources["FontMaterial"];
+            confirmAllButton.IconFontFamily = (OnPlatform<string>)resources["FontMaterial"];
             confirmAllButton.SetValue(FooterButton.IconFontImageProperty, "\uE877");
             confirmAllButton.SetBinding(FooterButton.IconLabelProperty,
                 ((IMarkupExtension<BindingBase>)new LocalizeExtension { Key = "Btn_ConfirmAllMaterial" }).ProvideValue(null));
@@ -165,7 +165,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
             var deleteButton = new FooterButton();
             deleteButton.SetBinding(SfButton.CommandProperty, "DeleteMaterialCommand");
-            deleteButton.IconFontFamily = (string)resources["FontMaterial"];
+            deleteButton.IconFontFamily = (OnPlatform<string>)resources["FontMaterial"];
             deleteButton.SetValue(FooterButton.IconFontImageProperty, "\uE872");
             deleteButton.SetBinding(FooterButton.IconLabelProperty,
                 ((IMarkupExtension<BindingBase>)new LocalizeExtension { Key = "Btn_Delete" }).ProvideValue(null));

@@ -57,7 +57,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 // surrounding layout, so the whole padded block responds to a tap.
                 Label confirmImg = new Label { FontSize = 30, Padding = new Thickness(16, 16, 0, 16) };
                 confirmImg.SetBinding(Xamarin.Forms.Label.AutomationIdProperty, new Binding("Id", stringFormat: "Auto_Itm_MaterialConfirmImg_{0}"));
-                confirmImg.FontFamily = (string)Application.Current.Resources["FontMaterial"];
+                confirmImg.FontFamily = (OnPlatform<string>)Application.Current.Resources["FontMaterial"];
                 confirmImg.SetBinding(Label.TextColorProperty, new Binding("Status", converter: Application.Current.Resources["MaterialStatusToColorConverter"] as IValueConverter));
                 // The glyph comes from the FontMaterial icon font set above. Its colour comes from
                 // the material's Status through the converter, so it can show the confirm state.

@@ -157,7 +157,7 @@ namespace ALTEVO.CALLAREL.Client.Views {
             };
             button.SetBinding(SfButton.CommandProperty, new Binding(commandPath));
             // Read once at creation; later resource changes don't update the icon font.
-            button.IconFontFamily = FindAppResource<string>(fontKey);
+            button.IconFontFamily = FindAppResource<OnPlatform<string>>(fontKey);
             button.SetValue(FooterButton.IconFontImageProperty, icon);
             button.SetBinding(FooterButton.IconLabelProperty, Localize(labelKey));
             return button;

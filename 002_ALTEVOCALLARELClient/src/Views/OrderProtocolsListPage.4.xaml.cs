@@ -74,7 +74,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             Grid.SetRowSpan(mediaTypeLabel, 3);
             mediaTypeLabel.SetBinding(Label.TextProperty, new Binding("MediaType",
                 converter: FindResourceValue<IValueConverter>("MediaTypeToIconFontConverter")));
-            mediaTypeLabel.FontFamily = FindResourceValue<string>("FontAwesome");
+            mediaTypeLabel.FontFamily = FindResourceValue<OnPlatform<string>>("FontAwesome");
             mediaTypeLabel.SetBinding(Label.TextColorProperty, new Binding("MediaType",
                 converter: FindResourceValue<IValueConverter>("MediaTypeToColorConverter")));
             mediaTypeLabel.FontSize = 24;

@@ -21,7 +21,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
             var signerIconLabel = new Label
             {
-                FontFamily = (string)FindStaticResource("FontAwesome"),
+                FontFamily = (OnPlatform<string>)FindStaticResource("FontAwesome"),
                 HorizontalOptions = LayoutOptions.Start,
                 Text = "\uF5B7"
             };

@@ -79,7 +79,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 Grid.SetRowSpan(mediaTypeLabel, 3);
                 mediaTypeLabel.SetBinding(Label.TextProperty, new Binding("MediaType",
                     converter: (IValueConverter)FindResource("MediaTypeToIconFontConverter")));
-                mediaTypeLabel.FontFamily = (string)FindResource("FontAwesome");
+                mediaTypeLabel.FontFamily = (OnPlatform<string>)FindResource("FontAwesome");
                 mediaTypeLabel.SetBinding(Label.TextColorProperty, new Binding("MediaType",
                     converter: (IValueConverter)FindResource("MediaTypeToColorConverter")));
                 mediaTypeLabel.FontSize = 24;

@@ -28,7 +28,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
                 var iconLabel = new Label
                 {
-                    FontFamily = (string)FindStaticResource("FontAwesome"),
+                    FontFamily = (OnPlatform<string>)FindStaticResource("FontAwesome"),
                     HorizontalOptions = LayoutOptions.Start,
                     Text = "\uF5B7",
                     VerticalOptions = LayoutOptions.Center

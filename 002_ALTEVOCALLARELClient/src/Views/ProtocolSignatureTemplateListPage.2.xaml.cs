@@ -189,7 +189,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 			var button = new FooterButton();
 			button.AutomationId = automationId;
 			button.SetBinding(SfButton.CommandProperty, new Binding(commandPath));
-			button.IconFontFamily = (string)StaticResource("FontMaterial");
+			button.IconFontFamily = (OnPlatform<string>)StaticResource("FontMaterial");
 			button.SetValue(FooterButton.IconFontImageProperty, icon);
 			button.SetBinding(FooterButton.IconLabelProperty, Localize(labelKey));
 			return button;

@@ -77,6 +77,9 @@ namespace ALTEVO.CALLAREL.Client.Views {
             mainGrid.Children.Add(listActionBar);
 
             ProtocolTemplateListView = new SfListView();
+            var nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            ((Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("ProtocolTemplateListView", ProtocolTemplateListView);
             Grid.SetRow(ProtocolTemplateListView, 4);
             ProtocolTemplateListView.SetValue(Element.AutomationIdProperty, "Auto_Viw_ProtocolTemplateList");
             ProtocolTemplateListView.SetValue(SfListView.ItemSizeProperty, 55d);
@@ -168,7 +171,7 @@ namespace ALTEVO.CALLAREL.Client.Views {
             var button = new FooterButton();
             button.SetBinding(SfButton.CommandProperty, new Binding(commandPath));
             button.SetValue(FooterButton.IconFontImageProperty, glyph);
-            button.IconFontFamily = GetResource<string>("FontMaterial");
+            button.IconFontFamily = GetResource<OnPlatform<string>>("FontMaterial");
             button.SetBinding(FooterButton.IconLabelProperty, Localize(labelKey));
             button.SetValue(Element.AutomationIdProperty, automationId);
             return button;

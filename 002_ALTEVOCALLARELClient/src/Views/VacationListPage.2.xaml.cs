@@ -164,7 +164,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 AutomationId = "Auto_Btn_VacationAdd"
             };
             addButton.SetBinding(SfButton.CommandProperty, "AddVacationCommamd");
-            addButton.IconFontFamily = GetResource<string>("FontMaterial");
+            addButton.IconFontFamily = GetResource<OnPlatform<string>>("FontMaterial");
             addButton.SetValue(FooterButton.IconFontImageProperty, "\uE145");
             addButton.SetBinding(FooterButton.IconLabelProperty, Localize("Btn_Add"));
             addPanel.Children.Add(addButton);
@@ -181,7 +181,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 AutomationId = "Auto_Btn_VacationDelete"
             };
             deleteButton.SetBinding(SfButton.CommandProperty, "DeleteVacationCommamd");
-            deleteButton.IconFontFamily = GetResource<string>("FontMaterial");
+            deleteButton.IconFontFamily = GetResource<OnPlatform<string>>("FontMaterial");
             deleteButton.SetValue(FooterButton.IconFontImageProperty, "\uE872");
             deleteButton.SetBinding(FooterButton.IconLabelProperty, Localize("Btn_Delete"));
             deletePanel.Children.Add(deleteButton);

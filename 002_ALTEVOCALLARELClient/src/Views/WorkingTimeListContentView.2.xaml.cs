@@ -160,7 +160,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             FooterButton addButton = new FooterButton()
             {
                 AutomationId = "Auto_Btn_WorkingTimeAdd",
-                IconFontFamily = Application.Current.Resources["FontMaterial"] as string,
+                IconFontFamily = (OnPlatform<string>)Application.Current.Resources["FontMaterial"],
                 IconFontImage = "\uE145",
             };
             addButton.SetBinding(SfButton.CommandProperty, "AddWorkingTimeCommand");
@@ -179,7 +179,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             FooterButton copyButton = new FooterButton()
             {
                 AutomationId = "Auto_Btn_WorkingTimeCopy",
-                IconFontFamily = Application.Current.Resources["FontMaterial"] as string,
+                IconFontFamily = (OnPlatform<string>)Application.Current.Resources["FontMaterial"],
                 IconFontImage = "\uE14D",
             };
             copyButton.SetBinding(SfButton.CommandProperty, "CopyWorkingTimeCommand");
@@ -190,7 +190,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             FooterButton transferButton = new FooterButton()
             {
                 AutomationId = "Auto_Btn_TransferWorkTime",
-                IconFontFamily = Application.Current.Resources["FontMaterial"] as string,
+                IconFontFamily = (OnPlatform<string>)Application.Current.Resources["FontMaterial"],
                 IconFontImage = "\uE14D",
             };
             transferButton.SetBinding(SfButton.CommandProperty, "TransferWorkingTimeCommand");
@@ -202,7 +202,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             FooterButton deleteButton = new FooterButton()
             {
                 AutomationId = "Auto_Btn_ServiceCodeDelete",
-                IconFontFamily = Application.Current.Resources["FontMaterial"] as string,
+                IconFontFamily = (OnPlatform<string>)Application.Current.Resources["FontMaterial"],
                 IconFontImage = "\uE872",
             };
             deleteButton.SetBinding(SfButton.CommandProperty, "DeleteWorkingTimeCommand");

@@ -76,6 +76,8 @@ namespace Syncfusion.XForms.Buttons
 
         protected virtual string DisplayText => Text;
 
+        protected virtual ImageSource DisplayImage => null;
+
         protected virtual void OnClicked()
         {
         }
@@ -83,6 +85,7 @@ namespace Syncfusion.XForms.Buttons
         protected void UpdateButton()
         {
             _button.Text = DisplayText;
+            _button.ImageSource = DisplayImage;
             _button.TextColor = TextColor;
             _button.FontSize = FontSize;
             _button.FontFamily = FontFamily;

@@ -13,7 +13,21 @@ namespace Syncfusion.XForms.Buttons
         public static readonly BindableProperty PressedBackgroundColorProperty =
             BindableProperty.Create(nameof(PressedBackgroundColor), typeof(Color), typeof(SfButton), Color.Default);
 
+        private ImageSource _imageSource;
+
         public bool IsCheckable { get; set; }
+
+        public bool ShowIcon { get; set; }
+
+        public ImageSource ImageSource
+        {
+            get => _imageSource;
+            set
+            {
+                _imageSource = value;
+                UpdateButton();
+            }
+        }
 
         public bool IsChecked
         {
@@ -28,6 +42,8 @@ namespace Syncfusion.XForms.Buttons
         }
 
         public TextAlignment VerticalTextAlignment { get; set; }
+
+        protected override ImageSource DisplayImage => ShowIcon ? ImageSource : null;
 
         protected override void OnClicked()
         {

@@ -125,6 +125,12 @@ namespace Syncfusion.XForms.ComboBox
 
         public double TextSize { get; set; }
 
+        public void Clear()
+        {
+            SelectedItem = null;
+            Text = string.Empty;
+        }
+
         private string GetDisplayText(object item)
         {
             object value = string.IsNullOrEmpty(DisplayMemberPath)

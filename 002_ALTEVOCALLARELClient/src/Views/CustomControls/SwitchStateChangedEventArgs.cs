@@ -9,5 +9,6 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls
     {
         public bool? NewValue { get; internal set; }
         public bool? OldValue { get; internal set; }
+        public bool IsAnimating { get; internal set; }
     }
 }

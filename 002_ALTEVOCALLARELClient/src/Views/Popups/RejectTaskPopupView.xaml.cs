@@ -325,7 +325,7 @@ namespace ALTEVO.CALLAREL.Client.Views.Popups
         {
             var icon = new FontImageSource
             {
-                FontFamily = GetStaticResource<string>("FontMaterial"),
+                FontFamily = GetStaticResource<OnPlatform<string>>("FontMaterial"),
                 Glyph = glyph
             };
             icon.SetBinding(FontImageSource.ColorProperty, new Binding("TextColor", source: button));
