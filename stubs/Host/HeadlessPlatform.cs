@@ -81,7 +81,7 @@ namespace CALLAREL.Host
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine($"[Unhandled] {e.GetType().Name}: {e.Message}");
+                    Console.Error.WriteLine($"[Unhandled] {e}");
                 }
             }
         }

@@ -1,6 +1,7 @@
 // Stands in for the platform's entry point (MainActivity / AppDelegate): sets up the headless Xamarin.Forms platform,
 // loads the app with the platform's initializer, starts it and runs the text screen on the UI thread.
 using System;
+using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
 using ALTEVO.CALLAREL.Client;
@@ -13,7 +14,9 @@ namespace CALLAREL.Host
         {
             var loop = new MainLoop();
             HeadlessForms.Init(loop);
-            TaskScheduler.UnobservedTaskException += (sender, e) => Console.WriteLine($"[Unobserved] {e.Exception.GetBaseException().Message}");
+            Trace.Listeners.Add(new ConsoleTraceListener(true));
+            AppDomain.CurrentDomain.UnhandledException += (sender, e) => Console.Error.WriteLine($"[Unhandled] {e.ExceptionObject}");
+            TaskScheduler.UnobservedTaskException += (sender, e) => Console.Error.WriteLine($"[Unobserved] {e.Exception}");
             var screen = new TextScreen(loop);
             loop.Post(() =>
             {

@@ -3,6 +3,7 @@
 // ("../" removes pages), FlyoutPage and NavigationPage are filled from the following segments, popup pages go on the popup stack.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
@@ -51,7 +52,7 @@ namespace Prism.Navigation
                 parameters = parameters ?? new NavigationParameters();
                 var fromPage = UriParsingHelper.IsAbsolute(name) ? GetCurrentPage() : BoundPage ?? GetCurrentPage();
                 if (fromPage != null && !await PageUtilities.CanNavigateAsync(fromPage, parameters))
-                    return new NavigationResult { Exception = new InvalidOperationException("The navigation was refused by IConfirmNavigation.") };
+                    return Failed(new InvalidOperationException("The navigation was refused by IConfirmNavigation."));
 
                 var segments = UriParsingHelper.GetUriSegments(name);
                 if (UriParsingHelper.IsAbsolute(name))
@@ -62,7 +63,7 @@ namespace Prism.Navigation
             }
             catch (Exception ex)
             {
-                return new NavigationResult { Exception = ex };
+                return Failed(ex);
             }
         }
 
@@ -73,11 +74,11 @@ namespace Prism.Navigation
                 parameters = parameters ?? new NavigationParameters();
                 var page = BoundPage ?? GetCurrentPage();
                 if (!await PageUtilities.CanNavigateAsync(page, parameters))
-                    return new NavigationResult { Exception = new InvalidOperationException("The navigation was refused by IConfirmNavigation.") };
+                    return Failed(new InvalidOperationException("The navigation was refused by IConfirmNavigation."));
 
                 var popped = await PopAsync(page, useModalNavigation, animated);
                 if (popped == null)
-                    return new NavigationResult { Exception = new InvalidOperationException("There is no page to go back to.") };
+                    return Failed(new InvalidOperationException("There is no page to go back to."));
 
                 PageUtilities.OnNavigatedFrom(page, parameters);
                 PageUtilities.OnNavigatedTo(GetCurrentPage(), parameters);
@@ -86,7 +87,7 @@ namespace Prism.Navigation
             }
             catch (Exception ex)
             {
-                return new NavigationResult { Exception = ex };
+                return Failed(ex);
             }
         }
 
@@ -97,9 +98,9 @@ namespace Prism.Navigation
                 parameters = parameters ?? new NavigationParameters();
                 var page = BoundPage ?? GetCurrentPage();
                 if (!(StackPage(page)?.Parent is NavigationPage navigationPage))
-                    return new NavigationResult { Exception = new InvalidOperationException("The page is not in a NavigationPage.") };
+                    return Failed(new InvalidOperationException("The page is not in a NavigationPage."));
                 if (!await PageUtilities.CanNavigateAsync(page, parameters))
-                    return new NavigationResult { Exception = new InvalidOperationException("The navigation was refused by IConfirmNavigation.") };
+                    return Failed(new InvalidOperationException("The navigation was refused by IConfirmNavigation."));
 
                 var removed = navigationPage.Navigation.NavigationStack.Skip(1).ToList();
                 PageUtilities.SendDisappearing(navigationPage.CurrentPage);
@@ -114,7 +115,7 @@ namespace Prism.Navigation
             }
             catch (Exception ex)
             {
-                return new NavigationResult { Exception = ex };
+                return Failed(ex);
             }
         }
 
@@ -384,6 +385,13 @@ namespace Prism.Navigation
                 return modal;
             }
             return null;
+        }
+
+        /// <summary>A failed navigation is also traced, as the platform's log would show it.</summary>
+        private static INavigationResult Failed(Exception exception)
+        {
+            Trace.TraceError($"Navigation failed: {exception}");
+            return new NavigationResult { Exception = exception };
         }
 
         private static void NavigatedTo(List<(Page Page, INavigationParameters Parameters)> created)
