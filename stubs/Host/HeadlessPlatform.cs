@@ -142,7 +142,7 @@ namespace CALLAREL.Host
             }
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("There is no isolated storage on the headless platform.");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStorage(Xamarin.Essentials.DataFolder.Get("isolated"));
 
         public void OpenUriAction(Uri uri) => Console.WriteLine($"[Open] {uri}");
 
@@ -159,6 +159,33 @@ namespace CALLAREL.Host
         public void QuitApplication() => _loop.Quit();
 
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(0, 0));
+    }
+
+    /// <summary>
+    /// The application's isolated storage (Forms caches downloaded images in it): a folder in the data folder.
+    /// </summary>
+    public sealed class FolderStorage : IIsolatedStorageFile
+    {
+        private readonly string _root;
+
+        public FolderStorage(string root)
+        {
+            _root = root;
+        }
+
+        private string Full(string path) => Path.Combine(_root, path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
     }
 
     public sealed class LoopTicker : Ticker

@@ -11,6 +11,6 @@ namespace ALTEVO.CALLAREL.Client.DataModelLocal
         public string IconFont { get; set; }
         public Styles.FontFamily IconFontFamily { get; set; }
         public int Order { get; set; }
-        public bool IsVisible { get; set; }
+        public bool IsVisible { get; set; } = true;
     }
 }

@@ -373,9 +373,11 @@ namespace Syncfusion.ListView.XForms
             {
                 oldSource.PropertyChanged -= listView.OnDataSourcePropertyChanged;
             }
-            var newSource = (DataSource.DataSource)newValue;
-            newSource.PropertyChanged += listView.OnDataSourcePropertyChanged;
-            newSource.Source = listView.ItemsSource as System.Collections.IEnumerable;
+            if (newValue is DataSource.DataSource newSource)
+            {
+                newSource.PropertyChanged += listView.OnDataSourcePropertyChanged;
+                newSource.Source = listView.ItemsSource as System.Collections.IEnumerable;
+            }
         }
 
         private static void OnTemplateChanged(BindableObject bindable, object oldValue, object newValue)
