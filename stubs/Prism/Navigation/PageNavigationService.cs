@@ -59,6 +59,7 @@ namespace Prism.Navigation
                     await NavigateFromRootAsync(segments, parameters, fromPage, animated);
                 else
                     await NavigateFromPageAsync(fromPage, segments, parameters, useModalNavigation, animated);
+                Trace.TraceInformation($"Navigated to {name}");
                 return new NavigationResult { Success = true };
             }
             catch (Exception ex)
