@@ -1,23 +1,10 @@
-using ALTEVO.CALLAREL.Client.Interfaces.Settings;
-using System;
-using System.Globalization;
-using Xamarin.Forms;
-
 namespace ALTEVO.CALLAREL.Client.Converters
 {
     /// <summary>
-    /// A tabbed page's setting, named by the parameter, can be changed unless the server forbids the user to edit it.
+    /// A tabbed page's setting, named by the parameter, can be changed unless the server forbids the user to edit it:
+    /// the same rule as for any setting.
     /// </summary>
-    public class SettingsTabbedPageNameToIsEnabledConverter : IValueConverter
+    public class SettingsTabbedPageNameToIsEnabledConverter : SettingsPropertyNameToIsEnabledConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return (value as IBaseSettings)?.AppSettingsProvider?.GetSetting(parameter as string)?.IsEditByUser ?? true;
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotImplementedException();
-        }
     }
 }
