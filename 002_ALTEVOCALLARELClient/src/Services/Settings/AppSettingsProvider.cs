@@ -175,12 +175,6 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
         }
 
         /// <summary>
-        /// Reads the server-side default. For select-value settings that is the choice marked
-        /// IsSelected, converted to T, and enums are parsed by name or number. For all other
-        /// settings it is the current Value. Any failure, including calling this before
-        /// initialization, is logged and the caller's default is returned.
-        /// </summary>
-        /// <summary>
         /// A value the user stored for this environment wins, unless the remote setting is not
         /// editable by the user; otherwise the remote (default) value is returned.
         /// </summary>
@@ -207,6 +201,12 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
             _preferences.Set($"{_sharedName}_{key}", Convert.ToString(value, CultureInfo.InvariantCulture));
         }
 
+        /// <summary>
+        /// Reads the server-side default. For select-value settings that is the choice marked
+        /// IsSelected, converted to T, and enums are parsed by name or number. For all other
+        /// settings it is the current Value. Any failure, including calling this before
+        /// initialization, is logged and the caller's default is returned.
+        /// </summary>
         public T? GetSettingDefaultValue<T>(string key, T? defaultValue)
         {
             T? res = defaultValue;
