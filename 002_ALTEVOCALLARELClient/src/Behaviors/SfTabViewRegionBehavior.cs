@@ -5,7 +5,7 @@ using Xamarin.Forms;
 namespace ALTEVO.CALLAREL.Client.Behaviors
 {
     /// <summary>
-    /// Makes the view of the selected tab the active view of the tab view's region.
+    /// Navigates the tab view's region to the view of the selected tab, so its view model gets the region's context.
     /// </summary>
     public class SfTabViewRegionBehavior : Behavior<CustomTabView>
     {
@@ -33,7 +33,7 @@ namespace ALTEVO.CALLAREL.Client.Behaviors
             var tabView = (CustomTabView)sender;
             if (e.PropertyName == nameof(CustomTabView.SelectedIndex) && tabView.SelectedIndex >= 0 && tabView.SelectedIndex < tabView.Items.Count)
             {
-                _region.Activate(tabView.Items[tabView.SelectedIndex].Content);
+                _region.NavigationService.RequestNavigate(new System.Uri(tabView.Items[tabView.SelectedIndex].Content.GetType().Name, System.UriKind.Relative), null);
             }
         }
     }
