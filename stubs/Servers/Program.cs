@@ -29,6 +29,8 @@ namespace CALLAREL.Servers
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             var app = builder.Build();
             var state = new ServerState(ServerState.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "servers-data.json"))), $"http://127.0.0.1:{port}");
+            // A host that runs the servers in its own process (a test) reads their state from here.
+            ((IApplicationBuilder)app).Properties[nameof(ServerState)] = state;
             app.MapGet("/", () => "ok");
             Discovery.Map(app, state);
             Licensing.Map(app, state);

@@ -1,0 +1,275 @@
+// The README try behind the licence check, typed as a user types it: fresh stand-in servers in this process, a data
+// folder with what a granted licence leaves (tests/setup-granted-licence.sh), and the app on the stand-in phone
+// (stubs/Host, a process of its own) started offline so that the stored licence is used; then the network comes back
+// and a full sync from the side menu fills the local DB.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using CALLAREL.Servers;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Data.Sqlite;
+using Newtonsoft.Json.Linq;
+using Xunit.Sdk;
+
+namespace Jobs.Tests
+{
+    public sealed class Phone : IDisposable
+    {
+        public const string ScopeId = "5c000000-0000-4000-8000-000000000001";
+        public const string ClientId = "c7000000-0000-4000-8000-000000000001";
+        public const string UserId = "max.muster@contoso.example";
+
+        private static readonly string Root = FindRoot();
+        private readonly WebApplication _servers;
+        private readonly Process _host;
+        private readonly StringBuilder _output = new StringBuilder();
+        private int _mark;
+
+        private Phone(string[] settings)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            _servers = Program.Build(Port);
+            _servers.StartAsync().GetAwaiter().GetResult();
+            Server = (ServerState)((IApplicationBuilder)_servers).Properties[nameof(ServerState)];
+
+            DataFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "callarel-jobs", Guid.NewGuid().ToString("N"))).FullName;
+            var setup = new ProcessStartInfo("bash", Path.Combine(Root, "tests", "setup-granted-licence.sh")) { RedirectStandardOutput = true };
+            setup.Environment["CALLAREL_DATA_DIR"] = DataFolder;
+            setup.Environment["CALLAREL_PORT"] = Port.ToString();
+            using (var script = Process.Start(setup))
+            {
+                script.StandardOutput.ReadToEnd();
+                script.WaitForExit();
+            }
+
+            var configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name;
+            var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(Root, "stubs", "Host", "bin", configuration, "net10.0", "CALLAREL.Host.dll")}\"")
+            {
+                WorkingDirectory = Root,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.Environment["CALLAREL_DATA_DIR"] = DataFolder;
+            start.Environment["CALLAREL_SERVER_URL"] = $"http://127.0.0.1:{Port}/";
+            start.Environment["CALLAREL_NETWORK"] = "off";
+            foreach (var setting in settings)
+            {
+                var parts = setting.Split('=', 2);
+                start.Environment[parts[0]] = parts[1];
+            }
+
+            _host = new Process { StartInfo = start };
+            _host.OutputDataReceived += (sender, e) => Append(e.Data);
+            _host.ErrorDataReceived += (sender, e) => Append(e.Data);
+            _host.Start();
+            _host.BeginOutputReadLine();
+            _host.BeginErrorReadLine();
+        }
+
+        public int Port { get; }
+
+        public string DataFolder { get; }
+
+        /// <summary>The state of the stand-in servers (their tables, blobs and snapshots).</summary>
+        public ServerState Server { get; }
+
+        /// <summary>All that the phone printed so far.</summary>
+        public string Output
+        {
+            get
+            {
+                lock (_output)
+                    return _output.ToString();
+            }
+        }
+
+        /// <summary>The screen printed last.</summary>
+        public string Screen
+        {
+            get
+            {
+                var output = Output;
+                var start = output.LastIndexOf("\n\n===", StringComparison.Ordinal);
+                return start < 0 ? output : output.Substring(start + 2);
+            }
+        }
+
+        /// <summary>
+        /// Starts the phone on its home page behind the licence check; with <paramref name="sync"/> the network comes
+        /// back and a full sync has filled the local DB. Settings are NAME=value for the phone's process.
+        /// </summary>
+        public static Phone Start(bool sync = true, params string[] settings)
+        {
+            var phone = new Phone(settings);
+            try
+            {
+                phone.Sees("(HomePage)", 180);
+                if (sync)
+                {
+                    phone.Type("network on");
+                    phone.Sync();
+                }
+            }
+            catch
+            {
+                phone.Dispose();
+                throw;
+            }
+
+            return phone;
+        }
+
+        /// <summary>A full sync from the side menu, waited for until it ends; then the side menu is closed.</summary>
+        public Phone Sync()
+        {
+            var before = Analytics("SyncAllAsync");
+            Type("menu");
+            Type("tap Btn_SynchronizeFull");
+            var until = DateTime.UtcNow.AddSeconds(180);
+            while (Analytics("SyncAllAsync") == before)
+            {
+                if (DateTime.UtcNow > until)
+                    throw new XunitException($"the full sync did not end\n{Screen}");
+                Thread.Sleep(200);
+            }
+
+            if (Screen.Contains("(side menu; 'menu' closes it)"))
+                Type("menu");
+            return this;
+        }
+
+        /// <summary>Types a line on the text screen (tap, type, back, menu, network, ...).</summary>
+        public Phone Type(string line)
+        {
+            lock (_output)
+                _mark = _output.Length;
+            _host.StandardInput.WriteLine(line);
+            _host.StandardInput.Flush();
+            return this;
+        }
+
+        /// <summary>
+        /// Waits until what the phone printed since the last typed line shows <paramref name="text"/>; returns the
+        /// screen printed last. The test fails with that screen when the text does not come.
+        /// </summary>
+        public string Sees(string text, int seconds = 60)
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (true)
+            {
+                lock (_output)
+                {
+                    if (_output.ToString(_mark, _output.Length - _mark).Contains(text, StringComparison.Ordinal))
+                        return Screen;
+                }
+
+                if (DateTime.UtcNow > until || _host.HasExited)
+                    throw new XunitException($"the phone does not show '{text}' within {seconds} s; last screen:\n{Screen}\n--- since the last typed line:\n{Since()}");
+                Thread.Sleep(100);
+            }
+        }
+
+        /// <summary>What the phone printed since the last typed line.</summary>
+        public string Since()
+        {
+            lock (_output)
+                return _output.ToString(_mark, _output.Length - _mark);
+        }
+
+        /// <summary>Rows of the app's local database; values are bound as $p0, $p1, ...</summary>
+        public List<object[]> Db(string sql, params object[] values)
+        {
+            var path = Path.Combine(DataFolder, "local", ScopeId, ClientId, UserId + ".db");
+            using var connection = new SqliteConnection($"Data Source={path};Mode=ReadOnly;Pooling=False");
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = sql;
+            for (var i = 0; i < values.Length; i++)
+                command.Parameters.AddWithValue("$p" + i, values[i] ?? DBNull.Value);
+            var rows = new List<object[]>();
+            using var reader = command.ExecuteReader();
+            while (reader.Read())
+            {
+                var row = new object[reader.FieldCount];
+                reader.GetValues(row);
+                rows.Add(row);
+            }
+
+            return rows;
+        }
+
+        /// <summary>Copies of the rows of a table of the mobile backend (the seed's scope and client), deleted ones included.</summary>
+        public List<JObject> ServerRows(string table)
+        {
+            lock (Server.Sync)
+            {
+                var tables = Server.Partitions[ServerState.PartitionKey(ScopeId, ClientId)];
+                return tables.TryGetValue(table, out var rows) ? rows.Values.Select(r => (JObject)r.DeepClone()).ToList() : new List<JObject>();
+            }
+        }
+
+        /// <summary>How many times the app's analytics log has an entry of that name.</summary>
+        public int Analytics(string name)
+        {
+            var path = Path.Combine(DataFolder, "appcenter", "analytics.log");
+            if (!File.Exists(path))
+                return 0;
+            using var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete);
+            using var reader = new StreamReader(stream);
+            return reader.ReadToEnd().Split('\n').Count(l => l.Split(' ').ElementAtOrDefault(1) == name);
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                if (!_host.HasExited)
+                {
+                    Type("quit");
+                    if (!_host.WaitForExit(10000))
+                        _host.Kill(true);
+                }
+            }
+            catch (InvalidOperationException)
+            {
+            }
+
+            _host.Dispose();
+            _servers.StopAsync().GetAwaiter().GetResult();
+            ((IDisposable)_servers).Dispose();
+            try
+            {
+                Directory.Delete(DataFolder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        private void Append(string line)
+        {
+            if (line == null)
+                return;
+            lock (_output)
+                _output.Append(line).Append('\n');
+        }
+
+        private static string FindRoot()
+        {
+            var folder = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(folder.FullName, "CALLAREL.sln")))
+                folder = folder.Parent;
+            return folder.FullName;
+        }
+    }
+}
