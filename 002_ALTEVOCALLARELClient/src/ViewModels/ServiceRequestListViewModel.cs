@@ -376,6 +376,12 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // changes to refresh the bulk command states.
             RaisePropertyChanged(nameof(CanProcessSelected));
         }
+
+        protected override void OnItemSelectionChanged()
+        {
+            base.OnItemSelectionChanged();
+            RaisePropertyChanged(nameof(CanProcessSelected));
+        }
             #endregion
 
             #endregion
