@@ -663,9 +663,10 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             await UpdateItemFromPropertiesAsync();
 
             bool isAutoSendSetting = _serviceRequestSettings.CanSendServiceRequestAfterTaskCompletion;
-            // An unchanged item skips the upsert and returns true, so the sub-page commands can
-            // still navigate.
-            if (IsItemChanged)
+            // An unchanged stored item skips the upsert and returns true, so the sub-page commands can
+            // still navigate. A request never stored is upserted even when unchanged (a failed Send
+            // takes a backup).
+            if (IsItemChanged || Item.Id.IsNullOrEmpty())
             {
                 var saveResult = await _serviceRequestService.UpsertServiceRequestAsync(Item);
 
