@@ -275,7 +275,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                         // request's Id is set before opening. This relies on ServiceRequest
                         // already being set by a navigation parameter.
                         article.ServiceRequestId = ServiceRequest.Id;
-                        await _Open(article);
+                        await NavigationService.NavigateToAsync<IServiceRequestItem>("ArticleEditPage", article);
                     }
                     else
                     {
