@@ -91,6 +91,11 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
 		private async Task _DeleteVacationCommamdExecute(IVacation vacation)
 		{
+			// The footer buttons pass no parameter: they act on the selected vacation.
+			vacation ??= Items.FirstOrDefault(t => t.IsSelected);
+			if (vacation == null)
+				return;
+
 			if (!await ShowDialogAsync(Localizer.GetText("Dlg_Warning"), Localizer.GetText("Dlg_VacationDeleteQuestion"), Localizer.GetText("Dlg_Delete"), Localizer.GetText("Dlg_No")))
 				return;
 
@@ -119,6 +124,10 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
 		private async Task _SendToApproveCommandExecute(IVacation vacation)
 		{
+			vacation ??= Items.FirstOrDefault(t => t.IsSelected);
+			if (vacation == null)
+				return;
+
 			Logger.LogActivity(AnalyticsName.Command, "VacationListViewModel - Send");
 			SetIsBusy(Localizer.GetText("Bsy_Sending"));
 			Result result = await VacationService.SendVacationRequestAsync(vacation);
@@ -140,7 +149,9 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 		private async Task _CancelVacationCommandExecute(IVacation vacation)
 		{
 			//set current vacation
-			_vacationToCancel = vacation;
+			_vacationToCancel = vacation ?? Items.FirstOrDefault(t => t.IsSelected);
+			if (_vacationToCancel == null)
+				return;
 
 			//popup params
 			EditorPopupParams p = new EditorPopupParams()

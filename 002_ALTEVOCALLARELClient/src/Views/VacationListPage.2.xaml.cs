@@ -12,6 +12,7 @@ using Syncfusion.ListView.XForms;
 using Syncfusion.SfBusyIndicator.XForms;
 using Syncfusion.XForms.Buttons;
 using ALTEVO.CALLAREL.Client.Services;
+using Prism.Behaviors;
 using Prism.Navigation;
 using System.Security;
 using ALTEVO.CALLAREL.Client.Views.CustomControls;
@@ -127,7 +128,11 @@ namespace ALTEVO.CALLAREL.Client.Views
             actionBar.SetBinding(ListActionBar.SearchCommandProperty, "SearchCommand");
             actionBar.SetBinding(ListActionBar.SearchPlaceholderProperty, Localize("Lbl_EnterSearchText"));
             actionBar.SetBinding(ListActionBar.SearchTextProperty, "SearchText", BindingMode.TwoWay);
-            actionBar.SetValue(ListActionBar.SelectionModeProperty, ListSelectionMode.Multiple);
+            actionBar.SetBinding(ListActionBar.SelectAllCommandProperty, "SelectAllItemsCommand");
+            actionBar.SelectAllTapped += ListActionBar_SelectAllTapped;
+            actionBar.SetBinding(ListActionBar.SelectionModeProperty, "SelectMode");
+            actionBar.SetBinding(ListActionBar.UnselectAllCommandProperty, "UnselectAllItemsCommand");
+            actionBar.UnselectAllTapped += ListActionBar_UnselectAllTapped;
             actionBar.SetBinding(ListActionBar.SortCommandProperty, "SortCommand");
             actionBar.SetBinding(ListActionBar.IsSortActiveProperty, "IsListSorted");
             mainGrid.Children.Add(actionBar);
@@ -140,7 +145,15 @@ namespace ALTEVO.CALLAREL.Client.Views
             Grid.SetRow(VacationListView, 1);
             VacationListView.SetBinding(SfListView.DataSourceProperty, "ItemsDs");
             VacationListView.SetBinding(SfListView.ItemsSourceProperty, "Items");
-            VacationListView.SetValue(SfListView.SelectionModeProperty, ListSelectionMode.Multiple);
+            VacationListView.SetBinding(SfListView.SelectionChangedCommandProperty, "OnSelectionChangedCommand");
+            VacationListView.SetBinding(SfListView.SelectionModeProperty, "SelectMode");
+            var itemTappedBehavior = new EventToCommandBehavior
+            {
+                EventArgsConverter = GetResource<IValueConverter>("SfItemTappedEventArgsConverter"),
+                EventName = "ItemTapped"
+            };
+            itemTappedBehavior.SetBinding(EventToCommandBehavior.CommandProperty, "EditVacationCommamd");
+            VacationListView.Behaviors.Add(itemTappedBehavior);
             VacationListView.Style = GetResource<Style>("CardLayoutListViewStyle");
             VacationListView.SetValue(SfListView.ItemTemplateProperty, new DataTemplate(LoadVacationItemTemplate));
             mainGrid.Children.Add(VacationListView);
@@ -185,6 +198,26 @@ namespace ALTEVO.CALLAREL.Client.Views
             deleteButton.SetValue(FooterButton.IconFontImageProperty, "\uE872");
             deleteButton.SetBinding(FooterButton.IconLabelProperty, Localize("Btn_Delete"));
             deletePanel.Children.Add(deleteButton);
+
+            var sendButton = new FooterButton
+            {
+                AutomationId = "Auto_Btn_VacationSend"
+            };
+            sendButton.SetBinding(SfButton.CommandProperty, "SendToApproveCommand");
+            sendButton.IconFontFamily = GetResource<OnPlatform<string>>("FontMaterial");
+            sendButton.SetValue(FooterButton.IconFontImageProperty, "\uE163");
+            sendButton.SetBinding(FooterButton.IconLabelProperty, Localize("Btn_Send"));
+            deletePanel.Children.Add(sendButton);
+
+            var cancelButton = new FooterButton
+            {
+                AutomationId = "Auto_Btn_VacationCancel"
+            };
+            cancelButton.SetBinding(SfButton.CommandProperty, "CancelVacationCommand");
+            cancelButton.IconFontFamily = GetResource<OnPlatform<string>>("FontMaterial");
+            cancelButton.SetValue(FooterButton.IconFontImageProperty, "\uE5C9");
+            cancelButton.SetBinding(FooterButton.IconLabelProperty, Localize("Btn_Cancel"));
+            deletePanel.Children.Add(cancelButton);
             footerGrid.Children.Add(deletePanel);
 
             mainGrid.Children.Add(footerGrid);

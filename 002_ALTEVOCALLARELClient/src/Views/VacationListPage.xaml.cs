@@ -15,6 +15,20 @@ namespace ALTEVO.CALLAREL.Client.Views
             InitializeComponent();
         }
 
+        private void ListActionBar_SelectAllTapped(object sender, EventArgs e)
+        {
+            // Select all applies only when multiple selection is enabled.
+            if (VacationListView.SelectionMode == Syncfusion.ListView.XForms.SelectionMode.Multiple)
+            { VacationListView.SelectAll(); }
+        }
+
+        private void ListActionBar_UnselectAllTapped(object sender, EventArgs e)
+        {
+            // Clearing is skipped only in SingleDeselect mode.
+            if (VacationListView.SelectionMode != Syncfusion.ListView.XForms.SelectionMode.SingleDeselect)
+            { VacationListView.SelectedItems.Clear(); }
+        }
+
         /// <summary>
         /// Prism calls this once the page leaves navigation, so the list's items, binding and view
         /// reference are released here rather than left for the page's finalizer.
