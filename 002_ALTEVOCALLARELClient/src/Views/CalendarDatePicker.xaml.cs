@@ -31,11 +31,11 @@ namespace ALTEVO.CALLAREL.Client.Views
         public static readonly BindableProperty FormatStringProperty = BindableProperty.Create("FormatString", typeof(string), typeof(CalendarDatePicker), null, BindingMode.TwoWay, propertyChanged: OnFormatStringChanged);
         public static readonly BindableProperty CultureProperty = BindableProperty.Create("Culture", typeof(CultureInfo), typeof(CalendarDatePicker), null, BindingMode.TwoWay, propertyChanged: OnCultureChanged);
         /// <summary>
-        /// Registered under the name "DateTime" as OneWayToSource, so the host receives changes.
-        /// Any value that reaches it is routed through the Date setter, which keeps SelectedDate
-        /// and FormattedText in step.
+        /// Registered under the name "DateTime" as TwoWay, so the host's date is shown and the host
+        /// receives changes. Any value that reaches it is routed through the Date setter, which
+        /// keeps SelectedDate and FormattedText in step.
         /// </summary>
-        public static readonly BindableProperty DateProperty = BindableProperty.Create("DateTime", typeof(DateTime), typeof(CalendarDatePicker), default(DateTime), BindingMode.OneWayToSource, propertyChanged: (bindable, value, newValue) =>
+        public static readonly BindableProperty DateProperty = BindableProperty.Create("DateTime", typeof(DateTime), typeof(CalendarDatePicker), default(DateTime), BindingMode.TwoWay, propertyChanged: (bindable, value, newValue) =>
         {
             if (value != newValue)
                 (bindable as CalendarDatePicker).Date = (DateTime)newValue;
