@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Threading.Tasks;
+using ALTEVO.CALLAREL.Client;
+using ALTEVO.CALLAREL.Client.Interfaces;
+using ALTEVO.CALLAREL.Client.Interfaces.Attendance;
+using ALTEVO.CALLAREL.Client.Interfaces.Calendar;
+using ALTEVO.CALLAREL.Client.Interfaces.Filters;
+using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
+using ALTEVO.CALLAREL.Client.Interfaces.ServiceRequest;
+using ALTEVO.CALLAREL.Client.Interfaces.Settings;
+using ALTEVO.CALLAREL.Client.Logging.Abstractions;
+using ALTEVO.CALLAREL.Client.Models.Attendance;
+using ALTEVO.CALLAREL.Client.Models.ServiceRequest;
+using ALTEVO.CALLAREL.Client.Navigation;
+using ALTEVO.CALLAREL.Client.Services;
+using ALTEVO.CALLAREL.Client.ViewModels;
+using FluentResults;
+using Prism.Events;
+using Prism.Services;
+using Prism.Services.Dialogs;
+using Xamarin.Essentials.Interfaces;
+using Xunit;
+
+namespace Client.Tests
+{
+    // Issue 19: the rules mended for service requests (J3) and vacations (K4).
+    public class GroupJKRulesTests
+    {
+        private static BaseServices Services() => new BaseServices(
+            Fake.Of<IPageDialogService>(),
+            Fake.Of<INavigationManager>(),
+            Fake.Of<ILocalizer>((name, args) => name == "GetText" ? args[0] : name == "get_CurrentCulture" ? CultureInfo.InvariantCulture : null),
+            Fake.Of<IAnalyticLogger>(),
+            new EventAggregator(),
+            Fake.Of<IApplicationSettings>(),
+            Fake.Of<IDialogService>(),
+            Fake.Of<IConnectivity>());
+
+        private class ServiceRequestEditor : ServiceRequestEditViewModel
+        {
+            public ServiceRequestEditor(IServiceRequestService service)
+                : base(Services(), service, Fake.Of<IServiceRequestSettings>(), Fake.Of<IServiceOrderService>(), Fake.Of<IServiceSystemService>(), Fake.Of<IContactService>())
+            {
+            }
+
+            // As a failed Send leaves the editor: the backup taken, nothing stored.
+            public Task<bool> SaveAfterFailedSend(ServiceRequest request)
+            {
+                Item = request;
+                BackupItem();
+                return SaveItemAsync();
+            }
+        }
+
+        [Fact]
+        public async Task SaveStoresARequestNeverStoredEvenUnchangedButSkipsAStoredUnchangedOne()
+        {
+            var upserts = new List<IServiceRequest>();
+            var service = Fake.Of<IServiceRequestService>((name, args) =>
+            {
+                if (name != "UpsertServiceRequestAsync")
+                    return null;
+                upserts.Add((IServiceRequest)args[0]);
+                return Task.FromResult(Result.Ok());
+            });
+
+            var draft = new ServiceRequest();
+            Assert.True(await new ServiceRequestEditor(service).SaveAfterFailedSend(draft));
+            Assert.Equal(new IServiceRequest[] { draft }, upserts);
+
+            upserts.Clear();
+            Assert.True(await new ServiceRequestEditor(service).SaveAfterFailedSend(new ServiceRequest { Id = "sr1" }));
+            Assert.Empty(upserts);
+        }
+
+        [Fact]
+        public void ListSendActsOnItsParameterElseOnTheSelectedVacationElseOnNone()
+        {
+            var sent = new List<IVacation>();
+            var service = Fake.Of<IVacationService>((name, args) =>
+            {
+                if (name == "SendVacationRequestAsync")
+                    sent.Add((IVacation)args[0]);
+                return name is "SendVacationRequestAsync" or "Synchronize" ? Task.FromResult(Result.Ok()) : null;
+            });
+            var list = new VacationListViewModel(Services(), service, Fake.Of<ICalendarService>(), Fake.Of<IVacationFilterService>(), Fake.Of<ISortSettings>());
+            var first = new Vacation { Id = "v1" };
+            var second = new Vacation { Id = "v2" };
+            list.Items.Reset(new List<IVacation> { first, second });
+
+            list.SendToApproveCommand.Execute(null);
+            second.IsSelected = true;
+            list.SendToApproveCommand.Execute(null);
+            list.SendToApproveCommand.Execute(first);
+
+            Assert.Equal(new IVacation[] { second, first }, sent);
+        }
+    }
+}
