@@ -20,9 +20,22 @@ namespace Xamarin.Essentials
         public static void Set(string key, int value) => Implementation.Set(key, value);
     }
 
+    /// <summary>
+    /// Internet over Ethernet while the phone's network is on (NetworkSwitch); no access and no profile while off.
+    /// </summary>
     public static class Connectivity
     {
-        public static IEnumerable<ConnectionProfile> ConnectionProfiles => new ConnectivityImplementation().ConnectionProfiles;
+        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
+
+        public static NetworkAccess NetworkAccess => NetworkSwitch.IsOn ? NetworkAccess.Internet : NetworkAccess.None;
+
+        public static IEnumerable<ConnectionProfile> ConnectionProfiles =>
+            NetworkSwitch.IsOn ? new[] { ConnectionProfile.Ethernet } : Array.Empty<ConnectionProfile>();
+
+        internal static void OnChanged()
+        {
+            ConnectivityChanged?.Invoke(null, new ConnectivityChangedEventArgs(NetworkAccess, ConnectionProfiles));
+        }
     }
 
     public static class DeviceInfo
@@ -47,8 +60,9 @@ namespace Xamarin.Essentials
     public static class MainThread
     {
         /// <summary>
-        /// Hands the action to the UI loop of the platform Xamarin.Forms runs on; before a
-        /// platform is set up there is no other thread to wait for, so it runs at once.
+        /// Runs the action at once on the UI thread, else hands it to the UI loop of the platform
+        /// Xamarin.Forms runs on; before a platform is set up there is no other thread to wait for,
+        /// so it runs at once.
         /// </summary>
         public static void BeginInvokeOnMainThread(Action action)
         {
@@ -62,7 +76,14 @@ namespace Xamarin.Essentials
                 return;
             }
 
-            Xamarin.Forms.Device.BeginInvokeOnMainThread(action);
+            if (Xamarin.Forms.Device.IsInvokeRequired)
+            {
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(action);
+            }
+            else
+            {
+                action();
+            }
         }
     }
 

@@ -38,14 +38,18 @@ namespace Xamarin.Essentials.Implementation
 
     public class ConnectivityImplementation : IConnectivity
     {
-        public NetworkAccess NetworkAccess => NetworkAccess.Internet;
+        public NetworkAccess NetworkAccess => Connectivity.NetworkAccess;
 
-        public IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.Ethernet };
+        public IEnumerable<ConnectionProfile> ConnectionProfiles => Connectivity.ConnectionProfiles;
 
         /// <summary>
-        /// The wired connection of this device never changes, so this is never raised.
+        /// Raised on each switch of the phone's network (NetworkSwitch), for every subscriber of any instance.
         /// </summary>
-        public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged { add { } remove { } }
+        public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged
+        {
+            add => Connectivity.ConnectivityChanged += value;
+            remove => Connectivity.ConnectivityChanged -= value;
+        }
     }
 
     public class DeviceInfoImplementation : IDeviceInfo

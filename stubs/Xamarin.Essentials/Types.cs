@@ -11,6 +11,7 @@ namespace Xamarin.Essentials
     public enum NetworkAccess
     {
         Unknown,
+        None,
         ConstrainedInternet,
         Internet
     }
@@ -24,10 +25,16 @@ namespace Xamarin.Essentials
     }
 
     /// <summary>
-    /// Never raised here: the wired connection of this device does not change.
+    /// The state after a switch of the phone's network (NetworkSwitch).
     /// </summary>
     public class ConnectivityChangedEventArgs : EventArgs
     {
+        public ConnectivityChangedEventArgs(NetworkAccess access, IEnumerable<ConnectionProfile> connectionProfiles)
+        {
+            NetworkAccess = access;
+            ConnectionProfiles = connectionProfiles;
+        }
+
         public NetworkAccess NetworkAccess { get; }
 
         public IEnumerable<ConnectionProfile> ConnectionProfiles { get; }
