@@ -1,5 +1,6 @@
 // Stands in for the services the Android and iOS projects register through their IPlatformInitializer: closing the
-// app, cache and cookies, version info and store, media tools, push handle, file system, orientation.
+// app, cache and cookies, version info and store (the store's version is CALLAREL_STORE_VERSION, by default the
+// installed one), media tools, push handle, file system, orientation.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -71,15 +72,22 @@ namespace CALLAREL.Host
     }
 
     /// <summary>
-    /// The installed version is the app's own; the store knows no newer one.
+    /// The installed version is the app's own; the store offers the version in CALLAREL_STORE_VERSION, by default
+    /// the installed one.
     /// </summary>
     public sealed class VersionInfo : IVersionInfo
     {
+        public const string StoreVersionVariable = "CALLAREL_STORE_VERSION";
+
         public VersionCode InstalledVersion => new VersionCode(new Xamarin.Essentials.Implementation.AppInfoImplementation().VersionString);
 
-        public Task<bool> IsUsingLatestVersion() => Task.FromResult(true);
+        public async Task<bool> IsUsingLatestVersion() => InstalledVersion.CompareTo(await GetLatestVersion()) >= 0;
 
-        public Task<VersionCode> GetLatestVersion() => Task.FromResult(InstalledVersion);
+        public Task<VersionCode> GetLatestVersion()
+        {
+            var store = Environment.GetEnvironmentVariable(StoreVersionVariable);
+            return Task.FromResult(string.IsNullOrEmpty(store) ? InstalledVersion : new VersionCode(store));
+        }
 
         public Task OpenAppInStore()
         {
