@@ -60,12 +60,14 @@ namespace CALLAREL.Host
         public void Quit() => _queue.CompleteAdding();
 
         /// <summary>
-        /// Runs posted actions until Quit; idle runs whenever the queue has run empty.
+        /// Runs posted actions until Quit; idle runs whenever the queue has run empty, and at least every
+        /// 250 ms while posts keep coming (an animation's ticker posts every 16 ms).
         /// </summary>
         public void Run(Action idle)
         {
             _thread = Thread.CurrentThread;
             SetSynchronizationContext(this);
+            var lastIdle = Environment.TickCount64;
             while (!_queue.IsCompleted)
             {
                 if (!_queue.TryTake(out var action, 50))
@@ -73,6 +75,12 @@ namespace CALLAREL.Host
                     idle();
                     if (!_queue.TryTake(out action, Timeout.Infinite))
                         break;
+                    lastIdle = Environment.TickCount64;
+                }
+                else if (Environment.TickCount64 - lastIdle >= 250)
+                {
+                    idle();
+                    lastIdle = Environment.TickCount64;
                 }
 
                 try
