@@ -28,6 +28,8 @@ namespace Syncfusion.ListView.XForms
 
     public enum DragAction
     {
+        Start,
+        Dragging,
         Drop
     }
 

@@ -29,6 +29,14 @@ namespace Syncfusion.ListView.XForms
 
     public class ItemDraggingEventArgs : EventArgs
     {
+        internal ItemDraggingEventArgs(DragAction action, object itemData, int oldIndex, int newIndex)
+        {
+            Action = action;
+            ItemData = itemData;
+            OldIndex = oldIndex;
+            NewIndex = newIndex;
+        }
+
         public DragAction Action { get; }
 
         public object ItemData { get; }
@@ -36,6 +44,19 @@ namespace Syncfusion.ListView.XForms
         public int OldIndex { get; }
 
         public int NewIndex { get; }
+    }
+
+    public class ItemHoldingEventArgs : EventArgs
+    {
+        internal ItemHoldingEventArgs(ItemType itemType, object itemData)
+        {
+            ItemType = itemType;
+            ItemData = itemData;
+        }
+
+        public ItemType ItemType { get; }
+
+        public object ItemData { get; }
     }
 
     public class QueryItemSizeEventArgs : EventArgs

@@ -1,6 +1,9 @@
 // Stand-in for Syncfusion.SfListView.XForms: SfListView as a plain Xamarin.Forms view. It shows its data source's
 // DisplayItems (group headers and records) through the item and group header templates, raises ItemTapped when an
-// item is tapped and keeps the selection by SelectionMode.
+// item is tapped and keeps the selection by SelectionMode; items that leave the source leave the selection. The
+// host's long press (SendItemHolding) raises ItemHolding; its drag (SendItemDragged) raises ItemDragging (Start,
+// Dragging, Drop with the display indices) and moves the item in the displayed order, and in the source too when
+// DragDropController.UpdateSource is set.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -22,7 +25,13 @@ namespace Syncfusion.ListView.XForms
 
         public static readonly BindableProperty ItemsSourceProperty =
             BindableProperty.Create(nameof(ItemsSource), typeof(object), typeof(SfListView),
-                propertyChanged: (b, o, n) => ((SfListView)b).DataSource.Source = n as System.Collections.IEnumerable);
+                propertyChanged: (b, o, n) =>
+                {
+                    if (((SfListView)b).DataSource is DataSource.DataSource dataSource)
+                    {
+                        dataSource.Source = n as System.Collections.IEnumerable;
+                    }
+                });
 
         public static readonly BindableProperty ItemTemplateProperty =
             BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(SfListView), propertyChanged: OnTemplateChanged);
@@ -53,6 +62,7 @@ namespace Syncfusion.ListView.XForms
         private LayoutBase _layoutManager;
         private bool _isLoaded;
         private bool _isSyncingSelection;
+        private bool _isHoldingSelectionEvent;
 
         public SfListView()
         {
@@ -68,6 +78,8 @@ namespace Syncfusion.ListView.XForms
         public event EventHandler<ItemSelectionChangedEventArgs> SelectionChanged;
 
         public event EventHandler<ItemDraggingEventArgs> ItemDragging;
+
+        public event EventHandler<ItemHoldingEventArgs> ItemHolding;
 
         public event EventHandler<QueryItemSizeEventArgs> QueryItemSize;
 
@@ -184,6 +196,16 @@ namespace Syncfusion.ListView.XForms
         public void RefreshView()
         {
             Container.Children.Clear();
+            if (DataSource == null)
+            {
+                return;
+            }
+
+            foreach (object gone in SelectedItems.Where(s => !DataSource.Items.Any(i => ReferenceEquals(i, s))).ToList())
+            {
+                SelectedItems.Remove(gone);
+            }
+
             AddTemplatedView(HeaderTemplate);
             foreach (object item in DataSource.DisplayItems)
             {
@@ -213,6 +235,60 @@ namespace Syncfusion.ListView.XForms
         {
             DataSource.PropertyChanged -= OnDataSourcePropertyChanged;
             Container.Children.Clear();
+        }
+
+        /// <summary>
+        /// The host's long press on an item.
+        /// </summary>
+        public void SendItemHolding(object item)
+        {
+            ItemHolding?.Invoke(this, new ItemHoldingEventArgs(item is GroupResult ? ItemType.GroupHeader : ItemType.Record, item));
+        }
+
+        /// <summary>
+        /// The host's drag of an item onto the place of another; false when this list does not drag.
+        /// </summary>
+        public bool SendItemDragged(object item, object target)
+        {
+            List<object> display = DataSource?.DisplayItems;
+            int from = display?.IndexOf(item) ?? -1;
+            int to = display?.IndexOf(target) ?? -1;
+            if (DragStartMode == DragStartMode.None || from < 0 || to < 0 || item is GroupResult)
+            {
+                return false;
+            }
+
+            ItemDragging?.Invoke(this, new ItemDraggingEventArgs(DragAction.Start, item, from, from));
+            ItemDragging?.Invoke(this, new ItemDraggingEventArgs(DragAction.Dragging, item, from, to));
+            ItemDragging?.Invoke(this, new ItemDraggingEventArgs(DragAction.Drop, item, from, to));
+
+            display.RemoveAt(from);
+            display.Insert(to, item);
+            GroupResult group = null;
+            foreach (object entry in display)
+            {
+                if (entry is GroupResult header)
+                {
+                    group = header.SubGroups == null && header.IsExpand ? header : null;
+                    group?.Items.Clear();
+                }
+                else
+                {
+                    group?.Items.Add(entry);
+                }
+            }
+
+            if (DragDropController.UpdateSource && ItemsSource is System.Collections.IList source && source.Contains(target))
+            {
+                int index = source.IndexOf(target);
+                source.Remove(item);
+                source.Insert(index, item);
+            }
+            else
+            {
+                RefreshView();
+            }
+            return true;
         }
 
         public void ScrollTo(object item, ScrollToPosition position)
@@ -332,7 +408,10 @@ namespace Syncfusion.ListView.XForms
             }
             else if (!(SelectedItems.Count == 1 && Equals(SelectedItems[0], item)))
             {
+                // One selection change: the old items out and the new one in.
+                _isHoldingSelectionEvent = true;
                 SelectedItems.Clear();
+                _isHoldingSelectionEvent = false;
                 SelectedItems.Add(item);
             }
             _isSyncingSelection = false;
@@ -340,6 +419,11 @@ namespace Syncfusion.ListView.XForms
 
         private void OnSelectedItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            if (_isHoldingSelectionEvent)
+            {
+                return;
+            }
+
             var added = SelectedItems.Where(i => !_selectionSnapshot.Contains(i)).ToList();
             var removed = _selectionSnapshot.Where(i => !SelectedItems.Contains(i)).ToList();
             _selectionSnapshot.Clear();
