@@ -1,5 +1,6 @@
 // Stand-in for Syncfusion.SfCalendar.XForms: SfCalendar as a date picker for the selected date. It shows one month
-// at a time (VisibleDates); NavigateTo and MoveToDate move to the month of a date and raise MonthChanged.
+// at a time (VisibleDates); NavigateTo and MoveToDate move to the month of a date and raise MonthChanged. Only a
+// user's pick (the picker's date when the user leaves it) raises SelectionChanged, never a date set by code or binding.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -47,7 +48,7 @@ namespace Syncfusion.SfCalendar.XForms
 
         public SfCalendar()
         {
-            _picker.DateSelected += (s, e) => SelectedDate = e.NewDate;
+            _picker.Unfocused += (s, e) => OnPicked(_picker.Date);
             Content = _picker;
             NavigateTo(DateTime.Today);
         }
@@ -111,9 +112,15 @@ namespace Syncfusion.SfCalendar.XForms
             {
                 _picker.Date = newDate.Value;
             }
+        }
+
+        private void OnPicked(DateTime date)
+        {
+            DateTime? oldDate = SelectedDate;
+            SelectedDate = date;
             // The handlers take Xamarin.Forms' SelectionChangedEventArgs, whose constructor is not public.
             var args = (Xamarin.Forms.SelectionChangedEventArgs)Activator.CreateInstance(typeof(Xamarin.Forms.SelectionChangedEventArgs),
-                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { oldDate, newDate }, null);
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { oldDate, (DateTime?)date }, null);
             SelectionChanged?.Invoke(this, args);
         }
     }
