@@ -1,8 +1,10 @@
 // Stand-in for Syncfusion.SfImageEditor.XForms: SfImageEditor shows its image. There is no editing tool on this
-// platform, so the image stays unedited; Save hands the image's stream to ImageSaving.
+// platform, so the image stays unedited; Save hands the image's stream to ImageSaving, or for a new sketch (no
+// image) a blank white canvas as a PNG of the editor's size (640 x 480 while it has none).
 using System;
 using System.IO;
 using System.Threading;
+using DeviceStandIns;
 using Xamarin.Forms;
 
 namespace Syncfusion.SfImageEditor.XForms
@@ -83,6 +85,14 @@ namespace Syncfusion.SfImageEditor.XForms
             else if (Source is StreamImageSource streamSource)
             {
                 stream = streamSource.Stream(CancellationToken.None).GetAwaiter().GetResult();
+            }
+            else if (Source == null)
+            {
+                int width = Width > 0 ? (int)Width : 640;
+                int height = Height > 0 ? (int)Height : 480;
+                var white = new byte[width * height * 4];
+                Array.Fill(white, (byte)255);
+                stream = new MemoryStream(SampleMedia.Png(width, height, white));
             }
             ImageSaving?.Invoke(this, new ImageSavingEventArgs(stream));
         }
