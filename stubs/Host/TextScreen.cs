@@ -225,8 +225,10 @@ namespace CALLAREL.Host
                         input.Type(text);
                     break;
                 case "hold":
-                    var held = Find(argument, t => t.List != null);
-                    if (held != null && Usable(held, argument))
+                    var held = Match(argument, t => t.List != null);
+                    if (held == null)
+                        Console.WriteLine(Match(argument, t => true) != null ? $"(a long press on '{argument}' does nothing: no list item)" : $"(nothing on the screen answers to '{argument}')");
+                    else if (Usable(held, argument))
                         held.List.SendItemHolding(held.Item);
                     break;
                 case "drag":
