@@ -1,6 +1,7 @@
 // Stand-in for the phone's camera sensor and codecs: writes the pictures (PNG) and clips
 // (uncompressed AVI) the camera and gallery stand-ins hand out, and encodes PNGs for the signature
-// pad. Linked into the Plugin.Media, NativeMedia and SignaturePad.Forms stand-ins.
+// pad and the image editor's blank canvas. Linked into the Plugin.Media, NativeMedia, SignaturePad.Forms and
+// SfImageEditor stand-ins.
 using System;
 using System.IO;
 using System.IO.Compression;

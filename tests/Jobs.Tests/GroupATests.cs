@@ -10,7 +10,7 @@ namespace Jobs.Tests
         {
             using var phone = Phone.Start();
             phone.Type("tap Auto_Itm_HomePageItem_MyTasksMenuItem");
-            Assert.Contains("(MyTaskListPage)", phone.Sees("Filter replacement"));
+            Assert.Contains("(MyTaskListPage)", phone.Sees("Repair"));
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Jobs.Tests
                 script.WaitForExit();
             }
 
-            var configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name;
+            var configuration = new DirectoryInfo(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)).Parent.Name;
             var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(Root, "stubs", "Host", "bin", configuration, "net10.0", "CALLAREL.Host.dll")}\"")
             {
                 WorkingDirectory = Root,
@@ -113,7 +113,10 @@ namespace Jobs.Tests
             var phone = new Phone(settings);
             try
             {
-                phone.Sees("(HomePage)", 180);
+                // A data folder that has never synced has no employee yet: the app says so once, then shows its home page.
+                phone.Sees("Msg_UserNotConfigured", 180);
+                phone.Type("tap Btn_OK");
+                phone.Sees("(HomePage)");
                 if (sync)
                 {
                     phone.Type("network on");
