@@ -17,6 +17,7 @@ using ALTEVO.CALLAREL.Plugin.CrossCalendar.Abstractions;
 using FluentResults;
 using Prism.Commands;
 using Prism.Navigation;
+using Syncfusion.ListView.XForms;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels
 {
@@ -118,6 +119,11 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
 		private async Task _EditVacationCommandExecute(IVacation vacation)
 		{
+			// As in the sibling lists, a tap opens the vacation only in multiple-selection mode; with
+			// the selection bar closed it only selects it.
+			if (SelectMode != SelectionMode.Multiple || vacation == null)
+				return;
+
 			Logger.LogActivity(AnalyticsName.Command, "VacationListViewModel - Edit");
 			await NavigationService.NavigateToAsync("VacationEditPage", vacation);
 		}
