@@ -303,6 +303,10 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                         TimeTracksListLabel = Localizer.GetText("Lbl_LastEntry");
                     }
                 }
+                else
+                {
+                    TimeTracksListLabel = Localizer.GetText("Lbl_TimeTrackLogs");
+                }
 
                 if (timeTracks == null) return;
                 // Tracks is filled before SetState, because setting TrackState triggers
