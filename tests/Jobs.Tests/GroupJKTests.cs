@@ -236,7 +236,7 @@ namespace Jobs.Tests
             Do(phone, "tap Auto_Btn_TimeTrackingCheckIn", "TimeTrackState_CheckedIn");
             Do(phone, "tap Auto_Btn_TimeTrackingPause", "Dlg_PauseReasonSelection");
             Do(phone, "tap Lunch break", "TimeTrackState_Paused");
-            Do(phone, "tap Auto_Btn_TimeTrackingCheckOut", "TimeTrackState_CheckedOut");
+            Assert.Contains("Lbl_TimeTrackLogs", Do(phone, "tap Auto_Btn_TimeTrackingCheckOut", "TimeTrackState_CheckedOut"));
             Until(() => phone.ServerRows("IsdmTime").Count(r => (string)r["IndmDevice"] != "seed") == 3);
             var times = phone.ServerRows("IsdmTime").Where(r => (string)r["IndmDevice"] != "seed").ToDictionary(r => (string)r["IndmTimeType"]);
             Assert.Equal(new[] { "CheckIn", "CheckOut", "PauseIndication" }, times.Keys.OrderBy(k => k));
