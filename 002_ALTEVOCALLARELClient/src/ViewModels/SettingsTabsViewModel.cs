@@ -84,17 +84,17 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             if (e.Action != DragAction.Drop)
                 return;
 
-            // The drag indices count group header rows as well as items. Subtracting the header
-            // count up to and including the item's group turns them into an index in Items.
-            // Example: a drop in the second group gives groupIndex 2, so list index 5 becomes item
-            // index 3.
-            var result = SfListViewHelper.GetGroupResult(e.ItemData, ItemsDs);
-            var groupIndex = ItemsDs.Groups.IndexOf(result) + 1;
+            // The drag indices count group header rows as well as items, so the item moves by as
+            // many places as it moved in the list, within its own tabbed page: a drop beyond the
+            // group's ends (on another page's tabs) leaves it first or last of its page.
+            var item = (ITabItemInfo)e.ItemData;
+            var group = Items.Where(t => t.TabbedPage == item.TabbedPage).ToList();
+            var target = group[Math.Max(0, Math.Min(group.Count - 1, group.IndexOf(item) + e.NewIndex - e.OldIndex))];
 
             // The move is queued to the main thread because the list view is bound to Items.
             Device.BeginInvokeOnMainThread(() =>
             {
-                Items.Move(e.OldIndex - groupIndex, e.NewIndex - groupIndex);
+                Items.Move(Items.IndexOf(item), Items.IndexOf(target));
             });
         }
 

@@ -76,17 +76,18 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Settings
         /// </summary>
         private void _ItemDraggingCommandExecute(ItemDraggingEventArgs e)
         {
-            //Identifying group result
             if (e.Action == DragAction.Drop)
             {
                 // Only a drop reorders Items; other drag actions leave the collection untouched.
-                var groupResult = SfListViewHelper.GetGroupResult(e.ItemData, ItemsDs);
-                // Flat list index counts one header row per group up to and including this one, so
-                // subtracting it maps the list index back to the Items index.
-                var groupIndex = ItemsDs.Groups.IndexOf(groupResult) + 1;
+                // The list shows its groups in key order, which need not be their order in Items, so
+                // the item moves by as many places as it moved in the list, within its own group:
+                // a drop beyond the group's ends leaves it first or last in its group.
+                var item = (MenuItemConfig)e.ItemData;
+                var group = Items.Where(t => t.MenuGroup == item.MenuGroup).ToList();
+                var target = group[Math.Max(0, Math.Min(group.Count - 1, group.IndexOf(item) + e.NewIndex - e.OldIndex))];
 
                 //Reordering ObservableCollection and the DataSource     
-                Device.BeginInvokeOnMainThread(() => Items.Move(e.OldIndex - groupIndex, e.NewIndex - groupIndex));
+                Device.BeginInvokeOnMainThread(() => Items.Move(Items.IndexOf(item), Items.IndexOf(target)));
             }
         }
 
