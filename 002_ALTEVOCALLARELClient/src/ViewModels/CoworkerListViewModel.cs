@@ -198,7 +198,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         private bool _CanExecuteMergeProtocols()
         {
             // Merging is blocked while a sync or other busy work runs. It also needs at least two
-            // selected items of type Protocol; other selected attachments do not count.
+            // selected items of type PartialProtocol; other selected attachments do not count.
             if (IsSynchronizingProtocols || IsBusy)
             {
                 return false;
@@ -215,7 +215,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 return new List<IAttachment>();
             }
-            return Items.Where(t => t.IsSelected && t.Attachment != null && t.Attachment.AttachmentType == IndmAttachmentType.Protocol).Select(x => x.Attachment).ToList();
+            return Items.Where(t => t.IsSelected && t.Attachment != null && t.Attachment.AttachmentType == IndmAttachmentType.PartialProtocol).Select(x => x.Attachment).ToList();
         }
 
         private async Task _MergeProtocolsCommandExecute()

@@ -54,7 +54,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Coworkers
                         t.EmployeeId == coworkerView.EmployeeId &&
                         t.ResourceAllocationId == coworkerView.ResourceAllocationId);
 
-                    var localOnlyAttachments = await AttachmentService.GetAttachmentsAsync(orderItemId, coworkerView.ResourceAllocationId, WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Protocol);
+                    var localOnlyAttachments = await AttachmentService.GetAttachmentsAsync(orderItemId, coworkerView.ResourceAllocationId, WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.PartialProtocol);
                     // Without this early add, a coworker with no signatures would vanish from the
                     // list, because both loops below only add rows when attachments exist.
                     if (!attachments.Any() && !localOnlyAttachments.Any())
@@ -73,9 +73,9 @@ namespace ALTEVO.CALLAREL.Client.Services.Coworkers
                             var coworkerModel = _GetCoworker(coworkerView);
 
                             var attachmentModel = await AttachmentService.GetAttachmentAsync(attachment.AttachmentId);
-                            // Server attachment rows of any type other than signature, or ones the
+                            // Server attachment rows of any type other than partial protocol, or ones the
                             // attachment service cannot resolve, are skipped and produce no row.
-                            if (attachmentModel != null && attachmentModel.AttachmentType == WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.Protocol)
+                            if (attachmentModel != null && attachmentModel.AttachmentType == WELDAVIK.DataModel.Enums.Confirmation.IndmAttachmentType.PartialProtocol)
                             {
                                 coworkerModel.Attachment = attachmentModel;
                                 coworkerModel.AttachmentId = attachment.AttachmentId;
