@@ -65,6 +65,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
                 var contactButton = new SfButton
                 {
+                    AutomationId = "Auto_Btn_CoworkerContact",
                     HeightRequest = 47,
                     HorizontalOptions = LayoutOptions.End,
                     Style = (Style)FindResource("IconButtonStyle"),
@@ -82,6 +83,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
                 var selectGroupButton = new SfButton
                 {
+                    AutomationId = "Auto_Btn_CoworkerEmployeeSelect",
                     BackgroundColor = Color.Transparent,
                     HorizontalOptions = LayoutOptions.End
                 };

@@ -106,6 +106,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
             var checkBoxButton = new SfButton
             {
+                AutomationId = "Auto_Btn_CoworkerProtocolSelect",
                 BackgroundColor = Color.Transparent,
                 HorizontalOptions = LayoutOptions.End,
                 VerticalOptions = LayoutOptions.Center
