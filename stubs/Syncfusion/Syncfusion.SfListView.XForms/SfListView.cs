@@ -10,6 +10,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Syncfusion.DataSource;
 using Syncfusion.DataSource.Extensions;
@@ -193,8 +194,23 @@ namespace Syncfusion.ListView.XForms
 
         internal VisualContainer Container { get; }
 
+        private readonly ConditionalWeakTable<View, object> _itemOfView = new ConditionalWeakTable<View, object>();
+
         public void RefreshView()
         {
+            // The real control rebinds the item views it shows; the views of this stand-in are built anew below, so the
+            // shown ones get their items back first (a handler may have cleared them and still holds one).
+            foreach (View shown in Container.Children)
+            {
+                if (_itemOfView.TryGetValue(shown, out object shownItem))
+                {
+                    shown.BindingContext = shownItem;
+                    if (shown is ContentView { Content: View content })
+                    {
+                        content.BindingContext = shownItem;
+                    }
+                }
+            }
             Container.Children.Clear();
             if (DataSource == null)
             {
@@ -351,6 +367,7 @@ namespace Syncfusion.ListView.XForms
             ContentView itemView = isGroup ? new GroupHeaderItem() : new ContentView();
             itemView.Content = CreateContent(isGroup ? GroupHeaderTemplate : ItemTemplate, item);
             itemView.BindingContext = item;
+            _itemOfView.AddOrUpdate(itemView, item);
             itemView.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => OnItemTapped(item)) });
 
             var sizeArgs = new QueryItemSizeEventArgs(isGroup ? ItemType.GroupHeader : ItemType.Record, item);
