@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
+using WELDAVIK.Cloud.Configuration.Shared.Helpers;
 using Xunit;
 using Xunit.Sdk;
 
@@ -249,7 +250,7 @@ namespace Jobs.Tests
             phone.Sees("Msg_ExportConnected");
             phone.Type("tap Btn_OK");
             phone.Sees("Dlg_ExportEnterCode");
-            phone.Type("type Auto_Ent_PromptValue " + DayCode());
+            phone.Type("type Auto_Ent_PromptValue " + SecurityCodeGenerator.Generate());
             phone.Type("tap Dlg_OK");
             var until = DateTime.UtcNow.AddSeconds(60);
             while (phone.Server.Snapshots.Count == 0 && DateTime.UtcNow < until)
@@ -311,17 +312,6 @@ namespace Jobs.Tests
             }
 
             Assert.Equal(value, stored);
-        }
-
-        /// <summary>The export code of the day, as the app's SecurityCodeGenerator makes it (part 004).</summary>
-        private static string DayCode()
-        {
-            var now = DateTime.UtcNow.Date;
-            var digits = now.ToString("yyMMdd");
-            var day = (int)now.DayOfWeek;
-            var code = new StringBuilder().Append(((digits[1] - '0' + day) % 10).ToString())
-                .Append(digits[2]).Append(digits[5]).Append(digits[3]).Append(digits[4]);
-            return code.Insert(day % 6, (day + 3).ToString()).ToString();
         }
 
         /// <summary>
