@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using PCLExt.FileStorage;
 
@@ -52,11 +53,13 @@ namespace ALTEVO.CALLAREL.Client.Extensions
                || decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out result);
 
         /// <summary>
-        /// A duration typed as hours:minutes ("1:30"); anything else gives null.
+        /// A duration typed as hours:minutes ("1:30") or as ToHoursAndMinutesString writes it ("1 h 30 m");
+        /// anything else gives null.
         /// </summary>
         public static TimeSpan? ToDurationTimeSpan(this string value)
         {
-            var parts = value?.Split(':');
+            var written = value == null ? null : Regex.Match(value, @"^(\d+)[ ]*h[ ]*(\d+)[ ]*m$");
+            var parts = written?.Success == true ? new[] { written.Groups[1].Value, written.Groups[2].Value } : value?.Split(':');
             if (parts == null || parts.Length != 2 || !int.TryParse(parts[0], out int hours) || !int.TryParse(parts[1], out int minutes) || minutes < 0 || minutes > 59 || hours < 0)
                 return null;
             return new TimeSpan(hours, minutes, 0);
