@@ -7,13 +7,13 @@ using Xamarin.Forms;
 namespace ALTEVO.CALLAREL.Client.Converters
 {
     /// <summary>
-    /// Colour by confirmation status.
+    /// Colour by working time status: not confirmed until the time is finished.
     /// </summary>
     public class WorkingTimeStatusToColorConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is MaterialStatus status && status == MaterialStatus.NotConfirmed
+            return value is WorkingTimeStatus status && status != WorkingTimeStatus.Finished
                 ? StyleHelper.TryGetResourceValue<Color>("MaterialNotConfirmedColor")
                 : StyleHelper.TryGetResourceValue<Color>("MaterialConfirmedColor");
         }

@@ -6,13 +6,13 @@ using Xamarin.Forms;
 namespace ALTEVO.CALLAREL.Client.Converters
 {
     /// <summary>
-    /// Glyph by confirmation status.
+    /// Glyph by working time status: a clock until the time is finished, then a tick.
     /// </summary>
     public class WorkingTimeStatusToIconFontConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is MaterialStatus status && status == MaterialStatus.NotConfirmed ? "\uE8B5" : "\uE86C";
+            return value is WorkingTimeStatus status && status != WorkingTimeStatus.Finished ? "\uE8B5" : "\uE86C";
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
