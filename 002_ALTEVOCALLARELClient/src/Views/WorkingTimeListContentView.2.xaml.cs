@@ -251,6 +251,12 @@ namespace ALTEVO.CALLAREL.Client.Views
             var statusLabel = new Label { Style = (Style)Application.Current.Resources["IconFontLabelStyle"], VerticalOptions = LayoutOptions.Center };
             statusLabel.SetBinding(Label.TextProperty, new Binding("Status", converter: (IValueConverter)Application.Current.Resources["WorkingTimeStatusToIconFontConverter"]));
             statusLabel.SetBinding(Label.TextColorProperty, new Binding("Status", converter: (IValueConverter)Application.Current.Resources["WorkingTimeStatusToColorConverter"]));
+            statusLabel.SetBinding(AutomationIdProperty, new Binding("Id", stringFormat: "Auto_Itm_WorkingTimeStatus_{0}"));
+            // Tapping the status icon starts a scheduled time or ends a started one.
+            var nextStateTap = new TapGestureRecognizer();
+            nextStateTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.MoveToNextStateCommand", source: ThisContentView));
+            nextStateTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+            statusLabel.GestureRecognizers.Add(nextStateTap);
             Grid.SetRowSpan(statusLabel, 2);
 
             var nameLabel = new Label { LineBreakMode = LineBreakMode.TailTruncation };
@@ -263,10 +269,12 @@ namespace ALTEVO.CALLAREL.Client.Views
             timeWorkedLabel.SetDynamicResource(Label.TextColorProperty, "PrimaryTextColor");
             Grid.SetColumn(timeWorkedLabel, 2);
 
+            // With time zone support the times are shown in the zone chosen above the list.
+            bool inTimezone = (ThisContentView.BindingContext as ViewModels.WorkingTimeListViewModel)?.IsTimezoneSupportEnabled == true;
             var periodLabel = new Label();
             periodLabel.SetBinding(Label.TextProperty, new MultiBinding
             {
-                Bindings = { new Binding("DisplayStart"), new Binding("DisplayEnd") },
+                Bindings = { new Binding(inTimezone ? "StartInTimezone" : "DisplayStart"), new Binding(inTimezone ? "EndInTimezone" : "DisplayEnd") },
                 StringFormat = "{0:t} - {1:t}"
             });
             periodLabel.SetDynamicResource(Label.TextColorProperty, "SecondaryTextColor");
