@@ -882,7 +882,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
         {
             var localAttachments =
                 await _dataContext.Value.LocalAttachment.GetAllAsync(
-                    t => attachmentTypes.Contains(t.AttachmentType));
+                    t => attachmentTypes.Length == 0 || attachmentTypes.Contains(t.AttachmentType));
             return await _ConvertToAttachmentsAsync(localAttachments);
         }
 
