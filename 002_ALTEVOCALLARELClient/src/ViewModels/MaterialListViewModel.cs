@@ -354,7 +354,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
         /// <summary>
         /// Opens a material for editing. It does nothing unless the list is in multiple selection
-        /// mode, and this applies to calls from confirm and scan as well as taps.
+        /// mode, and this applies to calls from confirm as well as taps.
         /// </summary>
         private async Task _ItemTappedCommandExecute(Material material)
         {
@@ -473,10 +473,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                             material.Volume = material.IndmMaterial?.IndmIsSerialNoRequired == true ? 1 : (decimal?)null;
 
                             SetIsNotBusy();
-                            // Goes through the tap handler, so a single match opens only in
-                            // multiple selection mode, and a not-confirmed match is synced and
-                            // copied first.
-                            ItemTappedCommand.Execute(material);
+                            // Opened directly, as several matches are, in any selection mode.
+                            await NavigationService.NavigateToAsync("MaterialEditPage", material);
                         }
                         else
                         {
