@@ -38,9 +38,9 @@ namespace ALTEVO.CALLAREL.Client.Views
                 Grid.SetColumn(confirmLayout, 0);
 
                 // The binding source is the list view itself, not the row item, so the tick
-                // follows the list's selection mode. While selection is off the tick shows; while
-                // selecting, the check label takes its place.
-                confirmLayout.SetBinding(IsVisibleProperty, new Binding("SelectionMode", converter: Application.Current.Resources["SelectionModeNoneToVisibleConverter"] as IValueConverter, source: MaterialListView));
+                // follows the list's selection mode. Outside multiple selection the tick shows;
+                // while selecting, the check label takes its place.
+                confirmLayout.SetBinding(IsVisibleProperty, new Binding("SelectionMode", converter: Application.Current.Resources["SelectionModeToInvertedVisibilityConverter"] as IValueConverter, source: MaterialListView));
                 confirmLayout.HorizontalOptions = LayoutOptions.Start;
                 confirmLayout.VerticalOptions = LayoutOptions.CenterAndExpand;
                 TapGestureRecognizer confirmTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
