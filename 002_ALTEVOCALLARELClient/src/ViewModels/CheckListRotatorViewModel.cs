@@ -59,6 +59,9 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             this._environmentService = scopeService ?? throw new ArgumentNullException(nameof(scopeService));
             this._fileNameService = fileNameService ?? throw new ArgumentNullException(nameof(fileNameService));
             this.Item = new CheckListItem();
+            // A typed note or value is validated again, so Save and done follow what is typed.
+            this._noteText.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(this._noteText.Value)) this.ValidateItemCommand.Execute(); };
+            this._noteNumeric.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(this._noteNumeric.Value)) this.ValidateItemCommand.Execute(); };
         }
 
         #region Propreties
@@ -148,6 +151,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 SetProperty(ref this._selectedIsAccomplisedChip, value, () =>
                 {
                     RaisePropertyChanged(nameof(this.IsAccomplishedValid));
+                    this.ValidateItemCommand.Execute();
                 });
         }
 

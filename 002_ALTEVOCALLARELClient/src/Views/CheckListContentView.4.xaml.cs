@@ -41,7 +41,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 				Grid.SetRow(confirmButton, 0);
 				Grid.SetColumn(confirmButton, 0);
 				confirmButton.SetBinding(SfButton.CommandProperty,
-					new Binding("BindingContext.ConfirmGroupCommand", source: this.FindByName<Element>("CheckListView")));
+					new Binding("BindingContext.ConfirmGroupCommand", source: CheckListView));
 				// The group itself is passed as the command parameter.
 				confirmButton.SetBinding(SfButton.CommandParameterProperty, new Binding("."));
 				// Three triggers compare the converter's result with "false", null and "true"; on
