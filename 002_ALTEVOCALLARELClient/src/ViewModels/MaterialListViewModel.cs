@@ -340,21 +340,22 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
             // After confirmation, a record needing a serial number is opened so the serial number
             // can be entered. Otherwise it is opened only when the result carries reasons, with
-            // OriginalVolume cleared first.
+            // OriginalVolume cleared first. The confirm tick shows outside multiple selection, so
+            // the record is opened directly rather than through the tap handler.
             if (material.IndmMaterial?.IndmIsSerialNoRequired ?? false)
             {
-                await _ItemTappedCommandExecute(result.Value);
+                await NavigationService.NavigateToAsync("MaterialEditPage", result.Value);
             }
             else if (result.Reasons.Any())
             {
                 result.Value.OriginalVolume = null;
-                await _ItemTappedCommandExecute(result.Value);
+                await NavigationService.NavigateToAsync("MaterialEditPage", result.Value);
             }
         }
 
         /// <summary>
-        /// Opens a material for editing. It does nothing unless the list is in multiple selection
-        /// mode, and this applies to calls from confirm as well as taps.
+        /// Opens a tapped material for editing. It does nothing unless the list is in multiple
+        /// selection mode.
         /// </summary>
         private async Task _ItemTappedCommandExecute(Material material)
         {
