@@ -1068,6 +1068,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 this.IsValid = this._noteNumeric.IsValid;
             }
+            // The done button's IsEnabled binds CanBeDone, which follows IsValid.
+            this.RaisePropertyChanged(nameof(this.CanBeDone));
             return Task.CompletedTask;
         }
         /// <summary>
