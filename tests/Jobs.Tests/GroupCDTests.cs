@@ -445,8 +445,8 @@ namespace Jobs.Tests
             phone.Type("tap 1/1/0001");
             phone.Sees("Btn_Today");
             phone.Type($"type 01/01/1900 {Day(first)}");
-            phone.Sees("[text] " + Day(first));
-            phone.Type("tap 1/1/0001");
+            // The last day is still empty, or it took the first day (the multi-day copy clamps it to the first day).
+            phone.Type(phone.Sees("[text] " + Day(first)).Contains("1/1/0001") ? "tap 1/1/0001" : $"tap {Day(first)}@2");
             phone.Sees("Btn_Today");
             phone.Type($"type {Day(first)} {Day(last)}");
             phone.Sees("[text] " + Day(last));

@@ -3,6 +3,8 @@
 // SelectionChanged with an empty value.
 using System;
 using System.Collections;
+using System.Collections.Specialized;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace Syncfusion.XForms.ComboBox
@@ -40,6 +42,8 @@ namespace Syncfusion.XForms.ComboBox
 
         private readonly Entry _entry = new Entry();
         private readonly Picker _picker = new Picker();
+        private INotifyCollectionChanged _observedSource;
+        private bool _showingItems;
 
         public SfComboBox()
         {
@@ -47,7 +51,13 @@ namespace Syncfusion.XForms.ComboBox
             _entry.SetBinding(Entry.TextColorProperty, new Binding(nameof(TextColor), source: this));
             _entry.SetBinding(Entry.PlaceholderProperty, new Binding(nameof(Watermark), source: this));
             _entry.SetBinding(Entry.PlaceholderColorProperty, new Binding(nameof(WatermarkColor), source: this));
-            _picker.SelectedIndexChanged += (s, e) => SelectedItem = _picker.SelectedItem;
+            _picker.SelectedIndexChanged += (s, e) =>
+            {
+                if (!_showingItems)
+                {
+                    SelectedItem = _picker.SelectedItem;
+                }
+            };
             Content = new StackLayout { Spacing = 0, Children = { _entry, _picker } };
         }
 
@@ -160,11 +170,40 @@ namespace Syncfusion.XForms.ComboBox
         private static void OnItemsChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var comboBox = (SfComboBox)bindable;
+            if (comboBox._observedSource != null)
+            {
+                comboBox._observedSource.CollectionChanged -= comboBox.OnSourceCollectionChanged;
+            }
+            comboBox._observedSource = comboBox.DataSource as INotifyCollectionChanged;
+            if (comboBox._observedSource != null)
+            {
+                comboBox._observedSource.CollectionChanged += comboBox.OnSourceCollectionChanged;
+            }
             comboBox._picker.ItemDisplayBinding = string.IsNullOrEmpty(comboBox.DisplayMemberPath)
                 ? null
                 : new Binding(comboBox.DisplayMemberPath);
-            comboBox._picker.ItemsSource = comboBox.DataSource as IList;
-            comboBox._picker.SelectedItem = comboBox.SelectedItem;
+            comboBox.ShowItems();
+        }
+
+        private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => ShowItems();
+
+        /// <summary>
+        /// The drop-down shows a copy of the data source's items, taken again on each change of the source, with the
+        /// combo box's selection; a source cleared under a selected item leaves the selection to the app.
+        /// </summary>
+        private void ShowItems()
+        {
+            _showingItems = true;
+            try
+            {
+                _picker.SelectedIndex = -1;
+                _picker.ItemsSource = DataSource?.Cast<object>().ToList();
+                _picker.SelectedItem = SelectedItem;
+            }
+            finally
+            {
+                _showingItems = false;
+            }
         }
     }
 
