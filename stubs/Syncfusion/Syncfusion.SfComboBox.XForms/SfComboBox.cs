@@ -3,6 +3,7 @@
 // SelectionChanged with an empty value.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using Xamarin.Forms;
@@ -44,6 +45,8 @@ namespace Syncfusion.XForms.ComboBox
         private readonly Picker _picker = new Picker();
         private INotifyCollectionChanged _observedSource;
         private bool _showingItems;
+        private bool _picking;
+        private List<object> _shownItems = new List<object>();
 
         public SfComboBox()
         {
@@ -55,7 +58,15 @@ namespace Syncfusion.XForms.ComboBox
             {
                 if (!_showingItems)
                 {
-                    SelectedItem = _picker.SelectedItem;
+                    _picking = true;
+                    try
+                    {
+                        SelectedItem = _picker.SelectedIndex >= 0 ? _shownItems[_picker.SelectedIndex] : null;
+                    }
+                    finally
+                    {
+                        _picking = false;
+                    }
                 }
             };
             Content = new StackLayout { Spacing = 0, Children = { _entry, _picker } };
@@ -151,7 +162,7 @@ namespace Syncfusion.XForms.ComboBox
 
         private void OnSelectedItemChanged()
         {
-            _picker.SelectedItem = SelectedItem;
+            _picker.SelectedIndex = _shownItems.IndexOf(SelectedItem);
             if (SelectedItem != null)
             {
                 Text = GetDisplayText(SelectedItem);
@@ -179,26 +190,39 @@ namespace Syncfusion.XForms.ComboBox
             {
                 comboBox._observedSource.CollectionChanged += comboBox.OnSourceCollectionChanged;
             }
-            comboBox._picker.ItemDisplayBinding = string.IsNullOrEmpty(comboBox.DisplayMemberPath)
-                ? null
-                : new Binding(comboBox.DisplayMemberPath);
             comboBox.ShowItems();
         }
 
-        private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => ShowItems();
+        // Items the app changes in answer to a pick are shown once the drop-down has taken the pick.
+        private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (_picking)
+            {
+                Device.BeginInvokeOnMainThread(ShowItems);
+            }
+            else
+            {
+                ShowItems();
+            }
+        }
 
         /// <summary>
-        /// The drop-down shows a copy of the data source's items, taken again on each change of the source, with the
-        /// combo box's selection; a source cleared under a selected item leaves the selection to the app.
+        /// The drop-down shows the display texts of a copy of the data source's items, taken again on each change of
+        /// the source, with the combo box's selection; a source cleared under a selected item leaves the selection to
+        /// the app.
         /// </summary>
         private void ShowItems()
         {
             _showingItems = true;
             try
             {
-                _picker.SelectedIndex = -1;
-                _picker.ItemsSource = DataSource?.Cast<object>().ToList();
-                _picker.SelectedItem = SelectedItem;
+                _shownItems = DataSource?.Cast<object>().ToList() ?? new List<object>();
+                _picker.Items.Clear();
+                foreach (object item in _shownItems)
+                {
+                    _picker.Items.Add(GetDisplayText(item));
+                }
+                _picker.SelectedIndex = _shownItems.IndexOf(SelectedItem);
             }
             finally
             {
