@@ -924,7 +924,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 var attachments = await this._attachmentService.Value.GetAttachmentsAsync(Item, IndmAttachmentType.Attachment);
                 IMediaInfo media = this._mediaService.Value.GetMediaInfo(this.ImageEditResult.Path, this.ImageEditResult.ImageName);
                 string relativeSketchPath = await this._attachmentService.Value.GetRelativePath(this.ImageEditResult.Path);
-                var sketchAttachment = attachments?.FirstOrDefault(t => t.LocalStoragePath == relativeSketchPath);
+                var sketchAttachment = attachments?.FirstOrDefault(t => relativeSketchPath != null && t.LocalStoragePath == relativeSketchPath);
                 if (sketchAttachment is null)
                 {
                     if (this.Item?.Id is not null)

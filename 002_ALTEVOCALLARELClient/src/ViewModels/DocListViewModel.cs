@@ -1113,7 +1113,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
                         // The editor result is matched by relative path. An existing attachment is
                         // updated, otherwise a new one is created.
-                        var attachment = Items?.FirstOrDefault(t => t.LocalStoragePath == imageRelativePath);
+                        var attachment = Items?.FirstOrDefault(t => imageRelativePath != null && t.LocalStoragePath == imageRelativePath);
                         if (attachment == null)
                         {
                             attachment = await _attachmentService.CreateAttachmentAsync(MyTaskItem, media, IndmAttachmentType.Attachment);

@@ -111,7 +111,7 @@ namespace ALTEVO.CALLAREL.Client.Views {
             var footerButtonStackLayout = new StackLayout();
             Grid.SetRow(footerButtonStackLayout, 0);
             footerButtonStackLayout.Style = GetResource<Style>("FooterButtonStackLayoutStyle");
-            footerButtonStackLayout.Children.Add(CreateFooterButton("UseDemoTemplateCommand", "\uE3C9", "Lbl_UseDefaultTemplate", "Auto_Btn_ProtocolTemplatePickTemplate"));
+            footerButtonStackLayout.Children.Add(CreateFooterButton("UseDemoTemplateCommand", "\uE3C9", "Lbl_UseDefaultTemplate", "Auto_Btn_ProtocolTemplateUseDemoTemplate"));
             footerButtonStackLayout.Children.Add(CreateFooterButton("ViewDemoTemplateCommand", "\uE89E", "Lbl_ViewDefaultTemplate", "Auto_Btn_ProtocolTemplateViewDemoTemplate"));
             footerButtonStackLayout.Children.Add(CreateFooterButton("PickTemplateCommand", "\uE2C8", "Btn_PickTemplate", "Auto_Btn_ProtocolTemplatePickTemplate"));
             footerButtonStackLayout.Children.Add(CreateFooterButton("SyncTemplatesCommand", "\uE627", "Btn_SynchronizeTemplates", "Auto_Btn_ProtocolTemplateSyncTemplates"));

@@ -135,7 +135,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
 
         public async override Task<string> GetUniqueAttachmentName(IActivityAttachment attachment)
         {
-            List<string> existingAttachmentNames = (await _dataContext.Value.LocalActivityAttachment.GetAllAsync(x => x.IsdmActivityId == attachment.IsdmActivityId))
+            List<string> existingAttachmentNames = (await _dataContext.Value.LocalActivityAttachment.GetAllAsync(x => x.IsdmActivityId == attachment.IsdmActivityId && x.Id != attachment.Id))
               .Select(x => x.Name)
               .ToList();
             return _GetUniqueAttachmentName(attachment.Name, existingAttachmentNames);

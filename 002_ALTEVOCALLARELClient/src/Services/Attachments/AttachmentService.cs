@@ -633,7 +633,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
         {
             var localAttachments =
                 (await _dataContext.Value.LocalAttachment.GetAllAsync(x =>
-                    x.ResourceAllocationId == attachment.ResourceAllocationId)).Select(x => x.Name).ToList();
+                    x.ResourceAllocationId == attachment.ResourceAllocationId && x.Id != attachment.Id)).Select(x => x.Name).ToList();
             return _GetUniqueAttachmentName(attachment.Name, localAttachments);
         }
 

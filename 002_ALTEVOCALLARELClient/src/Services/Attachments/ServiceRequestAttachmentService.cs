@@ -134,7 +134,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
 
         public async override Task<string> GetUniqueAttachmentName(IServiceRequestAttachment attachment)
         {
-            var names = (await DataContext.LocalServiceRequestAttachment.GetAllAsync(x => x.ServiceRequestId == attachment.ServiceRequestId)).Select(x => x.Name).ToList();
+            var names = (await DataContext.LocalServiceRequestAttachment.GetAllAsync(x => x.ServiceRequestId == attachment.ServiceRequestId && x.Id != attachment.Id)).Select(x => x.Name).ToList();
             return _GetUniqueAttachmentName(attachment.Name, names);
         }
 

@@ -502,7 +502,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
             // The sketch is matched to a listed attachment by its relative local storage path.
             // With no match, a new attachment is created and synced; with a match, the existing
             // one is updated and re-synced.
-            var sketchAttachment = Items.FirstOrDefault(t => t.LocalStoragePath == relativeSketchPath);
+            var sketchAttachment = Items.FirstOrDefault(t => relativeSketchPath != null && t.LocalStoragePath == relativeSketchPath);
 
             // check if is an updated sketch after being deleted locally and being synced already
             if (sketchAttachment == null)
