@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Threading.Tasks;
+using ALTEVO.CALLAREL.Client;
+using ALTEVO.CALLAREL.Client.DataAccess;
+using ALTEVO.CALLAREL.Client.DataModelLocal;
+using ALTEVO.CALLAREL.Client.Interfaces;
+using ALTEVO.CALLAREL.Client.Interfaces.Infrastructure;
+using ALTEVO.CALLAREL.Client.Logging.Abstractions;
+using ALTEVO.CALLAREL.Client.Models;
+using ALTEVO.CALLAREL.Client.Services.Attachments;
+using Prism.Events;
+using WELDAVIK.FileService.Client;
+using Xunit;
+
+namespace Client.Tests
+{
+    // Groups E/F: the unique-name rule an attachment's metadata save goes through (AttachmentEditViewModel.SaveItemAsync).
+    public class GroupEFRulesTests
+    {
+        private static AttachmentService CreateService(params LocalAttachment[] rows)
+        {
+            var table = Fake.Of<ILocalRepository<LocalAttachment>>((name, args) => name == "GetAllAsync"
+                ? Task.FromResult<ICollection<LocalAttachment>>(rows.Where(((Expression<Func<LocalAttachment, bool>>)args[0]).Compile()).ToList())
+                : null);
+            var dataContext = Fake.Of<IAppDataContext>((name, args) => name == "get_LocalAttachment" ? table : null);
+            return new AttachmentService(new Lazy<IAppDataContext>(() => dataContext), new Lazy<IMediaService>(() => Fake.Of<IMediaService>()),
+                new Lazy<IFileCategoryService>(() => Fake.Of<IFileCategoryService>()), new Lazy<IFileServiceClient>(() => Fake.Of<IFileServiceClient>()),
+                new Lazy<ILocalEnvironmentService>(() => Fake.Of<ILocalEnvironmentService>()), new Lazy<IAnalyticLogger>(() => Fake.Of<IAnalyticLogger>()),
+                new Lazy<IAttachmentSettings>(() => Fake.Of<IAttachmentSettings>()), new Lazy<ISignatureService>(() => Fake.Of<ISignatureService>()),
+                new Lazy<Xamarin.Essentials.Interfaces.IConnectivity>(() => Fake.Of<Xamarin.Essentials.Interfaces.IConnectivity>()),
+                Fake.Of<IEventAggregator>(), Fake.Of<ILocalizer>(), Fake.Of<IFileSystemHelper>());
+        }
+
+        [Fact]
+        public async Task AnAttachmentKeepsItsOwnNameAndTakesACounterOnlyForAnotherAttachmentsName()
+        {
+            var service = CreateService(
+                new LocalAttachment { Id = "a1", Name = "Protocol-C.html", ResourceAllocationId = "ra1" },
+                new LocalAttachment { Id = "a2", Name = "Datasheet.pdf", ResourceAllocationId = "ra1" },
+                new LocalAttachment { Id = "a3", Name = "Notes.txt", ResourceAllocationId = "ra2" });
+
+            Assert.Equal("Protocol-C.html", await service.GetUniqueAttachmentName(new Attachment { Id = "a1", Name = "Protocol-C.html", ResourceAllocationId = "ra1" }));
+            Assert.Equal("Datasheet(1).pdf", await service.GetUniqueAttachmentName(new Attachment { Id = "a1", Name = "Datasheet.pdf", ResourceAllocationId = "ra1" }));
+            Assert.Equal("Notes.txt", await service.GetUniqueAttachmentName(new Attachment { Id = "a1", Name = "Notes.txt", ResourceAllocationId = "ra1" }));
+        }
+    }
+}
