@@ -1128,13 +1128,15 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                             await _attachmentService.UpdateAttachmentAsync(attachment, media);
                         }
 
+                        // The result is cleared before busy is: the sync's end reloads the list,
+                        // which must not take the same sketch again.
+                        ImageEditResult = null;
                         // Busy is cleared before the sync because RunSafe shows its own
                         // synchronizing state.
                         SetIsNotBusy();
                         await RunSafe(_attachmentService.SyncAttachmentAsync(attachment),
                                       Localizer.GetText(LocConst.Bsy_Synchronizing),
                                       Localizer.GetText(LocConst.Err_SynchronizationFailed));
-                        ImageEditResult = null;
                     }
                 }
                 catch (Exception ex)

@@ -187,7 +187,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             nameLayout.SetBinding(SfTextInputLayout.HasErrorProperty, new Binding("Name.IsNotValid"));
             nameLayout.SetBinding(SfTextInputLayout.HintProperty, Localize("Lbl_AttachmentName"));
 
-            var nameEntry = new Entry();
+            var nameEntry = new Entry { AutomationId = "Auto_Ent_AttachmentName" };
             nameEntry.SetBinding(Entry.TextProperty, new Binding("Name.Value", BindingMode.TwoWay));
             // TextChanged revalidates on each keystroke, not only when the field loses focus.
             nameEntry.Behaviors.Add(CreateValidateBehavior("TextChanged"));
@@ -206,7 +206,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 new Binding("UsageTypeErrorMessage", converter: (IValueConverter)GetStaticResource("StringLengthToBoolConverter")));
             usageTypeLayout.SetBinding(SfTextInputLayout.ErrorTextProperty, new Binding("UsageTypeErrorMessage"));
 
-            var usageTypePicker = new EnumPickerForAppSettings<IndmAttachmentUsageType>();
+            var usageTypePicker = new EnumPickerForAppSettings<IndmAttachmentUsageType> { AutomationId = "Auto_Pck_AttachmentUsageType" };
             // The setting name has to match the converterParameter below. The picker reads its
             // default from that setting, and the same setting decides whether the picker is
             // enabled.
@@ -236,7 +236,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             // to the view model from this picker.
             protocolKindLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsRelevantProtocolKind"));
 
-            var protocolKindPicker = new EnumPicker<ProtocolKind>();
+            var protocolKindPicker = new EnumPicker<ProtocolKind> { AutomationId = "Auto_Pck_AttachmentProtocolKind" };
             protocolKindPicker.SetBinding(EnumPicker<ProtocolKind>.SelectedItemProperty, new Binding("ProtocolKind"));
 
             protocolKindLayout.InputView = protocolKindPicker;
