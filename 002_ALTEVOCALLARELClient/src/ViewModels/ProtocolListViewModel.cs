@@ -764,7 +764,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             }
             finally
             {
-                // If there is some currently synchronizing element in list we must turn it on back.
+                // If there is some currently synchronizing element in list we must turn it on back, else off.
 
                 if (_syncService.IsSynchronizing
                  || _protocolService.Value.IsSynchronizing
@@ -781,6 +781,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 }
                 else
                 {
+                    IsSynchronizing = false;
                     SetIsNotBusy();
                 }
             }

@@ -126,7 +126,7 @@ namespace ALTEVO.CALLAREL.Client.Views {
       };
 
       // Protocols
-      var attachProtocolsSwitch = new LabeledSwitch ();
+      var attachProtocolsSwitch = new LabeledSwitch { AutomationId = "Auto_Swh_EmailAttachProtocols" };
       attachProtocolsSwitch.SetBinding (LabeledSwitch.TitleProperty, Localize ("Lbl_AttachProtocolsToEmail"));
       attachProtocolsSwitch.SetBinding (LabeledSwitch.DetailCheckedProperty, Localize ("Lbl_AttachProtocolsToEmailInfoOn"));
       attachProtocolsSwitch.SetBinding (LabeledSwitch.DetailUncheckedProperty, Localize ("Lbl_AttachProtocolsToEmailInfoOff"));

@@ -499,6 +499,9 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
 
             var media = _mediaService.Value.GetMediaInfo(ImageEditResult.Path, ImageEditResult.ImageName);
             var relativeSketchPath = await AttachmentService.GetRelativePath(ImageEditResult.Path);
+            // Clearing the result before the sketch is stored makes sure the reload that the sync's
+            // end starts does not apply the same editor result again.
+            ImageEditResult = null;
             // The sketch is matched to a listed attachment by its relative local storage path.
             // With no match, a new attachment is created and synced; with a match, the existing
             // one is updated and re-synced.
@@ -520,10 +523,6 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
                               Localizer.GetText("Bsy_Synchronizing"),
                               Localizer.GetText("Err_SynchronizationFailed"));
             }
-
-            // Clearing the result makes sure the same editor result is not applied again on the
-            // next load.
-            ImageEditResult = null;
         }
 
         /// <summary>
