@@ -17,6 +17,7 @@ using ALTEVO.CALLAREL.Plugin.CrossCalendar.Abstractions;
 using FluentResults;
 using Prism.Commands;
 using Prism.Navigation;
+using Syncfusion.ListView.XForms;
 
 namespace ALTEVO.CALLAREL.Client.ViewModels
 {
@@ -91,6 +92,11 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
 		private async Task _DeleteVacationCommamdExecute(IVacation vacation)
 		{
+			// The footer buttons pass no parameter: they act on the selected vacation.
+			vacation ??= Items.FirstOrDefault(t => t.IsSelected);
+			if (vacation == null)
+				return;
+
 			if (!await ShowDialogAsync(Localizer.GetText("Dlg_Warning"), Localizer.GetText("Dlg_VacationDeleteQuestion"), Localizer.GetText("Dlg_Delete"), Localizer.GetText("Dlg_No")))
 				return;
 
@@ -113,12 +119,21 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
 		private async Task _EditVacationCommandExecute(IVacation vacation)
 		{
+			// As in the sibling lists, a tap opens the vacation only in multiple-selection mode; with
+			// the selection bar closed it only selects it.
+			if (SelectMode != SelectionMode.Multiple || vacation == null)
+				return;
+
 			Logger.LogActivity(AnalyticsName.Command, "VacationListViewModel - Edit");
 			await NavigationService.NavigateToAsync("VacationEditPage", vacation);
 		}
 
 		private async Task _SendToApproveCommandExecute(IVacation vacation)
 		{
+			vacation ??= Items.FirstOrDefault(t => t.IsSelected);
+			if (vacation == null)
+				return;
+
 			Logger.LogActivity(AnalyticsName.Command, "VacationListViewModel - Send");
 			SetIsBusy(Localizer.GetText("Bsy_Sending"));
 			Result result = await VacationService.SendVacationRequestAsync(vacation);
@@ -140,7 +155,9 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 		private async Task _CancelVacationCommandExecute(IVacation vacation)
 		{
 			//set current vacation
-			_vacationToCancel = vacation;
+			_vacationToCancel = vacation ?? Items.FirstOrDefault(t => t.IsSelected);
+			if (_vacationToCancel == null)
+				return;
 
 			//popup params
 			EditorPopupParams p = new EditorPopupParams()
