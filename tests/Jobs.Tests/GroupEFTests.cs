@@ -24,7 +24,7 @@ namespace Jobs.Tests
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "callarel-jobs", "ef-" + Guid.NewGuid().ToString("N"))).FullName;
             File.WriteAllText(Path.Combine(folder, "datasheet.txt"), "Datasheet of the heat pump HP-200\n");
-            using var phone = OpenTask("Tab_DocumentListContentView", false, "CALLAREL_PICK_FILE=" + Path.Combine(folder, "datasheet.txt"));
+            using var phone = OpenTask("Tab_DocumentListContentView", null, "CALLAREL_PICK_FILE=" + Path.Combine(folder, "datasheet.txt"));
             phone.Sees("customer-note.txt");
             phone.Type(Close).Sees("Auto_Btn_DocumentTakePhoto");
             phone.Type("tap Auto_Btn_DocumentTakePhoto").Sees(".png  #Auto_Viw_DocumentTabList");
@@ -109,7 +109,8 @@ namespace Jobs.Tests
         [Fact]
         public void E4_SavesASketchAsANewDocument()
         {
-            using var phone = OpenTask("Tab_DocumentListContentView");
+            // The note's content is not on the file service, so it stays not downloaded (no local file yet).
+            using var phone = OpenTask("Tab_DocumentListContentView", server => server.Blobs.Remove(server.Blobs.Keys.Single(k => k.EndsWith("/customer-note.txt"))));
             phone.Sees("customer-note.txt");
             phone.Type(Close).Sees("Auto_Btn_DocumentDrawSketch");
             phone.Type("tap Auto_Btn_DocumentDrawSketch").Sees("(ImageEditorPage)");
@@ -133,7 +134,7 @@ namespace Jobs.Tests
         [Fact]
         public void E5_ScansACode()
         {
-            using var phone = OpenTask("Tab_MaterialListContentView", false, "CALLAREL_SCAN_CODE=XYZ-1");
+            using var phone = OpenTask("Tab_MaterialListContentView", null, "CALLAREL_SCAN_CODE=XYZ-1");
             phone.Sees("MAT-S32");
             phone.Type(Close).Sees("Btn_ScanQr");
             phone.Type("tap Btn_ScanQr").Sees("[Scanner] sees XYZ-1");
@@ -143,8 +144,25 @@ namespace Jobs.Tests
         [Fact]
         public void F1_GeneratesPdfDocxAndHtmlProtocolsWithTheTasksValues()
         {
-            using var phone = OpenTask("Tab_ProtocolListContentView", true);
+            using var phone = OpenTask("Tab_ProtocolListContentView");
             phone.Type(Close).Sees("Auto_Btn_ProtocolAdd");
+            phone.Type("tap Auto_Btn_ProtocolAdd").Sees("Msg_ProcessAllMandatoryCheckListItems");
+            phone.Type("tap Btn_OK");
+
+            // The mandatory items are done on the rotator: the measurement with its value, the safety check with its answer.
+            phone.Type("tap Tab_CheckListContentView").Sees("Measurements");
+            phone.Type("tap Measurements").Sees("(CheckListRotatorPage)");
+            phone.Type("type Auto_Ent_CheckListRotatorValue 4.2").Sees("[entry] 4.2");
+            phone.Type("tap \ue3c6").Sees("\ue834");
+            Until(() => phone.Db("select IndmIsDone from IndmConfirmationChecklistItem where IndmHeaderLine = 'Measurements'")[0][0] is 1L, "the measurement is done");
+            phone.Type("tap \ue5cb").Sees("2 / 3");
+            phone.Type("tap \ue5cb").Sees("1 / 3");
+            phone.Type("tap Lbl_SwitchAccomplishedTrue");
+            phone.Type("tap \ue3c6").Sees("2 / 3");
+            Until(() => phone.Db("select count(*) from IndmConfirmationChecklistItem where IndmIsMandatory = 1 and IndmIsDone = 0")[0][0] is 0L, "the mandatory items are done");
+            phone.Type("back").Sees("(MyTaskTabbedPage)");
+            phone.Type("tap Tab_ProtocolListContentView").Sees("Auto_Btn_ProtocolAdd");
+
             phone.Type("tap Auto_Btn_ProtocolAdd").Sees("Auto_Ent_ProtocolFileName");
             phone.Type("type Auto_Ent_ProtocolFileName ");
             phone.Type("tap Btn_Continue").Sees("is disabled");
@@ -170,7 +188,7 @@ namespace Jobs.Tests
         [Fact]
         public void F2_SignsAProtocolAsTechnicianAndCustomer()
         {
-            using var phone = OpenTask("Tab_ProtocolListContentView", true);
+            using var phone = OpenTask("Tab_ProtocolListContentView", ChecklistDone);
             phone.Type(Close).Sees("Auto_Btn_ProtocolAdd");
             Generate(phone, "Protocol-A", "1", false);
             var unsigned = new FileInfo(LocalFile(phone, "Protocol-A.pdf")).Length;
@@ -202,7 +220,7 @@ namespace Jobs.Tests
         [Fact]
         public void F3_MergesTwoPartialProtocols()
         {
-            using var phone = OpenTask("Tab_ProtocolListContentView", true);
+            using var phone = OpenTask("Tab_ProtocolListContentView", ChecklistDone);
             phone.Type(Close).Sees("Auto_Btn_ProtocolAdd");
             Generate(phone, "Part-1", "2", true);
             Generate(phone, "Part-2", "2", true);
@@ -222,7 +240,7 @@ namespace Jobs.Tests
         [Fact]
         public void F4_ComposesAnEmailWithTheProtocolFiles()
         {
-            using var phone = OpenTask("Tab_ProtocolListContentView", true);
+            using var phone = OpenTask("Tab_ProtocolListContentView", ChecklistDone);
             phone.Type(Close).Sees("Auto_Btn_ProtocolAdd");
             Generate(phone, "Protocol-A", "1", false);
             phone.Type(OpenSelection).Sees("Auto_Btn_ProtocolEmail");
@@ -244,7 +262,7 @@ namespace Jobs.Tests
         [Fact]
         public void F5_OpensConvertsEditsDeletesAndSyncsProtocols()
         {
-            using var phone = OpenTask("Tab_ProtocolListContentView", true);
+            using var phone = OpenTask("Tab_ProtocolListContentView", ChecklistDone);
             phone.Type(Close).Sees("Auto_Btn_ProtocolAdd");
             Generate(phone, "Protocol-B", "2", true);
             phone.Type(OpenSelection).Sees("Auto_Btn_ProtocolSync");
@@ -272,25 +290,18 @@ namespace Jobs.Tests
         }
 
         /// <summary>
-        /// Starts the phone, opens the task "Maintenance" and taps the tab. With <paramref name="checklistDone"/> the
-        /// task's mandatory checklist items are done on the servers before the first sync (a protocol needs them; the
-        /// checklist itself is jobs D).
+        /// Starts the phone, opens the task "Maintenance" and taps the tab; <paramref name="arrange"/> changes the servers'
+        /// state before the first sync.
         /// </summary>
-        private static Phone OpenTask(string tab, bool checklistDone = false, params string[] settings)
+        private static Phone OpenTask(string tab, Action<ServerState> arrange = null, params string[] settings)
         {
             var phone = Phone.Start(false, settings);
             try
             {
-                if (checklistDone)
+                if (arrange != null)
                 {
                     lock (phone.Server.Sync)
-                    {
-                        foreach (var row in phone.Server.Partitions[ServerState.PartitionKey(Phone.ScopeId, Phone.ClientId)]["IndmConfirmationChecklistItem"].Values)
-                        {
-                            if ((bool)row["IndmIsMandatory"])
-                                row["IndmIsDone"] = true;
-                        }
-                    }
+                        arrange(phone.Server);
                 }
 
                 phone.Type("network on");
@@ -310,23 +321,30 @@ namespace Jobs.Tests
         /// <summary>A protocol from the protocols tab (its add button shown): format 1 PDF, 2 DOCX, 3 HTML; the default template unless one is named.</summary>
         private static void Generate(Phone phone, string name, string format, bool partial, string template = null)
         {
+            var file = name + "." + new[] { "pdf", "docx", "html" }[int.Parse(format) - 1] + "  #Auto_Viw_ProtocolList";
             phone.Type("tap Auto_Btn_ProtocolAdd").Sees("Auto_Ent_ProtocolFileName");
             phone.Type("type Auto_Ent_ProtocolFileName " + name);
             phone.Type("type Auto_Pck_ProtocolKind " + (partial ? "2" : "1"));
             phone.Type("type Auto_Pck_ProtocolFileFormat " + format);
-            phone.Type("tap Btn_Continue").Sees("Dlg_QuestionCreateProtocolUploadAttachments");
-            phone.Type("tap Dlg_No").Sees("(ProtocolTemplateListPage)");
+            // With documents not uploaded yet the app first asks whether to upload them with the protocol: no.
+            phone.Type("tap Btn_Continue");
+            Until(() => phone.Since().Contains("(ProtocolTemplateListPage)") || phone.Since().Contains("Dlg_QuestionCreateProtocolUploadAttachments"), "the templates or the upload question");
+            if (phone.Since().Contains("Dlg_QuestionCreateProtocolUploadAttachments"))
+                phone.Type("tap Dlg_No").Sees("(ProtocolTemplateListPage)");
             if (template == null)
             {
                 phone.Type("tap Auto_Btn_ProtocolTemplateUseDemoTemplate");
             }
             else
             {
-                phone.Type("tap " + template).Sees("Dlg_ProtocolTemplateDownload");
-                phone.Type("tap Dlg_Yes");
+                // A template not on the device yet is downloaded first, when the user agrees.
+                phone.Type("tap " + template);
+                Until(() => phone.Since().Contains(file) || phone.Since().Contains("Dlg_ProtocolTemplateDownload"), "the protocol or the download question");
+                if (phone.Since().Contains("Dlg_ProtocolTemplateDownload"))
+                    phone.Type("tap Dlg_Yes");
             }
 
-            phone.Sees(name + "." + new[] { "pdf", "docx", "html" }[int.Parse(format) - 1] + "  #Auto_Viw_ProtocolList");
+            phone.Sees(file);
         }
 
         /// <summary>Taps a protocol in the selection mode (it gets selected) and picks one of the actions it offers.</summary>
@@ -335,6 +353,16 @@ namespace Jobs.Tests
             phone.Type("tap " + protocol).Sees("Dlg_ProtocolSelectAction");
             phone.Sees(action);
             return phone.Type("tap " + action);
+        }
+
+        /// <summary>The task's mandatory checklist items done (a protocol needs them; F1 does them on the phone, jobs D in full).</summary>
+        private static void ChecklistDone(ServerState server)
+        {
+            foreach (var row in server.Partitions[ServerState.PartitionKey(Phone.ScopeId, Phone.ClientId)]["IndmConfirmationChecklistItem"].Values)
+            {
+                if ((bool)row["IndmIsMandatory"])
+                    row["IndmIsDone"] = true;
+            }
         }
 
         private static string LocalFile(Phone phone, string name)
