@@ -1113,7 +1113,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
                         // The editor result is matched by relative path. An existing attachment is
                         // updated, otherwise a new one is created.
-                        var attachment = Items?.FirstOrDefault(t => t.LocalStoragePath == imageRelativePath);
+                        var attachment = Items?.FirstOrDefault(t => imageRelativePath != null && t.LocalStoragePath == imageRelativePath);
                         if (attachment == null)
                         {
                             attachment = await _attachmentService.CreateAttachmentAsync(MyTaskItem, media, IndmAttachmentType.Attachment);
@@ -1128,13 +1128,15 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                             await _attachmentService.UpdateAttachmentAsync(attachment, media);
                         }
 
+                        // The result is cleared before busy is: the sync's end reloads the list,
+                        // which must not take the same sketch again.
+                        ImageEditResult = null;
                         // Busy is cleared before the sync because RunSafe shows its own
                         // synchronizing state.
                         SetIsNotBusy();
                         await RunSafe(_attachmentService.SyncAttachmentAsync(attachment),
                                       Localizer.GetText(LocConst.Bsy_Synchronizing),
                                       Localizer.GetText(LocConst.Err_SynchronizationFailed));
-                        ImageEditResult = null;
                     }
                 }
                 catch (Exception ex)
@@ -1255,6 +1257,9 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
                 IsSynchronizing = false;
 
+                // The service announces the end before it clears its own synchronizing state, which the
+                // reload reads: yielding lets the service finish first.
+                await Task.Yield();
                 OnDataSynced();
             }
             else
