@@ -1257,9 +1257,6 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
                 IsSynchronizing = false;
 
-                // The service announces the end before it clears its own synchronizing state, which the
-                // reload reads: yielding lets the service finish first.
-                await Task.Yield();
                 OnDataSynced();
             }
             else

@@ -764,7 +764,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             }
             finally
             {
-                // If there is some currently synchronizing element in list we must turn it on back, else off.
+                // If there is some currently synchronizing element in list we must turn it on back.
 
                 if (_syncService.IsSynchronizing
                  || _protocolService.Value.IsSynchronizing
@@ -781,7 +781,6 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 }
                 else
                 {
-                    IsSynchronizing = false;
                     SetIsNotBusy();
                 }
             }
@@ -934,9 +933,6 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 }
 
                 IsSynchronizing = false;
-                // The service announces the end before it clears its own synchronizing state, which the
-                // reload reads: yielding lets the service finish first.
-                await Task.Yield();
                 OnDataSynced();
             }
             else

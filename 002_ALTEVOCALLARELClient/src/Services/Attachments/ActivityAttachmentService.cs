@@ -428,13 +428,13 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
                 // The synced event and the flag reset also run in the finally block, so on success
                 // they happen twice; the finally block makes sure the flag is cleared even when a
                 // stage throws.
-                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
                 IsSynchronizing = false;
+                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
             }
             finally
             {
-                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
                 IsSynchronizing = false;
+                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
             }
         }
         /// <summary>

@@ -624,8 +624,8 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
             }
             finally
             {
-                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
                 IsSynchronizing = false;
+                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
             }
         }
 
@@ -680,8 +680,8 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
             }
             finally
             {
-                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
                 IsSynchronizing = false;
+                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
             }
         }
 

@@ -519,13 +519,13 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
                 await SyncContentAsync(attachments, ignoreConnectionSettingsAttachmentInfo, ignoreConnectionSettingsAttachmentContent, false);
                 await _SyncDataAsync(ignoreConnectionSettingsAttachmentInfo);
                 await SyncContentAsync(attachments, ignoreConnectionSettingsAttachmentInfo, ignoreConnectionSettingsAttachmentContent, false);
-                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
                 IsSynchronizing = false;
+                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
             }
             finally
             {
-                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
                 IsSynchronizing = false;
+                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
             }
         }
     }

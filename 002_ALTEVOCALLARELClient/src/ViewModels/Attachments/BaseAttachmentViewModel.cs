@@ -1159,7 +1159,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
                           Localizer.GetText("Err_SynchronizationFailed"));
         }
 
-        public async void OnAttachmentSynced(string id)
+        public void OnAttachmentSynced(string id)
         {
             // An empty id means the whole sync has ended. Every item flag is cleared and the list
             // is reloaded.
@@ -1174,9 +1174,6 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
                 }
                 IsSynchronizing = false;
 
-                // The service announces the end before it clears its own synchronizing state, which the
-                // reload reads: yielding lets the service finish first.
-                await Task.Yield();
                 OnDataSynced();
                 return;
             }
