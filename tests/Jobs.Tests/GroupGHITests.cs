@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace Jobs.Tests
@@ -16,6 +17,10 @@ namespace Jobs.Tests
             Assert.Contains("anna.berg@contoso.example", phone.Sees("+49 821 5550300"));
             phone.Type("tap Btn_Close");
             phone.Sees("(MyTaskTabbedPage)");
+
+            // The full sync downloaded Anna's protocols: with their files gone from the phone they can't be merged until synced again.
+            foreach (var row in phone.Db("select LocalStoragePath from LocalAttachment where Name like 'anna-protocol-%'"))
+                File.Delete(Path.Combine(phone.DataFolder, "local", Phone.ScopeId, Phone.ClientId, (string)row[0]));
 
             // Each row's select button also answers for the check box inside it: the second row's button is the third match.
             phone.Type("tap Auto_Btn_CoworkerProtocolSelect");
