@@ -91,12 +91,11 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Popups
         #region --- Methods ---
 
         /// <summary>
-        /// The first toggle from unspecified gives descending; after that every toggle gives
-        /// ascending, never back to descending or unspecified.
+        /// Each toggle switches between ascending and descending; unspecified gives descending.
         /// </summary>
         private void _ToggleSortCommandExecute(ISortDefinition sortDefinition)
         {
-            if (sortDefinition.SortDirection == ListSortDirection.Unspecified)
+            if (sortDefinition.SortDirection != ListSortDirection.Descending)
             {
                 sortDefinition.SortDirection = ListSortDirection.Descending;
             }
