@@ -19,20 +19,36 @@ namespace ALTEVO.CALLAREL.Client.Views
         private SfListView MyTasksListView;
 
         /// <summary>
-        /// Both list views show the task card that the assistant list uses for the same task items.
+        /// Both list views show the task card that the assistant list uses for the same task items,
+        /// with a button that opens directions to the task's site.
         /// </summary>
         private sealed class NormalCardItemTemplateLoader
         {
             internal MyTaskListPage Root { get; set; }
 
-            internal object LoadDataTemplate() => new AssistantListContentView.ck().LoadDataTemplate();
+            internal object LoadDataTemplate() => Root.AddDirectionsButton((SfBorder)new AssistantListContentView.ck().LoadDataTemplate());
         }
 
         private sealed class DetailCardItemTemplateLoader
         {
             internal MyTaskListPage Root { get; set; }
 
-            internal object LoadDataTemplate() => new AssistantListContentView.ck().LoadDataTemplate();
+            internal object LoadDataTemplate() => Root.AddDirectionsButton((SfBorder)new AssistantListContentView.ck().LoadDataTemplate());
+        }
+
+        private SfBorder AddDirectionsButton(SfBorder card)
+        {
+            var directionsButton = new SfButton
+            {
+                AutomationId = "Auto_Btn_MyTaskOpenDirections",
+                HorizontalOptions = LayoutOptions.End,
+                Style = (Style)Application.Current.Resources["IconButtonStyle"],
+                Text = "\uE52E"
+            };
+            directionsButton.SetBinding(SfButton.CommandProperty, new Binding("BindingContext.OpenDirections", source: this));
+            directionsButton.SetBinding(SfButton.CommandParameterProperty, new Binding("."));
+            ((StackLayout)card.Content).Children.Add(directionsButton);
+            return card;
         }
 
         /// <summary>
