@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using ALTEVO.CALLAREL.Client;
+using ALTEVO.CALLAREL.Client.Authentication;
+using ALTEVO.CALLAREL.Client.DataAccess;
+using ALTEVO.CALLAREL.Client.Helpers;
+using ALTEVO.CALLAREL.Client.Interfaces;
+using ALTEVO.CALLAREL.Client.Interfaces.AppSettings;
+using ALTEVO.CALLAREL.Client.Interfaces.Infrastructure;
+using ALTEVO.CALLAREL.Client.Interfaces.Settings;
+using ALTEVO.CALLAREL.Client.Licensing;
+using ALTEVO.CALLAREL.Client.Logging.Abstractions;
+using ALTEVO.CALLAREL.Client.Models;
+using ALTEVO.CALLAREL.Client.Navigation;
+using ALTEVO.CALLAREL.Client.Services;
+using ALTEVO.CALLAREL.Client.Services.Infrastructure;
+using ALTEVO.CALLAREL.Client.Upgrade;
+using ALTEVO.CALLAREL.Client.ViewModels;
+using ALTEVO.CALLAREL.Client.ViewModels.Popups;
+using ALTEVO.CALLAREL.Client.Views.Popups;
+using CALLAREL.Host;
+using Microsoft.WindowsAzure.MobileServices;
+using Prism;
+using Prism.Events;
+using Prism.Navigation;
+using Prism.Services;
+using Prism.Services.Dialogs;
+using Rg.Plugins.Popup.Services;
+using WELDAVIK.DataModel.Domain.Data;
+using WELDAVIK.Licensing.Client;
+using Xamarin.Essentials;
+using Xamarin.Essentials.Interfaces;
+using Xunit;
+
+namespace Client.Tests
+{
+    // Rules of jobs A (start, session), B (my tasks), M and T. In the pages' collection: the reset page's dialog needs
+    // the app's resources, and the reachability check is answered only while a test here listens.
+    [Collection(nameof(PagesTests))]
+    public class GroupABMTRulesTests
+    {
+        private static int _reachabilityPort;
+
+        // The reachability check asks CALLAREL_SERVER_URL, read once per process: a loopback port nothing else uses.
+        [ModuleInitializer]
+        internal static void PointTheReachabilityCheckAtALoopbackPort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            _reachabilityPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Environment.SetEnvironmentVariable("CALLAREL_SERVER_URL", $"http://127.0.0.1:{_reachabilityPort}/");
+        }
+
+        private static readonly DateTime BackendCreatedAt = new DateTime(2026, 1, 5, 6, 0, 0, DateTimeKind.Utc);
+
+        private readonly Dictionary<string, object> _preferences = new Dictionary<string, object>();
+        private readonly List<string> _calls = new List<string>();
+
+        private static IDisposable Online()
+        {
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{_reachabilityPort}/");
+            listener.Start();
+            Task.Run(async () =>
+            {
+                while (listener.IsListening)
+                    (await listener.GetContextAsync()).Response.Close();
+            });
+            return listener;
+        }
+
+        private static Lazy<T> Lazy<T>(Func<string, object[], object> answer = null) where T : class => new Lazy<T>(() => Fake.Of<T>(answer));
+
+        // The app's environment service over a stored environment whose backend baseline is the given time.
+        private LocalEnvironmentService CreateEnvironmentService(DateTime storedCreatedAt)
+        {
+            _preferences["CurrentLocalEnvironment_key"] = new LocalEnvironment { UserId = "max.muster@contoso.example", DbInfo = new DbInfo { CreatedAt = storedCreatedAt } };
+            var preferences = Fake.Of<IPreferencesExtended>((name, args) =>
+            {
+                if (name == nameof(IPreferencesExtended.SetObject))
+                    _preferences[(string)args[0]] = args[1];
+                if (name != nameof(IPreferencesExtended.GetObject))
+                    return null;
+                return _preferences.TryGetValue((string)args[0], out var value) ? value : args[1];
+            });
+            var client = Fake.Of<IMobileServiceClient>((name, args) =>
+            {
+                _calls.Add((string)args[0]);
+                return Task.FromResult(new DbInfo { CreatedAt = BackendCreatedAt });
+            });
+            var connectivity = Fake.Of<IConnectivity>((name, args) =>
+                name == "get_NetworkAccess" ? NetworkAccess.Internet : name == "get_ConnectionProfiles" ? new[] { ConnectionProfile.Ethernet } : null);
+            return new LocalEnvironmentService(Lazy<IAppDataContext>(), Lazy<ILicenseService>(), Lazy<ISettingsService>(), Lazy<ICloseApp>(),
+                Lazy<IAnalyticLogger>(), Lazy<ILicenseServiceClient>(), new EventAggregator(), Lazy<ILoginProvider<AADAccount>>(),
+                new Lazy<IConnectivity>(() => connectivity), Lazy<IDeviceInfo>(), Lazy<INotificationService>(), new Lazy<IPreferencesExtended>(() => preferences),
+                Lazy<IUpgradeService>(), Fake.Of<IUserService>(), Lazy<IAppSettingsProvider>(),
+                Fake.Of<IMobileServiceClientFactory>((name, args) => Task.FromResult(client)), Fake.Of<IClearCacheAndTemp>(), Lazy<ISyncService>(), Lazy<ILocalizer>());
+        }
+
+        private BaseServices CreateBaseServices() => new BaseServices(Fake.Of<IPageDialogService>(),
+            Fake.Of<INavigationManager>((name, args) =>
+            {
+                _calls.Add((string)args[0]);
+                return Task.FromResult<INavigationResult>(null);
+            }),
+            Fake.Of<ILocalizer>(), Fake.Of<IAnalyticLogger>(), new EventAggregator(), Fake.Of<IApplicationSettings>(), Fake.Of<IDialogService>(), Fake.Of<IConnectivity>());
+
+        [Fact]
+        public async Task A6_AChangedBackendDbCreationTimeIsADatabaseResetUntilTheBaselineIsCleared()
+        {
+            using var online = Online();
+            var environments = CreateEnvironmentService(new DateTime(2025, 6, 1, 0, 0, 0, DateTimeKind.Utc));
+            Assert.True((await environments.CheckBackendDbInfo()).HasError<DatabaseResetError>());
+            Assert.Equal("DbInfo", _calls.Single());
+
+            environments.ClearBackendDbInfo();
+            Assert.True((await environments.CheckBackendDbInfo()).IsSuccess);
+            Assert.Equal(BackendCreatedAt, environments.CurrentEnvironment.DbInfo.CreatedAt);
+            Assert.True((await environments.CheckBackendDbInfo()).IsSuccess);
+        }
+
+        [Fact]
+        public void A6_ClearDataOnTheResetPageWipesTakesTheNewBaselineAndSyncsAgain()
+        {
+            Environment.SetEnvironmentVariable(DataFolder.Variable, Fake.TempFolder());
+            Preferences.Set("InitalModeSetUp", true);
+            Preferences.Set(AppConstants.UseMockedServicesPreferencesKey, true);
+            using var online = Online();
+            var environments = CreateEnvironmentService(new DateTime(2025, 6, 1, 0, 0, 0, DateTimeKind.Utc));
+            var sync = Fake.Of<ISyncService>((name, args) =>
+            {
+                _calls.Add(name + string.Concat(args.Select(a => " " + a)));
+                return name.EndsWith("Async") ? Task.CompletedTask : null;
+            });
+
+            Exception failure = null;
+            var done = false;
+            var loop = new MainLoop();
+            HeadlessForms.Init(loop);
+            loop.Post(async () =>
+            {
+                try
+                {
+                    new App(new PlatformInitializer());
+                    var page = new DbResetHandlePageViewModel(CreateBaseServices(), sync, environments);
+                    foreach (var answer in new[] { false, true })
+                    {
+                        _calls.Clear();
+                        page.ClearDataCommand.Execute();
+                        while (!PopupNavigation.Instance.PopupStack.OfType<AlertDialogPopupView>().Any())
+                            await Task.Delay(20);
+                        var dialog = (AlertDialogPopupViewModel)PopupNavigation.Instance.PopupStack.OfType<AlertDialogPopupView>().Single().BindingContext;
+                        (answer ? dialog.OkCommand : dialog.CancelCommand).Execute();
+                        await Task.Delay(1000);
+                        if (!answer)
+                            Assert.Empty(_calls);
+                    }
+                    Assert.Equal(new[] { "CleanLocalDataAsync", "DbInfo", "SyncAllAsync True", "/MainPage/BaseNavigationPage/HomePage" }, _calls);
+                    Assert.Equal(BackendCreatedAt, environments.CurrentEnvironment.DbInfo.CreatedAt);
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+                finally
+                {
+                    done = true;
+                }
+            });
+            loop.Run(() =>
+            {
+                if (done)
+                    loop.Quit();
+            });
+            Assert.Null(failure);
+        }
+
+        [Fact]
+        public void A10_TheSortDirectionTogglesBetweenAscendingAndDescending()
+        {
+            var popup = new SortPopupViewModel(CreateBaseServices(), Fake.Of<ISortSettings>());
+            var definition = new SortDefinition { SortDirection = ListSortDirection.Ascending };
+            var seen = new List<ListSortDirection>();
+            for (var i = 0; i < 3; i++)
+            {
+                popup.ToggleSortCommand.Execute(definition);
+                seen.Add(definition.SortDirection);
+            }
+            Assert.Equal(new[] { ListSortDirection.Descending, ListSortDirection.Ascending, ListSortDirection.Descending }, seen);
+            definition.SortDirection = ListSortDirection.Unspecified;
+            popup.ToggleSortCommand.Execute(definition);
+            Assert.Equal(ListSortDirection.Descending, definition.SortDirection);
+        }
+    }
+}
