@@ -657,10 +657,10 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         private void OnAttachmentSynced(string id)
         {
             // Only an empty id ends the attachment session; per-item completions keep the busy
-            // state.
+            // state. A full sync that runs the attachment stage keeps it until the sync ends.
             if (id.IsNullOrEmpty())
             {
-                IsSynchronizing = false;
+                IsSynchronizing = _syncService.IsSynchronizing;
                 _isOnlyAttachmentsSyncing = false;
             }
         }
