@@ -135,7 +135,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
 
         public async override Task<string> GetUniqueAttachmentName(IActivityAttachment attachment)
         {
-            List<string> existingAttachmentNames = (await _dataContext.Value.LocalActivityAttachment.GetAllAsync(x => x.IsdmActivityId == attachment.IsdmActivityId))
+            List<string> existingAttachmentNames = (await _dataContext.Value.LocalActivityAttachment.GetAllAsync(x => x.IsdmActivityId == attachment.IsdmActivityId && x.Id != attachment.Id))
               .Select(x => x.Name)
               .ToList();
             return _GetUniqueAttachmentName(attachment.Name, existingAttachmentNames);
@@ -428,13 +428,13 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
                 // The synced event and the flag reset also run in the finally block, so on success
                 // they happen twice; the finally block makes sure the flag is cleared even when a
                 // stage throws.
-                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
                 IsSynchronizing = false;
+                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
             }
             finally
             {
-                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
                 IsSynchronizing = false;
+                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
             }
         }
         /// <summary>

@@ -624,8 +624,8 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
             }
             finally
             {
-                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
                 IsSynchronizing = false;
+                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
             }
         }
 
@@ -633,7 +633,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
         {
             var localAttachments =
                 (await _dataContext.Value.LocalAttachment.GetAllAsync(x =>
-                    x.ResourceAllocationId == attachment.ResourceAllocationId)).Select(x => x.Name).ToList();
+                    x.ResourceAllocationId == attachment.ResourceAllocationId && x.Id != attachment.Id)).Select(x => x.Name).ToList();
             return _GetUniqueAttachmentName(attachment.Name, localAttachments);
         }
 
@@ -680,8 +680,8 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
             }
             finally
             {
-                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
                 IsSynchronizing = false;
+                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
             }
         }
 

@@ -134,7 +134,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
 
         public async override Task<string> GetUniqueAttachmentName(IServiceRequestAttachment attachment)
         {
-            var names = (await DataContext.LocalServiceRequestAttachment.GetAllAsync(x => x.ServiceRequestId == attachment.ServiceRequestId)).Select(x => x.Name).ToList();
+            var names = (await DataContext.LocalServiceRequestAttachment.GetAllAsync(x => x.ServiceRequestId == attachment.ServiceRequestId && x.Id != attachment.Id)).Select(x => x.Name).ToList();
             return _GetUniqueAttachmentName(attachment.Name, names);
         }
 
@@ -519,13 +519,13 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
                 await SyncContentAsync(attachments, ignoreConnectionSettingsAttachmentInfo, ignoreConnectionSettingsAttachmentContent, false);
                 await _SyncDataAsync(ignoreConnectionSettingsAttachmentInfo);
                 await SyncContentAsync(attachments, ignoreConnectionSettingsAttachmentInfo, ignoreConnectionSettingsAttachmentContent, false);
-                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
                 IsSynchronizing = false;
+                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
             }
             finally
             {
-                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
                 IsSynchronizing = false;
+                EventAggregator.GetEvent<AttachmentsSyncedEvent>().Publish(null);
             }
         }
     }
