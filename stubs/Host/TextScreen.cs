@@ -418,7 +418,9 @@ namespace CALLAREL.Host
             if (popup != null)
             {
                 popup.IsPlatformEnabled = true;
-                targets.Clear();
+                // A popup whose background lets taps through (a toast) leaves the page beneath it tappable.
+                if (!popup.BackgroundInputTransparent)
+                    targets.Clear();
                 text.AppendLine($"--- popup {popup.Title} ({popup.GetType().Name}) ---");
                 Walk(popup, text, targets, top, 1);
             }

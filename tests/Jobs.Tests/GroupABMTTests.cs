@@ -1,12 +1,9 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using Xunit.Sdk;
 
 namespace Jobs.Tests
 {
@@ -20,90 +17,10 @@ namespace Jobs.Tests
         private const string Menu = "\ue5d3", Search = "\ue8b6", SearchClose = "\ue5c4", Filter = "\uef4f", Sort = "\ue164",
             Reorder = "\ue16d", Accept = "\ue876", Select = "\ue3c6", SelectClose = "\ue5cd", SortActive = "\ue834";
 
-        // A second start of the app on the data folder the phone left (the harness starts each phone once): a process of
-        // its own with the phone's settings (and the given ones), against the same servers.
-        private sealed class Restart : IDisposable
-        {
-            private readonly Process _host;
-            private readonly StringBuilder _output = new StringBuilder();
-            private int _mark;
-
-            public Restart(Phone phone, params string[] settings)
-            {
-                var first = Host(phone).StartInfo;
-                var start = new ProcessStartInfo(first.FileName, first.Arguments)
-                {
-                    WorkingDirectory = first.WorkingDirectory,
-                    RedirectStandardInput = true,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true,
-                };
-                foreach (var variable in first.Environment)
-                    start.Environment[variable.Key] = variable.Value;
-                foreach (var setting in settings)
-                    start.Environment[setting.Split('=', 2)[0]] = setting.Split('=', 2)[1];
-                _host = new Process { StartInfo = start };
-                _host.OutputDataReceived += (sender, e) => Append(e.Data);
-                _host.ErrorDataReceived += (sender, e) => Append(e.Data);
-                _host.Start();
-                _host.BeginOutputReadLine();
-                _host.BeginErrorReadLine();
-            }
-
-            public void Type(string line)
-            {
-                lock (_output)
-                    _mark = _output.Length;
-                _host.StandardInput.WriteLine(line);
-                _host.StandardInput.Flush();
-            }
-
-            /// <summary>Waits for the text in what was printed since the last typed line, and returns that.</summary>
-            public string Sees(string text, int seconds = 60)
-            {
-                for (var until = DateTime.UtcNow.AddSeconds(seconds); ; Thread.Sleep(100))
-                {
-                    lock (_output)
-                    {
-                        var since = _output.ToString(_mark, _output.Length - _mark);
-                        if (since.Contains(text, StringComparison.Ordinal))
-                            return since;
-                        if (DateTime.UtcNow > until || _host.HasExited)
-                            throw new XunitException($"the phone does not show '{text}' within {seconds} s:\n{since}");
-                    }
-                }
-            }
-
-            public bool Ended() => _host.WaitForExit(20000);
-
-            public void Dispose()
-            {
-                if (!_host.HasExited)
-                {
-                    Type("quit");
-                    if (!_host.WaitForExit(10000))
-                        _host.Kill(true);
-                }
-
-                _host.Dispose();
-            }
-
-            private void Append(string line)
-            {
-                if (line != null)
-                    lock (_output)
-                        _output.Append(line).Append('\n');
-            }
-        }
-
-        private static Process Host(Phone phone)
-            => (Process)typeof(Phone).GetField("_host", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(phone);
-
         // Quits the phone's app, then changes the preferences it left.
         private static void Quit(Phone phone, Action<JObject> change = null)
         {
-            phone.Type("quit");
-            Assert.True(Host(phone).WaitForExit(20000));
+            phone.Quit();
             ChangePreferences(phone, change);
         }
 
@@ -125,27 +42,6 @@ namespace Jobs.Tests
         {
             for (var until = DateTime.UtcNow.AddSeconds(30); !condition(); Thread.Sleep(200))
                 Assert.True(DateTime.UtcNow < until, "not so within 30 s; last screen:\n" + phone?.Screen);
-        }
-
-        // A toast lets taps through to the page beneath it on a phone, but the text screen takes none while it shows (and
-        // prints its going only on the next typed line): empty lines are typed until it has gone.
-        private static void ToastGone(Phone phone, string toast)
-        {
-            Until(() => phone.Output.Contains(toast), phone);
-            Until(() =>
-            {
-                phone.Type(string.Empty);
-                Thread.Sleep(300);
-                return !phone.Screen.Contains("(ToastPopupView)");
-            }, phone);
-        }
-
-        // The harness's start, synced; the full sync ends with its toast.
-        private static Phone Synced()
-        {
-            var phone = Phone.Start();
-            ToastGone(phone, "Dlg_SyncFinished");
-            return phone;
         }
 
         private static long Count(Phone phone, string sql, params object[] values) => (long)phone.Db(sql, values)[0][0];
@@ -170,27 +66,20 @@ namespace Jobs.Tests
         {
             using var phone = Phone.Start(sync: false);
             var online = new[] { "CALLAREL_NETWORK=on", "CALLAREL_STORE_VERSION=2.41.0" };
-            Quit(phone);
-            using (var start = new Restart(phone, online))
-            {
-                start.Sees("Btn_OpenInAppStore", 120);
-                start.Type("tap Btn_OpenInAppStore");
-                Assert.Contains("[Store] open the app's store page", start.Sees("[App] closed"));
-                Assert.True(start.Ended());
-            }
+            phone.StartAgain(online).Sees("Btn_OpenInAppStore", 120);
+            phone.Type("tap Btn_OpenInAppStore");
+            Assert.Contains("[Store] open the app's store page", phone.Sees("[App] closed"));
+            Assert.True(phone.Ended());
 
             // The reminder is due again once its time is gone; remind me later goes on to the login.
             ChangePreferences(phone, p => p.Remove("LastRemindForUpdate"));
-            using (var start = new Restart(phone, online))
-            {
-                start.Sees("Btn_RemindMeLater", 120);
-                start.Type("tap Btn_RemindMeLater");
-                start.Sees("(LoginPage)");
-            }
+            phone.StartAgain(online).Sees("Btn_RemindMeLater", 120);
+            phone.Type("tap Btn_RemindMeLater");
+            phone.Sees("(LoginPage)");
 
+            phone.Quit();
             Assert.NotNull(Preference(phone, "LastRemindForUpdate"));
-            using (var start = new Restart(phone, online))
-                Assert.DoesNotContain("Btn_RemindMeLater", start.Sees("(LoginPage)", 120));
+            Assert.DoesNotContain("Btn_RemindMeLater", phone.StartAgain(online).Sees("(LoginPage)", 120));
         }
 
         [Fact]
@@ -201,11 +90,9 @@ namespace Jobs.Tests
             Assert.Contains("Max Muster  #Auto_Lbl_MainPageUsersName", phone.Sees("Btn_SynchronizeFull"));
             Assert.NotEmpty(phone.Db("select name from sqlite_master where name = 'MyTaskView'"));
 
-            Quit(phone);
-            using var start = new Restart(phone, "CALLAREL_NETWORK=on");
-            start.Sees("Dlg_LicenseAccessForbidden", 120);
-            start.Type("tap Btn_OK");
-            start.Sees("Btn_Login");
+            phone.StartAgain("CALLAREL_NETWORK=on").Sees("Dlg_LicenseAccessForbidden", 120);
+            phone.Type("tap Btn_OK");
+            phone.Sees("Btn_Login");
         }
 
         [Fact]
@@ -231,13 +118,13 @@ namespace Jobs.Tests
             phone.Sees("Dlg_Yes");
             phone.Type("tap Dlg_Yes");
             phone.Sees("[App] closed");
-            Assert.True(Host(phone).WaitForExit(20000));
+            Assert.True(phone.Ended());
         }
 
         [Fact]
         public void A5_AnUpdatedAppUpgradesTheDataOfTheOlderVersionOnceOnline()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             phone.Type("network off");
             Quit(phone, p =>
             {
@@ -245,15 +132,14 @@ namespace Jobs.Tests
                 foreach (var entry in p.Properties().Where(e => ((string)e.Value).Contains("\"Version\":\"2.40.0\"")).ToList())
                     entry.Value = ((string)entry.Value).Replace("\"Version\":\"2.40.0\"", "\"Version\":\"2.39.0\"");
             });
-            using var start = new Restart(phone);
-            start.Sees("Btn_Upgrade", 120);
-            start.Type("tap Btn_Upgrade");
-            start.Sees("Dlg_MustBeOnlineForUpgrade");
-            start.Type("tap Dlg_Cancel");
-            start.Sees("Btn_NotNow");
-            start.Type("network on");
-            start.Type("tap Btn_Upgrade");
-            start.Sees("(HomePage)", 180);
+            phone.StartAgain().Sees("Btn_Upgrade", 120);
+            phone.Type("tap Btn_Upgrade");
+            phone.Sees("Dlg_MustBeOnlineForUpgrade");
+            phone.Type("tap Dlg_Cancel");
+            phone.Sees("Btn_NotNow");
+            phone.Type("network on");
+            phone.Type("tap Btn_Upgrade");
+            phone.Sees("(HomePage)", 180);
             Assert.Equal("\"2.40.0\"", Preference(phone, "LastRunAppVersion"));
             Assert.Contains("\"Version\":\"2.40.0\"", Preference(phone, "CurrentLocalEnvironment_key"));
             Assert.Equal(3L, Count(phone, "select count(*) from MyTaskView"));
@@ -262,7 +148,7 @@ namespace Jobs.Tests
         [Fact]
         public void A7_MenuAndTilesOpenTheirPages()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             phone.Type("tap Auto_Itm_HomePageItem_MyTasksMenuItem");
             Assert.Contains("(MyTaskListPage)", phone.Sees("Repair"));
             phone.Type("menu");
@@ -303,7 +189,7 @@ namespace Jobs.Tests
         [Fact]
         public void A10_ATaskListIsSortedDescendingAndTheSortIsKept()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             phone.Type("tap Auto_Itm_HomePageItem_MyTasksMenuItem");
             var screen = phone.Sees("#Auto_Btn_AddUnplannedTask");
             Assert.True(screen.IndexOf("Maintenance") < screen.IndexOf("Repair"));
@@ -321,7 +207,7 @@ namespace Jobs.Tests
         [Fact]
         public void B1_TasksAreSearchedReorderedAndTheirSiteIsNavigatedTo()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             phone.Type("tap Auto_Itm_HomePageItem_MyTasksMenuItem");
             phone.Sees("Repair");
             phone.Type("tap " + Search);
@@ -348,7 +234,7 @@ namespace Jobs.Tests
         [Fact]
         public void B2_AFilterShowsOnlyItsTasksAndIsStored()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             phone.Type("tap Auto_Itm_HomePageItem_MyTasksMenuItem");
             phone.Sees("Repair");
             phone.Type("tap " + Filter);
@@ -363,7 +249,7 @@ namespace Jobs.Tests
         [Fact]
         public void B3_ATaskOpensReadWithItsTabsAndMenu()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             OpenTask(phone, "Maintenance");
             Assert.Equal(1L, Count(phone, "select IsRead from MyTaskView where id = $p0", Task1));
             phone.Type("tap Tab_NotesContentView");
@@ -377,7 +263,7 @@ namespace Jobs.Tests
         [Fact]
         public void B4_TheTaskDetailsShowTheCustomerAndOpenTheSystemDocuments()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             OpenTask(phone, "Maintenance");
             phone.Type("tap SO-2026-001");
             var screen = phone.Sees("Auto_Btn_MyTaskShowAllSystemDocuments");
@@ -391,7 +277,7 @@ namespace Jobs.Tests
         [Fact]
         public void B5_ACompletedTaskIsFinishedAndSent()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             OpenTask(phone, "Repair");
             TaskMenu(phone, "Btn_CompleteTask");
             phone.Sees("Dlg_TaskCompleted", 120);
@@ -402,7 +288,7 @@ namespace Jobs.Tests
         [Fact]
         public void B6_ARejectedTaskKeepsItsReasonAsAnActivity()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             OpenTask(phone, "Maintenance");
             TaskMenu(phone, "Mnu_RejectTask");
             phone.Sees("Auto_Ent_RejectedTaskEditReason");
@@ -425,7 +311,7 @@ namespace Jobs.Tests
         [Fact]
         public void B7_AnImpededTaskIsRestarted()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             OpenTask(phone, "Repair");
             TaskMenu(phone, "Mnu_RejectTask");
             phone.Sees("Auto_Ent_RejectedTaskEditReason");
@@ -454,7 +340,7 @@ namespace Jobs.Tests
         [Fact]
         public void B8_AnUnplannedTaskIsCreated()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             OpenUnplannedTask(phone);
             phone.Type("type Auto_Ent_UnplannedTaskTopic Leak check at heat pump");
             phone.Type("type Auto_Pic_UnplannedTaskOperationType Repair");
@@ -472,7 +358,7 @@ namespace Jobs.Tests
         [Fact]
         public void B10_ASystemIsFoundAtTheCustomersLocation()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             OpenUnplannedTask(phone);
             phone.Type("type Auto_Cmb_UnplannedTaskCustomer@2 Mustermann Haustechnik GmbH");
             phone.Type("tap Auto_Btn_UnplannedTaskFindSystem");
@@ -486,7 +372,7 @@ namespace Jobs.Tests
         [Fact]
         public void B9_ACustomerIsFoundInTheBackend()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             OpenUnplannedTask(phone);
             phone.Type("tap Auto_Btn_UnplannedTaskFindCustomer");
             phone.Sees("(LoadCustomersPage)");
@@ -500,7 +386,7 @@ namespace Jobs.Tests
         [Fact]
         public void B11_ATaskIsPutInTheDeviceCalendar()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             // The phone's own calendar app has a calendar.
             File.WriteAllText(Path.Combine(phone.DataFolder, "calendars.json"),
                 "{\"Calendars\":[{\"ExternalID\":\"cal-1\",\"Name\":\"Service jobs\",\"CanEditCalendar\":true,\"CanEditEvents\":true}],\"Events\":{}}");
@@ -517,7 +403,7 @@ namespace Jobs.Tests
         [Fact]
         public void B12_AnOrdersProtocolIsSignedByUserAndCustomerAndSent()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             OpenTask(phone, "Repair");
             phone.Type("tap Tab_ProtocolListContentView");
             phone.Sees("Auto_Btn_ProtocolMerge");
@@ -538,8 +424,8 @@ namespace Jobs.Tests
             phone.Type("tap Auto_Lbl_SignaturePadPadView");
             phone.Type("tap Auto_Btn_SignaturePadDone");
             phone.Sees("Dlg_OrderProtocolsSigned", 120);
-            ToastGone(phone, "Dlg_OrderProtocolsSigned");
-            phone.Type("tap " + SelectClose);
+            // Coming back from the contact page while the toast shows, the toast would be navigated to, not the list.
+            phone.ToastGone().Type("tap " + SelectClose);
             phone.Sees("Auto_Btn_ProtocolSync");
             phone.Type("tap Auto_Btn_ProtocolSync");
             Until(() => phone.ServerRows("IndmAttachment").Any(r => (string)r["IndmType"] == "Protocol" && ((string)r["GedmName"]).EndsWith("_Filter replacement_Muster.pdf")));
@@ -562,7 +448,7 @@ namespace Jobs.Tests
         [Fact]
         public void B13_AssistantsTasksAreSteppedThrough()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             // The own task on the assistant's order item gets another status, to tell the two apart.
             OpenTask(phone, "Maintenance");
             TaskMenu(phone, "Mnu_RejectTask");
@@ -606,7 +492,7 @@ namespace Jobs.Tests
         [Fact]
         public void M2_TheInfoReportIsOpenedAndEmailed()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             phone.Type("menu");
             phone.Sees("Auto_Itm_MainMenuItem_InfoMenuItem");
             phone.Type("tap Auto_Itm_MainMenuItem_InfoMenuItem");
@@ -640,7 +526,7 @@ namespace Jobs.Tests
         [Fact]
         public void T2_ATestRunSavesWorkingTimesAndItsReport()
         {
-            using var phone = Synced();
+            using var phone = Phone.Start();
             var before = Count(phone, "select count(*) from IndmConfirmationObject");
             phone.Type("menu");
             phone.Sees("Auto_Itm_MainMenuItem_LoadTestMenuItem");

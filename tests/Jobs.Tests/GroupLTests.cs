@@ -1,13 +1,10 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using WELDAVIK.Cloud.Configuration.Shared.Helpers;
 using Xunit;
-using Xunit.Sdk;
 
 namespace Jobs.Tests
 {
@@ -56,7 +53,7 @@ namespace Jobs.Tests
             phone.Type("tap Dlg_Yes");
             phone.Sees("[App] closed");
             Stored(phone, "UseMockedServices", "True", global: true);
-            Assert.Contains("(LoginPage)", StartAgain(phone, "John Doe"));
+            Assert.Contains("(LoginPage)", phone.StartAgain().Sees("John Doe", 120));
         }
 
         [Fact]
@@ -312,50 +309,6 @@ namespace Jobs.Tests
             }
 
             Assert.Equal(value, stored);
-        }
-
-        /// <summary>
-        /// The app started once more on the phone's data folder after it closed, offline as the try starts it; returns
-        /// what it printed until it showed the text.
-        /// </summary>
-        private static string StartAgain(Phone phone, string text)
-        {
-            var root = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(root.FullName, "CALLAREL.sln")))
-                root = root.Parent;
-            var configuration = new DirectoryInfo(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)).Parent.Name;
-            var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(root.FullName, "stubs", "Host", "bin", configuration, "net10.0", "CALLAREL.Host.dll")}\"")
-            {
-                WorkingDirectory = root.FullName,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.Environment["CALLAREL_DATA_DIR"] = phone.DataFolder;
-            start.Environment["CALLAREL_SERVER_URL"] = $"http://127.0.0.1:{phone.Port}/";
-            start.Environment["CALLAREL_NETWORK"] = "off";
-            var output = new StringBuilder();
-            using var host = Process.Start(start);
-            host.OutputDataReceived += (sender, e) => { lock (output) output.Append(e.Data).Append('\n'); };
-            host.BeginOutputReadLine();
-            host.BeginErrorReadLine();
-            try
-            {
-                for (var until = DateTime.UtcNow.AddSeconds(120); DateTime.UtcNow < until; Thread.Sleep(200))
-                {
-                    lock (output)
-                    {
-                        if (output.ToString().Contains(text, StringComparison.Ordinal))
-                            return output.ToString();
-                    }
-                }
-
-                throw new XunitException($"the app started again does not show '{text}':\n{output}");
-            }
-            finally
-            {
-                host.Kill(true);
-            }
         }
     }
 }

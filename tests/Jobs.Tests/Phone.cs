@@ -27,7 +27,7 @@ namespace Jobs.Tests
 
         private static readonly string Root = FindRoot();
         private readonly WebApplication _servers;
-        private readonly Process _host;
+        private Process _host;
         private readonly StringBuilder _output = new StringBuilder();
         private int _mark;
 
@@ -51,29 +51,7 @@ namespace Jobs.Tests
                 script.WaitForExit();
             }
 
-            var configuration = new DirectoryInfo(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)).Parent.Name;
-            var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(Root, "stubs", "Host", "bin", configuration, "net10.0", "CALLAREL.Host.dll")}\"")
-            {
-                WorkingDirectory = Root,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.Environment["CALLAREL_DATA_DIR"] = DataFolder;
-            start.Environment["CALLAREL_SERVER_URL"] = $"http://127.0.0.1:{Port}/";
-            start.Environment["CALLAREL_NETWORK"] = "off";
-            foreach (var setting in settings)
-            {
-                var parts = setting.Split('=', 2);
-                start.Environment[parts[0]] = parts[1];
-            }
-
-            _host = new Process { StartInfo = start };
-            _host.OutputDataReceived += (sender, e) => Append(e.Data);
-            _host.ErrorDataReceived += (sender, e) => Append(e.Data);
-            _host.Start();
-            _host.BeginOutputReadLine();
-            _host.BeginErrorReadLine();
+            _host = StartHost(settings);
         }
 
         public int Port { get; }
@@ -132,22 +110,31 @@ namespace Jobs.Tests
             return phone;
         }
 
-        /// <summary>A full sync from the side menu, waited for until it ends; then the side menu is closed.</summary>
+        /// <summary>
+        /// A full sync from the side menu, waited for until it ends with its toast and the toast has gone (a back typed
+        /// while it shows would not reach the page); then the side menu is closed.
+        /// </summary>
         public Phone Sync()
         {
-            var before = Analytics("SyncAllAsync");
             Type("menu");
             Type("tap Btn_SynchronizeFull");
-            var until = DateTime.UtcNow.AddSeconds(180);
-            while (Analytics("SyncAllAsync") == before)
-            {
-                if (DateTime.UtcNow > until)
-                    throw new XunitException($"the full sync did not end\n{Screen}");
-                Thread.Sleep(200);
-            }
-
+            Sees("Dlg_SyncFinished", 180);
+            ToastGone();
             if (Screen.Contains("(side menu; 'menu' closes it)"))
                 Type("menu");
+            return this;
+        }
+
+        /// <summary>Waits until the toast shown has gone; the screen is printed again on each empty line.</summary>
+        public Phone ToastGone()
+        {
+            for (var until = DateTime.UtcNow.AddSeconds(30); Screen.Contains("(ToastPopupView)"); Thread.Sleep(300))
+            {
+                if (DateTime.UtcNow > until)
+                    throw new XunitException($"the toast did not go\n{Screen}");
+                Type(string.Empty);
+            }
+
             return this;
         }
 
@@ -232,6 +219,34 @@ namespace Jobs.Tests
             return reader.ReadToEnd().Split('\n').Count(l => l.Split(' ').ElementAtOrDefault(1) == name);
         }
 
+        /// <summary>Quits the app and waits until it has closed.</summary>
+        public Phone Quit()
+        {
+            if (!_host.HasExited)
+                Type("quit");
+            if (!Ended())
+                throw new XunitException($"the app does not close\n{Screen}");
+            return this;
+        }
+
+        /// <summary>Whether the app has closed (within 20 s).</summary>
+        public bool Ended() => _host.WaitForExit(20000);
+
+        /// <summary>
+        /// Starts the app once more on the phone's data folder, after it closed (or quits it first), against the same
+        /// servers and offline as the try starts it; settings as for <see cref="Start"/>. What it printed before is
+        /// not seen again.
+        /// </summary>
+        public Phone StartAgain(params string[] settings)
+        {
+            Quit();
+            _host.Dispose();
+            lock (_output)
+                _mark = _output.Length;
+            _host = StartHost(settings);
+            return this;
+        }
+
         public void Dispose()
         {
             try
@@ -257,6 +272,34 @@ namespace Jobs.Tests
             catch (IOException)
             {
             }
+        }
+
+        private Process StartHost(string[] settings)
+        {
+            var configuration = new DirectoryInfo(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)).Parent.Name;
+            var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(Root, "stubs", "Host", "bin", configuration, "net10.0", "CALLAREL.Host.dll")}\"")
+            {
+                WorkingDirectory = Root,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.Environment["CALLAREL_DATA_DIR"] = DataFolder;
+            start.Environment["CALLAREL_SERVER_URL"] = $"http://127.0.0.1:{Port}/";
+            start.Environment["CALLAREL_NETWORK"] = "off";
+            foreach (var setting in settings)
+            {
+                var parts = setting.Split('=', 2);
+                start.Environment[parts[0]] = parts[1];
+            }
+
+            var host = new Process { StartInfo = start };
+            host.OutputDataReceived += (sender, e) => Append(e.Data);
+            host.ErrorDataReceived += (sender, e) => Append(e.Data);
+            host.Start();
+            host.BeginOutputReadLine();
+            host.BeginErrorReadLine();
+            return host;
         }
 
         private void Append(string line)
