@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using CALLAREL.Servers;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using Xunit.Sdk;
@@ -325,6 +326,29 @@ namespace Jobs.Tests
             SeesNo(phone, "Filter cartridge F-20");
             Assert.Equal(12.0, Stock(phone, "Shelf B"));
             Assert.Equal(5.0, Stock(phone, "Shelf A"));
+        }
+
+        [Fact]
+        public void D1_TheMaterialEditorsMenuSyncsTheStock()
+        {
+            using var phone = Phone.Start();
+            lock (phone.Server.Sync)
+            {
+                var row = phone.Server.Partitions[ServerState.PartitionKey(Phone.ScopeId, Phone.ClientId)]["IsdmConfigurationMaterialAllocation"]["b2000000-0000-4000-8000-000000000002"];
+                row["IndmQuantity"] = 20;
+                phone.Server.Stamp(row, false);
+            }
+
+            OpenMaintenance(phone);
+            phone.Type("tap Tab_MaterialListContentView");
+            phone.Sees("Seal ring 32 mm");
+            phone.Type("tap \ue5cd");
+            phone.Type("tap Btn_Add");
+            phone.Sees("(MaterialEditPage)");
+            phone.Type("tap Auto_Btn_MaterialEditMenu");
+            phone.Sees("(MenuPopupView)");
+            phone.Type("tap Btn_SyncMaterialAllocations");
+            WaitFor(() => Convert.ToDouble(phone.Db("select IndmQuantity from IsdmConfigurationMaterialAllocation where id = $p0", "b2000000-0000-4000-8000-000000000002")[0][0]) == 20, "the stock synced");
         }
 
         [Fact]
