@@ -157,13 +157,17 @@ namespace Jobs.Tests
             var until = DateTime.UtcNow.AddSeconds(seconds);
             while (true)
             {
+                // Once the app has ended, all it printed is read before the text counts as not shown.
+                var ended = _host.HasExited;
+                if (ended)
+                    _host.WaitForExit();
                 lock (_output)
                 {
                     if (_output.ToString(_mark, _output.Length - _mark).Contains(text, StringComparison.Ordinal))
                         return Screen;
                 }
 
-                if (DateTime.UtcNow > until || _host.HasExited)
+                if (DateTime.UtcNow > until || ended)
                     throw new XunitException($"the phone does not show '{text}' within {seconds} s; last screen:\n{Screen}\n--- since the last typed line:\n{Since()}");
                 Thread.Sleep(100);
             }
