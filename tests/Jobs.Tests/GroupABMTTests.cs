@@ -282,7 +282,7 @@ namespace Jobs.Tests
             TaskMenu(phone, "Btn_CompleteTask");
             phone.Sees("Dlg_TaskCompleted", 120);
             Assert.Equal(2L, Count(phone, "select Status from MyTaskView where id = $p0", Task2));
-            Assert.Equal("Finished", (string)phone.ServerRows("IsdmConfirmationServiceResourceAllocation").Single(r => (string)r["id"] == Task2)["IndmStatus"]);
+            Until(() => (string)phone.ServerRows("IsdmConfirmationServiceResourceAllocation").Single(r => (string)r["id"] == Task2)["IndmStatus"] == "Finished", phone);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -78,7 +79,7 @@ namespace Jobs.Tests
             Pick(phone, "Auto_Ent_ServiceRequestContact", "(SearchCustomerPopupView)");
             Do(phone, "tap Julia Weber", "Weber Julia ()");
             Do(phone, "tap Btn_Send", "(ServiceRequestListPage)");
-            var sent = Request(phone, "Boiler noise");
+            var sent = Sent(phone, "Boiler noise");
             Assert.Equal(("Sent", "c1000000-0000-4000-8000-000000000001", "c1000000-0000-4000-8000-000000000002", "b4000000-0000-4000-8000-000000000001", "SO-2026-001"),
                 ((string)sent["IndmStatus"], (string)sent["IsdmCustomerId"], (string)sent["IsdmContactPersonId"], (string)sent["IsdmSystemId"], (string)sent["IndmReferenceOrder"]));
             Assert.Equal(new object[] { "Sent" }, phone.Db("select IndmStatus from IsdmServiceRequest where GedmName = 'Boiler noise'").Single());
@@ -124,7 +125,7 @@ namespace Jobs.Tests
             Do(phone, "tap Auto_Btn_MaterialEditSave", "Seal ring 32 mm  #Auto_Itm_ArticlesListItem");
             Do(phone, "back", "(ServiceRequestEditPage)");
             Do(phone, "tap Btn_Send", "(ServiceRequestListPage)");
-            var request = (string)Request(phone, "Filter change")["id"];
+            var request = (string)Sent(phone, "Filter change")["id"];
             var items = phone.ServerRows("IsdmServiceRequestItem").Where(r => (string)r["IsdmServiceRequestId"] == request && r["deleted"]?.Value<bool>() != true).ToList();
             Assert.Equal(("Seal ring 32 mm", 4.0), ((string)items.Single()["GedmName"], (double)items.Single()["IndmVolume"]));
         }
@@ -149,7 +150,7 @@ namespace Jobs.Tests
                 Until(() => phone.Db("select id from LocalServiceRequestAttachment where CloudStatus = 2").Count == 0);
                 Do(phone, "back", "(ServiceRequestEditPage)");
                 Do(phone, "tap Btn_Send", "(ServiceRequestListPage)");
-                var request = (string)Request(phone, "Noise report")["id"];
+                var request = (string)Sent(phone, "Noise report")["id"];
                 var uris = phone.ServerRows("IsdmServiceRequestAttachment").Where(r => (string)r["IsdmServiceRequestId"] == request).Select(r => (string)r["IndmFileURI"]).ToList();
                 Assert.Equal(2, uris.Count);
                 Assert.All(uris, uri => Assert.Contains(Blobs(phone), key => key.EndsWith("/" + uri, StringComparison.Ordinal)));
@@ -206,10 +207,14 @@ namespace Jobs.Tests
                 Do(phone, "tap Dlg_Yes", "(ActivityListPage)");
                 Assert.Equal(new object[] { "Sent", "b6000000-0000-4000-8000-000000000001", "e1000000-0000-4000-8000-000000000001", "c1000000-0000-4000-8000-000000000002" },
                     phone.Db("select IndmStatus, IsdmCategoryId, IsdmProcessorId, IsdmCustomerId from IsdmActivity where GedmName = 'Quote for HP-300'").Single());
-                var activity = phone.ServerRows("IsdmActivity").Single(r => (string)r["GedmName"] == "Quote for HP-300");
-                Assert.Equal("Sent", (string)activity["IndmStatus"]);
-                var uris = phone.ServerRows("IsdmActivityAttachment").Where(r => (string)r["IsdmActivityId"] == (string)activity["id"]).Select(r => (string)r["IndmFileURI"]).ToList();
-                Assert.Equal(2, uris.Count);
+                // The list shows before the send has reached the servers.
+                var uris = new List<string>();
+                Until(() =>
+                {
+                    var activity = phone.ServerRows("IsdmActivity").SingleOrDefault(r => (string)r["GedmName"] == "Quote for HP-300" && (string)r["IndmStatus"] == "Sent");
+                    uris = phone.ServerRows("IsdmActivityAttachment").Where(r => (string)r["IsdmActivityId"] == (string)activity?["id"]).Select(r => (string)r["IndmFileURI"]).ToList();
+                    return uris.Count == 2;
+                });
                 Assert.All(uris, uri => Assert.Contains(Blobs(phone), key => key.EndsWith("/" + uri, StringComparison.Ordinal)));
             }
             finally
@@ -341,6 +346,13 @@ namespace Jobs.Tests
                     throw new XunitException("the condition did not come true within " + seconds + " s");
                 Thread.Sleep(200);
             }
+        }
+
+        // The editor goes back to the list before its send has reached the servers: the request once it has.
+        private static JObject Sent(Phone phone, string topic)
+        {
+            Until(() => (string)Request(phone, topic)?["IndmStatus"] == "Sent");
+            return Request(phone, topic);
         }
 
         private static JObject Request(Phone phone, string topic) => phone.ServerRows("IsdmServiceRequest").SingleOrDefault(r => (string)r["GedmName"] == topic && r["deleted"]?.Value<bool>() != true);
