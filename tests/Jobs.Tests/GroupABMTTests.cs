@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -36,13 +35,6 @@ namespace Jobs.Tests
 
         private static string Preference(Phone phone, string key)
             => (string)JObject.Parse(File.ReadAllText(Path.Combine(phone.DataFolder, "preferences.json")))[key];
-
-        // Waits (30 s) until what the app writes in the background holds.
-        private static void Until(Func<bool> condition, Phone phone = null)
-        {
-            for (var until = DateTime.UtcNow.AddSeconds(30); !condition(); Thread.Sleep(200))
-                Assert.True(DateTime.UtcNow < until, "not so within 30 s; last screen:\n" + phone?.Screen);
-        }
 
         private static long Count(Phone phone, string sql, params object[] values) => (long)phone.Db(sql, values)[0][0];
 
@@ -228,7 +220,7 @@ namespace Jobs.Tests
             phone.Type("tap " + Accept);
             var screen = phone.Sees("#Auto_Btn_AddUnplannedTask");
             Assert.True(screen.IndexOf("Repair") < screen.IndexOf("Maintenance"));
-            Until(() => Count(phone, "select Sequence from MyTaskView where id = $p0", Task2) < Count(phone, "select Sequence from MyTaskView where id = $p0", Task1));
+            phone.Until(() => Count(phone, "select Sequence from MyTaskView where id = $p0", Task2) < Count(phone, "select Sequence from MyTaskView where id = $p0", Task1));
         }
 
         [Fact]
@@ -282,7 +274,7 @@ namespace Jobs.Tests
             TaskMenu(phone, "Btn_CompleteTask");
             phone.Sees("Dlg_TaskCompleted", 120);
             Assert.Equal(2L, Count(phone, "select Status from MyTaskView where id = $p0", Task2));
-            Until(() => (string)phone.ServerRows("IsdmConfirmationServiceResourceAllocation").Single(r => (string)r["id"] == Task2)["IndmStatus"] == "Finished", phone);
+            phone.Until(() => (string)phone.ServerRows("IsdmConfirmationServiceResourceAllocation").Single(r => (string)r["id"] == Task2)["IndmStatus"] == "Finished");
         }
 
         [Fact]
@@ -303,7 +295,7 @@ namespace Jobs.Tests
             phone.Type("type Auto_Pic_ActivityProcessor Max Muster");
             phone.Type("tap Btn_Save");
             phone.Sees("(MyTaskTabbedPage)");
-            Until(() => Count(phone, "select count(*) from IsdmActivity where IndmResourceAllocationId = $p0", Task1) == 1);
+            phone.Until(() => Count(phone, "select count(*) from IsdmActivity where IndmResourceAllocationId = $p0", Task1) == 1);
             Assert.Equal(3L, Count(phone, "select Status from MyTaskView where id = $p0", Task1));
             Assert.Equal(1L, Count(phone, "select count(*) from IsdmActivity where IndmResourceAllocationId = $p0 and IndmNote = 'Customer not at home'", Task1));
         }
@@ -326,7 +318,7 @@ namespace Jobs.Tests
             TaskMenu(phone, "Mnu_RestartTask");
             phone.Sees("Msg_RestartTask");
             phone.Type("tap Dlg_Yes");
-            Until(() => Count(phone, "select Status from MyTaskView where id = $p0", Task2) == 0);
+            phone.Until(() => Count(phone, "select Status from MyTaskView where id = $p0", Task2) == 0);
         }
 
         private static void OpenUnplannedTask(Phone phone)
@@ -397,7 +389,7 @@ namespace Jobs.Tests
             phone.Type("tap Btn_AddEvent");
             phone.Sees("[Calendar] edit event");
             Assert.Contains("\"Name\": \"Maintenance\"", File.ReadAllText(Path.Combine(phone.DataFolder, "calendars.json")));
-            Until(() => Count(phone, "select count(*) from UserCalendar where CalendarId = 'cal-1' and EntityId = $p0", Task1) == 1);
+            phone.Until(() => Count(phone, "select count(*) from UserCalendar where CalendarId = 'cal-1' and EntityId = $p0", Task1) == 1);
         }
 
         [Fact]
@@ -428,7 +420,7 @@ namespace Jobs.Tests
             phone.ToastGone().Type("tap " + SelectClose);
             phone.Sees("Auto_Btn_ProtocolSync");
             phone.Type("tap Auto_Btn_ProtocolSync");
-            Until(() => phone.ServerRows("IndmAttachment").Any(r => (string)r["IndmType"] == "Protocol" && ((string)r["GedmName"]).EndsWith("_Filter replacement_Muster.pdf")));
+            phone.Until(() => phone.ServerRows("IndmAttachment").Any(r => (string)r["IndmType"] == "Protocol" && ((string)r["GedmName"]).EndsWith("_Filter replacement_Muster.pdf")));
 
             phone.Type("tap " + Select);
             phone.Sees("Auto_Btn_ProtocolSignCustomer");
@@ -538,7 +530,7 @@ namespace Jobs.Tests
             phone.Sees("Processed resource allocations 3", 120);
             Assert.Equal(before + 3, Count(phone, "select count(*) from IndmConfirmationObject"));
             var results = Path.Combine(phone.DataFolder, "local", Phone.ScopeId, Phone.ClientId, "TestResults");
-            Until(() => Directory.Exists(results) && Directory.GetFiles(results, "TestResult_Test1_*.txt").Any());
+            phone.Until(() => Directory.Exists(results) && Directory.GetFiles(results, "TestResult_Test1_*.txt").Any());
             phone.Type("tap Auto_Btn_TestPageShowReport");
             phone.Sees("TestResult_Test1_");
         }

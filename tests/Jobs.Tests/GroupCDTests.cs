@@ -2,11 +2,9 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
 using CALLAREL.Servers;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using Xunit.Sdk;
 
 namespace Jobs.Tests
 {
@@ -36,7 +34,7 @@ namespace Jobs.Tests
             phone.Type("tap Dlg_OK");
             phone.Sees("(SettingsPage)");
             // The reset reads the servers' settings in the background; the working-time settings show when it is through.
-            WaitFor(() =>
+            phone.Until(() =>
             {
                 phone.Type("tap Lbl_SettingsTitle_WorkingTime");
                 var on = phone.Sees("(SettingsWorkingTimePage)").Contains("Lbl_SettingsEnableTimezoneSupportInfoOn");
@@ -348,7 +346,7 @@ namespace Jobs.Tests
             phone.Type("tap Auto_Btn_MaterialEditMenu");
             phone.Sees("(MenuPopupView)");
             phone.Type("tap Btn_SyncMaterialAllocations");
-            WaitFor(() => Convert.ToDouble(phone.Db("select IndmQuantity from IsdmConfigurationMaterialAllocation where id = $p0", "b2000000-0000-4000-8000-000000000002")[0][0]) == 20, "the stock synced");
+            phone.Until(() => Convert.ToDouble(phone.Db("select IndmQuantity from IsdmConfigurationMaterialAllocation where id = $p0", "b2000000-0000-4000-8000-000000000002")[0][0]) == 20, "the stock synced");
         }
 
         [Fact]
@@ -393,7 +391,7 @@ namespace Jobs.Tests
             // The group's confirm leaves the mandatory measurement without value undone.
             phone.Type("tap \ue92d");
             phone.Sees("\ue86c");
-            WaitFor(() => IsDone(phone, "Inspection") == 1L, "the inspection is done");
+            phone.Until(() => IsDone(phone, "Inspection") == 1L, "the inspection is done");
             Assert.Equal(0L, IsDone(phone, "Measurements"));
 
             phone.Type("tap Measurements");
@@ -404,7 +402,7 @@ namespace Jobs.Tests
             phone.Sees("[entry] 4.2");
             phone.Type("tap \ue3c6");
             phone.Sees("\ue834");
-            WaitFor(() => IsDone(phone, "Measurements") == 1L, "the measurement is done");
+            phone.Until(() => IsDone(phone, "Measurements") == 1L, "the measurement is done");
 
             // The safety check gets its answer, a note and a photo; the next item saves it.
             phone.Type("tap \ue5cb");
@@ -418,7 +416,7 @@ namespace Jobs.Tests
             phone.Sees("[Camera] captured");
             phone.Type("tap \ue5cc");
             phone.Sees("2 / 3");
-            WaitFor(() => phone.Db("select IndmNote, IndmIsAccomplished from IndmConfirmationChecklistItem where IndmHeaderLine = 'Safety' and IndmIsDone = 1")
+            phone.Until(() => phone.Db("select IndmNote, IndmIsAccomplished from IndmConfirmationChecklistItem where IndmHeaderLine = 'Safety' and IndmIsDone = 1")
                 .Any(r => (string)r[0] == "valve ok" && (long)r[1] == 1L), "the safety check is saved");
 
             phone.Type("back");
@@ -484,17 +482,7 @@ namespace Jobs.Tests
 
         /// <summary>Waits until the screen printed last no longer shows the text.</summary>
         private static void SeesNo(Phone phone, string text, int seconds = 30)
-            => WaitFor(() => !phone.Screen.Contains(text, StringComparison.Ordinal), $"the screen still shows '{text}':\n{phone.Screen}", seconds);
+            => phone.Until(() => !phone.Screen.Contains(text, StringComparison.Ordinal), $"the screen still shows '{text}'", seconds);
 
-        private static void WaitFor(Func<bool> condition, string what, int seconds = 30)
-        {
-            var until = DateTime.UtcNow.AddSeconds(seconds);
-            while (!condition())
-            {
-                if (DateTime.UtcNow > until)
-                    throw new XunitException($"not within {seconds} s: {what}");
-                Thread.Sleep(200);
-            }
-        }
     }
 }

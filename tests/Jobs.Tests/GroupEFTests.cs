@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using CALLAREL.Servers;
 using Xunit;
-using Xunit.Sdk;
 
 namespace Jobs.Tests
 {
@@ -50,8 +49,8 @@ namespace Jobs.Tests
             phone.Type("tap customer-note.txt").Sees("Lbl_ListBarItems3");
             phone.Type(SelectAll).Sees("Lbl_ListBarSelected3/3");
             phone.Type("tap Auto_Btn_DocumentSync");
-            Until(() => phone.Db("select count(*) from LocalAttachment where ResourceAllocationId = $p0 and CloudStatus <> 1", Allocation)[0][0] is 0L,
-                "the documents are uploaded", () => string.Join(", ", phone.Db("select Name, CloudStatus from LocalAttachment where ResourceAllocationId = $p0", Allocation).Select(r => string.Join(" ", r))) + "\n" + phone.Since());
+            phone.Until(() => phone.Db("select count(*) from LocalAttachment where ResourceAllocationId = $p0 and CloudStatus <> 1", Allocation)[0][0] is 0L,
+                "the documents are uploaded");
             foreach (var name in phone.Db("select Name from LocalAttachment where ResourceAllocationId = $p0", Allocation).Select(r => (string)r[0]))
                 Assert.True(HasBlob(phone, File.ReadAllBytes(LocalFile(phone, name))), name + " is on the file service");
             Directory.Delete(folder, true);
@@ -154,12 +153,12 @@ namespace Jobs.Tests
             phone.Type("tap Measurements").Sees("(CheckListRotatorPage)");
             phone.Type("type Auto_Ent_CheckListRotatorValue 4.2").Sees("[entry] 4.2");
             phone.Type("tap \ue3c6").Sees("\ue834");
-            Until(() => phone.Db("select IndmIsDone from IndmConfirmationChecklistItem where IndmHeaderLine = 'Measurements'")[0][0] is 1L, "the measurement is done");
+            phone.Until(() => phone.Db("select IndmIsDone from IndmConfirmationChecklistItem where IndmHeaderLine = 'Measurements'")[0][0] is 1L, "the measurement is done");
             phone.Type("tap \ue5cb").Sees("2 / 3");
             phone.Type("tap \ue5cb").Sees("1 / 3");
             phone.Type("tap Lbl_SwitchAccomplishedTrue");
             phone.Type("tap \ue3c6").Sees("2 / 3");
-            Until(() => phone.Db("select count(*) from IndmConfirmationChecklistItem where IndmIsMandatory = 1 and IndmIsDone = 0")[0][0] is 0L, "the mandatory items are done");
+            phone.Until(() => phone.Db("select count(*) from IndmConfirmationChecklistItem where IndmIsMandatory = 1 and IndmIsDone = 0")[0][0] is 0L, "the mandatory items are done");
             phone.Type("back").Sees("(MyTaskTabbedPage)");
             phone.Type("tap Tab_ProtocolListContentView").Sees("Auto_Btn_ProtocolAdd");
 
@@ -198,23 +197,23 @@ namespace Jobs.Tests
             phone.Type("tap Auto_Btn_SignaturePadDone").Sees("is disabled");
             phone.Type("tap Auto_Lbl_SignaturePadPadView").Sees("[pad] signed");
             phone.Type("tap Auto_Btn_SignaturePadDone").Sees("(MyTaskTabbedPage)");
-            Until(() => phone.Db("select count(*) from LocalSignature")[0][0] is 1L, "the technician's signature is stored");
+            phone.Until(() => phone.Db("select count(*) from LocalSignature")[0][0] is 1L, "the technician's signature is stored");
 
             Choose(phone, "Protocol-A.pdf", "Act_SignCustomer").Sees("(ContactSelectionPage)");
             phone.Type("tap Julia Weber");
             phone.Type("tap Auto_Btn_ContactListSelectionContinue").Sees("[pad] blank");
             phone.Type("tap Auto_Lbl_SignaturePadPadView").Sees("[pad] signed");
             phone.Type("tap Auto_Btn_SignaturePadDone").Sees("(MyTaskTabbedPage)");
-            Until(() => phone.Db("select count(*) from LocalSignature")[0][0] is 2L, "the customer's signature is stored");
+            phone.Until(() => phone.Db("select count(*) from LocalSignature")[0][0] is 2L, "the customer's signature is stored");
 
             var signers = phone.Db("select SignerRole, SignerFullName from LocalSignature order by SignerRole").Select(r => string.Join(" ", r));
             Assert.Equal(new[] { "0 Max Muster", "1 Julia Weber" }, signers);
-            Until(() => new FileInfo(LocalFile(phone, "Protocol-A.pdf")).Length > unsigned + 20000, "the signatures are in the protocol");
+            phone.Until(() => new FileInfo(LocalFile(phone, "Protocol-A.pdf")).Length > unsigned + 20000, "the signatures are in the protocol");
             var text = PdfText(LocalFile(phone, "Protocol-A.pdf"));
             Assert.Contains("Julia", text);
             phone.Type("tap Protocol-A.pdf").Sees("Lbl_ListBarSelected1/1");
             phone.Type("tap Auto_Btn_ProtocolSync");
-            Until(() => phone.ServerRows("IndmSignature").Count == 2, "the signatures are on the mobile backend");
+            phone.Until(() => phone.ServerRows("IndmSignature").Count == 2, "the signatures are on the mobile backend");
         }
 
         [Fact]
@@ -278,14 +277,14 @@ namespace Jobs.Tests
             phone.Type("tap Auto_Btn_ProtocolEdit").Sees("[entry] Protocol-B ()  #Auto_Ent_AttachmentName");
             phone.Type("type Auto_Pck_AttachmentProtocolKind 1").Sees("= ProtocolKind_Final");
             phone.Type("tap Auto_Btn_AttachmentSave").Sees("(MyTaskTabbedPage)");
-            Until(() => phone.Db("select Name, AttachmentType from LocalAttachment where Name like 'Protocol-B.docx%'").SingleOrDefault()?[1] is 1L, "the docx is a final protocol now");
+            phone.Until(() => phone.Db("select Name, AttachmentType from LocalAttachment where Name like 'Protocol-B.docx%'").SingleOrDefault()?[1] is 1L, "the docx is a final protocol now");
             Choose(phone, "Protocol-B.docx", "Dlg_Cancel").Sees("Lbl_ListBarSelected1/2");
             phone.Type("tap Auto_Btn_ProtocolDelete").Sees("Lbl_ListBarItems1");
             Assert.Empty(phone.Db("select Id from LocalAttachment where Name = 'Protocol-B.docx'"));
 
             phone.Type(SelectAll).Sees("Lbl_ListBarSelected1/1");
             phone.Type("tap Auto_Btn_ProtocolSync");
-            Until(() => phone.Db("select CloudStatus from LocalAttachment where Name = 'Protocol-B.pdf'")[0][0] is 1L, "the pdf is uploaded");
+            phone.Until(() => phone.Db("select CloudStatus from LocalAttachment where Name = 'Protocol-B.pdf'")[0][0] is 1L, "the pdf is uploaded");
             Assert.True(HasBlob(phone, File.ReadAllBytes(LocalFile(phone, "Protocol-B.pdf"))));
         }
 
@@ -328,7 +327,7 @@ namespace Jobs.Tests
             phone.Type("type Auto_Pck_ProtocolFileFormat " + format);
             // With documents not uploaded yet the app first asks whether to upload them with the protocol: no.
             phone.Type("tap Btn_Continue");
-            Until(() => phone.Since().Contains("(ProtocolTemplateListPage)") || phone.Since().Contains("Dlg_QuestionCreateProtocolUploadAttachments"), "the templates or the upload question");
+            phone.Until(() => phone.Since().Contains("(ProtocolTemplateListPage)") || phone.Since().Contains("Dlg_QuestionCreateProtocolUploadAttachments"), "the templates or the upload question");
             if (phone.Since().Contains("Dlg_QuestionCreateProtocolUploadAttachments"))
                 phone.Type("tap Dlg_No").Sees("(ProtocolTemplateListPage)");
             if (template == null)
@@ -339,7 +338,7 @@ namespace Jobs.Tests
             {
                 // A template not on the device yet is downloaded first, when the user agrees.
                 phone.Type("tap " + template);
-                Until(() => phone.Since().Contains(file) || phone.Since().Contains("Dlg_ProtocolTemplateDownload"), "the protocol or the download question");
+                phone.Until(() => phone.Since().Contains(file) || phone.Since().Contains("Dlg_ProtocolTemplateDownload"), "the protocol or the download question");
                 if (phone.Since().Contains("Dlg_ProtocolTemplateDownload"))
                     phone.Type("tap Dlg_Yes");
             }
@@ -375,17 +374,6 @@ namespace Jobs.Tests
         {
             lock (phone.Server.Sync)
                 return phone.Server.Blobs.Values.Any(b => b.Content.AsSpan().SequenceEqual(content));
-        }
-
-        private static void Until(Func<bool> done, string what, Func<string> detail = null, int seconds = 60)
-        {
-            var until = DateTime.UtcNow.AddSeconds(seconds);
-            while (!done())
-            {
-                if (DateTime.UtcNow > until)
-                    throw new XunitException($"not within {seconds} s: {what}\n{detail?.Invoke()}");
-                Thread.Sleep(250);
-            }
         }
 
         /// <summary>The PDF's content streams inflated, read as Latin-1 (its text strings are in there).</summary>

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using Xunit.Sdk;
 
 namespace Jobs.Tests
 {
@@ -54,16 +53,16 @@ namespace Jobs.Tests
             Do(phone, "tap Drop me", "Lbl_ListBarSelected1/4");
             Do(phone, OpenSelection, "Auto_Btn_ServiceRequestDelete");
             phone.Type("tap Auto_Btn_ServiceRequestDelete");
-            Until(() => phone.Db("select id from IsdmServiceRequest where GedmName = 'Drop me'").Count == 0);
+            phone.Until(() => phone.Db("select id from IsdmServiceRequest where GedmName = 'Drop me'").Count == 0);
             Do(phone, CloseSelection, "Auto_Btn_ServiceRequestAdd");
             Do(phone, "tap Pump check", "Lbl_ListBarSelected1/3");
             Do(phone, OpenSelection, "Auto_Btn_ServiceRequestSend");
             phone.Type("tap Auto_Btn_ServiceRequestSend");
-            Until(() => (string)Request(phone, "Pump check")?["IndmStatus"] == "Sent");
+            phone.Until(() => (string)Request(phone, "Pump check")?["IndmStatus"] == "Sent");
             Assert.Equal("Created", (string)Request(phone, "Valve check")["IndmStatus"]);
             Do(phone, CloseSelection, "Auto_Btn_ServiceRequestSendAll");
             phone.Type("tap Auto_Btn_ServiceRequestSendAll");
-            Until(() => (string)Request(phone, "Valve check")?["IndmStatus"] == "Sent");
+            phone.Until(() => (string)Request(phone, "Valve check")?["IndmStatus"] == "Sent");
             Assert.Equal(new object[] { "Sent", "Sent" }, phone.Db("select IndmStatus from IsdmServiceRequest where GedmName in ('Pump check', 'Valve check')").Select(r => r[0]));
             Assert.Null(Request(phone, "Drop me"));
         }
@@ -115,7 +114,7 @@ namespace Jobs.Tests
             Do(phone, "tap Filter cartridge F-20", "(ArticleEditPage)");
             Do(phone, "type Auto_Ent_ArticleVolume 3", "3 ()");
             Do(phone, "tap Auto_Btn_MaterialEditSave", "(ArticlesListPage)");
-            Until(() => Equals(phone.Db("select IndmVolume from IsdmServiceRequestItem where GedmName = 'Filter cartridge F-20'").SingleOrDefault()?[0], 3.0));
+            phone.Until(() => Equals(phone.Db("select IndmVolume from IsdmServiceRequestItem where GedmName = 'Filter cartridge F-20'").SingleOrDefault()?[0], 3.0));
             Do(phone, SelectAll, "Lbl_ListBarSelected1/1");
             Do(phone, "tap Auto_Btn_ArcticleDelete", "Lbl_ListBarNoItems");
 
@@ -147,7 +146,7 @@ namespace Jobs.Tests
                 Do(phone, OpenSelection, "Auto_Btn_ActivityAttachmentListViewSynchronize");
                 Do(phone, SelectAll, "Lbl_ListBarSelected2/2");
                 phone.Type("tap Auto_Btn_ActivityAttachmentListViewSynchronize");
-                Until(() => phone.Db("select id from LocalServiceRequestAttachment where CloudStatus = 2").Count == 0);
+                phone.Until(() => phone.Db("select id from LocalServiceRequestAttachment where CloudStatus = 2").Count == 0);
                 Do(phone, "back", "(ServiceRequestEditPage)");
                 Do(phone, "tap Btn_Send", "(ServiceRequestListPage)");
                 var request = (string)Sent(phone, "Noise report")["id"];
@@ -171,14 +170,14 @@ namespace Jobs.Tests
             Do(phone, OpenSelection, "Auto_Btn_ActivitySendOne");
             Do(phone, SelectAll, "Lbl_ListBarSelected2/2");
             phone.Type("tap Auto_Btn_ActivitySendOne");
-            Until(() => phone.Db("select IndmStatus from IsdmActivity").All(r => (string)r[0] == "Sent"));
+            phone.Until(() => phone.Db("select IndmStatus from IsdmActivity").All(r => (string)r[0] == "Sent"));
             Do(phone, CloseSelection, "Auto_Btn_ActivityAdd");
             NewActivity(phone, "Drop me");
             Do(phone, "tap Btn_Save", "Drop me  #Auto_Itm_Activity");
             Do(phone, OpenSelection, "Auto_Btn_ActivityDelete");
             Do(phone, SelectAll, "Lbl_ListBarSelected3/3");
             phone.Type("tap Auto_Btn_ActivityDelete");
-            Until(() => phone.Db("select id from IsdmActivity where GedmName = 'Drop me'").Count == 0);
+            phone.Until(() => phone.Db("select id from IsdmActivity where GedmName = 'Drop me'").Count == 0);
             Assert.Equal(2, phone.Db("select id from IsdmActivity where IndmStatus = 'Sent'").Count);
             phone.Sync();
             Assert.Equal("Sent", (string)phone.ServerRows("IsdmActivity").Single(r => (string)r["GedmName"] == "Site visit")["IndmStatus"]);
@@ -209,7 +208,7 @@ namespace Jobs.Tests
                     phone.Db("select IndmStatus, IsdmCategoryId, IsdmProcessorId, IsdmCustomerId from IsdmActivity where GedmName = 'Quote for HP-300'").Single());
                 // The list shows before the send has reached the servers.
                 var uris = new List<string>();
-                Until(() =>
+                phone.Until(() =>
                 {
                     var activity = phone.ServerRows("IsdmActivity").SingleOrDefault(r => (string)r["GedmName"] == "Quote for HP-300" && (string)r["IndmStatus"] == "Sent");
                     uris = phone.ServerRows("IsdmActivityAttachment").Where(r => (string)r["IsdmActivityId"] == (string)activity?["id"]).Select(r => (string)r["IndmFileURI"]).ToList();
@@ -242,7 +241,7 @@ namespace Jobs.Tests
             Do(phone, "tap Auto_Btn_TimeTrackingPause", "Dlg_PauseReasonSelection");
             Do(phone, "tap Lunch break", "TimeTrackState_Paused");
             Assert.Contains("Lbl_TimeTrackLogs", Do(phone, "tap Auto_Btn_TimeTrackingCheckOut", "TimeTrackState_CheckedOut"));
-            Until(() => phone.ServerRows("IsdmTime").Count(r => (string)r["IndmDevice"] != "seed") == 3);
+            phone.Until(() => phone.ServerRows("IsdmTime").Count(r => (string)r["IndmDevice"] != "seed") == 3);
             var times = phone.ServerRows("IsdmTime").Where(r => (string)r["IndmDevice"] != "seed").ToDictionary(r => (string)r["IndmTimeType"]);
             Assert.Equal(new[] { "CheckIn", "CheckOut", "PauseIndication" }, times.Keys.OrderBy(k => k));
             Assert.Equal("a1000000-0000-4000-8000-000000000001", (string)times["PauseIndication"]["IsdmPauseReasonId"]);
@@ -279,7 +278,7 @@ namespace Jobs.Tests
             Select(phone, "Dentist", "Auto_Btn_VacationDelete");
             Do(phone, "tap Auto_Btn_VacationDelete", "Dlg_VacationDeleteQuestion");
             phone.Type("tap Dlg_Delete");
-            Until(() => phone.Db("select id from IsdmVacationRequest where IndmVacationReason = 'Dentist'").Count == 0);
+            phone.Until(() => phone.Db("select id from IsdmVacationRequest where IndmVacationReason = 'Dentist'").Count == 0);
             Do(phone, CloseSelection, "Auto_Btn_VacationAdd");
             Select(phone, "Ski trip", "Auto_Btn_VacationSend");
             Do(phone, "tap Auto_Btn_VacationSend", "IndmVacationRequestState_Sent");
@@ -289,7 +288,7 @@ namespace Jobs.Tests
             Do(phone, "type Auto_Edt_EditorPopupValue Appointment moved", "Appointment moved ()");
             Do(phone, "tap Dlg_Yes", "IndmVacationRequestState_CancelRequested");
 
-            Until(() => phone.ServerRows("IsdmVacationRequest").Any(r => (string)r["IndmRequestState"] == "CancelRequested"));
+            phone.Until(() => phone.ServerRows("IsdmVacationRequest").Any(r => (string)r["IndmRequestState"] == "CancelRequested"));
             var rows = phone.ServerRows("IsdmVacationRequest").Where(r => r["deleted"]?.Value<bool>() != true).ToList();
             Assert.Equal("CancelRequested", (string)rows.Single(r => (string)r["IndmVacationReason"] == "Appointment moved")["IndmRequestState"]);
             Assert.Equal("Sent", (string)rows.Single(r => (string)r["IndmVacationReason"] == "Ski trip")["IndmRequestState"]);
@@ -318,7 +317,7 @@ namespace Jobs.Tests
             Do(phone, "tap Ski trip", "(VacationEditPage)");
             Do(phone, "tap Btn_VacationSendForApproval", "IndmVacationRequestState_Sent");
             Assert.Equal(new object[] { "Sent" }, phone.Db("select IndmRequestState from IsdmVacationRequest where IndmVacationReason = 'Ski trip'").Single());
-            Until(() => (string)phone.ServerRows("IsdmVacationRequest").SingleOrDefault(r => (string)r["IndmVacationReason"] == "Ski trip")?["IndmRequestState"] == "Sent");
+            phone.Until(() => (string)phone.ServerRows("IsdmVacationRequest").SingleOrDefault(r => (string)r["IndmVacationReason"] == "Ski trip")?["IndmRequestState"] == "Sent");
         }
 
         private static string Do(Phone phone, string line, string sees)
@@ -337,21 +336,10 @@ namespace Jobs.Tests
             return Do(phone, "tap " + entry, sees);
         }
 
-        private static void Until(Func<bool> condition, int seconds = 60)
-        {
-            var until = DateTime.UtcNow.AddSeconds(seconds);
-            while (!condition())
-            {
-                if (DateTime.UtcNow > until)
-                    throw new XunitException("the condition did not come true within " + seconds + " s");
-                Thread.Sleep(200);
-            }
-        }
-
         // The editor goes back to the list before its send has reached the servers: the request once it has.
         private static JObject Sent(Phone phone, string topic)
         {
-            Until(() => (string)Request(phone, topic)?["IndmStatus"] == "Sent");
+            phone.Until(() => (string)Request(phone, topic)?["IndmStatus"] == "Sent");
             return Request(phone, topic);
         }
 

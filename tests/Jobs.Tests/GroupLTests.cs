@@ -249,9 +249,7 @@ namespace Jobs.Tests
             phone.Sees("Dlg_ExportEnterCode");
             phone.Type("type Auto_Ent_PromptValue " + SecurityCodeGenerator.Generate());
             phone.Type("tap Dlg_OK");
-            var until = DateTime.UtcNow.AddSeconds(60);
-            while (phone.Server.Snapshots.Count == 0 && DateTime.UtcNow < until)
-                Thread.Sleep(200);
+            phone.Until(() => phone.Server.Snapshots.Count > 0, "a snapshot is uploaded");
             Assert.Single(phone.Server.Snapshots);
         }
 

@@ -125,6 +125,18 @@ namespace Jobs.Tests
             return this;
         }
 
+        /// <summary>Waits until the condition holds (what the app does in the background), else fails with what was awaited.</summary>
+        public Phone Until(Func<bool> condition, string what = "the condition", int seconds = 60)
+        {
+            for (var until = DateTime.UtcNow.AddSeconds(seconds); !condition(); Thread.Sleep(200))
+            {
+                if (DateTime.UtcNow > until)
+                    throw new XunitException($"not within {seconds} s: {what}; last screen:\n{Screen}");
+            }
+
+            return this;
+        }
+
         /// <summary>Waits until the toast shown has gone; the screen is printed again on each empty line.</summary>
         public Phone ToastGone()
         {
