@@ -84,12 +84,10 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             if (e.Action != DragAction.Drop)
                 return;
 
-            // The drag indices count group header rows as well as items, so the item moves by as
-            // many places as it moved in the list, within its own tabbed page: a drop beyond the
-            // group's ends (on another page's tabs) leaves it first or last of its page.
+            // The item moves within its own tabbed page: a drop on another page's tabs leaves it
+            // first or last of its page.
             var item = (ITabItemInfo)e.ItemData;
-            var group = Items.Where(t => t.TabbedPage == item.TabbedPage).ToList();
-            var target = group[Math.Max(0, Math.Min(group.Count - 1, group.IndexOf(item) + e.NewIndex - e.OldIndex))];
+            var target = SfListViewHelper.GetDropTarget(Items, item, t => t.TabbedPage, e.OldIndex, e.NewIndex);
 
             // The move is queued to the main thread because the list view is bound to Items.
             Device.BeginInvokeOnMainThread(() =>

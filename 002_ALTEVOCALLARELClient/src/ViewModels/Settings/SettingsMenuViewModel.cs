@@ -80,11 +80,9 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Settings
             {
                 // Only a drop reorders Items; other drag actions leave the collection untouched.
                 // The list shows its groups in key order, which need not be their order in Items, so
-                // the item moves by as many places as it moved in the list, within its own group:
-                // a drop beyond the group's ends leaves it first or last in its group.
+                // the item moves within its own group.
                 var item = (MenuItemConfig)e.ItemData;
-                var group = Items.Where(t => t.MenuGroup == item.MenuGroup).ToList();
-                var target = group[Math.Max(0, Math.Min(group.Count - 1, group.IndexOf(item) + e.NewIndex - e.OldIndex))];
+                var target = SfListViewHelper.GetDropTarget(Items, item, t => t.MenuGroup, e.OldIndex, e.NewIndex);
 
                 //Reordering ObservableCollection and the DataSource     
                 Device.BeginInvokeOnMainThread(() => Items.Move(Items.IndexOf(item), Items.IndexOf(target)));
