@@ -38,14 +38,6 @@ namespace Jobs.Tests
 
         private static long Count(Phone phone, string sql, params object[] values) => (long)phone.Db(sql, values)[0][0];
 
-        private static void OpenTask(Phone phone, string name)
-        {
-            phone.Type("tap Auto_Itm_HomePageItem_MyTasksMenuItem");
-            phone.Sees(name);
-            phone.Type("tap " + name);
-            phone.Sees("Tab_AssistantListContentView");
-        }
-
         private static void TaskMenu(Phone phone, string item)
         {
             phone.Type("tap " + Menu);
@@ -242,7 +234,7 @@ namespace Jobs.Tests
         public void B3_ATaskOpensReadWithItsTabsAndMenu()
         {
             using var phone = Phone.Start();
-            OpenTask(phone, "Maintenance");
+            phone.OpenTask("Maintenance");
             Assert.Equal(1L, Count(phone, "select IsRead from MyTaskView where id = $p0", Task1));
             phone.Type("tap Tab_NotesContentView");
             phone.Sees("Yearly check according to the contract.");
@@ -256,7 +248,7 @@ namespace Jobs.Tests
         public void B4_TheTaskDetailsShowTheCustomerAndOpenTheSystemDocuments()
         {
             using var phone = Phone.Start();
-            OpenTask(phone, "Maintenance");
+            phone.OpenTask("Maintenance");
             phone.Type("tap SO-2026-001");
             var screen = phone.Sees("Auto_Btn_MyTaskShowAllSystemDocuments");
             Assert.Contains("Lbl_Customer\n  Mustermann Haustechnik GmbH\n  Hauptstraße 12\n  80331 München", screen);
@@ -270,7 +262,7 @@ namespace Jobs.Tests
         public void B5_ACompletedTaskIsFinishedAndSent()
         {
             using var phone = Phone.Start();
-            OpenTask(phone, "Repair");
+            phone.OpenTask("Repair");
             TaskMenu(phone, "Btn_CompleteTask");
             phone.Sees("Dlg_TaskCompleted", 120);
             Assert.Equal(2L, Count(phone, "select Status from MyTaskView where id = $p0", Task2));
@@ -281,7 +273,7 @@ namespace Jobs.Tests
         public void B6_ARejectedTaskKeepsItsReasonAsAnActivity()
         {
             using var phone = Phone.Start();
-            OpenTask(phone, "Maintenance");
+            phone.OpenTask("Maintenance");
             TaskMenu(phone, "Mnu_RejectTask");
             phone.Sees("Auto_Ent_RejectedTaskEditReason");
             phone.Type("tap Btn_RejectTask");
@@ -304,7 +296,7 @@ namespace Jobs.Tests
         public void B7_AnImpededTaskIsRestarted()
         {
             using var phone = Phone.Start();
-            OpenTask(phone, "Repair");
+            phone.OpenTask("Repair");
             TaskMenu(phone, "Mnu_RejectTask");
             phone.Sees("Auto_Ent_RejectedTaskEditReason");
             phone.Type("type Auto_Ent_RejectedTaskEditReason Part missing");
@@ -382,7 +374,7 @@ namespace Jobs.Tests
             // The phone's own calendar app has a calendar.
             File.WriteAllText(Path.Combine(phone.DataFolder, "calendars.json"),
                 "{\"Calendars\":[{\"ExternalID\":\"cal-1\",\"Name\":\"Service jobs\",\"CanEditCalendar\":true,\"CanEditEvents\":true}],\"Events\":{}}");
-            OpenTask(phone, "Maintenance");
+            phone.OpenTask("Maintenance");
             TaskMenu(phone, "Mnu_Event");
             phone.Sees("Btn_AddEvent");
             phone.Type("type Service 1");
@@ -396,7 +388,7 @@ namespace Jobs.Tests
         public void B12_AnOrdersProtocolIsSignedByUserAndCustomerAndSent()
         {
             using var phone = Phone.Start();
-            OpenTask(phone, "Repair");
+            phone.OpenTask("Repair");
             phone.Type("tap Tab_ProtocolListContentView");
             phone.Sees("Auto_Btn_ProtocolMerge");
             phone.Type("tap " + SelectClose);
@@ -442,7 +434,7 @@ namespace Jobs.Tests
         {
             using var phone = Phone.Start();
             // The own task on the assistant's order item gets another status, to tell the two apart.
-            OpenTask(phone, "Maintenance");
+            phone.OpenTask("Maintenance");
             TaskMenu(phone, "Mnu_RejectTask");
             phone.Sees("Auto_Ent_RejectedTaskEditReason");
             phone.Type("type Auto_Ent_RejectedTaskEditReason Customer not at home");

@@ -429,10 +429,7 @@ namespace Jobs.Tests
 
         private static void OpenMaintenance(Phone phone, string myTasks = "Auto_Itm_HomePageItem_MyTasksMenuItem")
         {
-            phone.Type("tap " + myTasks);
-            phone.Sees("(MyTaskListPage)");
-            phone.Type("tap Maintenance");
-            phone.Sees("Tab_WorkingTimeListContentView");
+            phone.OpenTask("Maintenance", myTasks);
             // Lists open with their selection bar: closing it shows the add buttons.
             phone.Type("tap \ue5cd");
             phone.Sees("Auto_Btn_WorkingTimeAdd");

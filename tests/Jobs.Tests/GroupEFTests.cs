@@ -305,8 +305,7 @@ namespace Jobs.Tests
 
                 phone.Type("network on");
                 phone.Sync();
-                phone.Type("tap Auto_Itm_HomePageItem_MyTasksMenuItem").Sees("Maintenance");
-                phone.Type("tap Maintenance").Sees("(MyTaskTabbedPage)");
+                phone.OpenTask("Maintenance");
                 phone.Type("tap " + tab);
                 return phone;
             }

@@ -10,7 +10,7 @@ namespace Jobs.Tests
         public void G1_ContactsACoworkerOpensSyncsAndMergesTheirProtocols()
         {
             using var phone = Phone.Start();
-            OpenMaintenanceTask(phone);
+            phone.OpenTask("Maintenance");
             phone.Type("tap Tab_CoworkerListContentView");
             phone.Sees("anna-protocol-2.html");
             phone.Type("tap Auto_Btn_CoworkerContact");
@@ -52,7 +52,7 @@ namespace Jobs.Tests
         public void G2_NotesTabShowsAndCopiesTheTaskNote()
         {
             using var phone = Phone.Start();
-            OpenMaintenanceTask(phone);
+            phone.OpenTask("Maintenance");
             phone.Type("tap Tab_NotesContentView");
             phone.Sees("Yearly check according to the contract.");
             phone.Type("tap Auto_Btn_NoneCopy");
@@ -162,14 +162,6 @@ namespace Jobs.Tests
             var screen = phone.Sees("B-200");
             foreach (var text in new[] { "Van M-MM 101", "Shelf A", "B-100", "Main store", "Rack 3" })
                 Assert.Contains(text, screen);
-        }
-
-        private static void OpenMaintenanceTask(Phone phone)
-        {
-            phone.Type("tap Auto_Itm_HomePageItem_MyTasksMenuItem");
-            phone.Sees("Maintenance");
-            phone.Type("tap Maintenance");
-            phone.Sees("(MyTaskTabbedPage)");
         }
     }
 }

@@ -125,6 +125,16 @@ namespace Jobs.Tests
             return this;
         }
 
+        /// <summary>My tasks (its home-page tile, or another entry that opens the list), then the task of that name.</summary>
+        public Phone OpenTask(string name, string myTasks = "Auto_Itm_HomePageItem_MyTasksMenuItem")
+        {
+            Type("tap " + myTasks);
+            Sees(name);
+            Type("tap " + name);
+            Sees("(MyTaskTabbedPage)");
+            return this;
+        }
+
         /// <summary>Waits until the condition holds (what the app does in the background), else fails with what was awaited.</summary>
         public Phone Until(Func<bool> condition, string what = "the condition", int seconds = 60)
         {
