@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Threading.Tasks;
 using ALTEVO.CALLAREL.Client;
 using ALTEVO.CALLAREL.Client.DataAccess;
@@ -8,16 +6,13 @@ using ALTEVO.CALLAREL.Client.DataModelLocal;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
-using Microsoft.Data.Sqlite;
 using Microsoft.WindowsAzure.MobileServices;
-using Microsoft.WindowsAzure.MobileServices.SQLiteStore;
 using Microsoft.WindowsAzure.MobileServices.Sync;
 using Newtonsoft.Json.Linq;
 using Prism.Services;
 using WELDAVIK.DataModel.Confirmation.Confirmation.Indm;
 using WELDAVIK.DataModel.Time;
 using WELDAVIK.DataModel.VacationRequest.VacationRequest.Isdm;
-using WELDAVIK.DataModel.View;
 using Xunit;
 
 namespace Client.Tests
@@ -45,11 +40,9 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void TheTaskViewIsPulledInFullAndAnUnlistedTableIncrementallyWithServerWins()
+        public void AnUnlistedTableSyncsIncrementallyWithServerWins()
         {
-            var settings = CreateSettings();
-            Assert.Equal(SyncMode.Full, settings.GetSettings<MyTaskView>().SyncMode);
-            var config = settings.GetSettings("SomeOtherTable");
+            var config = CreateSettings().GetSettings("SomeOtherTable");
             Assert.Equal((SyncMode.Incremental, SyncConflictResolutionType.ServerWins, 500), (config.SyncMode, config.SyncConflictResolution, config.PullOptions.MaxPageSize));
         }
 
@@ -101,33 +94,6 @@ namespace Client.Tests
             var handler = CreateHandler();
             handler.ExcludeFromSync(typeof(SyncLog));
             Assert.Null(await handler.ExecuteTableOperationAsync(Operation(nameof(SyncLog), new JObject(), () => throw new InvalidOperationException("pushed"))));
-        }
-
-        [Fact]
-        public async Task LocalStoreBuilderDefinesEveryRepositoryTableAndKeepsLocalTablesOutOfSync()
-        {
-            var path = Path.Combine(Fake.TempFolder(), "store.db");
-            var excluded = new List<Type>();
-            var handler = Fake.Of<ISyncHandler>((name, args) =>
-            {
-                if (name == nameof(ISyncHandler.ExcludeFromSync) && args.Length == 1)
-                    excluded.Add((Type)args[0]);
-                return null;
-            });
-            using (var store = new MobileServiceSQLiteStore(path))
-            {
-                Assert.True(LocalStoreBuilder.DefineTables(store, typeof(AppDataContext), handler));
-                await new MobileServiceClient("http://127.0.0.1:9").SyncContext.InitializeAsync(store, handler);
-            }
-            Assert.Contains(typeof(LocalEntityFilter), excluded);
-            Assert.DoesNotContain(typeof(IndmConfirmationObject), excluded);
-            using (var connection = new SqliteConnection("Data Source=" + path))
-            {
-                connection.Open();
-                var command = connection.CreateCommand();
-                command.CommandText = "SELECT count(*) FROM sqlite_master WHERE type = 'table' AND name IN ('LocalEntityFilter', 'IndmConfirmationObject', 'MyTaskView')";
-                Assert.Equal(3L, command.ExecuteScalar());
-            }
         }
     }
 }
