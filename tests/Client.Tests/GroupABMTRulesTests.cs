@@ -39,9 +39,15 @@ using Xunit;
 
 namespace Client.Tests
 {
-    // Rules of jobs A (start, session), B (my tasks), M and T. In the pages' collection: the reset page's dialog needs
+    // The tests that set up the headless platform (HeadlessForms.Init, once a process) run one at a time.
+    [CollectionDefinition(nameof(HeadlessForms), DisableParallelization = true)]
+    public class HeadlessFormsCollection
+    {
+    }
+
+    // Rules of jobs A (start, session), B (my tasks), M and T. In the headless collection: the reset page's dialog needs
     // the app's resources, and the reachability check is answered only while a test here listens.
-    [Collection(nameof(PagesTests))]
+    [Collection(nameof(HeadlessForms))]
     public class GroupABMTRulesTests
     {
         private static int _reachabilityPort;

@@ -25,8 +25,8 @@ namespace Client.Tests
     // Reordering the menu and the task tabs by dragging (jobs L13, L14): the grouped list shows its groups in key order
     // (here the home page's group before the main menu's) and counts their headers; a drop moves the entry by as many
     // places within its own group, never into another group. Device.BeginInvokeOnMainThread needs the headless platform,
-    // which PagesTests sets up too, hence their collection.
-    [Collection(nameof(PagesTests))]
+    // hence the headless collection.
+    [Collection(nameof(HeadlessForms))]
     public class GroupLRulesTests
     {
         private static BaseServices Services() => new BaseServices(Fake.Of<IPageDialogService>(), Fake.Of<INavigationManager>(), Fake.Of<ILocalizer>(),
