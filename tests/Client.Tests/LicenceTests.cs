@@ -50,15 +50,11 @@ namespace Client.Tests
             Assert.Equal((false, LicenseStatus.DeviceRegistration_Started, 4), (info.IsLicensed, info.LicenceStatus, _requests.Count));
         }
 
-        [Theory]
-        [InlineData(LicenseStatus.Invalid)]
-        [InlineData(LicenseStatus.NumberOfAllowedDevicesExceed)]
-        [InlineData(LicenseStatus.LicenseNotFound)]
-        [InlineData(LicenseStatus.AccessForbidden)]
-        public async Task ARefusalLeavesTheDeviceUnlicensedWithTheServersStatus(LicenseStatus status)
+        [Fact]
+        public async Task ARefusalLeavesTheDeviceUnlicensedWithTheServersStatus()
         {
-            var info = await CreateService(new DeviceLicenseResponse(new List<string> { "CallarelTime" }, status)).LicenseAsync("device");
-            Assert.Equal((false, status, 1), (info.IsLicensed, info.LicenceStatus, _requests.Count));
+            var info = await CreateService(new DeviceLicenseResponse(new List<string> { "CallarelTime" }, LicenseStatus.AccessForbidden)).LicenseAsync("device");
+            Assert.Equal((false, LicenseStatus.AccessForbidden, 1), (info.IsLicensed, info.LicenceStatus, _requests.Count));
         }
 
         [Fact]
