@@ -24,7 +24,7 @@ using Xunit;
 
 namespace Client.Tests
 {
-    // Issue 19: the rules mended for service requests (J3) and vacations (K4).
+    // Saving a service request (J3) and sending vacations from the list (K4).
     public class GroupJKRulesTests
     {
         private static BaseServices Services() => new BaseServices(
