@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Specialized;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -9,8 +7,7 @@ using System.Threading.Tasks;
 namespace Libraries.Tests
 {
     /// <summary>
-    /// A one-route HTTP server on 127.0.0.1: answers every request with the set status and body
-    /// and keeps what the last request sent.
+    /// A one-route HTTP server on 127.0.0.1: answers every request with the set status and body.
     /// </summary>
     internal sealed class Loopback : IDisposable
     {
@@ -19,10 +16,6 @@ namespace Libraries.Tests
         public int Status = 200;
         public string Body = "";
         public string ContentType = "application/json";
-
-        public string Method;
-        public string RequestBody;
-        public NameValueCollection RequestHeaders;
 
         public Loopback()
         {
@@ -55,12 +48,6 @@ namespace Libraries.Tests
                 catch (Exception)
                 {
                     return;
-                }
-                Method = context.Request.HttpMethod;
-                RequestHeaders = context.Request.Headers;
-                using (var reader = new StreamReader(context.Request.InputStream))
-                {
-                    RequestBody = await reader.ReadToEndAsync();
                 }
                 var bytes = Encoding.UTF8.GetBytes(Body);
                 context.Response.StatusCode = Status;
