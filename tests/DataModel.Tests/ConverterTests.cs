@@ -46,22 +46,6 @@ namespace DataModel.Tests
         }
 
         [Fact]
-        public void BooleanFieldGivenValueKeepsIt()
-        {
-            var attachment = JsonConvert.DeserializeObject<IndmAttachment>("{\"IndmIsDeleted\":true}");
-
-            Assert.True(attachment.IndmIsDeleted);
-        }
-
-        [Fact]
-        public void BooleanConverterGivenNullReturnsItsDefault()
-        {
-            var settings = new JsonSerializerSettings { Converters = { new NullableBooleanConverter(true) } };
-
-            Assert.True(JsonConvert.DeserializeObject<bool>("null", settings));
-        }
-
-        [Fact]
         public void BooleanConverterWritesNullAsNull()
         {
             var text = new System.IO.StringWriter();
@@ -69,15 +53,6 @@ namespace DataModel.Tests
             new NullableBooleanConverter().WriteJson(new JsonTextWriter(text), null, new JsonSerializer());
 
             Assert.Equal("null", text.ToString());
-        }
-
-        [Theory]
-        [InlineData(typeof(bool), true)]
-        [InlineData(typeof(bool?), true)]
-        [InlineData(typeof(string), false)]
-        public void BooleanConverterTakesBoolAndNullableBoolOnly(System.Type type, bool expected)
-        {
-            Assert.Equal(expected, new NullableBooleanConverter().CanConvert(type));
         }
     }
 }

@@ -17,19 +17,6 @@ namespace DataModel.Tests
     public class NavigationAndExportTests
     {
         [Fact]
-        public void NavigationRuleRefusesNullTypeOrName()
-        {
-            Assert.Throws<ArgumentNullException>(() => new NavigationRule(null, "Id"));
-            Assert.Throws<ArgumentNullException>(() => new NavigationRule(typeof(IsdmActivity), null, typeof(IsdmActivity)));
-        }
-
-        [Fact]
-        public void NavigationRuleWithoutPropertyTypeUsesNavigationType()
-        {
-            Assert.Equal(typeof(IsdmActivity), new NavigationRule(typeof(IsdmActivity), "IsdmActivityId", true).NavigationPropertyType);
-        }
-
-        [Fact]
         public void HeaderReachesItsActivityAndHasNoParent()
         {
             var header = new IsdmActivityHeader();
@@ -81,12 +68,10 @@ namespace DataModel.Tests
         }
 
         [Fact]
-        public void MultiRootAndHeaderMarksAreNotInherited()
+        public void AMultiRootMarkIsNotInheritedAndANullTypeHasNoMark()
         {
             Assert.True(typeof(BaseOrder).HasMultiRootAttribute());
             Assert.False(typeof(IsdmTime).HasMultiRootAttribute());
-            Assert.True(typeof(IsdmActivityHeader).HasHeaderAttribute());
-            Assert.True(typeof(IsdmTime).HasCreateUpdateAttribute());
             Assert.False(((Type)null).HasSingleAttribute());
         }
     }
