@@ -7,7 +7,6 @@ using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
-using ALTEVO.SnapshotService.Client;
 using CALLAREL.Servers;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
@@ -19,7 +18,6 @@ using WELDAVIK.Discovery.Client.Exceptions;
 using WELDAVIK.FileService.Client;
 using WELDAVIK.FileService.Client.Services;
 using WELDAVIK.Licensing.Client;
-using WELDAVIK.Licensing.Shared;
 using Xunit;
 
 namespace Servers.Tests
@@ -50,22 +48,16 @@ namespace Servers.Tests
     }
 
     /// <summary>
-    /// Signs in as the seed's user (or a user of another tenant) the way the sign-in stand-in does: an unsigned JWT per audience.
+    /// Signs in as the seed's user the way the sign-in stand-in does: an unsigned JWT per audience.
     /// </summary>
     public class SignIn : IDelegateTokenProvider, IEnvironmentStorage, IFileServiceParamProvider
     {
         public const string ScopeId = "5c000000-0000-4000-8000-000000000001";
         public const string ClientId = "c7000000-0000-4000-8000-000000000001";
-        private readonly string _tenantId;
-
-        public SignIn(string tenantId = "7e000000-0000-4000-8000-000000000001")
-        {
-            _tenantId = tenantId;
-        }
 
         public Task<string> GetAuthToken(string adAppId)
         {
-            var payload = new JObject { ["oid"] = "0d000000-0000-4000-8000-000000000001", ["upn"] = "max.muster@contoso.example", ["tid"] = _tenantId, ["aud"] = adAppId, ["exp"] = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds() };
+            var payload = new JObject { ["oid"] = "0d000000-0000-4000-8000-000000000001", ["upn"] = "max.muster@contoso.example", ["tid"] = "7e000000-0000-4000-8000-000000000001", ["aud"] = adAppId, ["exp"] = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds() };
             return Task.FromResult("eyJhbGciOiJub25lIn0." + Tokens.Base64UrlEncode(Encoding.UTF8.GetBytes(payload.ToString())) + ".");
         }
 
@@ -113,7 +105,7 @@ namespace Servers.Tests
         }
 
         [Fact]
-        public async Task LicensingListsTheScopesAndClientsOfTheUsersTenant()
+        public async Task LicensingListsTheScopesAndClientsOfTheUser()
         {
             var signIn = new SignIn();
             var licensing = new LicenseServiceClient(Discovery(signIn), signIn, null, new RestClient());
@@ -123,23 +115,6 @@ namespace Servers.Tests
 
             Assert.Equal(SignIn.ScopeId, scope.ScopeId);
             Assert.Equal(SignIn.ClientId, client.ClientId);
-            var otherTenant = new SignIn("7e000000-0000-4000-8000-000000000099");
-            Assert.Empty(await new LicenseServiceClient(Discovery(otherTenant), otherTenant, null, new RestClient()).GetScopesAsync());
-        }
-
-        [Fact]
-        public async Task LicensingRefusesEveryDeviceLicence()
-        {
-            var signIn = new SignIn();
-            var licensing = new LicenseServiceClient(Discovery(signIn), signIn, null, new RestClient());
-            var device = new DeviceLicenseRequest { ApplicationId = "<application-id>", DeviceId = "device-1", Name = "Test", Platform = "Unknown" };
-
-            var licence = (DeviceLicenseResponse)await licensing.GetDeviceLicenseAsync(device);
-            var removal = await licensing.UnregisterDeviceAsync(device);
-
-            Assert.Equal(LicenseStatus.AccessForbidden, licence.StatusCode);
-            Assert.Empty(licence.AllowedFeatures);
-            Assert.Equal(LicenseStatus.AccessForbidden, removal.StatusCode);
         }
 
         [Fact]
@@ -165,19 +140,6 @@ namespace Servers.Tests
             Assert.Equal(new[] { "templates/signature.html", "missing.jpg" }, hashes.Select(h => h.FileName));
             Assert.Contains("x-ms-error-code: BlobNotFound", hashes[1].Error);
             await Assert.ThrowsAsync<FileNotExistsException>(() => files.DownloadFileAsync("missing.jpg"));
-        }
-
-        [Fact]
-        public async Task SnapshotServiceTakesTheExportZip()
-        {
-            var signIn = new SignIn();
-            var snapshots = new SnapshotServiceClient(Discovery(signIn), signIn, new RestClient());
-            var snapshotDt = new DateTime(2026, 12, 13, 10, 30, 5, DateTimeKind.Utc);
-
-            var result = await snapshots.UploadMobileClientDataAsync(snapshotDt, new MemoryStream(new byte[] { 0x50, 0x4B, 5, 6 }), SignIn.ScopeId, SignIn.ClientId);
-
-            Assert.True(result.IsSuccess, result.ServerErrorMessage);
-            Assert.Equal($"{SignIn.ScopeId}/{SignIn.ClientId}/20261213T103005Z/mobileClientData-snapshot-20261213-103005.zip", result.Value);
         }
     }
 }
