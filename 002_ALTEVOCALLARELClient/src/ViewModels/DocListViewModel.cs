@@ -1128,8 +1128,6 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                             await _attachmentService.UpdateAttachmentAsync(attachment, media);
                         }
 
-                        // The result is cleared before busy is: the sync's end reloads the list,
-                        // which must not take the same sketch again.
                         ImageEditResult = null;
                         // Busy is cleared before the sync because RunSafe shows its own
                         // synchronizing state.

@@ -664,8 +664,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
             bool isAutoSendSetting = _serviceRequestSettings.CanSendServiceRequestAfterTaskCompletion;
             // An unchanged stored item skips the upsert and returns true, so the sub-page commands can
-            // still navigate. A request never stored is upserted even when unchanged (a failed Send
-            // takes a backup).
+            // still navigate. A request never stored is upserted even when unchanged.
             if (IsItemChanged || Item.Id.IsNullOrEmpty())
             {
                 var saveResult = await _serviceRequestService.UpsertServiceRequestAsync(Item);

@@ -16,8 +16,6 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// </summary>
         public VersionHistoryPage()
         {
-			// InitializeComponent must run here, or the compiled XAML, including the grouped list
-			// and its header template selector, is never built.
 			InitializeComponent();
 		}
     }

@@ -24,9 +24,6 @@ namespace ALTEVO.CALLAREL.Client.Interfaces.Infrastructure
         /// </summary>
         Task<bool> CheckPermission();
 
-        /// <summary>
-        /// Writes the attachment's local file to the target the user chose.
-        /// </summary>
         Task<bool> SaveFileAttachmentToDevice(IBaseAttachment attachment, string targetName);
     }
 }
