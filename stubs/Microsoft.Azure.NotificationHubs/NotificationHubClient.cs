@@ -35,37 +35,26 @@ namespace Microsoft.Azure.NotificationHubs
         public ISet<string> Tags { get; }
     }
 
-    public abstract class TemplateRegistrationDescription : RegistrationDescription
-    {
-        protected TemplateRegistrationDescription(string pnsHandle, string bodyTemplate, IEnumerable<string> tags)
-            : base(pnsHandle, tags)
-        {
-            BodyTemplate = bodyTemplate;
-        }
-
-        public string BodyTemplate { get; }
-    }
-
-    public class FcmV1TemplateRegistrationDescription : TemplateRegistrationDescription
+    public class FcmV1TemplateRegistrationDescription : RegistrationDescription
     {
         public FcmV1TemplateRegistrationDescription(string fcmV1RegistrationId, string jsonPayload, IEnumerable<string> tags)
-            : base(fcmV1RegistrationId, jsonPayload, tags)
+            : base(fcmV1RegistrationId, tags)
         {
         }
     }
 
-    public class AppleTemplateRegistrationDescription : TemplateRegistrationDescription
+    public class AppleTemplateRegistrationDescription : RegistrationDescription
     {
         public AppleTemplateRegistrationDescription(string deviceToken, string jsonPayload, IEnumerable<string> tags)
-            : base(deviceToken, jsonPayload, tags)
+            : base(deviceToken, tags)
         {
         }
     }
 
-    public class WindowsTemplateRegistrationDescription : TemplateRegistrationDescription
+    public class WindowsTemplateRegistrationDescription : RegistrationDescription
     {
         public WindowsTemplateRegistrationDescription(string channelUri, string xmlTemplate, IDictionary<string, string> wnsHeaders, IEnumerable<string> tags)
-            : base(channelUri, xmlTemplate, tags)
+            : base(channelUri, tags)
         {
         }
     }

@@ -149,49 +149,27 @@ namespace Prism.Commands
         }
     }
 
+    // No command is ever registered with it, so it can never execute.
     public class CompositeCommand : ICommand
     {
-        private readonly List<ICommand> _registeredCommands = new List<ICommand>();
-        private readonly bool _monitorCommandActivity;
-
         public CompositeCommand()
         {
         }
 
         public CompositeCommand(bool monitorCommandActivity)
         {
-            _monitorCommandActivity = monitorCommandActivity;
         }
 
-        public event EventHandler CanExecuteChanged;
-
-        public void RegisterCommand(ICommand command)
+        public event EventHandler CanExecuteChanged
         {
-            _registeredCommands.Add(command);
-            command.CanExecuteChanged += OnRegisteredCommandCanExecuteChanged;
-            OnRegisteredCommandCanExecuteChanged(this, EventArgs.Empty);
+            add { }
+            remove { }
         }
 
-        public bool CanExecute(object parameter)
-        {
-            var commands = ActiveCommands();
-            return commands.Count > 0 && commands.All(c => c.CanExecute(parameter));
-        }
+        public bool CanExecute(object parameter) => false;
 
         public void Execute(object parameter)
         {
-            foreach (var command in ActiveCommands())
-                command.Execute(parameter);
-        }
-
-        private List<ICommand> ActiveCommands()
-        {
-            return _registeredCommands.Where(c => !_monitorCommandActivity || !(c is IActiveAware activeAware) || activeAware.IsActive).ToList();
-        }
-
-        private void OnRegisteredCommandCanExecuteChanged(object sender, EventArgs e)
-        {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 
