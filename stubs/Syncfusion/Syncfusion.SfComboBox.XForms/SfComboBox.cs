@@ -1,6 +1,7 @@
 // Stand-in for Syncfusion.SfComboBox.XForms: SfComboBox as an entry for the text above a picker of the data
-// source's items. Picking an item selects it and shows its DisplayMemberPath value; erasing the text raises
-// SelectionChanged with an empty value.
+// source's items. Picking an item selects it and shows its DisplayMemberPath value, and raises SelectionChanged once
+// the pick is taken (as the drop-down's own event, after the selection is set); a selection set in code raises it at
+// once; erasing the text raises SelectionChanged with an empty value.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -167,7 +168,15 @@ namespace Syncfusion.XForms.ComboBox
             {
                 Text = GetDisplayText(SelectedItem);
             }
-            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(SelectedItem));
+            var args = new SelectionChangedEventArgs(SelectedItem);
+            if (_picking)
+            {
+                Device.BeginInvokeOnMainThread(() => SelectionChanged?.Invoke(this, args));
+            }
+            else
+            {
+                SelectionChanged?.Invoke(this, args);
+            }
         }
 
         private void OnTextChanged(string text)
