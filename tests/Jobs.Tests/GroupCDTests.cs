@@ -273,9 +273,16 @@ namespace Jobs.Tests
         }
 
         [Fact]
-        public void D1_BooksConfirmsScansAndDeletesMaterials()
+        public void D1_BooksConfirmsScansAndDeletesMaterialsAndSyncsTheStock()
         {
             using var phone = Phone.Start(true, "CALLAREL_SCAN_CODE=MAT-S32");
+            lock (phone.Server.Sync)
+            {
+                var row = phone.Server.Partitions[ServerState.PartitionKey(Phone.ScopeId, Phone.ClientId)]["IsdmConfigurationMaterialAllocation"]["b2000000-0000-4000-8000-000000000003"];
+                row["IndmQuantity"] = 9;
+                phone.Server.Stamp(row, false);
+            }
+
             OpenMaintenance(phone);
             phone.Type("tap Tab_MaterialListContentView");
             phone.Sees("Seal ring 32 mm");
@@ -284,16 +291,21 @@ namespace Jobs.Tests
             SeesNo(phone, "Auto_Itm_Material_d9000000-0000-4000-8000-000000000002");
             Assert.Equal(10.0, Stock(phone, "Shelf B"));
 
+            // The editor's menu syncs the stock; a picked batch narrows the warehouses to its own.
             phone.Type("tap Btn_Add");
             phone.Sees("(MaterialEditPage)");
+            phone.Type("tap Auto_Btn_MaterialEditMenu");
+            phone.Sees("(MenuPopupView)");
+            phone.Type("tap Btn_SyncMaterialAllocations");
+            phone.Until(() => Stock(phone, "Rack 3") == 9, "the stock synced");
             phone.Type("type Auto_Cmb_MaterialEditMaterial@2 1");
             phone.Sees("Auto_Btn_MaterialEditContinue");
-            phone.Type("type Auto_Cmb_MaterialEditWarehouseAdd@2 2");
-            phone.Sees("items: 1) B-100 - 5 Piece  #Auto_Cmb_MaterialEditBatchAdd");
+            phone.Type("type Auto_Cmb_MaterialEditBatchAdd@2 2");
+            phone.Sees("items: 1) Main store.Rack 3 - 9 Piece  #Auto_Cmb_MaterialEditWarehouseAdd");
             phone.Type("tap Auto_Btn_MaterialEditContinue");
             phone.Sees("Auto_Ent_MaterialEditVolume");
-            phone.Type("type Auto_Ent_MaterialEditVolume 9");
-            phone.Sees("[entry] 9 (");
+            phone.Type("type Auto_Ent_MaterialEditVolume 10");
+            phone.Sees("[entry] 10 (");
             phone.Type("tap Auto_Btn_MaterialEditSave");
             phone.Sees("Msg_UsedVolumeIsHigherThanStockVolume");
             phone.Type("tap Dlg_No");
@@ -302,7 +314,8 @@ namespace Jobs.Tests
             phone.Sees("[entry] 3 (");
             phone.Type("tap Auto_Btn_MaterialEditSave");
             phone.Sees("Filter cartridge F-20");
-            Assert.Equal(2.0, Stock(phone, "Shelf A"));
+            Assert.Equal(6.0, Stock(phone, "Rack 3"));
+            Assert.Equal("B-200", phone.Db("select IndmBatchNumber from IndmConfirmationMaterial where IndmObjectType = 'Actual' and IndmMaterialId = $p0", "b1000000-0000-4000-8000-000000000001").Single()[0]);
 
             // A single scanned material opens the editor at once.
             phone.Type("tap Btn_ScanQr");
@@ -323,30 +336,7 @@ namespace Jobs.Tests
             phone.Type("tap \ue872");
             SeesNo(phone, "Filter cartridge F-20");
             Assert.Equal(12.0, Stock(phone, "Shelf B"));
-            Assert.Equal(5.0, Stock(phone, "Shelf A"));
-        }
-
-        [Fact]
-        public void D1_TheMaterialEditorsMenuSyncsTheStock()
-        {
-            using var phone = Phone.Start();
-            lock (phone.Server.Sync)
-            {
-                var row = phone.Server.Partitions[ServerState.PartitionKey(Phone.ScopeId, Phone.ClientId)]["IsdmConfigurationMaterialAllocation"]["b2000000-0000-4000-8000-000000000002"];
-                row["IndmQuantity"] = 20;
-                phone.Server.Stamp(row, false);
-            }
-
-            OpenMaintenance(phone);
-            phone.Type("tap Tab_MaterialListContentView");
-            phone.Sees("Seal ring 32 mm");
-            phone.Type("tap \ue5cd");
-            phone.Type("tap Btn_Add");
-            phone.Sees("(MaterialEditPage)");
-            phone.Type("tap Auto_Btn_MaterialEditMenu");
-            phone.Sees("(MenuPopupView)");
-            phone.Type("tap Btn_SyncMaterialAllocations");
-            phone.Until(() => Convert.ToDouble(phone.Db("select IndmQuantity from IsdmConfigurationMaterialAllocation where id = $p0", "b2000000-0000-4000-8000-000000000002")[0][0]) == 20, "the stock synced");
+            Assert.Equal(9.0, Stock(phone, "Rack 3"));
         }
 
         [Fact]
