@@ -239,7 +239,7 @@ namespace ALTEVO.CALLAREL.Client.Services
             List<Info> locInfo = new List<Info>
             {
                 new Info { Group = group, Attribute = "Id", Value = environment?.Id},
-                new Info { Group = group, Attribute = "Version", Value = environment?.Version.ToString() },
+                new Info { Group = group, Attribute = "Version", Value = environment?.Version?.ToString() },
                 new Info { Group = group, Attribute = "UpgradeState", Value = environment?.UpgradeState.ToString() },
                 new Info { Group = group, Attribute = "Scope ID", Value = environment?.Scope?.Id},
                 new Info { Group = group, Attribute = "Scope name", Value = environment?.Scope?.Name},
