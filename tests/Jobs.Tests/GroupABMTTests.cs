@@ -526,5 +526,34 @@ namespace Jobs.Tests
             phone.Type("tap Auto_Btn_TestPageShowReport");
             phone.Sees("TestResult_Test1_");
         }
+
+        [Fact]
+        public void T4_DemoModeListsTheDemoTasksOpensOneWithItsWorkingTimesAndOpensInfo()
+        {
+            using var phone = Phone.Start(sync: false);
+            phone.Type("tap Auto_Itm_HomePageItem_SettingsMenuItem");
+            phone.Sees("(SettingsPage)");
+            phone.Type("tap Lbl_SettingsTitle_General");
+            phone.Sees("(SettingsGeneralPage)");
+            phone.Type("tap Auto_Btn_SettingsDemoMode");
+            phone.Sees("Dlg_DemoModeQuestion");
+            phone.Type("tap Dlg_Yes");
+            phone.Sees("[App] closed");
+
+            // The demo login (John Doe, the demo scope and client); the demo menu's items answer to their texts.
+            phone.StartAgain().Sees("Btn_Login", 120);
+            phone.Type("tap Btn_Login");
+            phone.Sees("Btn_Continue");
+            phone.Type("tap Btn_Continue");
+            phone.Sees("(HomePage)");
+            phone.Type("tap Mnu_MyTasks");
+            phone.Sees("Lbl_ListBarItems3");
+            phone.Type("tap Maintenance");
+            Assert.Contains("(MyTaskTabbedPage)", phone.Sees("Installation Cutter"));
+            phone.Type("menu");
+            phone.Sees("Mnu_Info");
+            phone.Type("tap Mnu_Info");
+            phone.Sees("Current Environment");
+        }
     }
 }

@@ -106,7 +106,6 @@ namespace ALTEVO.CALLAREL.Client
             container.RegisterSingleton<IAttendanceSettings, AttendanceSettings>();
             container.RegisterSingleton<IVacationSettings, VacationSettings>();
 
-            container.RegisterSingleton<IMyTaskService, MyTaskService>();
             container.RegisterSingleton<ICalendarService, CalendarService>();
             container.RegisterSingleton<IMediaService, MediaService>();
             container.RegisterSingleton<IFileNameService, FileNameService>();
@@ -147,6 +146,7 @@ namespace ALTEVO.CALLAREL.Client
                 container.RegisterSingleton<IServiceSystemService, MockServiceSystemService>();
                 container.RegisterSingleton<IServiceOrderService, MockServiceOrderService>();
                 container.RegisterSingleton<IServiceOrderItemService, MockServiceOrderItemService>();
+                container.RegisterSingleton<IMyTaskService, MockMyTaskService>();
                 container.RegisterSingleton<IWorkingTimeService, MockWorkingTimeService>();
                 container.RegisterSingleton<IExpenseService, MockExpenseService>();
                 container.RegisterSingleton<IMaterialService, MockMaterialService>();
@@ -189,6 +189,7 @@ namespace ALTEVO.CALLAREL.Client
                 container.RegisterSingleton<IServiceSystemService, ServiceSystemService>();
                 container.RegisterSingleton<IServiceOrderService, ServiceOrderService>();
                 container.RegisterSingleton<IServiceOrderItemService, ServiceOrderItemService>();
+                container.RegisterSingleton<IMyTaskService, MyTaskService>();
                 container.RegisterSingleton<IWorkingTimeService, WorkingTimeService>();
                 container.RegisterSingleton<IExpenseService, ExpenseService>();
                 container.RegisterSingleton<IMaterialService, MaterialService>();
