@@ -415,9 +415,8 @@ namespace Jobs.Tests
             phone.Until(() => phone.ServerRows("IndmAttachment").Any(r => (string)r["IndmType"] == "Protocol" && ((string)r["GedmName"]).EndsWith("_Filter replacement_Muster.pdf")));
 
             phone.Type("tap " + Select);
-            phone.Sees("Auto_Btn_ProtocolSignCustomer");
-            phone.Type("tap Auto_Viw_ProtocolList");
-            phone.Sees("[Open]");
+            // The list reloaded after its sync selects the protocol again.
+            phone.Sees("Lbl_ListBarSelected1/1");
             phone.Type("tap Auto_Btn_ProtocolSignCustomer");
             phone.Sees("Julia Weber");
             phone.Type("tap Julia Weber");
@@ -427,6 +426,12 @@ namespace Jobs.Tests
             phone.Type("tap Auto_Btn_SignaturePadDone");
             phone.Sees("Dlg_OrderProtocolsSigned", 120);
             Assert.Equal(new[] { "Julia Weber", "Max Muster" }, phone.Db("select SignerFullName from LocalSignature order by SignerFullName").Select(r => (string)r[0]));
+
+            // The full sync after the customer's signature sends it to the protocol's one row on the server.
+            phone.ToastGone().Sync();
+            var protocol = phone.ServerRows("IndmAttachment").Single(r => ((string)r["GedmName"]).EndsWith("_Filter replacement_Muster.pdf"));
+            Assert.Equal(new[] { "Julia Weber", "Max Muster" }, phone.ServerRows("IndmSignature").Select(r => (string)r["IndmSignerFullName"]).OrderBy(n => n));
+            Assert.All(phone.ServerRows("IndmSignature"), r => Assert.Equal((string)protocol["id"], (string)r["IndmAttachmentId"]));
         }
 
         [Fact]

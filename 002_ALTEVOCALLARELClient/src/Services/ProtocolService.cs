@@ -635,6 +635,7 @@ namespace ALTEVO.CALLAREL.Client.Services
                 {
                     string localStoragePath = await _attachmentservice.GetFullLocalStoragePathAsync(protocol);
                     var mediaInfo = _mediaService.Value.GetMediaInfo(localStoragePath, protocol.Name);
+                    protocol.LastUpdatedAt = DateTimeOffset.Now;
                     await _attachmentservice.UpdateAttachmentAsync(protocol, mediaInfo);
                 }
                 catch (Exception e)

@@ -247,6 +247,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 ProtocolService.SyncProtocolsAsync(Items, true , true),
                 Localizer.GetText("Bsy_Synchronizing"),
                 Localizer.GetText("Err_SynchronizationFailed"));
+            LoadItemsCommand.Execute();
         }
 
         private async Task _SignUserCommandExecute()
