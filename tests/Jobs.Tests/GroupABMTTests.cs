@@ -482,6 +482,9 @@ namespace Jobs.Tests
         public void M2_TheInfoReportIsOpenedAndEmailed()
         {
             using var phone = Phone.Start();
+            // Offline, the task read on opening stays a pending operation.
+            phone.Type("network off");
+            phone.OpenTask("Maintenance");
             phone.Type("menu");
             phone.Sees("Auto_Itm_MainMenuItem_InfoMenuItem");
             phone.Type("tap Auto_Itm_MainMenuItem_InfoMenuItem");
@@ -492,6 +495,8 @@ namespace Jobs.Tests
             Assert.Contains("max.muster@contoso.example", File.ReadAllText(report));
             phone.Type("tap Btn_Info_EmailReport");
             phone.Sees($"subject: CALLAREL Client info report for max.muster@contoso.example; format: PlainText; attachments: {report}");
+            phone.Type("tap Hdr_Info_Tab_Operations");
+            phone.Sees("IsdmConfirmationServiceResourceAllocation\n  [text] 1\n  [text]  Item(s)");
         }
 
         [Fact]

@@ -20,6 +20,8 @@ namespace Syncfusion.DataSource.Extensions
 
         public List<object> Items { get; } = new List<object>();
 
+        public int Count => Items.Count;
+
         public List<GroupResult> SubGroups { get; internal set; }
 
         public bool IsExpand { get; internal set; }
