@@ -475,7 +475,7 @@ namespace Jobs.Tests
             Assert.Contains("Lbl_Version\n  2.40.0", screen);
             Assert.Contains("Max Muster\nmax.muster@contoso.example", screen);
             phone.Type("tap Lbl_VersionHistory");
-            phone.Sees("(VersionHistoryPage)");
+            phone.Sees("[text] 2.40.0\n  [text] Vri_Added\n  [text] •\n  [text] Vri_2_40_0");
         }
 
         [Fact]
