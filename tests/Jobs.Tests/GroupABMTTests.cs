@@ -415,9 +415,8 @@ namespace Jobs.Tests
             phone.Until(() => phone.ServerRows("IndmAttachment").Any(r => (string)r["IndmType"] == "Protocol" && ((string)r["GedmName"]).EndsWith("_Filter replacement_Muster.pdf")));
 
             phone.Type("tap " + Select);
-            phone.Sees("Auto_Btn_ProtocolSignCustomer");
-            phone.Type("tap Auto_Viw_ProtocolList");
-            phone.Sees("[Open]");
+            // The list reloaded after its sync selects the protocol again.
+            phone.Sees("Lbl_ListBarSelected1/1");
             phone.Type("tap Auto_Btn_ProtocolSignCustomer");
             phone.Sees("Julia Weber");
             phone.Type("tap Julia Weber");
@@ -427,6 +426,12 @@ namespace Jobs.Tests
             phone.Type("tap Auto_Btn_SignaturePadDone");
             phone.Sees("Dlg_OrderProtocolsSigned", 120);
             Assert.Equal(new[] { "Julia Weber", "Max Muster" }, phone.Db("select SignerFullName from LocalSignature order by SignerFullName").Select(r => (string)r[0]));
+
+            // The full sync after the customer's signature sends it to the protocol's one row on the server.
+            phone.ToastGone().Sync();
+            var protocol = phone.ServerRows("IndmAttachment").Single(r => ((string)r["GedmName"]).EndsWith("_Filter replacement_Muster.pdf"));
+            Assert.Equal(new[] { "Julia Weber", "Max Muster" }, phone.ServerRows("IndmSignature").Select(r => (string)r["IndmSignerFullName"]).OrderBy(n => n));
+            Assert.All(phone.ServerRows("IndmSignature"), r => Assert.Equal((string)protocol["id"], (string)r["IndmAttachmentId"]));
         }
 
         [Fact]
@@ -470,13 +475,16 @@ namespace Jobs.Tests
             Assert.Contains("Lbl_Version\n  2.40.0", screen);
             Assert.Contains("Max Muster\nmax.muster@contoso.example", screen);
             phone.Type("tap Lbl_VersionHistory");
-            phone.Sees("(VersionHistoryPage)");
+            phone.Sees("[text] 2.40.0\n  [text] Vri_Added\n  [text] •\n  [text] Vri_2_40_0");
         }
 
         [Fact]
         public void M2_TheInfoReportIsOpenedAndEmailed()
         {
             using var phone = Phone.Start();
+            // Offline, the task read on opening stays a pending operation.
+            phone.Type("network off");
+            phone.OpenTask("Maintenance");
             phone.Type("menu");
             phone.Sees("Auto_Itm_MainMenuItem_InfoMenuItem");
             phone.Type("tap Auto_Itm_MainMenuItem_InfoMenuItem");
@@ -487,6 +495,8 @@ namespace Jobs.Tests
             Assert.Contains("max.muster@contoso.example", File.ReadAllText(report));
             phone.Type("tap Btn_Info_EmailReport");
             phone.Sees($"subject: CALLAREL Client info report for max.muster@contoso.example; format: PlainText; attachments: {report}");
+            phone.Type("tap Hdr_Info_Tab_Operations");
+            phone.Sees("IsdmConfirmationServiceResourceAllocation\n  [text] 1\n  [text]  Item(s)");
         }
 
         [Fact]
