@@ -38,10 +38,13 @@ namespace Jobs.Tests
             phone.Sees("html • 108 B");
             Assert.Equal(2L, phone.Db("select count(*) from LocalAttachment where Name like 'anna-protocol-%' and CloudStatus = 1")[0][0]);
 
-            phone.Type("tap Auto_Btn_CoworkerProtocolSelect");
-            phone.Sees("[x]");
-            phone.Type("tap Auto_Btn_CoworkerProtocolSelect@3");
-            phone.Sees("[x]");
+            // Anna's box selects her protocols, clears them and selects them again; it shows what its rows show.
+            phone.Type("tap Auto_Btn_CoworkerEmployeeSelect");
+            phone.Sees("[x]   #Auto_Btn_CoworkerEmployeeSelect");
+            phone.Type("tap Auto_Btn_CoworkerEmployeeSelect");
+            phone.Until(() => !phone.Screen.Contains("[x]"), "Anna's box and her protocols' boxes are cleared");
+            phone.Type("tap Auto_Btn_CoworkerEmployeeSelect");
+            phone.Sees("[x]   #Auto_Btn_CoworkerEmployeeSelect");
             phone.Type("tap Auto_Btn_CoworkerProtocolMerge");
             var setup = phone.Sees("(ProtocolMergeSetupPage)");
             Assert.Contains("anna-protocol-1.html", setup);

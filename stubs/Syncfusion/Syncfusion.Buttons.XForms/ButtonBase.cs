@@ -1,5 +1,5 @@
 // Stand-in for Syncfusion.Buttons.XForms: the base of the buttons. Its default content is a plain Xamarin.Forms
-// button showing the text; a click on it, or a tap on content set instead, raises Clicked and runs Command.
+// button showing the text; a click on it, or a tap on content set instead, runs Command and raises Clicked.
 using System;
 using System.Windows.Input;
 using Syncfusion.XForms.Border;
@@ -99,8 +99,8 @@ namespace Syncfusion.XForms.Buttons
                 return;
             }
             OnClicked();
-            Clicked?.Invoke(this, EventArgs.Empty);
             Command?.Execute(CommandParameter);
+            Clicked?.Invoke(this, EventArgs.Empty);
         }
 
         private static void OnButtonChanged(BindableObject bindable, object oldValue, object newValue)
