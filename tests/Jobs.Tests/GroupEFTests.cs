@@ -178,7 +178,7 @@ namespace Jobs.Tests
                 Assert.Contains(value, docx);
 
             Generate(phone, "Protocol-C", "3", false, "maintenance-protocol.html");
-            Assert.Equal("<html><body><h1>Maintenance protocol</h1><p>Order: Annual maintenance heat pump (Maintenance)</p><p>System: Heat pump HP-200 (HP200-4711)</p><p>Technician: Max Muster</p></body></html>",
+            Assert.Equal("<html><body><h1>Maintenance protocol</h1><p>Order: Annual maintenance heat pump (Maintenance)</p><p>System: Heat pump HP-200 (HP200-4711)</p><p>Technician: Max Muster</p><div class=\"signaturefse\"><b>Technician</b></div><div class=\"signaturecustomer\"><b>Customer</b></div></body></html>",
                 File.ReadAllText(LocalFile(phone, "Protocol-C.html")));
             var types = phone.Db("select Name, AttachmentType, CloudStatus from LocalAttachment where Name like 'Protocol-%' order by Name");
             Assert.Equal(new[] { "Protocol-A.pdf 1 2", "Protocol-B.docx 5 2", "Protocol-C.html 1 2" }, types.Select(r => string.Join(" ", r)));
@@ -214,6 +214,17 @@ namespace Jobs.Tests
             phone.Type("tap Protocol-A.pdf").Sees("Lbl_ListBarSelected1/1");
             phone.Type("tap Auto_Btn_ProtocolSync");
             phone.Until(() => phone.ServerRows("IndmSignature").Count == 2, "the signatures are on the mobile backend");
+
+            // An HTML protocol from the servers' template takes the technician's signature in its place.
+            phone.Type(Close).Sees("Auto_Btn_ProtocolAdd");
+            Generate(phone, "Protocol-C", "3", false, "maintenance-protocol.html");
+            phone.Type(OpenSelection).Sees("Auto_Btn_ProtocolEmail");
+            Choose(phone, "Protocol-C.html", "Act_SignUser").Sees("[pad] blank");
+            phone.Type("tap Auto_Lbl_SignaturePadPadView").Sees("[pad] signed");
+            phone.Type("tap Auto_Btn_SignaturePadDone").Sees("(MyTaskTabbedPage)");
+            phone.Until(() => Regex.IsMatch(File.ReadAllText(LocalFile(phone, "Protocol-C.html")),
+                "<div class=\"signaturefse\"><b>Technician</b><p><img src=\"data:image/png;base64,[^\"]+\" width=\"200\" /><br />Max Muster<br />"),
+                "the signature is in the technician's place of the HTML protocol");
         }
 
         [Fact]
