@@ -360,11 +360,13 @@ namespace Jobs.Tests
             OpenUnplannedTask(phone);
             phone.Type("tap Auto_Btn_UnplannedTaskFindCustomer");
             phone.Sees("(LoadCustomersPage)");
-            phone.Type("type Auto_Ent_FilterSearchedText Stadtwerke");
+            phone.Type("type Auto_Ent_FilterSearchedText muster");
             phone.Type("tap Auto_Btn_LoadData");
-            phone.Sees("Stadtwerke Nord, Am Hafen 3");
-            phone.Type("tap Stadtwerke Nord");
-            phone.Sees("[entry] Stadtwerke Nord ()  #Auto_Cmb_UnplannedTaskCustomer");
+            var found = phone.Sees("Lbl_ListBarItems3");
+            foreach (var name in new[] { "Mustermann Haustechnik GmbH", "Julia Weber", "Max Muster" })
+                Assert.Contains(name, found);
+            phone.Type("tap Julia Weber");
+            phone.Sees("[entry] Weber Julia ()  #Auto_Cmb_UnplannedTaskCustomer");
         }
 
         [Fact]
