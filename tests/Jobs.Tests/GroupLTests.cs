@@ -221,6 +221,32 @@ namespace Jobs.Tests
             OpenSettings(phone, "Lbl_SettingsTitle_Visual", "SettingsVisualPage");
             phone.Type("tap Lbl_SettingsTitle_TabConfig");
             phone.Sees("(SettingsTabsPage)");
+            // Without the servers' setting of the task's tabs their order is fixed.
+            phone.Type("drag NotesTabPage MaterialListTabPage");
+            phone.Sees("(that list does not drag its items)");
+
+            // A restore resets the tabs, then fetches the servers' settings; a second one, once the first is through,
+            // resets the tabs by the setting, which lets the user order them.
+            var settings = Path.Combine(phone.DataFolder, "local", Phone.ScopeId, Phone.ClientId, Phone.UserId + "_as.txt");
+            phone.Type("back");
+            phone.Sees("(SettingsVisualPage)");
+            phone.Type("back");
+            phone.Sees("(SettingsPage)");
+            for (var restored = 0; restored < 2;)
+            {
+                phone.Type("tap Auto_Btn_SettingsRestoreDefaults");
+                phone.Until(() => phone.Since().Contains("Dlg_RestoreDefaultSettingsQuestion") || phone.Since().Contains("is disabled"), "the restore answers");
+                if (phone.Since().Contains("is disabled"))
+                    continue;
+                phone.Type("tap Dlg_OK");
+                phone.Until(() => File.Exists(settings), "the servers' settings are fetched");
+                restored++;
+            }
+            phone.Until(() => phone.Db("select count(*) from TabbedPageSetting where IsOrderChangeable = 1")[0][0] is 9L, "the task's tabs are reset by the servers' setting");
+            phone.Type("tap Lbl_SettingsTitle_Visual");
+            phone.Sees("(SettingsVisualPage)");
+            phone.Type("tap Lbl_SettingsTitle_TabConfig");
+            phone.Sees("(SettingsTabsPage)");
             // The task's tabs: Working time (locked), then Notes dragged before Material, whose box is then the fourth.
             phone.Type("drag NotesTabPage MaterialListTabPage");
             phone.Sees("NotesTabPage");

@@ -3,7 +3,8 @@
 // item is tapped and keeps the selection by SelectionMode; items that leave the source leave the selection. The
 // host's long press (SendItemHolding) raises ItemHolding; its drag (SendItemDragged) raises ItemDragging (Start,
 // Dragging, Drop with the display indices) and moves the item in the displayed order, and in the source too when
-// DragDropController.UpdateSource is set.
+// DragDropController.UpdateSource is set; with DragStartMode OnDragIndicator an item whose drag indicator is hidden is
+// not dragged.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -269,7 +270,9 @@ namespace Syncfusion.ListView.XForms
             List<object> display = DataSource?.DisplayItems;
             int from = display?.IndexOf(item) ?? -1;
             int to = display?.IndexOf(target) ?? -1;
-            if (DragStartMode == DragStartMode.None || from < 0 || to < 0 || item is GroupResult)
+            if (DragStartMode == DragStartMode.None || from < 0 || to < 0 || item is GroupResult
+                || DragStartMode == DragStartMode.OnDragIndicator
+                && Container.Children.Any(v => _itemOfView.TryGetValue(v, out object shown) && ReferenceEquals(shown, item) && HidesDragIndicator(v)))
             {
                 return false;
             }
@@ -479,6 +482,13 @@ namespace Syncfusion.ListView.XForms
                 newSource.PropertyChanged += listView.OnDataSourcePropertyChanged;
                 newSource.Source = listView.ItemsSource as System.Collections.IEnumerable;
             }
+        }
+
+        private static bool HidesDragIndicator(Element element)
+        {
+            return element is DragIndicatorView indicator
+                ? !indicator.IsVisible
+                : ((IElementController)element).LogicalChildren.Any(HidesDragIndicator);
         }
 
         private static void OnTemplateChanged(BindableObject bindable, object oldValue, object newValue)
