@@ -10,9 +10,7 @@ using Xunit;
 
 namespace Jobs.Tests
 {
-    // Jobs E (documents) and F (protocols) on the task "Maintenance" (SO-2026-001) of the seed. F3 is also covered at
-    // service level by tests/Client.Tests/ProtocolTests.cs (default template into DOCX and PDF, merge with the
-    // signature template).
+    // Jobs E (documents) and F (protocols) on the task "Maintenance" (SO-2026-001) of the seed.
     public class GroupEFTests
     {
         private const string Allocation = "d3000000-0000-4000-8000-000000000001";
