@@ -45,6 +45,11 @@ namespace Jobs.Tests
             phone.Until(() => !phone.Screen.Contains("[x]"), "Anna's box and her protocols' boxes are cleared");
             phone.Type("tap Auto_Btn_CoworkerEmployeeSelect");
             phone.Sees("[x]   #Auto_Btn_CoworkerEmployeeSelect");
+            // A row's own box (its second match) changes Anna's box too.
+            phone.Type("tap Auto_Btn_CoworkerProtocolSelect@2");
+            phone.Sees("[-]   #Auto_Btn_CoworkerEmployeeSelect");
+            phone.Type("tap Auto_Btn_CoworkerProtocolSelect@2");
+            phone.Sees("[x]   #Auto_Btn_CoworkerEmployeeSelect");
             phone.Type("tap Auto_Btn_CoworkerProtocolMerge");
             var setup = phone.Sees("(ProtocolMergeSetupPage)");
             Assert.Contains("anna-protocol-1.html", setup);

@@ -1,5 +1,6 @@
 // Stand-in for Syncfusion.Buttons.XForms: the base of the buttons. Its default content is a plain Xamarin.Forms
-// button showing the text; a click on it, or a tap on content set instead, runs Command and raises Clicked.
+// button showing the text; a click on it, or a tap on content set instead, runs Command and raises Clicked. A button
+// set as the content of another (a check box inside a button) hands its clicks to that button.
 using System;
 using System.Windows.Input;
 using Syncfusion.XForms.Border;
@@ -94,6 +95,11 @@ namespace Syncfusion.XForms.Buttons
 
         private void SendClicked()
         {
+            if (Parent is ButtonBase outer)
+            {
+                outer.SendClicked();
+                return;
+            }
             if (!IsEnabled || Command?.CanExecute(CommandParameter) == false)
             {
                 return;
