@@ -329,7 +329,8 @@ namespace Jobs.Tests
         private static void Generate(Phone phone, string name, string format, bool partial, string template = null)
         {
             var file = name + "." + new[] { "pdf", "docx", "html" }[int.Parse(format) - 1] + "  #Auto_Viw_ProtocolList";
-            phone.Type("tap Auto_Btn_ProtocolAdd").Sees("Auto_Ent_ProtocolFileName");
+            // The list holds its add button disabled while it is still busy (a sync of the protocols runs on).
+            phone.TapWhenEnabled("Auto_Btn_ProtocolAdd").Sees("Auto_Ent_ProtocolFileName");
             phone.Type("type Auto_Ent_ProtocolFileName " + name);
             phone.Type("type Auto_Pck_ProtocolKind " + (partial ? "2" : "1"));
             phone.Type("type Auto_Pck_ProtocolFileFormat " + format);

@@ -202,6 +202,29 @@ namespace Jobs.Tests
                 return _output.ToString(_mark, _output.Length - _mark);
         }
 
+        /// <summary>
+        /// Waits until the phone has handled the lines typed so far: it answers a line it does not know ("?") at once
+        /// with its commands, after it has printed the screen those lines left. <see cref="Since"/> still reads from
+        /// the last typed line on.
+        /// </summary>
+        public Phone Handled()
+        {
+            const string answer = "(commands: ";
+            var answers = Since().Split(answer).Length;
+            _host.StandardInput.WriteLine("?");
+            _host.StandardInput.Flush();
+            return Until(() => Since().Split(answer).Length > answers, "the phone answers a line it does not know");
+        }
+
+        /// <summary>
+        /// Taps a target that the app holds disabled while it is still busy in the background (a send, a sync): a tap
+        /// refused as disabled is typed again until the app takes it.
+        /// </summary>
+        public Phone TapWhenEnabled(string target, int seconds = 60)
+        {
+            return Until(() => !Type("tap " + target).Handled().Since().Contains($"('{target}' is disabled)"), $"'{target}' is enabled", seconds);
+        }
+
         /// <summary>Rows of the app's local database; values are bound as $p0, $p1, ...</summary>
         public List<object[]> Db(string sql, params object[] values)
         {
