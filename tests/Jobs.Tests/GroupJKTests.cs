@@ -61,7 +61,8 @@ namespace Jobs.Tests
             phone.Until(() => (string)Request(phone, "Pump check")?["IndmStatus"] == "Sent");
             Assert.Equal("Created", (string)Request(phone, "Valve check")["IndmStatus"]);
             Do(phone, CloseSelection, "Auto_Btn_ServiceRequestSendAll");
-            phone.Type("tap Auto_Btn_ServiceRequestSendAll");
+            // The list is still busy with the sync that follows a send.
+            phone.TapWhenEnabled("Auto_Btn_ServiceRequestSendAll");
             phone.Until(() => (string)Request(phone, "Valve check")?["IndmStatus"] == "Sent");
             Assert.Equal(new object[] { "Sent", "Sent" }, phone.Db("select IndmStatus from IsdmServiceRequest where GedmName in ('Pump check', 'Valve check')").Select(r => r[0]));
             Assert.Null(Request(phone, "Drop me"));
@@ -125,7 +126,10 @@ namespace Jobs.Tests
             Do(phone, "back", "(ServiceRequestEditPage)");
             Do(phone, "tap Btn_Send", "(ServiceRequestListPage)");
             var request = (string)Sent(phone, "Filter change")["id"];
-            var items = phone.ServerRows("IsdmServiceRequestItem").Where(r => (string)r["IsdmServiceRequestId"] == request && r["deleted"]?.Value<bool>() != true).ToList();
+            // The request's items reach the servers after the request (its sync, then theirs).
+            var items = new List<JObject>();
+            phone.Until(() => (items = phone.ServerRows("IsdmServiceRequestItem").Where(r => (string)r["IsdmServiceRequestId"] == request && r["deleted"]?.Value<bool>() != true).ToList())
+                .Any(r => (string)r["GedmName"] == "Seal ring 32 mm"), "the request's scanned article is on the mobile backend");
             Assert.Equal(("Seal ring 32 mm", 4.0), ((string)items.Single()["GedmName"], (double)items.Single()["IndmVolume"]));
         }
 
@@ -150,8 +154,10 @@ namespace Jobs.Tests
                 Do(phone, "back", "(ServiceRequestEditPage)");
                 Do(phone, "tap Btn_Send", "(ServiceRequestListPage)");
                 var request = (string)Sent(phone, "Noise report")["id"];
-                var uris = phone.ServerRows("IsdmServiceRequestAttachment").Where(r => (string)r["IsdmServiceRequestId"] == request).Select(r => (string)r["IndmFileURI"]).ToList();
-                Assert.Equal(2, uris.Count);
+                // The request's attachments reach the servers after the request (its sync, then theirs).
+                var uris = new List<string>();
+                phone.Until(() => (uris = phone.ServerRows("IsdmServiceRequestAttachment").Where(r => (string)r["IsdmServiceRequestId"] == request).Select(r => (string)r["IndmFileURI"]).ToList()).Count == 2,
+                    "the request's two attachments are on the mobile backend");
                 Assert.All(uris, uri => Assert.Contains(Blobs(phone), key => key.EndsWith("/" + uri, StringComparison.Ordinal)));
             }
             finally
@@ -226,7 +232,9 @@ namespace Jobs.Tests
         public void K1_HubShowsTheEmployeeAndOpensItsPages()
         {
             using var phone = Phone.Start();
-            Assert.Contains("Max Muster", Do(phone, "tap Auto_Itm_HomePageItem_AttendanceMenuItem", "(AttendanceHubPage)"));
+            // The hub shows before it has loaded the employee.
+            Do(phone, "tap Auto_Itm_HomePageItem_AttendanceMenuItem", "(AttendanceHubPage)");
+            phone.Until(() => phone.Screen.Contains("(AttendanceHubPage)") && phone.Screen.Contains("Max Muster"), "the hub shows the employee");
             Do(phone, "tap Auto_Itm_AttendancePageMenuItem_TimeTrackingMenuItem", "(TimeTrackingPage)");
             Do(phone, "back", "(AttendanceHubPage)");
             Do(phone, "tap Auto_Itm_AttendancePageMenuItem_VacationMenuItem", "(VacationListPage)");
@@ -275,8 +283,7 @@ namespace Jobs.Tests
             Do(phone, OpenFilter, "(VacationFilterPage)");
             Do(phone, "tap Auto_Btn_FilterVacationDeactivate", "Family visit");
 
-            Select(phone, "Dentist", "Auto_Btn_VacationDelete");
-            Do(phone, "tap Auto_Btn_VacationDelete", "Dlg_VacationDeleteQuestion");
+            SelectAndTap(phone, "Dentist", "Auto_Btn_VacationDelete", "Dlg_VacationDeleteQuestion");
             phone.Type("tap Dlg_Delete");
             phone.Until(() => phone.Db("select id from IsdmVacationRequest where IndmVacationReason = 'Dentist'").Count == 0);
             Do(phone, CloseSelection, "Auto_Btn_VacationAdd");
@@ -424,6 +431,26 @@ namespace Jobs.Tests
         {
             Do(phone, "tap " + reason, "Lbl_ListBarSelected1/");
             Do(phone, OpenSelection, button);
+        }
+
+        /// <summary>
+        /// Selects a vacation as <see cref="Select"/> does and taps a button of the bar until it acts on it and shows
+        /// <paramref name="sees"/>. Back from another page the list reloads its vacations in the background
+        /// (VacationListViewModel.OnNavigatedTo does not wait for the load), and the reload drops the selection; as the
+        /// phone has handled each tap before the test looks, a selection the reload dropped is seen and made again.
+        /// </summary>
+        private static void SelectAndTap(Phone phone, string reason, string button, string sees)
+        {
+            phone.Until(() =>
+            {
+                if (!phone.Type("tap " + reason).Handled().Screen.Contains("Lbl_ListBarSelected1/"))
+                    return false;
+                Do(phone, OpenSelection, button);
+                if (phone.Type("tap " + button).Handled().Since().Contains(sees))
+                    return true;
+                Do(phone, CloseSelection, "Auto_Btn_VacationAdd");
+                return false;
+            }, $"'{button}' acts on the selected '{reason}'");
         }
     }
 }
