@@ -154,7 +154,7 @@ namespace Jobs.Tests
             using var phone = Phone.Start(sync: false);
             OpenSettings(phone, "Lbl_SettingsTitle_Calendar", "SettingsCalendarPage");
             AddCalendar(phone, "Baustellen");
-            Assert.Contains("\"Baustellen\"", File.ReadAllText(Path.Combine(phone.DataFolder, "calendars.json")));
+            phone.Until(() => Calendars(phone).Contains("\"Baustellen\""), "calendars.json holds the calendar");
             phone.Type("back");
             phone.Sees("(SettingsCalendarPage)");
             phone.Type("tap Lbl_MyTaskCalendarSettings");
@@ -310,8 +310,23 @@ namespace Jobs.Tests
             phone.Type("tap Auto_Btn_AddCalendar");
             phone.Sees("(CalendarEditPage)");
             phone.Type($"type Auto_Ent_CalendarNameEditTitle {name}");
+            // The editor shows the name as soon as it is typed: the list of calendars shows it once it is saved.
             phone.Type("tap Btn_Save");
-            phone.Sees(name);
+            phone.Until(() => phone.Screen.Contains("(CalendarListPage)") && phone.Screen.Contains(name), "the list of calendars shows " + name);
+        }
+
+        /// <summary>What the phone's calendar store (calendars.json) holds so far; empty while there is no such file.</summary>
+        private static string Calendars(Phone phone)
+        {
+            try
+            {
+                using var reader = new StreamReader(new FileStream(Path.Combine(phone.DataFolder, "calendars.json"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete));
+                return reader.ReadToEnd();
+            }
+            catch (IOException)
+            {
+                return string.Empty;
+            }
         }
 
         /// <summary>Waits (10 s) until preferences.json holds the value for the setting, per user or (global) app-wide.</summary>
