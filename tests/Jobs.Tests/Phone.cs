@@ -271,8 +271,16 @@ namespace Jobs.Tests
         /// <summary>Quits the app and waits until it has closed.</summary>
         public Phone Quit()
         {
-            if (!_host.HasExited)
-                Type("quit");
+            try
+            {
+                if (!_host.HasExited)
+                    Type("quit");
+            }
+            catch (IOException)
+            {
+                // The app was closing on its own: its input is already shut.
+            }
+
             if (!Ended())
                 throw new XunitException($"the app does not close\n{Screen}");
             return this;
@@ -307,7 +315,7 @@ namespace Jobs.Tests
                         _host.Kill(true);
                 }
             }
-            catch (InvalidOperationException)
+            catch (Exception e) when (e is InvalidOperationException || e is IOException)
             {
             }
 
