@@ -154,7 +154,7 @@ namespace Jobs.Tests
             using var phone = Phone.Start(sync: false);
             OpenSettings(phone, "Lbl_SettingsTitle_Calendar", "SettingsCalendarPage");
             AddCalendar(phone, "Baustellen");
-            phone.Until(() => Calendars(phone).Contains("\"Baustellen\""), "calendars.json holds the calendar");
+            phone.Until(() => phone.ReadFile("calendars.json").Contains("\"Baustellen\""), "calendars.json holds the calendar");
             phone.Type("back");
             phone.Sees("(SettingsCalendarPage)");
             phone.Type("tap Lbl_MyTaskCalendarSettings");
@@ -315,34 +315,18 @@ namespace Jobs.Tests
             phone.Until(() => phone.Screen.Contains("(CalendarListPage)") && phone.Screen.Contains(name), "the list of calendars shows " + name);
         }
 
-        /// <summary>What the phone's calendar store (calendars.json) holds so far; empty while there is no such file.</summary>
-        private static string Calendars(Phone phone)
-        {
-            try
-            {
-                using var reader = new StreamReader(new FileStream(Path.Combine(phone.DataFolder, "calendars.json"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete));
-                return reader.ReadToEnd();
-            }
-            catch (IOException)
-            {
-                return string.Empty;
-            }
-        }
-
         /// <summary>Waits (10 s) until preferences.json holds the value for the setting, per user or (global) app-wide.</summary>
         private static void Stored(Phone phone, string setting, string value, bool global = false)
         {
             var key = global ? setting : $"{Phone.ScopeId}_{Phone.ClientId}_{Phone.UserId}_{setting}";
-            var path = Path.Combine(phone.DataFolder, "preferences.json");
             string stored = null;
             for (var until = DateTime.UtcNow.AddSeconds(10); stored != value && DateTime.UtcNow < until; Thread.Sleep(200))
             {
                 try
                 {
-                    using var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete));
-                    stored = (string)JObject.Parse(reader.ReadToEnd())[key];
+                    stored = (string)JObject.Parse(phone.ReadFile("preferences.json"))[key];
                 }
-                catch (Exception e) when (e is IOException || e is Newtonsoft.Json.JsonException)
+                catch (Newtonsoft.Json.JsonException)
                 {
                 }
             }

@@ -257,15 +257,21 @@ namespace Jobs.Tests
             }
         }
 
-        /// <summary>How many times the app's analytics log has an entry of that name.</summary>
-        public int Analytics(string name)
+        /// <summary>
+        /// What a file of the phone's data folder holds so far, read beside the app that may be writing it; empty while
+        /// there is no such file.
+        /// </summary>
+        public string ReadFile(string name)
         {
-            var path = Path.Combine(DataFolder, "appcenter", "analytics.log");
-            if (!File.Exists(path))
-                return 0;
-            using var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete);
-            using var reader = new StreamReader(stream);
-            return reader.ReadToEnd().Split('\n').Count(l => l.Split(' ').ElementAtOrDefault(1) == name);
+            try
+            {
+                using var reader = new StreamReader(new FileStream(Path.Combine(DataFolder, name), FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete));
+                return reader.ReadToEnd();
+            }
+            catch (IOException)
+            {
+                return string.Empty;
+            }
         }
 
         /// <summary>Quits the app and waits until it has closed.</summary>
