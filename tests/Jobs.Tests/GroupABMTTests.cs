@@ -540,7 +540,7 @@ namespace Jobs.Tests
         }
 
         [Fact]
-        public void T4_DemoModeListsTheDemoTasksOpensOneWithItsWorkingTimesAndOpensInfo()
+        public void T4_DemoModeListsTheDemoTasksOpensOneAndAnAssistantTaskWithTheirWorkingTimesAndOpensInfo()
         {
             using var phone = Phone.Start(sync: false);
             phone.Type("tap Auto_Itm_HomePageItem_SettingsMenuItem");
@@ -562,6 +562,12 @@ namespace Jobs.Tests
             phone.Sees("Lbl_ListBarItems3");
             phone.Type("tap Maintenance");
             Assert.Contains("(MyTaskTabbedPage)", phone.Sees("Installation Cutter"));
+            phone.Type("menu");
+            phone.Sees("Mnu_AssistantTasks");
+            phone.Type("tap Mnu_AssistantTasks");
+            phone.Sees("Carl von Bahnhof");
+            phone.Type("tap Maintenance@2");
+            Assert.Contains("(AssistantTaskTabbedPage)", phone.Sees("Do the check-up"));
             phone.Type("menu");
             phone.Sees("Mnu_Info");
             phone.Type("tap Mnu_Info");

@@ -302,6 +302,12 @@ namespace Jobs.Tests
             phone.Sees("Auto_Btn_MaterialEditContinue");
             phone.Type("type Auto_Cmb_MaterialEditBatchAdd@2 2");
             phone.Sees("items: 1) Main store.Rack 3 - 9 Piece  #Auto_Cmb_MaterialEditWarehouseAdd");
+            // Erasing the batch and the warehouse offers every batch again; the batch is picked again.
+            phone.Type("type Auto_Cmb_MaterialEditBatchAdd");
+            phone.Type("type Auto_Cmb_MaterialEditWarehouseAdd");
+            phone.Sees("items: 1) B-100 - 5 Piece, 2) B-200 - 9 Piece  #Auto_Cmb_MaterialEditBatchAdd");
+            phone.Type("type Auto_Cmb_MaterialEditBatchAdd@2 2");
+            phone.Sees("items: 1) Main store.Rack 3 - 9 Piece  #Auto_Cmb_MaterialEditWarehouseAdd");
             phone.Type("tap Auto_Btn_MaterialEditContinue");
             phone.Sees("Auto_Ent_MaterialEditVolume");
             phone.Type("type Auto_Ent_MaterialEditVolume 10");

@@ -12,7 +12,7 @@ namespace Jobs.Tests
             using var phone = Phone.Start();
             phone.OpenTask("Maintenance");
             phone.Type("tap Tab_CoworkerListContentView");
-            phone.Sees("anna-protocol-2.html");
+            phone.Sees("anna-protocol-2.pdf");
             phone.Type("tap Auto_Btn_CoworkerContact");
             Assert.Contains("anna.berg@contoso.example", phone.Sees("+49 821 5550300"));
             phone.Type("tap Btn_Close");
@@ -32,10 +32,10 @@ namespace Jobs.Tests
             phone.Type("tap Btn_OK");
             phone.Sees("(MyTaskTabbedPage)");
 
-            phone.Type("tap anna-protocol-1.html");
+            phone.Type("tap anna-protocol-1.pdf");
             phone.Sees("[Open] ");
             phone.Type("tap Auto_Btn_CoworkersSync");
-            phone.Sees("html • 108 B");
+            phone.Sees("pdf • 650 B");
             Assert.Equal(2L, phone.Db("select count(*) from LocalAttachment where Name like 'anna-protocol-%' and CloudStatus = 1")[0][0]);
 
             // Anna's box selects her protocols, clears them and selects them again; it shows what its rows show.
@@ -51,9 +51,21 @@ namespace Jobs.Tests
             phone.Type("tap Auto_Btn_CoworkerProtocolSelect@2");
             phone.Sees("[x]   #Auto_Btn_CoworkerEmployeeSelect");
             phone.Type("tap Auto_Btn_CoworkerProtocolMerge");
-            var setup = phone.Sees("(ProtocolMergeSetupPage)");
-            Assert.Contains("anna-protocol-1.html", setup);
-            Assert.Contains("anna-protocol-2.html", setup);
+            phone.Sees("(ProtocolMergeSetupPage)");
+
+            // The second protocol dragged first is merged first, before the signature page.
+            var setup = phone.Type("drag anna-protocol-2.pdf anna-protocol-1.pdf").Handled().Screen;
+            Assert.True(setup.IndexOf("anna-protocol-2.pdf") < setup.IndexOf("anna-protocol-1.pdf"), setup);
+            phone.Type("type Auto_Ent_ProtocolFileName Anna merged");
+            phone.Type("tap Btn_Continue");
+            phone.Sees("(ProtocolSignatureTemplateListPage)");
+            phone.Type("tap Auto_Btn_SignatureTemplateUseDemo");
+            phone.Sees("(MyTaskTabbedPage)");
+            var merged = phone.Until(() => phone.Db("select count(*) from LocalAttachment where Name = 'Anna merged.pdf'")[0][0] is 1L, "the merged protocol is stored")
+                .Db("select LocalStoragePath from LocalAttachment where Name = 'Anna merged.pdf'")[0][0];
+            var pdf = File.ReadAllText(Path.Combine(phone.DataFolder, "local", Phone.ScopeId, Phone.ClientId, (string)merged));
+            Assert.Contains("/Count 3", pdf);
+            Assert.InRange(pdf.IndexOf("filter cartridge replaced"), 0, pdf.IndexOf("evaporator cleaned"));
         }
 
         [Fact]

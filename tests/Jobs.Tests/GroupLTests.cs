@@ -196,7 +196,7 @@ namespace Jobs.Tests
         }
 
         [Fact]
-        public void L13_ReordersAndHidesHomeTiles()
+        public void L13_ReordersHidesAndShowsAgainHomeTiles()
         {
             using var phone = Phone.Start(sync: false);
             OpenSettings(phone, "Lbl_SettingsTitle_Visual", "SettingsVisualPage");
@@ -212,6 +212,15 @@ namespace Jobs.Tests
             var home = Home(phone);
             Assert.True(home.IndexOf("#Auto_Itm_HomePageItem_StockListMenuItem") < home.IndexOf("#Auto_Itm_HomePageItem_MyTasksMenuItem"), home);
             Assert.DoesNotContain("#Auto_Itm_HomePageItem_AssistantTasksMenuItem", home);
+
+            // Opened again, the hidden item's box is blank and shows it again.
+            OpenSettings(phone, "Lbl_SettingsTitle_Visual", "SettingsVisualPage");
+            phone.Type("tap Lbl_SettingsTitle_MenuConfig");
+            phone.Sees("(SettingsMenuPage)");
+            phone.Type("tap [ ]@1");
+            phone.Type("tap Auto_Btn_SettingsMenuSave");
+            phone.Sees("(SettingsVisualPage)");
+            Assert.Contains("#Auto_Itm_HomePageItem_AssistantTasksMenuItem", Home(phone));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for Syncfusion.Buttons.XForms: the base of the buttons. Its default content is a plain Xamarin.Forms
-// button showing the text; a click on it, or a tap on content set instead, runs Command and raises Clicked. A button
-// set as the content of another (a check box inside a button) hands its clicks to that button.
+// button showing the text and, from its creation, the state; a click on it, or a tap on content set instead, runs
+// Command and raises Clicked. A button set as the content of another (a check box inside a button) hands its clicks
+// to that button.
 using System;
 using System.Windows.Input;
 using Syncfusion.XForms.Border;
@@ -35,6 +36,7 @@ namespace Syncfusion.XForms.Buttons
             _button.Clicked += (s, e) => SendClicked();
             Content = _button;
             GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(SendClicked) });
+            UpdateButton();
         }
 
         public event EventHandler<EventArgs> Clicked;

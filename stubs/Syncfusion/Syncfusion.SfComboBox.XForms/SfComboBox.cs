@@ -183,6 +183,7 @@ namespace Syncfusion.XForms.ComboBox
         {
             if (string.IsNullOrEmpty(text) && SelectedItem != null)
             {
+                SelectedItem = null;
                 SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(string.Empty));
             }
         }

@@ -303,10 +303,7 @@ namespace Syncfusion.ListView.XForms
                 source.Remove(item);
                 source.Insert(index, item);
             }
-            else
-            {
-                RefreshView();
-            }
+            RefreshView();
             return true;
         }
 

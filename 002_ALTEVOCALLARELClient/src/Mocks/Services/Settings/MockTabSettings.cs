@@ -276,6 +276,20 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Settings
                 },
                 new TabbedPageSetting
                 {
+                    TabbedPage = typeof(AssistantTaskTabbedPage).ToString(),
+                    TabbedPageTitleResxCode = "AssistantTaskTabbedPage",
+                    TabView = typeof(WorkingTimeListContentView).ToString(),
+                    TabTitleResxCode = "WorkingTimeListTabPage",
+                    IsVisible = true,
+                    IsVisibilityChangeable = false,
+                    TabOrder = 0,
+                    IconFontFamilyIos = _materialFontIos,
+                    IconFontFamilyAndroid = _materialFontAndroid,
+                    IconFontFamilyUwp = _materialFontUwp,
+                    IconFont = "\uE192"
+                },
+                new TabbedPageSetting
+                {
                     TabbedPage = typeof(MyTaskTabbedPage).ToString(),
                     TabbedPageTitleResxCode = "MyTaskTabbedPage",
                     TabView = typeof(MaterialListContentView).ToString(),
