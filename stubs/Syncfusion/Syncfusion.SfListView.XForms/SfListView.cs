@@ -302,6 +302,11 @@ namespace Syncfusion.ListView.XForms
                 int index = source.IndexOf(target);
                 source.Remove(item);
                 source.Insert(index, item);
+                if (source is INotifyCollectionChanged)
+                {
+                    // The data source shows a source that tells of its changes again itself.
+                    return true;
+                }
             }
             RefreshView();
             return true;
