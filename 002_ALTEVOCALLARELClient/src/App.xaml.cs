@@ -98,8 +98,9 @@ namespace ALTEVO.CALLAREL.Client
                 // surrounding try block.
                 NavigationService.NavigateAsync("VersionCheckPage");
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                this.Container.Resolve<IAnalyticLogger>().Log(AnalyticsName.Error, "Client.OnInitialized failed", ex.ToString());
             }
 
 
