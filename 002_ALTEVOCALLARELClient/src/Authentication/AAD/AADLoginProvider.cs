@@ -128,7 +128,7 @@ namespace ALTEVO.CALLAREL.Client.Authentication.AAD
                 // A token too close to expiry is replaced. For example, with
                 // MinutesToAccountExpiration = 5 and the time now 10:00, a token expiring at 10:03
                 // is evicted and requested again.
-                if (token.ExpiresOn < DateTimeOffset.UtcNow.AddMinutes(_providerOptions.Value.MinutesToAccountExpiration))
+                if (token != null && token.ExpiresOn < DateTimeOffset.UtcNow.AddMinutes(_providerOptions.Value.MinutesToAccountExpiration))
                 {
                     _cacheProvider.Value.Remove(cacheKey);
 
