@@ -178,7 +178,7 @@ namespace ALTEVO.CALLAREL.Client.Behaviors
             if (newText.Length == 0)
                 newText = "0";
 
-            string value = newText;
+            string value = newText == "-" ? newText : args.OldTextValue;
 
 
             // A lone "-" cannot be parsed, so it is handled apart: it is kept only when Minimum
@@ -196,18 +196,18 @@ namespace ALTEVO.CALLAREL.Client.Behaviors
                     if (isValid && isValidOldValue && newValue == oldValueParsed)
                         return;
 
-                    // Minimum and Maximum must be boxed decimals here, or the cast throws; a
+                    // Minimum and Maximum are converted, as they may arrive boxed as double; a
                     // failed parse leaves newValue at 0, which is also compared.
-                    if (Minimum != null && newValue < (decimal)Minimum)
+                    if (Minimum != null && newValue < Convert.ToDecimal(Minimum))
                     {
                         isValid = false;
-                        value = ((decimal)Minimum).ToString(FormatString, Culture);
+                        value = Convert.ToDecimal(Minimum).ToString(FormatString, Culture);
                     }
 
-                    if (Maximum != null && newValue > (decimal)Maximum)
+                    if (Maximum != null && newValue > Convert.ToDecimal(Maximum))
                     {
                         isValid = false;
-                        value = ((decimal)Maximum).ToString(FormatString, Culture);
+                        value = Convert.ToDecimal(Maximum).ToString(FormatString, Culture);
                     }
 
                     if (isValid)
@@ -217,7 +217,11 @@ namespace ALTEVO.CALLAREL.Client.Behaviors
                         value = Regex.IsMatch(newText, $"^-[0]?[{Culture.NumberFormat.NumberDecimalSeparator}]?[0]*$") ? newText : newValue.ToString(FormatString, Culture);
 
                         if (value == newText)
+                        {
+                            if (newText != args.NewTextValue)
+                                ((Entry)sender).Text = newText;
                             return;
+                        }
 
                         // Formatting drops a trailing separator, so it is appended again; "12,"
                         // with "N0" formats to "12" and becomes "12,".
@@ -235,12 +239,10 @@ namespace ALTEVO.CALLAREL.Client.Behaviors
                 }
                 else
                 {
-                    // This branch parses and formats with the invariant culture while the
-                    // separator handling uses Culture, so the two agree only when both separators
-                    // match.
-                    isValid = double.TryParse(args.NewTextValue, NumberStyles.Any, CultureInfo.InvariantCulture, out double newValue);
+                    // This branch parses and formats with Culture, as the separator handling does.
+                    isValid = double.TryParse(newText, NumberStyles.Any, Culture, out double newValue);
 
-                    bool isValidOldValue = double.TryParse(args.OldTextValue, NumberStyles.Any, CultureInfo.InvariantCulture, out double oldValueParsed);
+                    bool isValidOldValue = double.TryParse(args.OldTextValue, NumberStyles.Any, Culture, out double oldValueParsed);
 
                     // Values closer than 0.0005 count as unchanged, so the text is left alone.
                     if (isValid && isValidOldValue && Math.Abs(newValue - oldValueParsed) < 0.0005)
@@ -260,7 +262,7 @@ namespace ALTEVO.CALLAREL.Client.Behaviors
 
                     if (isValid)
                     {
-                        value = newValue.ToString(FormatString, CultureInfo.InvariantCulture);
+                        value = newValue.ToString(FormatString, Culture);
 
                         if (value == args.NewTextValue)
                             return;
@@ -282,7 +284,7 @@ namespace ALTEVO.CALLAREL.Client.Behaviors
                 {
                     // Removing the last character of "-" leaves an empty text, which the next
                     // TextChanged turns to "0" when the field is not nullable.
-                    if (Minimum != null && (decimal)Minimum > -1)
+                    if (Minimum != null && Convert.ToDecimal(Minimum) > -1)
                         value = newText.Remove(newText.Length - 1);
                 }
                 else
