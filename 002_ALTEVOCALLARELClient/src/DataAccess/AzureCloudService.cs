@@ -16,8 +16,8 @@ namespace ALTEVO.CALLAREL.Client.DataAccess {
         where TAccount : IAccount {
 
         /// <summary>
-        /// Caches the result of /.auth/me after the first successful call, and it is never cleared
-        /// here, including on logout.
+        /// Caches the result of /.auth/me after the first successful call, and it is cleared
+        /// on logout.
         /// </summary>
         private List<AppServiceIdentity> identities;
 
@@ -62,7 +62,8 @@ namespace ALTEVO.CALLAREL.Client.DataAccess {
         }
 
         public virtual async Task LogoutAsync() {
-            // Returns without doing anything when there is no user or no token, so calling logout
+            identities = null;
+            // Returns without signing out when there is no user or no token, so calling logout
             // twice is harmless.
             if ((await ClientFactory?.GetInstanceAsync())?.CurrentUser == null || 
                 (await ClientFactory?.GetInstanceAsync())?.CurrentUser.MobileServiceAuthenticationToken == null)
