@@ -148,6 +148,9 @@ namespace ALTEVO.CALLAREL.Client.DataAccess
 							}
 							break;
 						case SyncConflictResolutionType.UserDecides:
+							if (serverValue == null)
+								return null;
+
 							var querstion = _localizer.Value.GetText("Msg_DataVersionConflict");
 
 							string dataChoice = _localizer.Value.GetText("Dlg_DataVersionConflictQuestion",
