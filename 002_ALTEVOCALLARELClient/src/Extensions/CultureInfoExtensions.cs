@@ -20,7 +20,7 @@ namespace ALTEVO.CALLAREL.Client.Extensions
         {
             if(Is24Hrs(cultureInfo))
             {
-                return @"hh\:mm";
+                return @"HH\:mm";
             }
 
             return @"hh\:mm tt";
