@@ -113,7 +113,7 @@ namespace ALTEVO.CALLAREL.Client.Extensions
             DateTime startDate = new DateTime(year, 1, 1);
             DateTime endDate = new DateTime(year, 12, 31);
 
-            return endDate - startDate;
+            return endDate - startDate + TimeSpan.FromDays(1);
         }
 
         private static DateTimeOffset Ceiling(this DateTimeOffset dt, TimeSpan interval)
