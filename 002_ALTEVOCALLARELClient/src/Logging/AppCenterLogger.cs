@@ -93,11 +93,11 @@ namespace ALTEVO.CALLAREL.Client.Logging
                     eventProperties.Add($"Message_{j}", eventMessages?[j]);
 
                 // When there is no internet, or only constrained internet, events below Warning
-                // are dropped instead of queued. Warning and Error events are still passed to App
-                // Center.
+                // are dropped instead of queued. Warning, Error and Critical events are still passed
+                // to App Center.
                 if (_connectivity.NetworkAccess != NetworkAccess.Internet && _connectivity.NetworkAccess != NetworkAccess.ConstrainedInternet)
                 {
-                    if (loggedEvent.Level != LogLevel.Warning && loggedEvent.Level != LogLevel.Error)
+                    if (loggedEvent.Level != LogLevel.Warning && loggedEvent.Level != LogLevel.Error && loggedEvent.Level != LogLevel.Critical)
                         return;
                 }
                 // If the entry has no name, its level is used as the event name.
