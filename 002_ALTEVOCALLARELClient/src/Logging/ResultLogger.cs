@@ -22,12 +22,13 @@ namespace ALTEVO.CALLAREL.Client.Logging
 
         public void Log(string context, ResultBase result)
         {
-            // Each error's Reasons are logged separately. Reasons that carry an exception go to
+            // Each error's Reasons are logged separately, or the error itself when it has no
+            // Reasons. Reasons that carry an exception go to
             // crash reporting at High priority, and the rest are logged as Error events at Medium
             // priority.
             foreach (var error in result.Errors)
             {
-                foreach (var innererror in error.Reasons)
+                foreach (var innererror in error.Reasons.Count > 0 ? error.Reasons : new System.Collections.Generic.List<IError> { error })
                 {
                     if (innererror is ExceptionalError exceptionalError)
                     {
