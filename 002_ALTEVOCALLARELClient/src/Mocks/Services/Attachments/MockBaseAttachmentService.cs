@@ -100,9 +100,8 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
 
             var attachment = GetInstance();
             attachment.Id = Ulid.NewUlid().ToString();
-            // The name is the relative storage path, so it holds folder parts as well as the file
-            // name.
-            attachment.Name = relativeLocalStoragePath;
+            // The name is the stored file name only, without folder parts.
+            attachment.Name = fileSystemName;
             attachment.LastUpdatedAt = DateTime.UtcNow;
             attachment.CreatorId = creatorId;
             attachment.LocalStoragePath = relativeLocalStoragePath;
