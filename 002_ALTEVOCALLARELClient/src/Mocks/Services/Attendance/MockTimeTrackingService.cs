@@ -232,7 +232,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attendance
             {
                 // A login replaces any cached employee Id, even one that was resolved earlier from
                 // the environment.
-                _loggedUserId = (await _employeeService.Value.GetEmployeeByLogin(userInfo.Id)).Id;
+                _loggedUserId = (await _employeeService.Value.GetEmployeeByLogin(userInfo.Id))?.Id;
             }
         }
 
