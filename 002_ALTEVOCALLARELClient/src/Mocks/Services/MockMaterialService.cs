@@ -434,7 +434,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
 				return Result.Fail("");
 			}
 
-			var result = await _GetAvailableVolume(material.IndmMaterial?.GedmLocalId, myTask);
+			var result = await _GetAvailableVolume(material.IndmMaterial?.Id, myTask);
 
 			// No stock at all fails even before the quantity is compared.
 			if (result.IsFailed || result.Value.GetValueOrDefault() == 0M)
