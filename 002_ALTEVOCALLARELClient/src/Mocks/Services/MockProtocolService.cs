@@ -766,7 +766,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
 
             // The source is deleted only after the PDF attachment and its signatures are stored;
             // if anything before this throws, the source stays.
-            if (_protocolSettings.Value.DeleteSourceAfterConversion)
+            if (newProtocol != null && _protocolSettings.Value.DeleteSourceAfterConversion)
             {
                 await DeleteProtocolAsync(protocol);
             }
