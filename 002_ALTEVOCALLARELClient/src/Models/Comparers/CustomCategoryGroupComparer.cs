@@ -39,9 +39,9 @@ namespace ALTEVO.CALLAREL.Client.Models.Comparers
                 return this.SortDirection != ListSortDirection.Ascending ? -1 : 1;
             }
 
-            // Ordinal comparison is not guaranteed to return exactly -1 for "less", so a smaller
-            // key that yields another negative value falls through to 0.
-            if (string.Compare(firstKeyValue, secondKeyValue, StringComparison.Ordinal) == -1)
+            // Ordinal comparison is not guaranteed to return exactly -1 for "less", so any
+            // negative value is treated as a smaller key.
+            if (string.Compare(firstKeyValue, secondKeyValue, StringComparison.Ordinal) < 0)
             {
                 return this.SortDirection != ListSortDirection.Ascending ? 1 : -1;
             }
