@@ -114,22 +114,26 @@ namespace ALTEVO.CALLAREL.Client.Models.Filters
 
             if (IsUnplanned != null)
             {
-                predicate = predicate.And(t => t.IsUnplannedTask == IsUnplanned.Value);
+                var isUnplanned = IsUnplanned.Value;
+                predicate = predicate.And(t => t.IsUnplannedTask == isUnplanned);
             }
 
             if (IsService != null)
             {
-                predicate = predicate.And(t => t.IsService == IsService.Value);
+                var isService = IsService.Value;
+                predicate = predicate.And(t => t.IsService == isService);
             }
 
             if (IsRead != null)
             {
-                predicate = predicate.And(t => t.IsRead == IsRead.Value);
+                var isRead = IsRead.Value;
+                predicate = predicate.And(t => t.IsRead == isRead);
             }
 
             if (IsFixed != null)
             {
-                predicate = predicate.And(t => t.IsFixed == IsFixed.Value);
+                var isFixed = IsFixed.Value;
+                predicate = predicate.And(t => t.IsFixed == isFixed);
             }
 
 			if (IsAssistantRole != null)
