@@ -851,7 +851,9 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
 
                 await DeleteLocalFile(local.LocalStoragePath);
                 await DeleteLibraryFile(local.LocalLibraryStoragePath);
-                await _dataContext.Value.LocalSignature.DeleteAllAsync(t => t.IndmAttachmentId == local.IndmAttachmentId);
+                await _dataContext.Value.LocalSignature.DeleteAllAsync(t => t.LocalAttachmentId == local.Id);
+                if (!local.IndmAttachmentId.IsNullOrEmpty())
+                    await _dataContext.Value.LocalSignature.DeleteAllAsync(t => t.IndmAttachmentId == local.IndmAttachmentId);
                 await _dataContext.Value.LocalAttachment.DeleteAsync(local);
             }
         }
