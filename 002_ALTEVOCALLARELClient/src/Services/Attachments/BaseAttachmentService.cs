@@ -249,7 +249,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
             {
                 var fileName = Path.GetFileNameWithoutExtension(name);
                 var extension = Path.GetExtension(name);
-                result = Path.ChangeExtension($"{fileName}({i++})", extension);
+                result = $"{fileName}({i++}){extension}";
             }
 
             return result;
@@ -386,7 +386,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
                         // and is recorded for that attachment.
                         if (!await ExistsOnLocalStorage(attachment))
                         {
-                            await _DownloadAsync(attachment);
+                            await DownloadContentFromCloudAsync(attachment);
                         }
                         var file = new FileFromPath(Path.Combine((await LocalEnvironmentService.Value.CurrentEnvironment.GetLocalStorageRootFolderAsync()).Path, attachment.LocalStoragePath));
                         // Only the file-name part of the attachment name is used, so names holding
@@ -425,7 +425,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
                         {
                             if (!await ExistsOnLocalStorage(attachment))
                             {
-                                await _DownloadAsync(attachment);
+                                await DownloadContentFromCloudAsync(attachment);
                             }
 
                             archive.CreateEntryFromFile(Path.Combine((await LocalEnvironmentService.Value.CurrentEnvironment.GetLocalStorageRootFolderAsync()).Path, attachment.LocalStoragePath), Path.GetFileName(attachment.Name), CompressionLevel.Optimal);
@@ -439,7 +439,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attachments
                     int counter = 1;
                     while (await targetFolder.CheckExistsAsync(targetPath) == ExistenceCheckResult.FileExists)
                     {
-                        targetPath = Path.ChangeExtension($"{saveParams.TargetName}({counter++})", "zip");
+                        targetPath = $"{Path.ChangeExtension(saveParams.TargetName, null)}({counter++}).zip";
                     }
 
                     targetPath = Path.Combine(targetFolder.Path, targetPath);
