@@ -197,7 +197,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
 
             // Each entry lasts until the next one; check-outs keep no duration. Example: check-in
             // 08:00, pause 12:00 gives the check-in 4h.
-            if (results.Count > 1)
+            if (results.Count > 0)
             {
                 for (int i = 0; i < results.Count - 1; i++)
                 {
