@@ -246,7 +246,8 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
 					if (newVacationRequest == null)
 						return Result.Fail(new InsertError(Localizer.GetText("Ent_Vacation"))).Log(AnalyticsName.DataCreate, LogLevel.Information);
 
-					vacation = await _ConvertToVacationAsync(newVacationRequest);
+					vacation.Id = newVacationRequest.Id;
+					vacation.Duration = GetDuration(vacation);
 					return Result.Ok();
 				}
 				catch (Exception e)
@@ -420,8 +421,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
 		}
 
 		/// <summary>
-		/// Start and End are converted to universal time. Duration is calculated from the converted
-		/// dates, so a local date near midnight may shift by a day.
+		/// Start and End are kept as stored. Duration is calculated from these dates.
 		/// </summary>
 		private async Task<IVacation> _ConvertToVacationAsync(IsdmVacationRequest isdmVacation)
 		{
@@ -430,8 +430,8 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
 			var vacation = new Vacation
 			{
 				Id = isdmVacation.Id,
-				Start = isdmVacation.IndmStart.ToUniversalTime(),
-				End = isdmVacation.IndmEnd.ToUniversalTime(),
+				Start = isdmVacation.IndmStart,
+				End = isdmVacation.IndmEnd,
 				Address = isdmVacation.IndmVacationAddress,
 				Reason = isdmVacation.IndmVacationReason,
 				DurationType = isdmVacation.IndmDurationType,
