@@ -605,7 +605,8 @@ namespace ALTEVO.CALLAREL.Client.Services.Calendar
             }
 
             // prepare calendar event reminder
-            calendarEvent.Reminders = new List<CalendarEventReminder> { _CreateEventReminder(whenRemindTime, reminderMethod) };
+            var reminder = _CreateEventReminder(whenRemindTime, reminderMethod);
+            calendarEvent.Reminders = reminder == null ? new List<CalendarEventReminder>() : new List<CalendarEventReminder> { reminder };
             return Result.Ok(calendarEvent);
         }
 
@@ -830,7 +831,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Calendar
             }
 
             // This throws if Reminders is null. An event built by _CreateEvent with NoRemind
-            // carries a null entry, which would throw on reminder.Method below.
+            // carries an empty list and shows the none text.
             if (!calendarEvent.Reminders.Any())
             {
                 return Localizer.GetText("Lbl_ReminderNone");
