@@ -84,7 +84,7 @@ namespace ALTEVO.CALLAREL.Client.Services
 				// A List uses the contact's own equality. When the given contact lost to another
 				// contact of the same company in DistinctBy, that company's representative is
 				// swapped for the given contact, looked up by Id in the full list.
-				if (originalContacts.Contains(contact) || !contacts.Contains(contact))
+				if (originalContacts.Contains(contact) && !contacts.Contains(contact))
 				{
 					// First throws if no entry has the contact's company, and the later First
 					// throws if its Id is not among the stored contacts.
@@ -332,7 +332,7 @@ namespace ALTEVO.CALLAREL.Client.Services
 			{
 				var uriFilter = ContactSearch.GetUriFilterString(t.Trim());
 				var contacts = await SearchContactsInternalAsync(uriFilter, cancellationToken);
-				allContacts.AddRange(contacts);
+				allContacts.AddRange(contacts ?? new List<IContact>());
 			}
 
 			// Each term is queried separately, so a contact matching two terms arrives twice;
