@@ -124,7 +124,7 @@ namespace ALTEVO.CALLAREL.Client.Services.Email
 
         public IEmailMessageBuilder BodyAsHtml()
         {
-            _email.BodyFormat = EmailBodyFormat.PlainText;
+            _email.BodyFormat = EmailBodyFormat.Html;
 
             return this;
         }
