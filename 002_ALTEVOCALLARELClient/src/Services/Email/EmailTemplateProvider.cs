@@ -204,13 +204,14 @@ namespace ALTEVO.CALLAREL.Client.Services.Email
                 {
                     var emailTemplateContent = sr.ReadToEnd();
 
-                    // The downloaded template does not keep the attachment id.
+                    // The downloaded template keeps the attachment id so it can be re-synced.
                     return new EmailMessageTemplate
                     {
                         Name = attachment.Name,
                         TemplateFormat = _GetTemplateFormat(attachment.MediaType),
                         Data = emailTemplateContent,
-                        ContentStatus = AttachmentCloudStatus.Downloaded
+                        ContentStatus = AttachmentCloudStatus.Downloaded,
+                        AttachmentId = attachment.IndmAttachmentId
                     };
                 }
             }
