@@ -75,7 +75,7 @@ namespace ALTEVO.CALLAREL.Client.Services
         /// </value>
         public bool ShowDefaultEmailTemplates
         {
-            // The read default is true, while ResetAsync falls back to false for this key when the
+            // The read default is true, and ResetAsync falls back to true for this key when the
             // provider gives no default.
             get => AppSettingsProvider.GetSettingValue<bool>(nameof(ShowDefaultEmailTemplates), true);
             set => AppSettingsProvider.SetSettingValue<bool>(nameof(ShowDefaultEmailTemplates), value);
@@ -92,7 +92,7 @@ namespace ALTEVO.CALLAREL.Client.Services
             EmailTemplateFormat = AppSettingsProvider.GetSettingDefaultValue<EmailTemplateFormat>(nameof(EmailTemplateFormat), _defaultEmailTemplateFormat);
             SkipEmailTemplateSelection = AppSettingsProvider.GetSettingDefaultValue<bool>(nameof(SkipEmailTemplateSelection), false);
             AttachProtocolsToEmail = AppSettingsProvider.GetSettingDefaultValue<bool>(nameof(AttachProtocolsToEmail), false);
-            ShowDefaultEmailTemplates = AppSettingsProvider.GetSettingDefaultValue<bool>(nameof(ShowDefaultEmailTemplates), false);
+            ShowDefaultEmailTemplates = AppSettingsProvider.GetSettingDefaultValue<bool>(nameof(ShowDefaultEmailTemplates), true);
             return Task.CompletedTask;
         }
     }
