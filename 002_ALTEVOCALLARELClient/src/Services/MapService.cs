@@ -77,7 +77,7 @@ namespace ALTEVO.CALLAREL.Client.Services
             }
         }
         /// <summary>
-        /// Returns null for platforms not listed; the text is inserted unescaped.
+        /// Returns null for platforms not listed; the text is escaped only for UWP.
         /// </summary>
         private Uri GetSearchMapUri(string searchText)
         {
@@ -88,7 +88,7 @@ namespace ALTEVO.CALLAREL.Client.Services
                 case Device.iOS:
                     return new Uri($"http://maps.apple.com/?q={searchText}");
                 case Device.UWP:
-                    return new Uri($"bingmaps:?q={searchText}");
+                    return new Uri($"bingmaps:?q={Uri.EscapeDataString(searchText)}");
             }
             return null;
         }
@@ -106,7 +106,7 @@ namespace ALTEVO.CALLAREL.Client.Services
                 case Device.iOS:
                     return new Uri($"http://maps.apple.com/?daddr={destinationAddress}");
                 case Device.UWP:
-                    return new Uri($"bingmaps:?rtp=~adr.{destinationAddress}");
+                    return new Uri($"bingmaps:?rtp=~adr.{Uri.EscapeDataString(destinationAddress)}");
             }
             return null;
         }
