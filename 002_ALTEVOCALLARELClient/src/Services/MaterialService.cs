@@ -596,6 +596,8 @@ namespace ALTEVO.CALLAREL.Client.Services
                 // is turned back into null before saving and before the stock comparisons below.
                 material.Warehouse = material.Warehouse == "N/A" ? null : material.Warehouse;
                 material.WarehouseDetail = material.WarehouseDetail == "N/A" ? null : material.WarehouseDetail;
+                material.OriginalWarehouse = material.OriginalWarehouse == "N/A" ? null : material.OriginalWarehouse;
+                material.OriginalWarehouseDetail = material.OriginalWarehouseDetail == "N/A" ? null : material.OriginalWarehouseDetail;
 
                 var dataModelEntity = await _GetDataModelEntity(material);
                 if (dataModelEntity == null)
@@ -639,12 +641,12 @@ namespace ALTEVO.CALLAREL.Client.Services
                         }
 
                         // There was no previous location and one is now chosen, so the full
-                        // quantity is consumed there. OriginalVolume is preferred when set.
-                        // Example: original 3, now 5, previously no warehouse → consume 3.
+                        // quantity is consumed there.
+                        // Example: original 3, now 5, previously no warehouse → consume 5.
                         if (String.IsNullOrWhiteSpace(material.OriginalWarehouse)
                             && !String.IsNullOrWhiteSpace(material.Warehouse))
                         {
-                            var volumeToBeAdded = material.OriginalVolume.HasValue ? material.OriginalVolume.Value : material.Volume ?? 0;
+                            var volumeToBeAdded = material.Volume ?? 0;
                             await _UpdateStockAmount(material.IndmMaterialId, volumeToBeAdded, material.Warehouse, material.WarehouseDetail, material.BatchNumber);
                         }
                         else
