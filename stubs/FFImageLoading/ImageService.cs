@@ -1,5 +1,6 @@
-// Stand-in for FFImageLoading's image service: loading a file reads its size from the PNG or JPEG
-// header and reports it to the Success callback at once; there is no memory cache to clear.
+// Stand-in for FFImageLoading's image service: a load is configured by LoadFile and Success and runs on
+// PreloadAsync, which reads the size from the PNG or JPEG header and reports it to the Success callback;
+// there is no memory cache to clear.
 using System;
 using System.IO;
 
@@ -21,6 +22,15 @@ namespace FFImageLoading
         }
 
         public Work.TaskParameter LoadFile(string filepath) => new Work.TaskParameter(filepath);
+    }
+}
+
+namespace FFImageLoading
+{
+    public static class TaskParameterExtensions
+    {
+        public static System.Threading.Tasks.Task PreloadAsync(this Work.TaskParameter parameters) =>
+            System.Threading.Tasks.Task.Run(parameters.Load);
     }
 }
 
@@ -47,15 +57,21 @@ namespace FFImageLoading.Work
             _path = path;
         }
 
+        private Action<ImageInformation, LoadingResult> _success;
+
         public TaskParameter Success(Action<ImageInformation, LoadingResult> action)
+        {
+            _success = action;
+            return this;
+        }
+
+        internal void Load()
         {
             var information = ReadSize(_path);
             if (information != null)
             {
-                action(information, LoadingResult.Disk);
+                _success?.Invoke(information, LoadingResult.Disk);
             }
-
-            return this;
         }
 
         private static ImageInformation ReadSize(string path)

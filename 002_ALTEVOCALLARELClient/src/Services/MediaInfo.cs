@@ -228,14 +228,21 @@ namespace ALTEVO.CALLAREL.Client.Services
                 var height = 0;
                 var width = 0;
 
-                // Width and height stay 0 unless the Success callback has already run by the time
-                // the size is built, so a zero size can come back.
-                ImageService.Instance.LoadFile(AppStoragePath).Success((imageInformation, loadingResult)
-                    =>
+                // Width and height stay 0 if the image cannot be loaded, so a zero size can come
+                // back.
+                try
                 {
-                    height = imageInformation.OriginalHeight;
-                    width = imageInformation.OriginalWidth;
-                });
+                    Task.Run(() => ImageService.Instance.LoadFile(AppStoragePath).Success((imageInformation, loadingResult)
+                        =>
+                    {
+                        height = imageInformation.OriginalHeight;
+                        width = imageInformation.OriginalWidth;
+                    }).PreloadAsync()).GetAwaiter().GetResult();
+                }
+                catch
+                {
+                    // ignored.
+                }
 
                 return new MediaSize((uint)width, (uint)height);
             }
