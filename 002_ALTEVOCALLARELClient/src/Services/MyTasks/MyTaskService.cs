@@ -94,7 +94,17 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
             _logger = Ensure.NotNull(logger);
             // The subscription keeps this service alive through the event aggregator. Every
             // WorkingTimeChangedEvent re-evaluates the status of the resource allocation it names.
-            _eventAggregator?.GetEvent<WorkingTimeChangedEvent>().Subscribe(async (v) => await HandleWorkingTimeChanged(v));
+            _eventAggregator?.GetEvent<WorkingTimeChangedEvent>().Subscribe(async (v) =>
+            {
+                try
+                {
+                    await HandleWorkingTimeChanged(v);
+                }
+                catch (Exception ex)
+                {
+                    _logger.Log(AnalyticsName.DataSave, $"Working time change for '{v}' could not be handled: {ex.Message}");
+                }
+            });
         }
         #endregion Constructors
 
