@@ -166,7 +166,7 @@ namespace ALTEVO.CALLAREL.Client.Services.MyTasks
             CanCompleteProjectTaskIfNoProtocol = AppSettingsProvider.GetSettingDefaultValue("CanCompleteProjectTaskIfNoProtocol", _defaultCanCompleteProjectTaskIfNoProtocol);
             CanCompleteTaskIfOffline = AppSettingsProvider.GetSettingDefaultValue("CanCompleteTaskIfOffline", _defaultCanCompleteTaskIfOffline); 
             CanCheckMaterialIsBooked = AppSettingsProvider.GetSettingDefaultValue("CanCheckMaterialIsBooked", _defaultCanCheckMaterialIsBooked);
-            AssistantTasksGrouping = AppSettingsProvider.GetSettingDefaultValue("AssistantTasksGrouping", _defaultAssistantTaskGroupingMode);
+            AssistantTasksGrouping = AppSettingsProvider.GetSettingDefaultValue("AssistantTaskGroupingMode", _defaultAssistantTaskGroupingMode);
             CanChangeIsBillableFlag = AppSettingsProvider.GetSettingDefaultValue("CanChangeIsBillableFlag", _defaultCanChangeIsBillableFlag);
             CanShowIsBillableFlag = AppSettingsProvider.GetSettingDefaultValue("CanShowIsBillableFlag", _defaultCanShowIsBillable);
 
