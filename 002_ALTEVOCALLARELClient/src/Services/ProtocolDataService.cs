@@ -151,7 +151,7 @@ namespace ALTEVO.CALLAREL.Client.Services {
 
                 _SetSystemDetail(myTask, r);
 
-                r.ProtocolTimeZone = myTask.TimeZone.DisplayName;
+                r.ProtocolTimeZone = myTask.TimeZone?.DisplayName ?? this._timeZoneInfo.DisplayName;
 
                 List<MyTaskView> mytasks = await this._mytaskService.GetMyTaskView();
 
@@ -959,9 +959,12 @@ namespace ALTEVO.CALLAREL.Client.Services {
                                 var clHeader = r.CheckListItems
                                     .FirstOrDefault(x => x.Id == attachment.CheckListItemId);
 
-                                atPhoto.CheckListHeader = clHeader.HeaderLine;
+                                if (clHeader != null)
+                                {
+                                    atPhoto.CheckListHeader = clHeader.HeaderLine;
 
-                                atPhoto.SortSequence = clHeader.SortSequence;
+                                    atPhoto.SortSequence = clHeader.SortSequence;
+                                }
 
                                 r.CheckListPhotoAttachments.Add(atPhoto);
                             }
