@@ -780,7 +780,7 @@ namespace ALTEVO.CALLAREL.Client.Services
             }
 
             // delete source attachment
-            if (_protocolSettings.DeleteSourceAfterConversion)
+            if (newProtocol != null && _protocolSettings.DeleteSourceAfterConversion)
             {
                 await DeleteProtocolAsync(protocol);
             }
