@@ -438,7 +438,7 @@ namespace ALTEVO.CALLAREL.Client.Services.ServiceRequest
                 {
                     // A new record gets its local id as its global id. On update the converter
                     // copies GlobalId from the model instead.
-                    dto.GedmGlobalId = serviceRequest.Id;
+                    dto.GedmGlobalId = serviceRequest.GlobalId = serviceRequest.Id;
                     var requestDto = await DataContext.IsdmServiceRequest.InsertAsync(dto);
 
                     // Every new request gets exactly one header, which the update path later reads
