@@ -89,8 +89,13 @@ namespace ALTEVO.CALLAREL.Client.Services.Settings
 
         public AppSettingsGroupDTO? GetSettingsGroup(string groupKey, bool localizeNameAndDescription = false)
         {
-            // Unlike GetSetting, neither a null key nor an uninitialized cache is guarded here. A
+            // As in GetSetting, a null key or an uninitialized cache gives null. A
             // miss leaves the group null, and the localization helper then ignores it.
+            if (groupKey == null || _appSettingsGroupsCache == null)
+            {
+                return null;
+            }
+
             _appSettingsGroupsCache.TryGetValue(groupKey, out AppSettingsGroupDTO? appSettingsGroup);
 
             if (localizeNameAndDescription)
