@@ -131,7 +131,12 @@ namespace ALTEVO.CALLAREL.Client.Services
             if (localSignature == null)
                 localSignature = await _dataContext.LocalSignature.InsertAsync(_ToLocalSignature(signature));
             else
+            {
+                // The link ids stay as stored, as in CopySignature; only the signer's values are
+                // taken over.
+                signature.CopyPropertiesTo(localSignature, null, nameof(signature.Id), nameof(signature.LocalAttachmentId), nameof(signature.IndmAttachmentId), nameof(signature.IndmSignatureId));
                 localSignature = await _dataContext.LocalSignature.UpdateAsync(localSignature);
+            }
 
             return _ToSignature(localSignature);
 
