@@ -70,10 +70,6 @@ namespace ALTEVO.CALLAREL.Client.Services {
         /// happened during the run.
         /// </summary>
         public async Task SyncAllAsync(bool forceSyncSettings = false) {
-            // The flag is reset before the guards. A call that returns early still clears a
-            // failure flag set by a running sync or by CancelSyncAsync, and that can make the
-            // running sync report success.
-            _hasSyncFailed = false;
             // This is a plain flag check with no lock. Two calls on different threads can both
             // pass it before either sets IsSynchronizing.
             if(IsSynchronizing || IsAnyAttachmentSynchronizing)
@@ -82,6 +78,9 @@ namespace ALTEVO.CALLAREL.Client.Services {
             // automatic sync by connection is switched off.
             if(!forceSyncSettings && _syncSettings.Value.SyncTablesByConnection == SyncByConnectionType.Off)
                 return;
+            // The flag is reset only after the guards, so a call that returns early leaves the
+            // failure flag of a running sync untouched.
+            _hasSyncFailed = false;
             IsSynchronizing = true;
             // The timer covers the whole run, including stages that fail.
             using(_logger.Value.LogTimedAnalytic("SyncAllAsync")) {
@@ -150,12 +149,13 @@ namespace ALTEVO.CALLAREL.Client.Services {
                             });
                         // Stages run one after another. If a stage throws, the stages after it are
                         // skipped and control goes to the catch block.
-                        await _threadManager.Value.Run(syncTask.Tasks);
-                        // The token is removed only on the success path. If Run throws, this
-                        // handler stays subscribed and goes on republishing thread-manager
-                        // progress under this stage's name after the run ends.
-                        if(token != null)
-                            _eventAggregator.GetEvent<ThreadManagerCounterChangedEvent>().Unsubscribe(token);
+                        // The token is removed whether Run succeeds or throws.
+                        try {
+                            await _threadManager.Value.Run(syncTask.Tasks);
+                        } finally {
+                            if(token != null)
+                                _eventAggregator.GetEvent<ThreadManagerCounterChangedEvent>().Unsubscribe(token);
+                        }
                         counter++;
                     }
                 } catch(Exception e) {
@@ -387,14 +387,17 @@ namespace ALTEVO.CALLAREL.Client.Services {
         /// <summary>
         /// When the view may sync, it is purged and then pulled again with forceSyncSettings true,
         /// so it never keeps rows the server has dropped. The busy flag is published around the
-        /// work. If purge or sync throws, false is never published.
+        /// work. False is published even if purge or sync throws.
         /// </summary>
         private async Task _SyncMyTaskDataView(bool forceSyncSettings) {
             if(await _dataContext.Value.MyTaskDataView.CanSyncAsync(forceSyncSettings)) {
                 _eventAggregator.GetEvent<MyTaskDataViewIsSynchronizing>().Publish(true);
-                await _dataContext.Value.MyTaskDataView.PurgeAsync(true);
-                await _dataContext.Value.MyTaskDataView.SyncAsync(true);
-                _eventAggregator.GetEvent<MyTaskDataViewIsSynchronizing>().Publish(false);
+                try {
+                    await _dataContext.Value.MyTaskDataView.PurgeAsync(true);
+                    await _dataContext.Value.MyTaskDataView.SyncAsync(true);
+                } finally {
+                    _eventAggregator.GetEvent<MyTaskDataViewIsSynchronizing>().Publish(false);
+                }
             }
         }
         /// <summary>
