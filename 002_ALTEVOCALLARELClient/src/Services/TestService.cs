@@ -49,9 +49,9 @@ namespace ALTEVO.CALLAREL.Client.Services
 
             // Handlers are async lambdas passed as Action, so exceptions thrown inside them are
             // not observed by the publisher.
-            _eventAggregator.GetEvent<SaveTestLogEvent>().Subscribe(async x => { await _SaveLog(x); });
-            _eventAggregator.GetEvent<OpenTestLogEvent>().Subscribe(async x => { await _OpenTestResult(x); });
-            _eventAggregator.GetEvent<SendTestLogEvent>().Subscribe(async x => { await _EmailTestResult(x); });
+            _eventAggregator.GetEvent<SaveTestLogEvent>().Subscribe(async x => { try { await _SaveLog(x); } catch (Exception) { _DisplayDialog(_localizer.Value.GetText("Dlg_Warning"), "Error during saving the report file."); } });
+            _eventAggregator.GetEvent<OpenTestLogEvent>().Subscribe(async x => { try { await _OpenTestResult(x); } catch (Exception) { _DisplayDialog(_localizer.Value.GetText("Dlg_Warning"), "Error during opening the report file."); } });
+            _eventAggregator.GetEvent<SendTestLogEvent>().Subscribe(async x => { try { await _EmailTestResult(x); } catch (Exception) { _DisplayDialog(_localizer.Value.GetText("Dlg_Warning"), "Error during sending the report file."); } });
         }
 
         /// <summary>
