@@ -68,6 +68,7 @@ namespace ALTEVO.CALLAREL.Client.Services
             var pollyTasks = new List<Task>();
 
             // Create a new cancellation Token Source.
+            _cancellationTokenSource?.Dispose();
             _cancellationTokenSource = new CancellationTokenSource();
             CancellationToken token = _cancellationTokenSource.Token;
             token.ThrowIfCancellationRequested();
@@ -90,12 +91,12 @@ namespace ALTEVO.CALLAREL.Client.Services
 
             try
             {
-                // On iOS the wait handle has to be waited on in the thread pool
+                // On iOS a cancellable delay stands in for the cancel signal
                 if (Device.RuntimePlatform == Device.iOS)
                 {
                     // On iOS this completes on Cancel as well as on completion, so a cancelled
                     // batch returns without waiting for remaining tasks.
-                    await Task.WhenAny(Task.Run(() => token.WaitHandle.WaitOne(), token), whenAllTasks);
+                    await Task.WhenAny(Task.Delay(Timeout.Infinite, token), whenAllTasks);
                 }
                     else
                 {
