@@ -182,9 +182,9 @@ namespace ALTEVO.CALLAREL.Client.Services
 
         public void ClearCurrentUser()
         {
-            // Reference comparison, so a deserialised copy of the unknown user does not return
+            // Value comparison, so a deserialised copy of the unknown user also returns
             // here.
-            if (CurrentUser == UnknownUser)
+            if (UnknownUser.Equals(CurrentUser))
             {
                 return;
             }
