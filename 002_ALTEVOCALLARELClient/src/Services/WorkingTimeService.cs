@@ -182,8 +182,8 @@ namespace ALTEVO.CALLAREL.Client.Services
 
         public async Task ReloadExpenses(WorkingTime workingTime)
         {
-            // The list is cleared first, so stale expenses never remain. The total is only
-            // recalculated when expenses were found.
+            // The list is cleared first, so stale expenses never remain. The total is always
+            // recalculated; with no expenses it is null, as when the entry is loaded.
             workingTime.Expenses.Clear();
 
             var expenses = await _expenseService.GetExpensesAsync(workingTime);
@@ -191,8 +191,9 @@ namespace ALTEVO.CALLAREL.Client.Services
             if (expenses.Any())
             {
                 workingTime.Expenses.AddRange(expenses);
-                workingTime.TotalExpenseAmount = expenses.Sum(t => t.Price);
             }
+
+            workingTime.TotalExpenseAmount = expenses.Any() ? expenses.Sum(t => t.Price) : null;
         }
 
         public async Task<bool> GetIsBillableFlagFromOrderItem(string orderItemId, bool isService)
@@ -621,7 +622,8 @@ namespace ALTEVO.CALLAREL.Client.Services
                 // or IndmEnd on the stored record makes both comparisons false, so that record is
                 // never hit here.
                 if ((start != null && start >= confirmationObj.IndmStart && start < confirmationObj.IndmEnd)
-                    || (end != null && end > confirmationObj.IndmStart && end <= confirmationObj.IndmEnd)) return true;
+                    || (end != null && end > confirmationObj.IndmStart && end <= confirmationObj.IndmEnd)
+                    || (start != null && end != null && start < confirmationObj.IndmEnd && end > confirmationObj.IndmStart)) return true;
             }
 
             return false;
@@ -792,11 +794,10 @@ namespace ALTEVO.CALLAREL.Client.Services
 
             // Start & End In Selected timezone
             var timeZone = myTaskTimeZone ?? TimeZoneInfo.Local;
-            // The offset is the zone's offset at the current moment, not at the entry's own time.
-            // An entry from the other daylight-saving period is therefore shifted by today's
-            // offset.
-            wTime.StartInTimezone = wTime.Start?.ToOffset(timeZone.GetUtcOffset(DateTime.Now));
-            wTime.EndInTimezone = wTime.End?.ToOffset(timeZone.GetUtcOffset(DateTime.Now));
+            // The offset is the zone's offset at the entry's own instant, so each side gets the
+            // offset valid on its date.
+            wTime.StartInTimezone = wTime.Start?.ToOffset(timeZone.GetUtcOffset(wTime.Start.Value));
+            wTime.EndInTimezone = wTime.End?.ToOffset(timeZone.GetUtcOffset(wTime.End.Value));
 
             // Display times by enabled timezone support
             if (!_workingTimeSettings.IsTimezoneSupportEnabled)
