@@ -131,6 +131,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // Picks a scanned item as the item to edit and leaves scanning mode so the edit fields
             // show.
             Item = SelectedArticle;
+            Volume.Value = Item.Volume;
             IsEditMode = true;
             IsScanningMode = false;
             CanEditMaterial = true;
