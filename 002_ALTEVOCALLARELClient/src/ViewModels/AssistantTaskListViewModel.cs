@@ -52,13 +52,13 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             SortGroupId = PredefinedSortGroup.SortGroupAssistantTasksId;
             // SearchText is matched case-insensitively against name, reference, employee, company
             // and post code with city; an empty or null search text keeps every task. ToLowerSafe
-            // guards the task fields, but Employee itself is dereferenced, so a task without an
-            // employee throws here.
+            // guards the task fields, and a task without an employee does not match on the
+            // employee name.
             SearchPredicate = (IMyTask t) =>
                 string.IsNullOrEmpty(SearchText) ||
                 t.Name.ToLowerSafe().Contains(SearchText.ToLower()) ||
                 t.Reference.ToLowerSafe().Contains(SearchText.ToLower()) ||
-                t.Employee.FullName.ToLowerSafe().Contains(SearchText.ToLower()) ||
+                t.Employee?.FullName.ToLowerSafe().Contains(SearchText.ToLower()) == true ||
                 t.Company.ToLowerSafe().Contains(SearchText.ToLower()) ||
                 t.AddressPostCodeAndCity.ToLowerSafe().Contains(SearchText.ToLower());
 
