@@ -227,8 +227,15 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 // tasks to switch between.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    var assists = await _myTaskService.GetAssistentsTasksAsync(_mainTask);
-                    IsNavigateButtonVisible = assists.Count > 1;
+                    try
+                    {
+                        var assists = await _myTaskService.GetAssistentsTasksAsync(_mainTask);
+                        IsNavigateButtonVisible = assists.Count > 1;
+                    }
+                    catch (Exception e)
+                    {
+                        Logger.Log(AnalyticsName.Navigation, $"Loading assistant tasks failed.", e, LogPriority.High);
+                    }
                 });
             }
 
