@@ -439,8 +439,11 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
             }
 
             Item.UsageType = SelectedAttachmentUsageType;
-            Item.FileCategoryId = SelectedFileCategory.Id;
-            Item.FileCategory = SelectedFileCategory;
+            if (SelectedFileCategory != null)
+            {
+                Item.FileCategoryId = SelectedFileCategory.Id;
+                Item.FileCategory = SelectedFileCategory;
+            }
             if (IsRelevantProtocolKind)
             {
                 Item.AttachmentType = (ProtocolKind == ProtocolKind.Partial) ? IndmAttachmentType.PartialProtocol : IndmAttachmentType.Protocol;
@@ -561,9 +564,9 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
                     currentIndex = 0;
 
                 ShowElementAtIndex(elems, currentIndex);
-                // This is not awaited, so the image and property reload continue after the busy
+                // This is awaited, so the image and property reload finish before the busy
                 // state is cleared in finally.
-                ReloadAfterModelChange();
+                await _ReloadAfterModelChangeAsync();
             }
 
             catch (Exception ex)
@@ -600,7 +603,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
                     currentIndex = elems.Count - 1;
 
                 ShowElementAtIndex(elems, currentIndex);
-                ReloadAfterModelChange();
+                await _ReloadAfterModelChangeAsync();
             }
 
             catch (Exception ex)
@@ -681,6 +684,11 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
         /// holds it.
         /// </summary>
         private async void ReloadAfterModelChange()
+        {
+            await _ReloadAfterModelChangeAsync();
+        }
+
+        private async Task _ReloadAfterModelChangeAsync()
         {
             RaisePropertyChanged(nameof(ShowAttachmentImage));
             RaisePropertyChanged(nameof(ShowMediaPlaceholder));
