@@ -112,6 +112,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Base
         public virtual void OnDataSynced()
         {
             Logger.Log(AnalyticsName.DataLoad, $"On data sync called on {GetType().Name}", LogType.Event, LogLevel.Debug);
+            IsSynchronizing = false;
             // Syncs that end while the tab is inactive or not on top are ignored; there is no
             // queued reload.
             if (IsActive && _isTopPage)
