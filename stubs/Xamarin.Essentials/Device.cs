@@ -48,6 +48,8 @@ namespace Xamarin.Essentials
     public static class AppInfo
     {
         public static AppTheme RequestedTheme => new AppInfoImplementation().RequestedTheme;
+
+        public static void ShowSettingsUI() => Console.WriteLine("[Settings] open the app's settings page");
     }
 
     public static class FileSystem

@@ -597,13 +597,17 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 				status = await permission.RequestAsync();
 				if (status == PermissionStatus.Denied)
 				{
-					// The dialog's choice is not read, so nothing here opens the settings page
-					// whichever button is pressed.
-					await PageDialogService.DisplayAlertAsync(
+					// The accept button opens the app's settings page; the other button only closes
+					// the dialog.
+					bool openSettings = await PageDialogService.DisplayAlertAsync(
 						Localizer.GetText("Dlg_PermissionDenied"),
 						rationaleMessage + " " + Localizer.GetText("Dlg_PermissionPrompMessage"),
 						Localizer.GetText("Dlg_GoToAppSettings"),
 						Localizer.GetText("Dlg_NoThanks"));
+					if (openSettings)
+					{
+						AppInfo.ShowSettingsUI();
+					}
 				}
 
 				return status;
