@@ -605,7 +605,10 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // The current item is saved first so its edits are not lost when the view moves to
             // another item. The guard below rechecks the index because the command's CanExecute
             // may have gone stale.
-            await this.SaveItemAsync();
+            if (!await this.SaveItemAsync())
+            {
+                return;
+            }
             if (this.SelectedIndex > 0)
             {
                 // The element at the current index is replaced by the edited Item instance. This
@@ -627,7 +630,10 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
         private async Task _GoNextCommandExecute()
         {
-            await this.SaveItemAsync();
+            if (!await this.SaveItemAsync())
+            {
+                return;
+            }
             if (this.SelectedIndex < this.Count - 1)
             {
                 CheckListItem item = this.Items.ElementAt(this.SelectedIndex);
@@ -806,7 +812,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         }
 
         /// <summary>
-        /// The item is written only when IsItemChanged reports a change. Any exception is swallowed
+        /// The item is written only when IsItemChanged reports a change. Any exception is logged, shown
         /// and reported as false, so callers skip the backup and the edits stay marked as pending.
         /// </summary>
         protected override async Task<bool> SaveItemAsync()
@@ -828,8 +834,10 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 
                 return true;
             }
-            catch
+            catch (Exception exc)
             {
+                this.Logger.Log(AnalyticsName.Error, "Failed to update checklist item", exc, LogPriority.High);
+                await this.ShowExceptionAsync(exc);
                 return false;
             }
             finally
