@@ -127,6 +127,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // to notify.
             RaisePropertyChanged(nameof(Items));
             RaisePropertyChanged(nameof(SelectedContact));
+            RaisePropertyChanged(nameof(CanEditContactName));
         }
 
         #endregion Item Selection
