@@ -428,6 +428,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 SetProperty(ref _copyEnd, (value > CopyEndMaximum) ? CopyEndMaximum : value);
 
                 RaisePropertyChanged(nameof(IsCopyEndDateValueNull));
+
+                ValidateItemCommand.Execute();
             }
         }
 
@@ -868,7 +870,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
         private bool _ValidateCopyStartDate()
         {
-            if (!CopyStart.HasValue)
+            if (!CopyStart.HasValue || !CopyEnd.HasValue)
             {
                 StartDateValidationMessage = Localizer.GetText("Vld_FieldIsRequired");
                 return false;
@@ -983,14 +985,14 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 calendarDaySpan = _workingTimeSettings.MaxDaysToMakeCopies - 1;
             }
 
-            // An end before the new start is pulled up to the start. CopyEndMaximum is moved only
-            // afterwards, and the clamp below runs against the new maximum.
+            // CopyEndMaximum is moved first, so an end before the new start is pulled up to the
+            // start against the new maximum, and the clamp below runs against it too.
+            CopyEndMaximum = start.Value.AddDays(calendarDaySpan);
+
             if (CopyEnd != null && CopyEnd < CopyStart)
             {
                 CopyEnd = CopyStart;
             }
-
-            CopyEndMaximum = start.Value.AddDays(calendarDaySpan);
 
             if (CopyEnd > CopyEndMaximum)
             {
