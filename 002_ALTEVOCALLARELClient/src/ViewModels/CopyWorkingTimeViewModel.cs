@@ -148,6 +148,9 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             var daysOffset = WorkingTimeSettings.MaxDaysToMakeCopies <= 0 ? 0 :
                 WorkingTimeSettings.MaxDaysToMakeCopies - 1;
 
+            // Set the maximum first. The CopyEnd setter also clamps against the old maximum, which
+            // may be too low or too high.
+            CopyEndMaximum = start.Value.AddDays(daysOffset);
             // This reads CopyStart, not start. From the CopyStart setter the two are equal. From
             // the constructor CopyStart is still null, so CopyEnd stays null.
             if (!CopyEnd.HasValue || CopyEnd < CopyStart)
@@ -155,9 +158,6 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 CopyEnd = CopyStart;
             }
 
-            // Set the maximum before the second clamp. The CopyEnd setter also clamps against the
-            // old maximum, which may be too low or too high.
-            CopyEndMaximum = start.Value.AddDays(daysOffset);
             if (CopyEnd > CopyEndMaximum)
             {
                 CopyEnd = CopyEndMaximum;
