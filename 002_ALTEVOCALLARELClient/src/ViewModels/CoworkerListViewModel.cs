@@ -351,8 +351,20 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 if (_protocolService.Value.CanDownload(protocol, false))
                 {
                     SetIsBusy(Localizer.GetText("Bsy_Downloading"));
-                    await _protocolService.Value.DownloadFromCloudStorageAsync(protocol);
-                    SetIsNotBusy();
+                    try
+                    {
+                        await _protocolService.Value.DownloadFromCloudStorageAsync(protocol);
+                    }
+                    catch (Exception e)
+                    {
+                        Logger.Log(AnalyticsName.Open, $"Failed to download a protocol {protocol?.Name}", e);
+                        await ShowExceptionAsync(e, Localizer.GetText("Err_ProtocolOpenFailed"));
+                        return;
+                    }
+                    finally
+                    {
+                        SetIsNotBusy();
+                    }
                 }
                 else if (_protocolService.Value.CanDownload(protocol, true))
                 {
@@ -361,8 +373,20 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                     if (confirmation)
                     {
                         SetIsBusy(Localizer.GetText("Bsy_Downloading"));
-                        await _protocolService.Value.DownloadFromCloudStorageAsync(protocol);
-                        SetIsNotBusy();
+                        try
+                        {
+                            await _protocolService.Value.DownloadFromCloudStorageAsync(protocol);
+                        }
+                        catch (Exception e)
+                        {
+                            Logger.Log(AnalyticsName.Open, $"Failed to download a protocol {protocol?.Name}", e);
+                            await ShowExceptionAsync(e, Localizer.GetText("Err_ProtocolOpenFailed"));
+                            return;
+                        }
+                        finally
+                        {
+                            SetIsNotBusy();
+                        }
                     }
                     else
                     {
