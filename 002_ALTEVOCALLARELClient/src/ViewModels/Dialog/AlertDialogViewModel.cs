@@ -17,7 +17,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Dialog
     {
         /// <summary>
         /// Keeps the dialog open against closes other than the two buttons until one of them is
-        /// tapped.
+        /// tapped or the dialog closes itself.
         /// </summary>
         public bool _isClosedByButton;
 
@@ -102,6 +102,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Dialog
             {
                 // With no config there is nothing to show, so the dialog asks to close itself at
                 // once, with no result value.
+                _isClosedByButton = true;
                 RequestClose?.Invoke(new DialogParameters());
             }
         } 
