@@ -78,7 +78,15 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Dialog
         /// Cached so the same command instance is handed out on every read.
         /// </summary>
         public DelegateCommand ReportCommand => _reportCommand ?? (_reportCommand = new DelegateCommand(async () =>
-            await _ReportCommandExecute()));
+        {
+            try
+            {
+                await _ReportCommandExecute();
+            }
+            catch (Exception)
+            {
+            }
+        }));
         public DelegateCommand SubmitCommand => new DelegateCommand(OnSubmitTapped);
         public DelegateCommand CancelCommand => new DelegateCommand(OnCancelTapped);
 
@@ -217,6 +225,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Dialog
             }
             else
             {
+                _isClosedByButton = true;
                 RequestClose?.Invoke(new DialogParameters());
             }
         } 
