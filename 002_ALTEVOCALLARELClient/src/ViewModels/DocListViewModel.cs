@@ -602,11 +602,17 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 SetIsNotBusy();
                 // Items are removed from the list only after every service delete has succeeded.
                 // If one delete throws, the list is left as it was, PendingOperation is still
-                // cleared, and the exception is passed on to the caller.
+                // cleared, and the exception is logged and shown to the user.
                 Items?.RemoveRange(selectedItems, NotifyCollectionChangedAction.Reset);
+            }
+            catch (Exception ex)
+            {
+                Logger.Log(AnalyticsName.Error, "Deleting attachments failed", ex, LogPriority.High);
+                await ShowExceptionAsync(ex);
             }
             finally
             {
+                SetIsNotBusy();
                 // Cleared in finally so a failed delete does not block later commands. This change
                 // also fires PendingOperationChangedHandler, which runs a deferred load.
                 PendingOperation = string.Empty;
