@@ -154,13 +154,14 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 try
                 {
-                    // Overwrites the original file; the stream is copied from the start without
-                    // truncating, so a shorter new image leaves the old file's tail bytes behind.
+                    // Overwrites the original file; the stream is copied from the start and the
+                    // file is then cut to the new length, so no old tail bytes remain.
                     IFile imageFile = new FileFromPath(ImagePath);
                     using (Stream st = await imageFile.OpenAsync(FileAccess.ReadAndWrite))
                     {
                         sketchStream.Seek(0, SeekOrigin.Begin);
                         sketchStream.CopyTo(st);
+                        st.SetLength(st.Position);
                     }
 
                     ImageEditorResult sketchEditorResult = new ImageEditorResult()
