@@ -200,12 +200,15 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             // subscription is kept only for the duration of this call.
             var token =
                 EventAggr.GetEvent<Client.DataAccess.InconsistentDataEvent>().Subscribe(_HandleInconsistentDataEvent);
-            var configurationMaterials = await _materialService.Value.GetConfigurationMaterials(true);
+            var configurationMaterials = await _materialService.Value.GetConfigurationMaterials(_myTask, true);
             EventAggr.GetEvent<Client.DataAccess.InconsistentDataEvent>().Unsubscribe(token);
 
             SetIsNotBusy();
 
-            if (SelectedConfigurationMaterial is { } selectedMaterial)
+            var previousConfigurationMaterial = SelectedConfigurationMaterial;
+            ConfigurationMaterials = configurationMaterials;
+
+            if (previousConfigurationMaterial is { } selectedMaterial)
             {
                 var newSelectedConfigurationMaterial =
                     configurationMaterials.FirstOrDefault(x => x.GedmLocalId == selectedMaterial.GedmLocalId);
@@ -513,6 +516,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             Logger.LogActivity(AnalyticsName.Command, $"{nameof(MaterialEditViewModel)} - Select material");
 
             Item = SelectedMaterial;
+            CanEditMaterial = true;
             // Warehouse and batch lists must be loaded before the placement flags and validation
             // run, because validation rules depend on whether those lists are empty.
             await LoadAvailableVolumeAsync(Item.IndmMaterial);
