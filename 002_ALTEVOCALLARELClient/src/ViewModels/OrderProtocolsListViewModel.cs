@@ -461,7 +461,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 if (await ShowDialogAsync(Localizer.GetText("Dlg_Warning"), Localizer.GetText("Dlg_OrdersProtocolsQuestionDownloadAttachment"), Localizer.GetText("Dlg_Download"), Localizer.GetText("Dlg_Cancel")))
                 {
                     SetIsBusy(Localizer.GetText("Bsy_Downloading"));
-                    foreach (IAttachment protocol in Items)
+                    foreach (IAttachment protocol in Items.ToList())
                     {
                         if (await ProtocolService.ShouldRequestDownloadAsync(protocol) && ProtocolService.CanDownload(protocol, false))
                             await ProtocolService.DownloadFromCloudStorageAsync(protocol, true);
@@ -505,9 +505,12 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 }
             }
 
-            // The reload is started but not awaited. Because of this, _TryDownloadMissingProtocols
-            // may still see the previous Items.
-            LoadItemsCommand.Execute();
+            // The reload is awaited, so _TryDownloadMissingProtocols sees the current Items. The
+            // steps LoadItemsCommand runs after the load follow it here as well.
+            await LoadItemsCommandExecuteAsync();
+            InitializeSorting();
+            InititalizeGrouping();
+            EventAggr.GetEvent<DataSourceRefreshedEvent>().Publish();
             await _TryDownloadMissingProtocols();
         }
 
