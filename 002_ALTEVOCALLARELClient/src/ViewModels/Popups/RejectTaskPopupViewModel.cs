@@ -163,9 +163,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Popups
         {
             var task = NavigationService.GetParameterValue<IMyTask>(parameters);
 
-            // Returning only when both are null means a missing parameter can still clear an
-            // existing MyTaskItem.
-            if (task == null && MyTaskItem == null)
+            // Returning when the parameter is missing keeps any existing MyTaskItem.
+            if (task == null)
                 return;
 
             MyTaskItem = task;
