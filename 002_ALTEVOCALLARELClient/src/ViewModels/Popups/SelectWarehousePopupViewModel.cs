@@ -78,9 +78,13 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Popups
                 SelectedChips.Clear();
                 foreach (var warehouse in selectedWarehouses)
                 {
-                    // Preselection matches by display name only; a name with no matching chip adds
-                    // null, and duplicate names pick the first match.
-                    SelectedChips.Add(ChipItems.FirstOrDefault(x => x.Name == warehouse.DisplayValue));
+                    // Preselection matches by display name only; a name with no matching chip is
+                    // skipped, and duplicate names pick the first match.
+                    var chip = ChipItems.FirstOrDefault(x => x.Name == warehouse.DisplayValue);
+                    if (chip != null)
+                    {
+                        SelectedChips.Add(chip);
+                    }
                 }
             }
         }
