@@ -168,21 +168,30 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Search
         {
             SetIsBusy();
 
-            var contactFromParameter = NavigationService.GetParameterValue<IContact>(parameters);
-            var addresses = await ContactService.GetContactsWithDistincAddressAsync();
-
-
-            Companies.Reset(addresses);
-            if (contactFromParameter != null)
+            try
             {
-                // Matches by Id against the freshly loaded list so Company is the instance held in
-                // Companies; it stays null when the passed contact has no distinct-address entry.
-                Company = addresses.FirstOrDefault(x => x.Id == contactFromParameter.Id);
+                var contactFromParameter = NavigationService.GetParameterValue<IContact>(parameters);
+                var addresses = await ContactService.GetContactsWithDistincAddressAsync();
+
+
+                Companies.Reset(addresses);
+                if (contactFromParameter != null)
+                {
+                    // Matches by Id against the freshly loaded list so Company is the instance held in
+                    // Companies; it stays null when the passed contact has no distinct-address entry.
+                    Company = addresses.FirstOrDefault(x => x.Id == contactFromParameter.Id);
+                }
+
+                ListViewModel.LoadItemsCommand.Execute();
             }
-
-            ListViewModel.LoadItemsCommand.Execute();
-
-            SetIsNotBusy();
+            catch (Exception)
+            {
+                await ShowErrorAsync(Localizer.GetText("Err_DataLoadFailed"), null);
+            }
+            finally
+            {
+                SetIsNotBusy();
+            }
 
         }
 
