@@ -91,15 +91,23 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
         /// <summary>
         /// Registered while the page is visible only; a change of type reloads the matching codes.
-        /// Being async void, any exception from the reload is not awaited here.
+        /// Being async void, any exception from the reload is caught and reported here.
         /// </summary>
         private async void ServiceCodeEditViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            switch (e.PropertyName)
+            try
             {
-                case nameof(SelectedServiceCodeType):
-                    await _LoadServiceCodes();
-                    break;
+                switch (e.PropertyName)
+                {
+                    case nameof(SelectedServiceCodeType):
+                        await _LoadServiceCodes();
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Log(AnalyticsName.DataLoad, "Load of service codes failed.", ex, LogPriority.High);
+                await ShowExceptionAsync(ex, Localizer.GetText("Err_DataLoadFailed"));
             }
         }
 
