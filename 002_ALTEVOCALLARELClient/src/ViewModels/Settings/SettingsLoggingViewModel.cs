@@ -35,6 +35,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Settings
         public SettingsLoggingViewModel(BaseServices baseServices, ISnapshotService snapshotService) : base(baseServices, baseServices.BasicAppSettings)
         {
             SnapshotService = Ensure.NotNull(snapshotService);
+            _logActivities = BasicAppSettings.LogActivities;
+            _logCounters = BasicAppSettings.LogCounters;
         }
 
         #endregion
@@ -125,8 +127,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Settings
 
             if(createZipResult.IsFailed)
             {
-                // On failure after SetIsBusy, the return skips SetIsNotBusy; ShowResultAsync is
-                // called while busy is still on.
+                // On failure after SetIsBusy, busy is cleared before the result is shown.
+                SetIsNotBusy();
                 await ShowResultAsync(createZipResult.ToResult());
                 return;
             }
@@ -138,6 +140,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Settings
 
             if (exportLogResult.IsFailed)
             {
+                SetIsNotBusy();
                 await ShowResultAsync(exportLogResult);
                 return;
             }
