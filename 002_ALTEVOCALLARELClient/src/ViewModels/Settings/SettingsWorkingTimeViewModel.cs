@@ -76,6 +76,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Settings
         public override void OnNavigatedTo(INavigationParameters parameters)
         {
             MinutesBetweenTimeLogRecords = _workingTimeSettings.MinutesBetweenTimeLogRecords;
+            // Only the backing field is primed, so opening the page stores nothing.
+            _isTimezoneSupportEnabled = _workingTimeSettings.IsTimezoneSupportEnabled;
         }
         #endregion
 
