@@ -445,6 +445,11 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                     // ReferenceOrder.
                     RaisePropertyChanged(nameof(IsReferenceOrder));
                 }
+                catch (Exception exception)
+                {
+                    Logger.Log(AnalyticsName.DataLoad, "Load of unplanned task data failed.", exception, LogPriority.High);
+                    await ShowExceptionAsync(exception, Localizer.GetText(LocConst.Err_DataLoadFailed));
+                }
                 finally
                 {
                     SetIsNotBusy();
@@ -732,17 +737,25 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             if (Item?.ReferenceOrder != null)
                 return;
 
-            switch (e.PropertyName)
+            try
             {
-                case nameof(Customer):
-                    await OnCustomerChanged();
-                    break;
-                case nameof(System):
-                    await OnSystemChanged();
-                    break;
-                case nameof(ReferenceOrder):
-                    await OnOrderChanged();
-                    break;
+                switch (e.PropertyName)
+                {
+                    case nameof(Customer):
+                        await OnCustomerChanged();
+                        break;
+                    case nameof(System):
+                        await OnSystemChanged();
+                        break;
+                    case nameof(ReferenceOrder):
+                        await OnOrderChanged();
+                        break;
+                }
+            }
+            catch (Exception exception)
+            {
+                Logger.Log(AnalyticsName.DataLoad, "Reload of pick lists failed.", exception, LogPriority.High);
+                await ShowExceptionAsync(exception, Localizer.GetText(LocConst.Err_DataLoadFailed));
             }
         }
         /// <summary>
@@ -756,11 +769,17 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 return;
             SetIsBusy(Localizer.GetText(Dialogs.Bsy_Loading));
             _isReloading = true;
-            await _LoadCustomers();
-            await _LoadSystems();
-            await _LoadContacts();
-            _isReloading = false;
-            SetIsNotBusy();
+            try
+            {
+                await _LoadCustomers();
+                await _LoadSystems();
+                await _LoadContacts();
+            }
+            finally
+            {
+                _isReloading = false;
+                SetIsNotBusy();
+            }
         }
         
         public async Task OnCustomerChanged()
@@ -771,14 +790,20 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             _isReloading = true;
             // The customer list is rebuilt only when the customer is cleared, so a picked customer
             // keeps its list.
-            if (Customer == null)
+            try
             {
-                await _LoadCustomers();
+                if (Customer == null)
+                {
+                    await _LoadCustomers();
+                }
+                await _LoadSystems();
+                await _LoadContacts();
             }
-            await _LoadSystems();
-            await _LoadContacts();
-            _isReloading = false;
-            SetIsNotBusy();
+            finally
+            {
+                _isReloading = false;
+                SetIsNotBusy();
+            }
         }
 
         public async Task OnSystemChanged()
@@ -789,10 +814,16 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             _isReloading = true;
             // A new system narrows customers and contacts, but the system list itself is not
             // reloaded.
-            await _LoadCustomers();
-            await _LoadContacts();
-            _isReloading = false;
-            SetIsNotBusy();
+            try
+            {
+                await _LoadCustomers();
+                await _LoadContacts();
+            }
+            finally
+            {
+                _isReloading = false;
+                SetIsNotBusy();
+            }
         }
         /// <summary>
         /// An end without a start is invalid, and so is a start later than the end. Equal times, a
