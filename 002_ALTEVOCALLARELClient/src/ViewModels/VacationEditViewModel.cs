@@ -205,7 +205,10 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         private async Task _HandleCalendarEvents(IVacation vacation)
         {
             if (!CalendarService.IsCalendarEnabled)
+            {
+                await NavigationService.NavigateBackAsync();
                 return;
+            }
 
             // A calendar event is offered only for a request in the Send state. In every other
             // case it falls through to the navigation back.
@@ -238,8 +241,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 }
             }
 
-            // Navigation back happens whether calendars are enabled or not, except when the
-            // calendar is disabled, which returns early above.
+            // Navigation back happens whether calendars are enabled or not. The disabled case
+            // navigates back before returning early above.
             await NavigationService.NavigateBackAsync();
         }
 
@@ -409,11 +412,12 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         {
             SetIsBusy(Localizer.GetText("Bsy_Saving"));
 
-            // When CanSave fails, this returns without calling SetIsNotBusy, unlike the path after
+            // When CanSave fails, this clears the busy state before returning, like the path after
             // the upsert.
             var canSaveResult = await VacationService.CanSave(Item);
             if (canSaveResult.IsFailed)
             {
+                SetIsNotBusy();
                 await ShowResultAsync(canSaveResult);
                 return false;
             }
