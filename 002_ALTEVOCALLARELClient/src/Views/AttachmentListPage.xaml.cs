@@ -15,7 +15,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
         private void ListActionBar_SelectAllTapped(object sender, EventArgs e)
         {
-            if (AttachmentListView.SelectionMode == Syncfusion.ListView.XForms.SelectionMode.SingleDeselect)
+            if (AttachmentListView.SelectionMode == Syncfusion.ListView.XForms.SelectionMode.Multiple)
             {
                 AttachmentListView.SelectAll();
             }
@@ -23,7 +23,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
         private void ListActionBar_UnselectAllTapped(object sender, EventArgs e)
         {
-            if (AttachmentListView.SelectionMode != Syncfusion.ListView.XForms.SelectionMode.Multiple)
+            if (AttachmentListView.SelectionMode != Syncfusion.ListView.XForms.SelectionMode.None)
             {
                 AttachmentListView.SelectedItems.Clear();
             }
