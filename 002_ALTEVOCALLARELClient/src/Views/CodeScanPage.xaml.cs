@@ -69,8 +69,12 @@ namespace ALTEVO.CALLAREL.Client.Views
             Device.BeginInvokeOnMainThread(
                 async () =>
                 {
+                    if (!_isScanning)
+                        return;
+
                     // Stops the scan-line loop after its current fade cycle.
                     _isScanning = false;
+                    ScannerViewControl.IsAnalyzing = false;
 
                     if (_codePageVm != null)
                     {
@@ -132,6 +136,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             base.OnAppearing();
 
             _isScanning = true;
+            ScannerViewControl.IsAnalyzing = true;
             ScannerViewControl.IsScanning = true;
             AnimateLine();
         }
