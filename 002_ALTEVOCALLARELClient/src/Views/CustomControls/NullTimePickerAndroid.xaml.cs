@@ -123,7 +123,9 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls
 			{
 				// Zero matches the picker's empty state, so a later pick of any other time raises
 				// a Time change.
+				_isSettingTimeToNull = true;
 				TimePicker.Time = TimeSpan.Zero;
+				_isSettingTimeToNull = false;
 
 				// A single space rather than an empty string keeps the overlay label showing a
 				// blank.
