@@ -136,7 +136,10 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls
             }
             else
             {
+                var wasSettingTimeToNull = _isSettingTimeToNull;
+                _isSettingTimeToNull = true;
                 TimePicker.Time = TimeSpan.Zero;
+                _isSettingTimeToNull = wasSettingTimeToNull;
                 FormattedText = " ";
                 HasValue = false;
             }
