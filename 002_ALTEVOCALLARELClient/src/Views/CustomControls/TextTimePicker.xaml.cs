@@ -99,7 +99,8 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls
 
             if (NullableTime.HasValue)
             {
-                string shortTimePattern = Culture.DateTimeFormat.ShortTimePattern;
+                CultureInfo culture = Culture ?? CultureInfo.InvariantCulture;
+                string shortTimePattern = culture.DateTimeFormat.ShortTimePattern;
                 // This matches the "90:00" mask and the parse format in MaskedEdit_ValueChanged.
                 // For example, 9:05 becomes "09:05". Only the hours component is used, so whole
                 // days are dropped.
@@ -109,7 +110,7 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls
 
                 // The time is placed on DateTime ticks so that the culture's short time pattern
                 // can format it. For example, 14:30 with en-US gives "2:30 PM".
-                FormattedText = new DateTime(NullableTime.Value.Ticks).ToString(shortTimePattern, Culture) ?? "";
+                FormattedText = new DateTime(NullableTime.Value.Ticks).ToString(shortTimePattern, culture) ?? "";
                 HasValue = true;
             }
             else
