@@ -123,6 +123,19 @@ namespace ALTEVO.CALLAREL.Client.Views
         public static BindableProperty AppSettingNameProperty = BindableProperty.Create(nameof(AppSettingName), typeof(string),
             typeof(EnumPickerForAppSettings<T>), null, BindingMode.OneWay, propertyChanged: AppSettingsPropertyChanged);
 
+        public EnumPickerForAppSettings()
+        {
+            // Runs after the base rebuilds Items for a new language, so disabled values stay hidden.
+            ((PrismApplicationBase)PrismApplication.Current).Container.Resolve<ILocalizer>().PropertyChanged += (s, e) =>
+            {
+                var selected = SelectedItem;
+                AppSettingsPropertyChanged(this, null, null);
+                var index = Items.IndexOf(_GetEnumDescriptionTranslated(selected));
+                if (index >= 0)
+                    SelectedIndex = index;
+            };
+        }
+
         public IBaseSettings AppSettings
         {
             get => (IBaseSettings)GetValue(AppSettingsProperty);
