@@ -175,10 +175,9 @@ namespace ALTEVO.CALLAREL.Client.Views
                     control.NumbersOnlyBehavior.ParserMode = control.ParserMode;
                     if (control.ParserMode == Syncfusion.SfNumericTextBox.XForms.Parsers.Decimal)
                     {
-                        // A switch of parser mode converts the current value with a cast, not
-                        // Convert. A value boxed as the other numeric type throws
-                        // InvalidCastException here.
-                        control.StringValue = control.Value == null ? null : ((decimal?)control.Value)?.ToString(control.FormatString, control.Culture);
+                        // A switch of parser mode converts the current value with Convert, so a
+                        // value boxed as the other numeric type is converted as well.
+                        control.StringValue = control.Value == null ? null : ((decimal?)Convert.ToDecimal(control.Value))?.ToString(control.FormatString, control.Culture);
                         // Only string bounds are reparsed for the new mode. Numeric bounds keep
                         // the type they were given. A string that does not parse clears the bound.
                         var minimum = control.Minimum as string;
@@ -214,7 +213,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                     }
                     else
                     {
-                        control.StringValue = control.Value == null ? null : ((double?)control.Value)?.ToString(control.FormatString, control.Culture);
+                        control.StringValue = control.Value == null ? null : ((double?)Convert.ToDouble(control.Value))?.ToString(control.FormatString, control.Culture);
                         var minimum = control.Minimum as string;
                         if (minimum != null)
                         {
