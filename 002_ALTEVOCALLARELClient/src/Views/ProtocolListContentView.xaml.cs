@@ -16,14 +16,14 @@ namespace ALTEVO.CALLAREL.Client.Views
         }
 
         private void ListActionBar_SelectAllTapped(object sender, EventArgs e) {
-            // Select-all acts only in SingleDeselect mode; other modes ignore the tap.
-            if (this.ProtocolListView.SelectionMode == SelectionMode.SingleDeselect) {
+            // Select-all acts only in Multiple mode; other modes ignore the tap.
+            if (this.ProtocolListView.SelectionMode == SelectionMode.Multiple) {
                 this.ProtocolListView.SelectAll();
             }
         }
 
         private void ListActionBar_UnselectAllTapped(object sender, EventArgs e) {
-            if (this.ProtocolListView.SelectionMode != SelectionMode.Multiple){
+            if (this.ProtocolListView.SelectionMode == SelectionMode.Multiple){
                 this.ProtocolListView.SelectedItems.Clear();
             }
         }
