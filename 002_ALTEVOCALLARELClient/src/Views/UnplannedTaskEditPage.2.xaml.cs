@@ -37,7 +37,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             {
                 ComboBoxMandanten.ClosePopup();
             }
-            else
+            else if (e.IsFocus)
                 ComboBoxMandanten.OpenPopup();
         }
 
