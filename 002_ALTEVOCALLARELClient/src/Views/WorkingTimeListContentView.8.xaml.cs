@@ -7,7 +7,6 @@ using ALTEVO.CALLAREL.Client.Root;
 
 namespace ALTEVO.CALLAREL.Client.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class WorkingTimeListContentView : ContentView, IDestructible
     {
         /// <summary>
