@@ -5,6 +5,7 @@ using WELDAVIK.Cloud.Extention.Client.Contracts;
 using WELDAVIK.Discovery.Shared.ClientAbstractions;
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using Application = WELDAVIK.Discovery.Shared.Application;
 
@@ -22,6 +23,7 @@ namespace ALTEVO.SnapshotService.Client {
         /// one instance overwrite it.
         /// </summary>
         private string _snapshotServiceUri;
+        private readonly SemaphoreSlim _callGate = new SemaphoreSlim(1, 1);
 
         public SnapshotServiceClientBasic(
             IDiscoveryServiceClientBasic discoveryServiceClient,
@@ -39,49 +41,84 @@ namespace ALTEVO.SnapshotService.Client {
             string scopeId,
             string clientId) {
 
-            // Must run before the base call, because it sets the address used to build the
-            // endpoint.
-            string token = await GetAuthTokenAndInitialize(environmentId);
+            await _callGate.WaitAsync();
+            try {
+                // Must run before the base call, because it sets the address used to build the
+                // endpoint.
+                string token = await GetAuthTokenAndInitialize(environmentId);
 
-            return await UploadMobileClientDataAsync(snapshotDt, zipFile, scopeId, clientId, token);
+                return await UploadMobileClientDataAsync(snapshotDt, zipFile, scopeId, clientId, token);
+            } finally {
+                _callGate.Release();
+            }
         }
 
         public async Task<WELDAVIK.Cloud.Extention.Client.RestClient.HttpResponse> CreateBackendDataSnapshotAsync(string environmentId, Models.CreateBackendSnapshotDto createBackendSnapshotDto) {
-            string token = await GetAuthTokenAndInitialize(environmentId);
+            await _callGate.WaitAsync();
+            try {
+                string token = await GetAuthTokenAndInitialize(environmentId);
 
-            return await CreateBackendDataSnapshotAsync(createBackendSnapshotDto, token);
+                return await CreateBackendDataSnapshotAsync(createBackendSnapshotDto, token);
+            } finally {
+                _callGate.Release();
+            }
         }
 
         public async Task<WELDAVIK.Cloud.Extention.Client.RestClient.HttpResponseResult<System.Collections.Generic.List<Models.SnapshotInfo>>> GetSnapshotsAsync(string environmentId, string tenantId) {
-            string token = await GetAuthTokenAndInitialize(environmentId);
+            await _callGate.WaitAsync();
+            try {
+                string token = await GetAuthTokenAndInitialize(environmentId);
 
-            // "base." is needed to reach the token overload, since this class declares methods
-            // with the same parameter count.
-            return await base.GetSnapshotsAsync(tenantId, token);
+                // "base." is needed to reach the token overload, since this class declares methods
+                // with the same parameter count.
+                return await base.GetSnapshotsAsync(tenantId, token);
+            } finally {
+                _callGate.Release();
+            }
         }
 
         public async Task<WELDAVIK.Cloud.Extention.Client.RestClient.HttpResponseResult<System.Collections.Generic.List<Models.SnapshotInfo>>> GetCompletedSnapshotsAsync(string environmentId, string tenantId) {
-            string token = await GetAuthTokenAndInitialize(environmentId);
+            await _callGate.WaitAsync();
+            try {
+                string token = await GetAuthTokenAndInitialize(environmentId);
 
-            return await base.GetCompletedSnapshotsAsync(tenantId, token);
+                return await base.GetCompletedSnapshotsAsync(tenantId, token);
+            } finally {
+                _callGate.Release();
+            }
         }
 
         public async Task<WELDAVIK.Cloud.Extention.Client.RestClient.HttpResponseResult<System.Collections.Generic.List<Models.SnapshotInfo>>> GetSystemSnapshotsAsync(string environmentId, string tenantId, string scopeId) {
-            string token = await GetAuthTokenAndInitialize(environmentId);
+            await _callGate.WaitAsync();
+            try {
+                string token = await GetAuthTokenAndInitialize(environmentId);
 
-            return await base.GetSystemSnapshotsAsync(tenantId, scopeId, token);
+                return await base.GetSystemSnapshotsAsync(tenantId, scopeId, token);
+            } finally {
+                _callGate.Release();
+            }
         }
 
         public async Task<WELDAVIK.Cloud.Extention.Client.RestClient.HttpResponseResult<System.Collections.Generic.List<Models.SnapshotInfo>>> GetCompletedSystemSnapshotsAsync(string environmentId, string tenantId, string scopeId) {
-            string token = await GetAuthTokenAndInitialize(environmentId);
+            await _callGate.WaitAsync();
+            try {
+                string token = await GetAuthTokenAndInitialize(environmentId);
 
-            return await base.GetCompletedSystemSnapshotsAsync(tenantId, scopeId, token);
+                return await base.GetCompletedSystemSnapshotsAsync(tenantId, scopeId, token);
+            } finally {
+                _callGate.Release();
+            }
         }
 
         public async Task<WELDAVIK.Cloud.Extention.Client.RestClient.HttpResponseResult<Models.RestoreInfo>> GetRestoreInfoAsync(string environmentId, string tenantId, string metadataPath) {
-            string token = await GetAuthTokenAndInitialize(environmentId);
+            await _callGate.WaitAsync();
+            try {
+                string token = await GetAuthTokenAndInitialize(environmentId);
 
-            return await base.GetRestoreInfoAsync(tenantId, metadataPath, token);
+                return await base.GetRestoreInfoAsync(tenantId, metadataPath, token);
+            } finally {
+                _callGate.Release();
+            }
         }
 
         public string GetApplicationId() {
@@ -113,8 +150,8 @@ namespace ALTEVO.SnapshotService.Client {
                 throw new SnapshotServiceClientException("Failed to obtain authorization token.");
             }
 
-            // Shared by all calls on this instance, so concurrent calls for different environments
-            // can race on it.
+            // Shared by all calls on this instance; the public methods hold _callGate until the
+            // request that uses it has completed.
             _snapshotServiceUri = application.URL;
 
             return token;
