@@ -158,10 +158,10 @@ namespace WELDAVIK.Discovery.Client
                 {
                     throw new DiscoveryServiceClientException($"{nameof(DiscoveryServiceClient)} method {nameof(GetApplicationAsync)} has failed.", new HttpResponseException(applications));
                 }
-                return applications;
+                return applications.Value;
             }).ConfigureAwait(false);
 
-            return res.Value;
+            return res;
         }
 
         public async Task<TenantCustomer> ResolveCustomerAsync(string tenantId, string token)
