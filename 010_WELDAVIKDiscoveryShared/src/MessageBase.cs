@@ -3,10 +3,10 @@ namespace WELDAVIK.Discovery.Shared
     public abstract class MessageBase
     {
         /// <summary>
-        /// Getter-only with no setter anywhere in this class, so it stays null unless set
-        /// elsewhere.
+        /// Carries one of the OperationNames values (e.g. "AddApplication"); set by the sender,
+        /// and filled on deserialization.
         /// </summary>
-        public string MessageName { get; }
+        public string MessageName { get; set; }
 
         protected MessageBase() { }
     }
