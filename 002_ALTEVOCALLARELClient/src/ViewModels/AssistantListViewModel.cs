@@ -54,8 +54,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             SearchPredicate = t =>
                 string.IsNullOrEmpty(SearchText) ||
                 t.Name.ToLowerSafe().Contains(SearchText.ToLower()) ||
-                t.Employee.FirstName.ToLowerSafe().Contains(SearchText.ToLower()) ||
-                t.Employee.LastName.ToLowerSafe().Contains(SearchText.ToLower());
+                t.Employee?.FirstName.ToLowerSafe().Contains(SearchText.ToLower()) == true ||
+                t.Employee?.LastName.ToLowerSafe().Contains(SearchText.ToLower()) == true;
         }
         
         #endregion // Contructor(s).

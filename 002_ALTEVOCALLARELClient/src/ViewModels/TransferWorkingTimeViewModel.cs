@@ -59,7 +59,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             SearchPredicate = t => string.IsNullOrEmpty(SearchText) 
                                    || t.Name.ToLowerSafe().Contains(SearchText.ToLower()) 
                                   || t.Reference.ToLowerSafe().Contains(SearchText.ToLower())
-                                  || t.Employee.FullName.ToLowerSafe().Contains(SearchText.ToLower()) 
+                                  || t.Employee?.FullName.ToLowerSafe().Contains(SearchText.ToLower()) == true 
                                   || t.Company.ToLowerSafe().Contains(SearchText.ToLower())
                                   || t.AddressPostCodeAndCity.ToLowerSafe().Contains(SearchText.ToLower());
             // The constructor computes the maximum end date from today, which matches the initial

@@ -25,26 +25,30 @@ namespace ALTEVO.CALLAREL.Client.Models.Filters
       //Filter by IsService
       if (IsService.HasValue)
       {
-        predicate = predicate.And(t => t.IsService == IsService.Value);
+        var isService = IsService.Value;
+        predicate = predicate.And(t => t.IsService == isService);
       }
 
       //Filter by IsRead
       if (IsRead.HasValue)
       {
-        predicate = predicate.And(t => t.IsRead == IsRead.Value);
+        var isRead = IsRead.Value;
+        predicate = predicate.And(t => t.IsRead == isRead);
       }
 
       //Filter by IsFixed
       if (IsFixed.HasValue)
       {
-        predicate = predicate.And(t => t.IsFixed == IsFixed.Value);
+        var isFixed = IsFixed.Value;
+        predicate = predicate.And(t => t.IsFixed == isFixed);
       }
 
       //Filter by AssistantName
       if (!AssistantName.IsNullOrEmpty())
       {
-        // Matching is case-insensitive on both sides; the name is lowered on every evaluation.
-        Expression<Func<IMyTask, bool>> q = t => t.Employee.FullName.ToLowerSafe().Contains(AssistantName.ToLower());
+        // Matching is case-insensitive on both sides; the name is lowered once, when the predicate is built.
+        var assistantName = AssistantName.ToLower();
+        Expression<Func<IMyTask, bool>> q = t => t.Employee != null && t.Employee.FullName.ToLowerSafe().Contains(assistantName);
         predicate = predicate.And(q);
       }
 
@@ -54,7 +58,7 @@ namespace ALTEVO.CALLAREL.Client.Models.Filters
         var text = SearchedText.ToLower();
         Expression<Func<IMyTask, bool>> q = t => t.Name.ToLowerSafe().Contains(text) ||
                                                  t.Reference.ToLowerSafe().Contains(text) || 
-                                                 t.Employee.FullName.ToLowerSafe().Contains(text) ||
+                                                 (t.Employee != null && t.Employee.FullName.ToLowerSafe().Contains(text)) ||
                                                  t.Company.ToLowerSafe().Contains(text) ||
                                                  t.AddressPostCodeAndCity.ToLowerSafe().Contains(text);
         predicate = predicate.And(q);
