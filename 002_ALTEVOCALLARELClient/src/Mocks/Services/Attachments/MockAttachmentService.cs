@@ -350,7 +350,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
                 var nameWitOutExtension = System.IO.Path.GetFileNameWithoutExtension(name);
                 var extension = System.IO.Path.GetExtension(name);
 
-                newName = System.IO.Path.ChangeExtension(($"{nameWitOutExtension}({i++})"), extension);
+                newName = $"{nameWitOutExtension}({i++}){extension}";
             }
 
             return newName;
