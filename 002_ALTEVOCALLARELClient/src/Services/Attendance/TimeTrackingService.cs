@@ -59,7 +59,17 @@ namespace ALTEVO.CALLAREL.Client.Services.Attendance
             // the publisher.
             _eventAggregator
                 .GetEvent<UserLoggedInEvent>()
-                .Subscribe(async (u) => await HandleUserLoggedInAsync(u));
+                .Subscribe(async (u) =>
+                {
+                    try
+                    {
+                        await HandleUserLoggedInAsync(u);
+                    }
+                    catch (Exception ex)
+                    {
+                        _logger.Log(AnalyticsName.LogIn, "Login handling failed.", ex, LogPriority.High);
+                    }
+                });
         }
 
         /// <summary>
