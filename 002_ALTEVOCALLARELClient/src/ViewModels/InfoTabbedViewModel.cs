@@ -65,7 +65,13 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         /// </summary>
         private async Task _EmailReportCommandExecute()
         {
-            await _infoService.Value.EmailReportAsync();
+            try
+            {
+                await _infoService.Value.EmailReportAsync();
+            }
+            catch (Exception)
+            {
+            }
         }
         #endregion
         #endregion
