@@ -105,7 +105,8 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls
 		{
 			if (NullableTime.HasValue)
 			{
-				var timePattern = Culture.DateTimeFormat.ShortTimePattern;
+				var culture = Culture ?? System.Globalization.CultureInfo.InvariantCulture;
+				var timePattern = culture.DateTimeFormat.ShortTimePattern;
 				// Writing only on a difference avoids raising TimePicker_PropertyChanged and
 				// re-entering the NullableTime setter.
 				if (TimePicker.Time != NullableTime.Value)
@@ -115,7 +116,7 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls
 
 				// The ticks are used as a time of day on the first day, e.g. 14:30 gives 2:30 PM
 				// under en-US.
-				FormattedText = new DateTime(NullableTime.Value.Ticks).ToString(timePattern, Culture) ?? "";
+				FormattedText = new DateTime(NullableTime.Value.Ticks).ToString(timePattern, culture) ?? "";
 
 				HasValue = true;
 			}

@@ -123,7 +123,8 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls
         {
             if (NullableTime != null)
             {
-                var timeFormat = Culture.DateTimeFormat.ShortTimePattern;
+                var culture = Culture ?? CultureInfo.InvariantCulture;
+                var timeFormat = culture.DateTimeFormat.ShortTimePattern;
                 // Assign only on a real difference so the picker does not raise a Time change for
                 // a value it already holds.
                 if (TimePicker.Time != NullableTime.Value) TimePicker.Time = NullableTime.Value;
@@ -131,7 +132,7 @@ namespace ALTEVO.CALLAREL.Client.Views.CustomControls
                 // "1:05 PM" under en-US. A span of 24 hours or more wraps into a later day, and
                 // negative ticks throw.
                 FormattedText =
-                    new DateTime(NullableTime.Value.Ticks).ToString(timeFormat, Culture) ?? string.Empty;
+                    new DateTime(NullableTime.Value.Ticks).ToString(timeFormat, culture) ?? string.Empty;
                 HasValue = true;
             }
             else
