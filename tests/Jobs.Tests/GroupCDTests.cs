@@ -181,7 +181,8 @@ namespace Jobs.Tests
             phone.Sees("(CopySingleWorkingTimePage)");
             phone.Type("tap Btn_Copy_UpperCase");
             phone.Sees("('Btn_Copy_UpperCase' is disabled)");
-            PickCopyDates(phone, 2, 3);
+            // With the first day alone the copy still waits for the last.
+            PickCopyDates(phone, 2, 3, () => phone.Type("tap Btn_Copy_UpperCase").Sees("('Btn_Copy_UpperCase' is disabled)"));
             phone.Type("tap Btn_Copy_UpperCase");
             phone.Sees("Lbl_ListBarItems3");
             Assert.Equal(3L, phone.Db("select count(*) from IndmConfirmationObject where IndmActualResourceAllocationId = $p0", Maintenance)[0][0]);
@@ -454,14 +455,16 @@ namespace Jobs.Tests
         }
 
         /// <summary>Picks the copy's first and last day, days after today, in the calendar pickers.</summary>
-        private static void PickCopyDates(Phone phone, int first, int last)
+        private static void PickCopyDates(Phone phone, int first, int last, Action firstDayOnly = null)
         {
             string Day(int days) => DateTime.Today.AddDays(days).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             phone.Type("tap 1/1/0001");
             phone.Sees("Btn_Today");
             phone.Type($"type 01/01/1900 {Day(first)}");
+            var firstDay = phone.Sees("[text] " + Day(first));
+            firstDayOnly?.Invoke();
             // The last day is still empty, or it took the first day (the multi-day copy clamps it to the first day).
-            phone.Type(phone.Sees("[text] " + Day(first)).Contains("1/1/0001") ? "tap 1/1/0001" : $"tap {Day(first)}@2");
+            phone.Type(firstDay.Contains("1/1/0001") ? "tap 1/1/0001" : $"tap {Day(first)}@2");
             phone.Sees("Btn_Today");
             phone.Type($"type {Day(first)} {Day(last)}");
             phone.Sees("[text] " + Day(last));

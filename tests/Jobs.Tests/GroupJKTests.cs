@@ -125,7 +125,10 @@ namespace Jobs.Tests
             Do(phone, "tap Auto_Btn_MaterialEditSave", "Seal ring 32 mm  #Auto_Itm_ArticlesListItem");
             Do(phone, "back", "(ServiceRequestEditPage)");
             Do(phone, "tap Btn_Send", "(ServiceRequestListPage)");
-            var request = (string)Sent(phone, "Filter change")["id"];
+            var sent = Sent(phone, "Filter change");
+            var request = (string)sent["id"];
+            // The request keeps the global id it got when first stored, as its articles were added.
+            Assert.False(string.IsNullOrEmpty((string)sent["GedmGlobalId"]));
             // The request's items reach the servers after the request (its sync, then theirs).
             var items = new List<JObject>();
             phone.Until(() => (items = phone.ServerRows("IsdmServiceRequestItem").Where(r => (string)r["IsdmServiceRequestId"] == request && r["deleted"]?.Value<bool>() != true).ToList())
@@ -271,6 +274,8 @@ namespace Jobs.Tests
         {
             using var phone = Phone.Start();
             OpenVacations(phone);
+            // The stored holiday starts on 12/28 at midnight, +01:00; the list shows that day, not the day before in UTC.
+            Assert.Contains(Label(new DateTime(2026, 12, 28)), phone.Screen);
             NewVacation(phone, "Dentist", DateTime.Today.AddDays(2), DateTime.Today.AddDays(2));
             NewVacation(phone, "Ski trip", DateTime.Today.AddDays(6), DateTime.Today.AddDays(6));
 
