@@ -24,7 +24,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         public ActivityListPage()
         {
             InitializeComponent();
-#if MERGED_ALT_ActivityListPage_2
+#if MERGED_ALT_ActivityListPage_Layout
             // The page is registered for view model mapping only while data caching is enabled.
             if (!CoreMethods.DisableDataCaching)
                 ViewModelIdMapper.AddMappaing(this);
@@ -165,7 +165,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         /// </summary>
         private void AdjustListViewScrollPosition()
         {
-#if MERGED_ALT_ActivityListPage_2
+#if MERGED_ALT_ActivityListPage_Layout
             try
             {
                 // Exceptions thrown inside the queued action surface later on the main thread,
