@@ -1,4 +1,4 @@
-#if MERGED_ALT_ActualStockListFilterPage_2
+#if MERGED_ALT_ActualStockListFilterPage_Layout
 using ALTEVO.CALLAREL.Client.ViewModels.Filters;
 #endif
 using ALTEVO.CALLAREL.Client.Views.CustomControls;
@@ -22,7 +22,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         {
             InitializeComponent();
 
-#if MERGED_ALT_ActualStockListFilterPage_2
+#if MERGED_ALT_ActualStockListFilterPage_Layout
             // Replaces the localized binding set on Title during InitializeComponent with a plain
             // string, so the title no longer follows later changes to the localization binding.
             Title = Localization.Resources.Hdr_Filter;
