@@ -1,5 +1,5 @@
 using ALTEVO.CALLAREL.Client.ViewModels;
-#if MERGED_ALT_AssistantListContentView_2
+#if MERGED_ALT_AssistantListContentView_ItemTemplate
 using DataModel;
 using ALTEVO.CALLAREL.Client.ViewModels.CustomView;
 using ALTEVO.CALLAREL.Client.Controls.Extentions;
