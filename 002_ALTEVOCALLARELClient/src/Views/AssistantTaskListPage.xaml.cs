@@ -112,7 +112,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             {
                 this._dataLoadedEvent.Unsubscribe(this._dataLoadedToken);
             }
-#if MERGED_ALT_AssistantTaskListPage_2
+#if MERGED_ALT_AssistantTaskListPage_Layout
             this.ClearBindings();
             var contentView = this.GetTemplateChild("PART_ContentView") as Syncfusion.SfBusyIndicator.XForms.ContentView;
             if (contentView != null)
