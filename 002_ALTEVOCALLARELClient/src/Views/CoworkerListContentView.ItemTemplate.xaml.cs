@@ -1,4 +1,4 @@
-#if MERGED_ALT_CoworkerListContentView_7
+#if MERGED_ALT_CoworkerListContentView_ItemTemplate
 using ALTEVO.CALLAREL.Client.Models.Task;
 using ALTEVO.CALLAREL.Client.Helpers.Behaviors;
 using ALTEVO.CALLAREL.Client.Helpers.Constants;

@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 using Prism.Navigation;
-#if MERGED_ALT_CoworkerListContentView_5
+#if MERGED_ALT_CoworkerListContentView_GroupHeaderTemplate
 using ALTEVO.CALLAREL.Client.Services.Interfaces;
 #endif
 using ALTEVO.CALLAREL.Client.ViewModels;
