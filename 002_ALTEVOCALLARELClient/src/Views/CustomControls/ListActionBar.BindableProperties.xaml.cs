@@ -2,7 +2,7 @@ using Syncfusion.ListView.XForms;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-#if MERGED_ALT_ListActionBar_3
+#if MERGED_ALT_ListActionBar_BindableProperties
 using static ALTEVO.CALLAREL.Client.Utils.ViewUtils;
 #endif
 using SelectionMode = Syncfusion.ListView.XForms.SelectionMode;
