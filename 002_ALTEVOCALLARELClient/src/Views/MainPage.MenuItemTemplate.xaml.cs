@@ -8,7 +8,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 {
     public partial class MainPage : MasterDetailPage
     {
-#if MERGED_ALT_MainPage_4
+#if MERGED_ALT_MainPage_MenuItemTemplate
         public MainPage()
         {
             InitializeComponent();

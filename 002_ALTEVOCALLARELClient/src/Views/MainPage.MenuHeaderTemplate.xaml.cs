@@ -13,7 +13,7 @@ namespace ALTEVO.CALLAREL.Client.Views
     /// Resolves named XAML elements at runtime by lookup, so each cast fails if the element named
     /// in the XAML has a different type or name, and the field stays null if the name is absent.
     /// </summary>
-#if MERGED_ALT_MainPage_3
+#if MERGED_ALT_MainPage_MenuHeaderTemplate
     void __InitComponentRuntime()
     {
       this.LoadFromXaml(typeof(MainPage));
