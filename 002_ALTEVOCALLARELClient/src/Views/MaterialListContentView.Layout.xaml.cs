@@ -2,7 +2,7 @@ using System.Linq;
 using ALTEVO.CALLAREL.Client.Extensions;
 using ALTEVO.CALLAREL.Client.Localization;
 using ALTEVO.CALLAREL.Client.ViewModels;
-#if MERGED_ALT_MaterialListContentView_2
+#if MERGED_ALT_MaterialListContentView_Layout
 using ALTEVO.CALLAREL.Client.ViewModels.MyTaskTabbed;
 #endif
 using ALTEVO.CALLAREL.Client.Views.CustomControls;
@@ -19,7 +19,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 {
     public partial class MaterialListContentView : ContentView, IDestructible
     {
-#if MERGED_ALT_MaterialListContentView_2
+#if MERGED_ALT_MaterialListContentView_Layout
         /// <summary>
         /// Clears selection in the action bar and the data store so a reused view model starts with
         /// nothing checked.
@@ -113,7 +113,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             itemTappedBehavior.EventArgsConverter = (IValueConverter)resources["SfItemTappedEventArgsConverter"];
             itemTappedBehavior.EventName = "ItemTapped";
             materialList.Behaviors.Add(itemTappedBehavior);
-#if MERGED_ALT_MaterialListContentView_2
+#if MERGED_ALT_MaterialListContentView_Layout
             var itemTemplateLoader = new cu { root = this };
             var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
             itemTemplateLoader.parentValues = new object[] { itemTemplate, materialList, contentGrid, rootGrid, this };
