@@ -100,7 +100,7 @@ namespace ALTEVO.CALLAREL.Client.Views {
             };
             openProtocolBehavior.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("OpenProtocolCommand"));
             ProtocolListView.Behaviors.Add(openProtocolBehavior);
-#if MERGED_ALT_OrderProtocolsListPage_2
+#if MERGED_ALT_OrderProtocolsListPage_Layout
             var itemTemplate = new DataTemplate();
             var protocolItemTemplate = new ProtocolItemTemplate();
             protocolItemTemplate.parentValues = new object[] { itemTemplate, ProtocolListView, mainGrid, rootGrid, this };
