@@ -1,5 +1,5 @@
 using ALTEVO.CALLAREL.Client.Services;
-#if MERGED_ALT_ProtocolListContentView_4
+#if MERGED_ALT_ProtocolListContentView_ProtocolItemTemplate
 using ALTEVO.CALLAREL.Client.Services.Interfaces;
 using ALTEVO.ServiceCatalogue2;
 using ALTEVO.ServiceCatalogue2.Attends;
@@ -137,7 +137,7 @@ namespace ALTEVO.CALLAREL.Client.Views
                 signaturesLayout.VerticalOptions = LayoutOptions.StartAndExpand;
                 // Each signature is built from its own template. It is handed the same root so it
                 // can resolve resources and named elements the same way.
-#if MERGED_ALT_ProtocolListContentView_4
+#if MERGED_ALT_ProtocolListContentView_ProtocolItemTemplate
                 var signatureTemplate = new SignatureItemTemplate();
                 signatureTemplate.root = root;
                 // The template is given as a factory delegate, so LoadDataTemplate runs once per

@@ -6,7 +6,7 @@ using Prism.Mvvm;
 using Prism.Navigation;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-#if MERGED_ALT_ProtocolListContentView_5
+#if MERGED_ALT_ProtocolListContentView_SignerTemplate
 using Xamarin.CommunityToolkit.Converters;
 using i18n = ALTEVO.CALLAREL.Client.Localization.Localization;
 #endif
