@@ -69,7 +69,7 @@ namespace Rg.Plugins.Popup.Services
 
 namespace Rg.Plugins.Popup.Extensions
 {
-    // Holds the namespace that StockListPage.7.xaml.cs imports; nothing from it is called.
+    // Holds the namespace that StockListPage.StockItemTemplate.xaml.cs imports; nothing from it is called.
     internal static class NavigationExtension
     {
     }

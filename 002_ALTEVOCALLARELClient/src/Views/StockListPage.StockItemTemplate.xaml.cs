@@ -1,6 +1,6 @@
 using System;
 using System.Threading;
-#if MERGED_ALT_StockListPage_7
+#if MERGED_ALT_StockListPage_StockItemTemplate
 using ALTEVO.CALLAREL.Client.Enums;
 using ALTEVO.CALLAREL.Client.Messages;
 using CrossCalendar.Core.Models;
@@ -19,7 +19,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 {
     public partial class StockListPage : ContentPage, IDestructible
     {
-#if MERGED_ALT_StockListPage_7
+#if MERGED_ALT_StockListPage_StockItemTemplate
         #region Fields
         int _offset;
         bool _isLoadingData;
@@ -47,7 +47,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 
         #region Private methods
 
-#if MERGED_ALT_StockListPage_7
+#if MERGED_ALT_StockListPage_StockItemTemplate
         #region Events
         protected override async void OnAppearing()
         {
@@ -225,7 +225,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         #endregion
         #endregion
 
-#if MERGED_ALT_StockListPage_7
+#if MERGED_ALT_StockListPage_StockItemTemplate
         #region Public methods
         public void Destroy()
         {
