@@ -25,7 +25,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             InitializeComponent();
             On<iOS>().SetUseSafeArea(true);
 
-#if MERGED_ALT_TransferWorkingTimePage_2
+#if MERGED_ALT_TransferWorkingTimePage_Layout
             // Overrides the localized title binding set during InitializeComponent with a fixed
             // string.
             Title = Localize.Hdr_CopyWorkingTime;

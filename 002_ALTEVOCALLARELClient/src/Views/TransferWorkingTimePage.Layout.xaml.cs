@@ -132,7 +132,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             return (Style)Xamarin.Forms.Application.Current.Resources[key];
         }
 
-#if MERGED_ALT_TransferWorkingTimePage_2
+#if MERGED_ALT_TransferWorkingTimePage_Layout
         private void ListActionBar_SelectAllTapped(object sender, EventArgs e)
         {
             TaskListView.SelectAll();
