@@ -1,5 +1,5 @@
 using ALTEVO.CALLAREL.Client.Helpers;
-#if MERGED_ALT_VacationListPage_2
+#if MERGED_ALT_VacationListPage_Layout
 using ALTEVO.CALLAREL.Client.ViewModels.Vacations;
 using ALTEVO.CALLAREL.Client.Views.BaseTypes;
 #endif
