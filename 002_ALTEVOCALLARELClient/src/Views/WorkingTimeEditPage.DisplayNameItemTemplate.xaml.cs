@@ -1,6 +1,6 @@
 using ALTEVO.CALLAREL.Client.Localization;
 using ALTEVO.CALLAREL.Client.ViewModels;
-#if MERGED_ALT_WorkingTimeEditPage_2
+#if MERGED_ALT_WorkingTimeEditPage_DisplayNameItemTemplate
 using ALTEVO.CALLAREL.Client.ViewModels.ViewModelViews;
 #endif
 using Prism.Navigation;
