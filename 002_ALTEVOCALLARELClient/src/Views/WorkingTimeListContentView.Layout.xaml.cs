@@ -21,7 +21,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         private Grid mainGrid;
         private SfListView WorkingTimeListView;
 
-#if MERGED_ALT_WorkingTimeListContentView_2
+#if MERGED_ALT_WorkingTimeListContentView_Layout
         public WorkingTimeListContentView()
         {
             InitializeComponent();
