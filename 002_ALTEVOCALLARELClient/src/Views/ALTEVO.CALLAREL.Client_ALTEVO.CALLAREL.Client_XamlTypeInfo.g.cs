@@ -7,7 +7,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 {
     public partial class ProtocolTemplateListPage : global::Xamarin.Forms.ContentPage
     {
-        private sealed partial class du
+        private sealed partial class ItemTemplateLoader
         {
             internal object[] parentValues;
             internal ProtocolTemplateListPage root;
@@ -150,7 +150,7 @@ global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__Gr
     var xamlServiceProvider11 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
       xamlServiceProvider11.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { __Label1, __Grid1, }.Concat(parentValues).ToArray(), global::Xamarin.Forms.VisualElement.StyleProperty, scope9));
       xamlServiceProvider11.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), ((global::Xamarin.Forms.Xaml.IProvideValueTarget)xamlServiceProvider11.GetService(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget))));
-      xamlServiceProvider11.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(CreateNamespaceResolver(), typeof(ProtocolTemplateListPage.du).GetTypeInfo().Assembly));
+      xamlServiceProvider11.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(CreateNamespaceResolver(), typeof(ProtocolTemplateListPage.ItemTemplateLoader).GetTypeInfo().Assembly));
       xamlServiceProvider11.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(136, 40)));
     object __value11 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__staticresourceextension10).ProvideValue(xamlServiceProvider11);
     ((global::Xamarin.Forms.NavigableElement)__Label1).Style = (global::Xamarin.Forms.Style)__value11;
@@ -163,7 +163,7 @@ global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__Gr
     var xamlServiceProvider12 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
       xamlServiceProvider12.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { __BindingExtension3, __Label2, __Grid1, }.Concat(parentValues).ToArray(), typeof(global::Xamarin.Forms.Xaml.BindingExtension).GetRuntimeProperty("Converter"), scope9));
       xamlServiceProvider12.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), ((global::Xamarin.Forms.Xaml.IProvideValueTarget)xamlServiceProvider12.GetService(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget))));
-      xamlServiceProvider12.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(CreateNamespaceResolver(), typeof(ProtocolTemplateListPage.du).GetTypeInfo().Assembly));
+      xamlServiceProvider12.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(CreateNamespaceResolver(), typeof(ProtocolTemplateListPage.ItemTemplateLoader).GetTypeInfo().Assembly));
       xamlServiceProvider12.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(141, 40)));
     object __value12 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__staticresourceextension11).ProvideValue(xamlServiceProvider12);
     __BindingExtension3.Converter = (global::Xamarin.Forms.IValueConverter)__value12;
@@ -174,7 +174,7 @@ global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__Gr
     var xamlServiceProvider13 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
       xamlServiceProvider13.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { __Label2, __Grid1, }.Concat(parentValues).ToArray(), global::Xamarin.Forms.VisualElement.StyleProperty, scope9));
       xamlServiceProvider13.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), ((global::Xamarin.Forms.Xaml.IProvideValueTarget)xamlServiceProvider13.GetService(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget))));
-      xamlServiceProvider13.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(CreateNamespaceResolver(), typeof(ProtocolTemplateListPage.du).GetTypeInfo().Assembly));
+      xamlServiceProvider13.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(CreateNamespaceResolver(), typeof(ProtocolTemplateListPage.ItemTemplateLoader).GetTypeInfo().Assembly));
       xamlServiceProvider13.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(142, 40)));
     object __value13 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__StaticResourceExtension3).ProvideValue(xamlServiceProvider13);
     ((global::Xamarin.Forms.NavigableElement)__Label2).Style = (global::Xamarin.Forms.Style)__value13;
@@ -190,7 +190,7 @@ global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__Gr
     var xamlServiceProvider14 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
       xamlServiceProvider14.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { __BindingExtension5, __SfButton1, __Grid1, }.Concat(parentValues).ToArray(), typeof(global::Xamarin.Forms.Xaml.BindingExtension).GetRuntimeProperty("Source"), scope9));
       xamlServiceProvider14.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), ((global::Xamarin.Forms.Xaml.IProvideValueTarget)xamlServiceProvider14.GetService(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget))));
-      xamlServiceProvider14.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(CreateNamespaceResolver(), typeof(ProtocolTemplateListPage.du).GetTypeInfo().Assembly));
+      xamlServiceProvider14.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(CreateNamespaceResolver(), typeof(ProtocolTemplateListPage.ItemTemplateLoader).GetTypeInfo().Assembly));
       xamlServiceProvider14.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(147, 53)));
     object __value14 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__referenceextension3).ProvideValue(xamlServiceProvider14);
     __BindingExtension5.Source = __value14;
@@ -206,7 +206,7 @@ global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__Gr
     var xamlServiceProvider15 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
       xamlServiceProvider15.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { __SfButton1, __Grid1, }.Concat(parentValues).ToArray(), global::Xamarin.Forms.VisualElement.StyleProperty, scope9));
       xamlServiceProvider15.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), ((global::Xamarin.Forms.Xaml.IProvideValueTarget)xamlServiceProvider15.GetService(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget))));
-      xamlServiceProvider15.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(CreateNamespaceResolver(), typeof(ProtocolTemplateListPage.du).GetTypeInfo().Assembly));
+      xamlServiceProvider15.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(CreateNamespaceResolver(), typeof(ProtocolTemplateListPage.ItemTemplateLoader).GetTypeInfo().Assembly));
       xamlServiceProvider15.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(150, 53)));
     object __value15 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__staticresourceextension12).ProvideValue(xamlServiceProvider15);
     ((global::Xamarin.Forms.NavigableElement)__SfButton1).Style = (global::Xamarin.Forms.Style)__value15;
@@ -220,7 +220,7 @@ global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__Gr
     var xamlServiceProvider16 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
       xamlServiceProvider16.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { __BoxView1, __Grid1, }.Concat(parentValues).ToArray(), global::Xamarin.Forms.VisualElement.StyleProperty, scope9));
       xamlServiceProvider16.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), ((global::Xamarin.Forms.Xaml.IProvideValueTarget)xamlServiceProvider16.GetService(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget))));
-      xamlServiceProvider16.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(CreateNamespaceResolver(), typeof(ProtocolTemplateListPage.du).GetTypeInfo().Assembly));
+      xamlServiceProvider16.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(CreateNamespaceResolver(), typeof(ProtocolTemplateListPage.ItemTemplateLoader).GetTypeInfo().Assembly));
       xamlServiceProvider16.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(155, 42)));
     object __value16 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__staticresourceextension13).ProvideValue(xamlServiceProvider16);
     ((global::Xamarin.Forms.NavigableElement)__BoxView1).Style = (global::Xamarin.Forms.Style)__value16;

@@ -13,7 +13,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 {
     public partial class AssistantListContentView : ContentView
     {
-        internal sealed partial class ck
+        internal sealed partial class TaskCardTemplateLoader
         {
             /// <summary>
             /// Builds one task card per call, so each item gets its own element tree; the card is

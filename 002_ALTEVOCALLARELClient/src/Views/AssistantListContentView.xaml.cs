@@ -17,7 +17,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             // Must run before any named element such as AssistantListView is touched, or it is
             // null.
             InitializeComponent();
-            AssistantListView.ItemTemplate = new DataTemplate(new ck().LoadDataTemplate);
+            AssistantListView.ItemTemplate = new DataTemplate(new TaskCardTemplateLoader().LoadDataTemplate);
         }
     }
 }

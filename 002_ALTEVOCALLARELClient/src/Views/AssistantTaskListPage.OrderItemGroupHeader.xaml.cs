@@ -11,7 +11,7 @@ namespace ALTEVO.CALLAREL.Client.Views {
         }
 
         private object LoadAssistantTaskItemTemplate() {
-            return new AssistantListContentView.ck().LoadDataTemplate();
+            return new AssistantListContentView.TaskCardTemplateLoader().LoadDataTemplate();
         }
         
         private sealed partial class GroupHeaderTemplate {

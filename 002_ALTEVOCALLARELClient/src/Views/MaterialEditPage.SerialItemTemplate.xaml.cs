@@ -7,7 +7,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 {
     public partial class MaterialEditPage : BaseBackNavigationPage
     {
-        private sealed partial class cj
+        private sealed partial class SerialItemTemplateLoader
         {
             internal object[] parentValues;
 

@@ -26,14 +26,14 @@ namespace ALTEVO.CALLAREL.Client.Views
         {
             internal MyTaskListPage Root { get; set; }
 
-            internal object LoadDataTemplate() => Root.AddDirectionsButton((SfBorder)new AssistantListContentView.ck().LoadDataTemplate());
+            internal object LoadDataTemplate() => Root.AddDirectionsButton((SfBorder)new AssistantListContentView.TaskCardTemplateLoader().LoadDataTemplate());
         }
 
         private sealed class DetailCardItemTemplateLoader
         {
             internal MyTaskListPage Root { get; set; }
 
-            internal object LoadDataTemplate() => Root.AddDirectionsButton((SfBorder)new AssistantListContentView.ck().LoadDataTemplate());
+            internal object LoadDataTemplate() => Root.AddDirectionsButton((SfBorder)new AssistantListContentView.TaskCardTemplateLoader().LoadDataTemplate());
         }
 
         private SfBorder AddDirectionsButton(SfBorder card)

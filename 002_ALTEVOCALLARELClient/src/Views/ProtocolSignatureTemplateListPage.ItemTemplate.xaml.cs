@@ -7,7 +7,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 {
     public partial class ProtocolSignatureTemplateListPage : ContentPage, IDestructible
     {
-        private sealed partial class ds
+        private sealed partial class ItemTemplateLoader
         {
             internal object[] parentValues;
             internal ProtocolSignatureTemplateListPage root;

@@ -111,7 +111,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 			SignatureTemplateListView.Behaviors.Add(itemTappedBehavior);
 
 			var itemTemplate = new DataTemplate();
-			var itemTemplateLoader = new ds
+			var itemTemplateLoader = new ItemTemplateLoader
 			{
 				parentValues = new object[] { itemTemplate, SignatureTemplateListView, mainGrid, rootGrid, this },
 				root = this

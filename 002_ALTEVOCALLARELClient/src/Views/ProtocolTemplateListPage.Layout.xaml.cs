@@ -96,7 +96,7 @@ namespace ALTEVO.CALLAREL.Client.Views {
             ProtocolTemplateListView.Behaviors.Add(itemTappedBehavior);
 
             var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new du();
+            var itemTemplateLoader = new ItemTemplateLoader();
             itemTemplateLoader.parentValues = new object[] { itemTemplate, ProtocolTemplateListView, mainGrid, rootGrid, this };
             itemTemplateLoader.root = this;
             ((Xamarin.Forms.Internals.IDataTemplate)itemTemplate).LoadTemplate = itemTemplateLoader.LoadDataTemplate;

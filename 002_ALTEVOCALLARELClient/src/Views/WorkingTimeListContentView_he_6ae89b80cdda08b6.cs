@@ -5,7 +5,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 {
     public partial class WorkingTimeListContentView : ContentView, IDestructible
     {
-        private sealed partial class dc
+        private sealed partial class GroupHeaderTemplateLoader
         {
             internal object LoadDataTemplate()
             {
