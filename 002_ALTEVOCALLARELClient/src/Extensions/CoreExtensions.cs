@@ -30,16 +30,16 @@ namespace ALTEVO.CALLAREL.Client.Extensions
                 // Hashes UTF-16 bytes, so the result differs from a hash of the UTF-8 bytes of the
                 // same text.
                 byte[] hashBytes = sha256.ComputeHash(Encoding.Unicode.GetBytes(id.ToUpper(CultureInfo.InvariantCulture)));
-                string id2 = string.Empty;
+                string hashId = string.Empty;
 
                 foreach (var item in hashBytes)
                 {
-                    id2 += item.ToString("X2");
+                    hashId += item.ToString("X2");
                 }
 
-                id2 += Sha256IdPostFix;
+                hashId += Sha256IdPostFix;
 
-                return id2;
+                return hashId;
             }
         }
 

@@ -288,13 +288,13 @@ namespace ALTEVO.CALLAREL.Client.Models
         {
             get
             {
-                var qq = this._GetWorkingTime(Start, End);
-                if (qq.HasValue && PauseTime.HasValue)
+                var workingTime = this._GetWorkingTime(Start, End);
+                if (workingTime.HasValue && PauseTime.HasValue)
                 {
-                    return qq - TimeSpan.FromMinutes(decimal.ToDouble(PauseTime.Value));
+                    return workingTime - TimeSpan.FromMinutes(decimal.ToDouble(PauseTime.Value));
                 }
 
-                return qq;
+                return workingTime;
             }
         }
 

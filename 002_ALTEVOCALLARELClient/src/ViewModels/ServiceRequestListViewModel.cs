@@ -332,13 +332,13 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
             await _SyncData();
 
-            var t1 = await ServiceReqService.GetServiceRequestsAsync();
+            var result = await ServiceReqService.GetServiceRequestsAsync();
             SetIsNotBusy();
 
-            if (t1.IsSuccess)
-                Items.Reset(t1.Value);
+            if (result.IsSuccess)
+                Items.Reset(result.Value);
             else
-                await ShowResultAsync(t1);
+                await ShowResultAsync(result);
         }
 
         async Task _FilterServiceRequestsCommandExecute()
