@@ -43,7 +43,7 @@ namespace ALTEVO.CALLAREL.Client.Views
             this.Resources = resources;
             this.SetBinding(TitleProperty, Localize("Hdr_AssistantTasks"));
             this.SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
-            this.SetValue(ViewModelLocator.AutowireViewModelProperty, (bool?)true);
+            this.SetValue(ViewModelLocator.AutowireViewModelProperty, true);
 
             var rootGrid = new Grid();
             rootGrid.SetDynamicResource(VisualElement.BackgroundColorProperty, "AppBackgroundColor");

@@ -28,7 +28,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         {
             SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
             SetBinding(TitleProperty, Localize("Hdr_EditAttachment"));
-            SetValue(ViewModelLocator.AutowireViewModelProperty, (bool?)true);
+            SetValue(ViewModelLocator.AutowireViewModelProperty, true);
 
             TopNavBar = CreateTopNavBar();
 

@@ -24,7 +24,7 @@ namespace ALTEVO.CALLAREL.Client.Views {
         private void InitializeComponent() {
             this.SetValue(IosPage.UseSafeAreaProperty, true);
             this.SetBinding(TitleProperty, Localize("Hdr_Protocols"));
-            this.SetValue(ViewModelLocator.AutowireViewModelProperty, (bool?)true);
+            this.SetValue(ViewModelLocator.AutowireViewModelProperty, true);
 
             var rootGrid = new Grid {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
