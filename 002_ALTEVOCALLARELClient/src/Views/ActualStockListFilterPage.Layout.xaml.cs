@@ -314,7 +314,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         {
             var button = new FooterButton { AutomationId = automationId };
             button.SetBinding(SfButton.CommandProperty, new Binding(commandPath));
-            // The cast assumes the FontMaterial resource is a string; any other type throws
+            // The cast assumes the FontMaterial resource is an OnPlatform<string>; any other type throws
             // InvalidCastException.
             button.IconFontFamily = (OnPlatform<string>)FindResource("FontMaterial");
             button.SetValue(FooterButton.IconFontImageProperty, glyph);
