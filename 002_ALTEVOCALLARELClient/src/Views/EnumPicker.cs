@@ -17,7 +17,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         public static BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(T),
             typeof(EnumPicker<T>), default(T), BindingMode.TwoWay, propertyChanged: _OnSelectedItemChanged);
 
-        private readonly ILocalizer _localizer;
+        protected readonly ILocalizer _localizer;
 
         /// <summary>
         /// XAML needs a parameterless constructor, so the localizer is resolved from the Prism
@@ -126,7 +126,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         public EnumPickerForAppSettings()
         {
             // Runs after the base rebuilds Items for a new language, so disabled values stay hidden.
-            ((PrismApplicationBase)PrismApplication.Current).Container.Resolve<ILocalizer>().PropertyChanged += (s, e) =>
+            _localizer.PropertyChanged += (s, e) =>
             {
                 var selected = SelectedItem;
                 AppSettingsPropertyChanged(this, null, null);
