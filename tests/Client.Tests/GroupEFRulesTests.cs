@@ -8,16 +8,24 @@ using ALTEVO.CALLAREL.Client.DataAccess;
 using ALTEVO.CALLAREL.Client.DataModelLocal;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.Infrastructure;
+using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Models;
+using ALTEVO.CALLAREL.Client.Navigation;
+using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.Services.Attachments;
+using ALTEVO.CALLAREL.Client.ViewModels;
 using Prism.Events;
+using Prism.Services;
+using Prism.Services.Dialogs;
 using WELDAVIK.FileService.Client;
+using Xamarin.Essentials.Interfaces;
 using Xunit;
 
 namespace Client.Tests
 {
-    // Groups E/F: the unique-name rule an attachment's metadata save goes through (AttachmentEditViewModel.SaveItemAsync).
+    // Groups E/F: the unique-name rule an attachment's metadata save goes through (AttachmentEditViewModel.SaveItemAsync),
+    // and the label the scan page shows for its action (E5).
     public class GroupEFRulesTests
     {
         private static AttachmentService CreateService(params LocalAttachment[] rows)
@@ -45,6 +53,18 @@ namespace Client.Tests
             Assert.Equal("Protocol-C.html", await service.GetUniqueAttachmentName(new Attachment { Id = "a1", Name = "Protocol-C.html", ResourceAllocationId = "ra1" }));
             Assert.Equal("Datasheet(1).pdf", await service.GetUniqueAttachmentName(new Attachment { Id = "a1", Name = "Datasheet.pdf", ResourceAllocationId = "ra1" }));
             Assert.Equal("Notes.txt", await service.GetUniqueAttachmentName(new Attachment { Id = "a1", Name = "Notes.txt", ResourceAllocationId = "ra1" }));
+        }
+
+        [Fact]
+        public void E5_TheScanPageShowsTheLabelOfItsOwnFilterAction()
+        {
+            var scan = new CodeScanPageViewModel(new BaseServices(Fake.Of<IPageDialogService>(), Fake.Of<INavigationManager>(),
+                Fake.Of<ILocalizer>((name, args) => name == "GetText" ? args[0] : null), Fake.Of<IAnalyticLogger>(), new EventAggregator(), Fake.Of<IApplicationSettings>(),
+                Fake.Of<IDialogService>(), Fake.Of<IConnectivity>()));
+            scan.ScanningParams = new CodeScanParams { CodeScanActionType = CodeScanActionType.FilterTask };
+            Assert.Equal("Lbl_QrCodeFilterTask", scan.ActionTypeString);
+            scan.ScanningParams = new CodeScanParams { CodeScanActionType = CodeScanActionType.FilterSystems };
+            Assert.Equal("Lbl_QrCodeFilterSystem", scan.ActionTypeString);
         }
     }
 }

@@ -9,9 +9,9 @@ namespace ALTEVO.CALLAREL.Client.Interfaces
     {
         [Description("Lbl_QrCodeFilterResources")]
         FilterResources,
-        [Description("Lbl_QrCodeFilterSystem")]
-        FilterTask,
         [Description("Lbl_QrCodeFilterTask")]
+        FilterTask,
+        [Description("Lbl_QrCodeFilterSystem")]
         FilterSystems,
         [Description("Lbl_QrCodeAddMaterial")]
         AddMaterial,
