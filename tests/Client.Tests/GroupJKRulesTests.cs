@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Threading.Tasks;
@@ -15,16 +16,22 @@ using ALTEVO.CALLAREL.Client.Models.ServiceRequest;
 using ALTEVO.CALLAREL.Client.Navigation;
 using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.ViewModels;
+using ALTEVO.CALLAREL.Client.Views;
+using CALLAREL.Host;
 using FluentResults;
 using Prism.Events;
 using Prism.Services;
 using Prism.Services.Dialogs;
 using Xamarin.Essentials.Interfaces;
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration.AndroidSpecific.AppCompat;
 using Xunit;
 
 namespace Client.Tests
 {
-    // Saving a service request (J3) and sending vacations from the list (K4).
+    // Saving a service request (J3), sending vacations from the list (K4) and the app-wide settings the vacation editor
+    // sets (K5; it needs the app's resources, hence the headless collection).
+    [Collection(nameof(HeadlessForms))]
     public class GroupJKRulesTests
     {
         private static BaseServices Services() => new BaseServices(
@@ -95,6 +102,36 @@ namespace Client.Tests
             list.SendToApproveCommand.Execute(first);
 
             Assert.Equal(new IVacation[] { second, first }, sent);
+        }
+
+        [Fact]
+        public void K5_EachOpeningOfTheVacationEditorLeavesThePauseAndResumeSettingsAsTheFirstDid()
+        {
+            var seen = new List<(bool, bool, bool)>();
+            Exception failure = null;
+            var loop = new MainLoop();
+            HeadlessForms.Init(loop);
+            loop.Post(() =>
+            {
+                try
+                {
+                    new App(new PlatformInitializer());
+                    var android = Xamarin.Forms.Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>();
+                    for (var visit = 0; visit < 2; visit++)
+                    {
+                        new VacationEditPage();
+                        seen.Add((android.GetSendDisappearingEventOnPause(), android.GetSendAppearingEventOnResume(), android.GetShouldPreserveKeyboardOnResume()));
+                    }
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+                loop.Quit();
+            });
+            loop.Run(() => { });
+            Assert.Null(failure);
+            Assert.Equal(new[] { (false, false, true), (false, false, true) }, seen);
         }
     }
 }

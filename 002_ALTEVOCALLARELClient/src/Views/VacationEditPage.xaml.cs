@@ -11,7 +11,7 @@ namespace ALTEVO.CALLAREL.Client.Views
 		public VacationEditPage ()
 		{
 			InitializeComponent ();
-            XFAppCompat.Application.ShouldPreserveKeyboardOnResume(XFAppCompat.Application.SendAppearingEventOnResume(XFAppCompat.Application.SendDisappearingEventOnPause(Xamarin.Forms.Application.Current.On<XF.Android>(), !XFAppCompat.Application.GetSendDisappearingEventOnPause(Xamarin.Forms.Application.Current.On<XF.Android>())), !XFAppCompat.Application.GetSendAppearingEventOnResume(Xamarin.Forms.Application.Current.On<XF.Android>())), !XFAppCompat.Application.GetShouldPreserveKeyboardOnResume(Xamarin.Forms.Application.Current.On<XF.Android>()));
+            XFAppCompat.Application.ShouldPreserveKeyboardOnResume(XFAppCompat.Application.SendAppearingEventOnResume(XFAppCompat.Application.SendDisappearingEventOnPause(Xamarin.Forms.Application.Current.On<XF.Android>(), false), false), true);
         }
 
         protected override bool OnBackButtonPressed()
