@@ -102,7 +102,7 @@ namespace ALTEVO.CALLAREL.Client.Views
         {
             // The token is released first so that no refresh can reach a list that is being torn
             // down.
-            _isDoneChangedEvent.Unsubscribe(_isDoneChangedToken);
+            if (_isDoneChangedToken != null) _isDoneChangedEvent.Unsubscribe(_isDoneChangedToken);
             CancelLastDoneCommand = null;
             if(Device.RuntimePlatform == "iOS")
             {
