@@ -1,16 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Threading.Tasks;
 using ALTEVO.CALLAREL.Client;
 using ALTEVO.CALLAREL.Client.Interfaces;
+using ALTEVO.CALLAREL.Client.Interfaces.Attachments;
 using ALTEVO.CALLAREL.Client.Interfaces.Attendance;
 using ALTEVO.CALLAREL.Client.Interfaces.Calendar;
 using ALTEVO.CALLAREL.Client.Interfaces.Filters;
+using ALTEVO.CALLAREL.Client.Interfaces.Infrastructure;
 using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
 using ALTEVO.CALLAREL.Client.Interfaces.ServiceRequest;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
+using ALTEVO.CALLAREL.Client.Mocks.Services.Attachments;
+using ALTEVO.CALLAREL.Client.Models;
 using ALTEVO.CALLAREL.Client.Models.Attendance;
 using ALTEVO.CALLAREL.Client.Models.ServiceRequest;
 using ALTEVO.CALLAREL.Client.Navigation;
@@ -19,9 +24,12 @@ using ALTEVO.CALLAREL.Client.ViewModels;
 using ALTEVO.CALLAREL.Client.Views;
 using CALLAREL.Host;
 using FluentResults;
+using PCLExt.FileStorage;
+using PCLExt.FileStorage.Folders;
 using Prism.Events;
 using Prism.Services;
 using Prism.Services.Dialogs;
+using WELDAVIK.FileService.Client;
 using Xamarin.Essentials.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific.AppCompat;
@@ -29,8 +37,8 @@ using Xunit;
 
 namespace Client.Tests
 {
-    // Saving a service request (J3), sending vacations from the list (K4) and the app-wide settings the vacation editor
-    // sets (K5; it needs the app's resources, hence the headless collection).
+    // Saving a service request (J3), a demo request's attachments, sending vacations from the list (K4) and the app-wide
+    // settings the vacation editor sets (K5; it needs the app's resources, hence the headless collection).
     [Collection(nameof(HeadlessForms))]
     public class GroupJKRulesTests
     {
@@ -79,6 +87,29 @@ namespace Client.Tests
             upserts.Clear();
             Assert.True(await new ServiceRequestEditor(service).SaveAfterFailedSend(new ServiceRequest { Id = "sr1" }));
             Assert.Empty(upserts);
+        }
+
+        [Fact]
+        public async Task ADemoRequestsNewAttachmentIsListedUnderThatRequest()
+        {
+            var root = Fake.TempFolder();
+            var picked = Fake.TempFolder();
+            Directory.CreateDirectory(Path.Combine(picked, "sr1"));
+            File.WriteAllText(Path.Combine(picked, "sr1", "photo.jpg"), "x");
+            var environment = Fake.Of<ILocalEnvironment>((name, args) => name == "GetLocalStorageRootFolderAsync" ? Task.FromResult<IFolder>(new FolderFromPath(root)) : null);
+            var environments = Fake.Of<ILocalEnvironmentService>((name, args) => name == "get_CurrentEnvironment" ? environment : name == "get_CurrentUser" ? new UserInfo { Id = "u1" } : null);
+            var settings = Fake.Of<IAttachmentSettings>((name, args) => name == "get_LocalStorageActivityAttachmentBaseFolder" ? picked : name == "get_LocalStorageAttachmentBaseFolder" ? "Attachments" : null);
+            var service = new MockServiceRequestAttachmentService(new Lazy<IMediaTools>(() => Fake.Of<IMediaTools>()),
+                new Lazy<IFileCategoryService>(() => Fake.Of<IFileCategoryService>((name, args) => Task.FromResult<FileCategory>(null))),
+                new Lazy<IFileServiceClient>(() => Fake.Of<IFileServiceClient>()), new Lazy<ILocalEnvironmentService>(() => environments),
+                new Lazy<IAnalyticLogger>(() => Fake.Of<IAnalyticLogger>()), new Lazy<IAttachmentSettings>(() => settings),
+                new Lazy<IConnectivity>(() => Fake.Of<IConnectivity>()), Fake.Of<ILocalizer>(), Fake.Of<IFileSystemHelper>());
+            var request = new ServiceRequest { Id = "sr1" };
+
+            var attachment = await service.CreateAttachmentAsync(request, Fake.Of<IMediaInfo>((name, args) => name == "get_FileName" ? "photo.jpg" : null));
+            await service.InsertAttachmentAsync(attachment);
+
+            Assert.Equal(new[] { attachment }, await service.GetAttachmentsAsync(request));
         }
 
         [Fact]

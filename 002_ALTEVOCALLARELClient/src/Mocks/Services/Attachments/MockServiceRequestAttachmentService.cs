@@ -37,6 +37,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
             var localFolder = await GetLocalStorageFolder();
 
             var attachment = await CreateAttachment(mediaInfo, IndmAttachmentType.Attachment, localFolder, uploadPath);
+            attachment.ServiceRequestId = serviceRequest.Id;
             attachment.CloudStatus = AttachmentCloudStatus.ToUpload;
             attachment.UsageType = IndmAttachmentUsageType.External;
 
