@@ -13,8 +13,10 @@ using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.AppSettings;
 using ALTEVO.CALLAREL.Client.Interfaces.Infrastructure;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
+using ALTEVO.CALLAREL.Client.Interfaces.Expenses;
 using ALTEVO.CALLAREL.Client.Licensing;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
+using ALTEVO.CALLAREL.Client.Mocks.Services;
 using ALTEVO.CALLAREL.Client.Models;
 using ALTEVO.CALLAREL.Client.Navigation;
 using ALTEVO.CALLAREL.Client.Services;
@@ -202,6 +204,16 @@ namespace Client.Tests
             definition.SortDirection = ListSortDirection.Unspecified;
             popup.ToggleSortCommand.Execute(definition);
             Assert.Equal(ListSortDirection.Descending, definition.SortDirection);
+        }
+
+        // T4's demo working times: an entry is checked against the other entries of its task.
+        [Fact]
+        public async Task T4_ADemoEntryIsCheckedOnlyAgainstTheOtherEntriesOfItsTask()
+        {
+            var service = new MockWorkingTimeService(new EventAggregator(), Fake.Of<IWorkingTimeSettings>(), Fake.Of<IWorkingTimeSettings>(),
+                Fake.Of<IExpenseService>((name, args) => Task.FromResult(new List<Expense>())), Fake.Of<ILocalizer>((name, args) => args[0]));
+            var running = (await service.GetWorkingTimesAsync("ra4")).Single(t => t.Start != null && t.End == null);
+            Assert.True((await service.IsValid(running)).IsSuccess);
         }
     }
 }

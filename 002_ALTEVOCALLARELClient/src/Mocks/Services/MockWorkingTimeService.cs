@@ -638,9 +638,9 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 return false;
             }
 
-            // Any running record, one with a start but no end, counts as an overlap for the whole
-            // allocation.
-            if (records.Any(t => t.Start != null && t.End == null))
+            // Any other running record, one with a start but no end, counts as an overlap for the
+            // whole allocation.
+            if (records.Any(t => t.Start != null && t.End == null && t.Id != workingTime.Id))
             {
                 return true;
             }
