@@ -35,6 +35,7 @@ using Prism.Services.Dialogs;
 using Rg.Plugins.Popup.Services;
 using WELDAVIK.DataModel.Domain.Data;
 using WELDAVIK.Licensing.Client;
+using WELDAVIK.DataModel.Enums.Confirmation;
 using Xamarin.Essentials;
 using Xamarin.Essentials.Interfaces;
 using Xunit;
@@ -214,6 +215,11 @@ namespace Client.Tests
                 Fake.Of<IExpenseService>((name, args) => Task.FromResult(new List<Expense>())), Fake.Of<ILocalizer>((name, args) => args[0]));
             var running = (await service.GetWorkingTimesAsync("ra4")).Single(t => t.Start != null && t.End == null);
             Assert.True((await service.IsValid(running)).IsSuccess);
+
+            // Yesterday 12:00 - 17:00 wraps "Finally go home" (15:30 - 16:35) without either end inside it.
+            var wrapping = new WorkingTime { ResourceAllocationId = "ra1", ObjectType = IndmConfirmationObjectType.Actual, KindOfWork = IndmKindOfWork.Worktime,
+                Start = DateTime.Today.AddDays(-1).AddHours(12), End = DateTime.Today.AddDays(-1).AddHours(17) };
+            Assert.Equal("Dlg_CannotEnterOverlappingTimeRecord", (await service.IsValid(wrapping)).Errors.Single().Message);
         }
     }
 }

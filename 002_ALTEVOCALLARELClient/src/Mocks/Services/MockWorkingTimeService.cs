@@ -663,6 +663,10 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services
                 {
                     return true;
                 }
+                if (start != null && end != null && start < rec.End && end > rec.Start)
+                {
+                    return true;
+                }
             }
 
             return false;
