@@ -11,13 +11,19 @@ using ALTEVO.CALLAREL.Client.DataAccess;
 using ALTEVO.CALLAREL.Client.Helpers;
 using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Interfaces.AppSettings;
+using ALTEVO.CALLAREL.Client.Interfaces.Attachments;
+using ALTEVO.CALLAREL.Client.Interfaces.Calendar;
 using ALTEVO.CALLAREL.Client.Interfaces.Infrastructure;
+using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
+using ALTEVO.CALLAREL.Client.Interfaces.ServiceRequest;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
 using ALTEVO.CALLAREL.Client.Interfaces.Expenses;
 using ALTEVO.CALLAREL.Client.Licensing;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
 using ALTEVO.CALLAREL.Client.Mocks.Services;
 using ALTEVO.CALLAREL.Client.Models;
+using ALTEVO.CALLAREL.Client.Models.MyTasks;
+using ALTEVO.CALLAREL.Client.Models.Settings;
 using ALTEVO.CALLAREL.Client.Navigation;
 using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.Services.Infrastructure;
@@ -26,18 +32,22 @@ using ALTEVO.CALLAREL.Client.ViewModels;
 using ALTEVO.CALLAREL.Client.ViewModels.Popups;
 using ALTEVO.CALLAREL.Client.Views.Popups;
 using CALLAREL.Host;
+using FluentResults;
 using Microsoft.WindowsAzure.MobileServices;
 using Prism;
 using Prism.Events;
 using Prism.Navigation;
+using Prism.Regions;
 using Prism.Services;
 using Prism.Services.Dialogs;
 using Rg.Plugins.Popup.Services;
 using WELDAVIK.DataModel.Domain.Data;
+using WELDAVIK.DataModel.Enums.Confirmation;
 using WELDAVIK.Licensing.Client;
 using WELDAVIK.DataModel.Enums.Confirmation;
 using Xamarin.Essentials;
 using Xamarin.Essentials.Interfaces;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Client.Tests
@@ -188,6 +198,35 @@ namespace Client.Tests
                     loop.Quit();
             });
             Assert.Null(failure);
+        }
+
+        // A task's page (its menu's commands and its status events) over stored statuses; the page shows Task2.
+        private static MyTaskViewModel CreateTaskPage(BaseServices services, Dictionary<string, IndmConfirmationStatus> statuses)
+        {
+            HeadlessForms.Init(new MainLoop());
+            Application.Current ??= new Application();
+            var tasks = Lazy<IMyTaskService>((name, args) => name == nameof(IMyTaskService.GetTaskStatus)
+                ? Task.FromResult(Result.Ok(statuses[(string)args[0]])) : null);
+            return new MyTaskViewModel(services, tasks, Lazy<IWorkingTimeService>(), Lazy<IMaterialService>(), Fake.Of<ILocalEnvironmentService>(),
+                Lazy<IMyTaskSettings>(), Lazy<IProtocolService>(), Lazy<IAttachmentService>(), Fake.Of<IServiceRequestService>(), Fake.Of<IServiceRequestSettings>(),
+                Fake.Of<ITabSettings>((name, args) => name == nameof(ITabSettings.GetInitializedRegionInfo) ? new RegionInfo { RegionKey = (string)args[0] } : null),
+                Fake.Of<ISyncService>(), Fake.Of<IRegionManager>(), Fake.Of<ICalendarService>())
+            {
+                MyTaskItem = new MyTask { Id = "task-2", Status = statuses["task-2"] },
+            };
+        }
+
+        [Fact]
+        public void B3_TheTaskPageTakesTheStatusOfItsOwnTaskOnly()
+        {
+            var services = CreateBaseServices();
+            var statuses = new Dictionary<string, IndmConfirmationStatus> { ["task-1"] = IndmConfirmationStatus.Rejected, ["task-2"] = IndmConfirmationStatus.Created };
+            var page = CreateTaskPage(services, statuses);
+            services.EventAggr.GetEvent<TaskStatusUpdatedEvent>().Publish("task-1");
+            Assert.Equal(IndmConfirmationStatus.Created, page.MyTaskItem.Status);
+            statuses["task-2"] = IndmConfirmationStatus.Started;
+            services.EventAggr.GetEvent<TaskStatusUpdatedEvent>().Publish("task-2");
+            Assert.Equal(IndmConfirmationStatus.Started, page.MyTaskItem.Status);
         }
 
         [Fact]

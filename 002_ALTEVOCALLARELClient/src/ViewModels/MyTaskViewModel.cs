@@ -824,13 +824,13 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         }
 
         /// <summary>
-        /// Updates only the status of the shown task, and only when the lookup succeeds. The event
-        /// id is not compared with the shown task, and MyTaskItem must already be set.
+        /// Updates only the status of the shown task, and only when the lookup succeeds and the
+        /// event names the task shown; with no task shown nothing changes.
         /// </summary>
         private async Task _HandleTaskStatusUpdatedEvent(string myTaskId)
         {
             var taskStatus = await this._myTaskService.Value.GetTaskStatus(myTaskId);
-            if (taskStatus.IsSuccess)
+            if (taskStatus.IsSuccess && this.MyTaskItem?.Id == myTaskId)
             {
                 this.MyTaskItem.Status = taskStatus.Value;
             }
