@@ -265,6 +265,9 @@ namespace Jobs.Tests
             phone.OpenTask("Repair");
             TaskMenu(phone, "Btn_CompleteTask");
             phone.Sees("Dlg_TaskCompleted", 120);
+            // The task's page is left once, back to the list.
+            Assert.Contains("(MyTaskListPage)", phone.ToastGone().Screen);
+            Assert.DoesNotContain("Navigation failed", phone.Output);
             Assert.Equal(2L, Count(phone, "select Status from MyTaskView where id = $p0", Task2));
             phone.Until(() => (string)phone.ServerRows("IsdmConfirmationServiceResourceAllocation").Single(r => (string)r["id"] == Task2)["IndmStatus"] == "Finished");
         }

@@ -415,6 +415,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 // While any synchronisation or attachment upload is still running, the status is
                 // left as it was. Completion then goes on to the service request step and
                 // navigation without marking the task finished.
+                var isSyncDone = false;
                 if (!this.SyncService.IsSynchronizing && !this.SyncService.IsAnyAttachmentSynchronizing)
                 {
                     // The finished status is saved locally first so that the full sync below sends
@@ -426,7 +427,6 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                         await this.ShowResultAsync(taskSaveResult);
                     }
 
-                    var isSyncDone = false;
                     try
                     {
                         this.SetIsBusy(this.Localizer.GetText("Bsy_Synchronizing"));
@@ -474,9 +474,14 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                         if (sendResult.IsFailed)
                         {
                             await this.ShowResultAsync(sendResult);
-                            // On a failed send the screen is left right away, so the
-                            // completion-ended event is not published on this path.
-                            await this.NavigationService.NavigateBackAsync();
+                            // On a failed send the screen is left right away, unless the
+                            // sync already left it, so the completion-ended event is not
+                            // published on this path.
+                            if (!isSyncDone)
+                            {
+                                await this.NavigationService.NavigateBackAsync();
+                            }
+
                             return;
                         }
 
@@ -489,9 +494,11 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 }
 
                 this.EventAggr.GetEvent<TaskCompletionEndedEvent>().Publish();
-                // This is a second back navigation after the one inside the sync block, when that
-                // one succeeded.
-                await this.NavigationService.NavigateBackAsync();
+                // The screen is left here only when the sync block has not left it already.
+                if (!isSyncDone)
+                {
+                    await this.NavigationService.NavigateBackAsync();
+                }
             }
         }
 
