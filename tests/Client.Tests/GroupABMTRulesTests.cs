@@ -230,6 +230,15 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void B7_OnlyAFinishedRejectedOrImpededTaskCanBeRestarted()
+        {
+            var page = CreateTaskPage(CreateBaseServices(), new Dictionary<string, IndmConfirmationStatus> { ["task-2"] = IndmConfirmationStatus.Impediment });
+            Assert.True(page.RestartTaskCommand.CanExecute());
+            page.MyTaskItem = new MyTask { Id = "task-2", Status = IndmConfirmationStatus.Started };
+            Assert.False(page.RestartTaskCommand.CanExecute());
+        }
+
+        [Fact]
         public void A10_TheSortDirectionTogglesBetweenAscendingAndDescending()
         {
             var popup = new SortPopupViewModel(CreateBaseServices(), Fake.Of<ISortSettings>());

@@ -197,7 +197,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                                                          }, () =>
                                                          {
                                                              return this.MyTaskItem != null &&
-                                                                    this.MyTaskItem.Status <= IndmConfirmationStatus.Started;
+                                                                    this.MyTaskItem.Status >= IndmConfirmationStatus.Finished;
                                                          }).ObservesProperty(() => this.MyTaskItem));
 
         public DelegateCommand CreateUnplannedTaskCommand => this._createUnplannedTaskCommand ?? (this._createUnplannedTaskCommand = new DelegateCommand(async () =>
@@ -765,9 +765,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 });
             }
 
-            // Restart is offered only from FinishedEvaluated upwards, while its command's
-            // CanExecute needs StartPlanned or lower. With these settings the entry is shown but
-            // its command cannot run.
+            // Restart is offered only from Finished upwards, as its command's CanExecute needs.
             if (this.MyTaskItem?.Status >= IndmConfirmationStatus.Finished)
             {
                 menuItems.Add(new MenuItem
