@@ -94,11 +94,10 @@ namespace Client.Tests
         {
             var root = Fake.TempFolder();
             var picked = Fake.TempFolder();
-            Directory.CreateDirectory(Path.Combine(picked, "sr1"));
-            File.WriteAllText(Path.Combine(picked, "sr1", "photo.jpg"), "x");
+            File.WriteAllText(Path.Combine(picked, "photo.jpg"), "x");
             var environment = Fake.Of<ILocalEnvironment>((name, args) => name == "GetLocalStorageRootFolderAsync" ? Task.FromResult<IFolder>(new FolderFromPath(root)) : null);
             var environments = Fake.Of<ILocalEnvironmentService>((name, args) => name == "get_CurrentEnvironment" ? environment : name == "get_CurrentUser" ? new UserInfo { Id = "u1" } : null);
-            var settings = Fake.Of<IAttachmentSettings>((name, args) => name == "get_LocalStorageActivityAttachmentBaseFolder" ? picked : name == "get_LocalStorageAttachmentBaseFolder" ? "Attachments" : null);
+            var settings = Fake.Of<IAttachmentSettings>((name, args) => name == "get_LocalStorageActivityAttachmentBaseFolder" ? "Activities" : name == "get_LocalStorageAttachmentBaseFolder" ? "Attachments" : null);
             var service = new MockServiceRequestAttachmentService(new Lazy<IMediaTools>(() => Fake.Of<IMediaTools>()),
                 new Lazy<IFileCategoryService>(() => Fake.Of<IFileCategoryService>((name, args) => Task.FromResult<FileCategory>(null))),
                 new Lazy<IFileServiceClient>(() => Fake.Of<IFileServiceClient>()), new Lazy<ILocalEnvironmentService>(() => environments),
@@ -106,7 +105,7 @@ namespace Client.Tests
                 new Lazy<IConnectivity>(() => Fake.Of<IConnectivity>()), Fake.Of<ILocalizer>(), Fake.Of<IFileSystemHelper>());
             var request = new ServiceRequest { Id = "sr1" };
 
-            var attachment = await service.CreateAttachmentAsync(request, Fake.Of<IMediaInfo>((name, args) => name == "get_FileName" ? "photo.jpg" : null));
+            var attachment = await service.CreateAttachmentAsync(request, Fake.Of<IMediaInfo>((name, args) => name == "get_FileName" ? "photo.jpg" : name == "get_AppStoragePath" ? Path.Combine(picked, "photo.jpg") : null));
             await service.InsertAttachmentAsync(attachment);
 
             Assert.Equal(new[] { attachment }, await service.GetAttachmentsAsync(request));

@@ -89,7 +89,7 @@ namespace ALTEVO.CALLAREL.Client.Mocks.Services.Attachments
             // The unique name keeps repeated imports of the same file from overwriting each other.
             string fileSystemName = await localFolder.GetUniqueFileSystemNameAsync(Path.GetFileName(uploadFilePath));
             var targetFilePath = Path.Combine(localFolder.Path, fileSystemName);
-            await new FileFromPath(uploadFilePath).CopyAsync(targetFilePath);
+            await new FileFromPath(mediaInfo.AppStoragePath).CopyAsync(targetFilePath);
             // Stored relative to the environment root, so the full path is rebuilt from the
             // current root each time it is needed.
             relativeLocalStoragePath = Path.Combine(await GetRelativePath(localFolder.Path), fileSystemName);
