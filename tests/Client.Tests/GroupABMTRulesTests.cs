@@ -238,6 +238,68 @@ namespace Client.Tests
             Assert.False(page.RestartTaskCommand.CanExecute());
         }
 
+        // Runs the steps on a headless UI thread and rethrows what failed there.
+        private static void OnTheUiThread(Func<MainLoop, Task> steps)
+        {
+            Exception failure = null;
+            var done = false;
+            var loop = new MainLoop();
+            HeadlessForms.Init(loop);
+            loop.Post(async () =>
+            {
+                try
+                {
+                    await steps(loop);
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+                finally
+                {
+                    done = true;
+                }
+            });
+            loop.Run(() =>
+            {
+                if (done)
+                    loop.Quit();
+            });
+            Assert.Null(failure);
+        }
+
+        // The side menu's page, online, over a sync service that answers SyncAllAsync with the given task.
+        private MainPageViewModel CreateMainPage(Func<object[], Task> syncAll)
+        {
+            var connectivity = Fake.Of<IConnectivity>((name, args) =>
+                name == "get_NetworkAccess" ? NetworkAccess.Internet : name == "get_ConnectionProfiles" ? new[] { ConnectionProfile.Ethernet } : null);
+            var services = new BaseServices(Fake.Of<IPageDialogService>(), Fake.Of<INavigationManager>(), Fake.Of<ILocalizer>(), Fake.Of<IAnalyticLogger>(),
+                new EventAggregator(), Fake.Of<IApplicationSettings>(), Fake.Of<IDialogService>(), connectivity);
+            return new MainPageViewModel(services, Fake.Of<IMenuSettings>(), Fake.Of<ISyncService>((name, args) => name == "SyncAllAsync" ? syncAll(args) : null),
+                Fake.Of<IApplicationSettings>(), Fake.Of<ILocalEnvironmentService>(), Fake.Of<IAppInfo>(), Fake.Of<IEnvironmentChecker>());
+        }
+
+        [Fact]
+        public void A8_ASideMenuSyncUpdatesThePageOnTheUiThread()
+        {
+            using var online = Online();
+            OnTheUiThread(async loop =>
+            {
+                // Like the app's sync, it resumes on the UI thread after its network work.
+                var page = CreateMainPage(async args => await Task.Delay(100));
+                var offTheUiThread = new List<string>();
+                page.PropertyChanged += (sender, e) =>
+                {
+                    if (!loop.IsMainThread)
+                        offTheUiThread.Add(e.PropertyName);
+                };
+                page.SyncCommand.Execute();
+                await Task.Delay(1500);
+                Assert.False(page.IsSynchronizing);
+                Assert.Empty(offTheUiThread);
+            });
+        }
+
         [Fact]
         public void A10_TheSortDirectionTogglesBetweenAscendingAndDescending()
         {

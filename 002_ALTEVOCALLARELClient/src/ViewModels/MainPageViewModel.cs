@@ -312,9 +312,9 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 var hasConnectivity = !_isConnectivityChanged;
                 _isConnectivityChanged = false;
 
-                // ConfigureAwait(false) lets the rest of this method, including the finally block
-                // that resets bindable properties, resume off the UI thread.
-                await _syncService.SyncAllAsync(hasConnectivity).ConfigureAwait(false);
+                // The rest of this method, including the finally block that resets bindable
+                // properties, resumes on the UI thread.
+                await _syncService.SyncAllAsync(hasConnectivity);
             }
             catch (Exception ex)
             {
