@@ -268,11 +268,16 @@ namespace Client.Tests
             Assert.Null(failure);
         }
 
-        // The side menu's page, online, over a sync service that answers SyncAllAsync with the given task.
-        private MainPageViewModel CreateMainPage(Func<object[], Task> syncAll)
+        // The side menu's page, online, over a sync service that answers SyncAllAsync with the given task; listen gets the
+        // page's connectivity handler.
+        private MainPageViewModel CreateMainPage(Func<object[], Task> syncAll, Action<EventHandler<ConnectivityChangedEventArgs>> listen = null)
         {
             var connectivity = Fake.Of<IConnectivity>((name, args) =>
-                name == "get_NetworkAccess" ? NetworkAccess.Internet : name == "get_ConnectionProfiles" ? new[] { ConnectionProfile.Ethernet } : null);
+            {
+                if (name == "add_ConnectivityChanged")
+                    listen?.Invoke((EventHandler<ConnectivityChangedEventArgs>)args[0]);
+                return name == "get_NetworkAccess" ? NetworkAccess.Internet : name == "get_ConnectionProfiles" ? new[] { ConnectionProfile.Ethernet } : null;
+            });
             var services = new BaseServices(Fake.Of<IPageDialogService>(), Fake.Of<INavigationManager>(), Fake.Of<ILocalizer>(), Fake.Of<IAnalyticLogger>(),
                 new EventAggregator(), Fake.Of<IApplicationSettings>(), Fake.Of<IDialogService>(), connectivity);
             return new MainPageViewModel(services, Fake.Of<IMenuSettings>(), Fake.Of<ISyncService>((name, args) => name == "SyncAllAsync" ? syncAll(args) : null),
@@ -297,6 +302,29 @@ namespace Client.Tests
                 await Task.Delay(1500);
                 Assert.False(page.IsSynchronizing);
                 Assert.Empty(offTheUiThread);
+            });
+        }
+
+        [Fact]
+        public void A8_ASyncOnReconnectionKeepsToTheSyncSettingsWhichASideMenuSyncOverrides()
+        {
+            using var online = Online();
+            OnTheUiThread(async loop =>
+            {
+                var forced = new List<bool>();
+                EventHandler<ConnectivityChangedEventArgs> changed = null;
+                var page = CreateMainPage(args =>
+                {
+                    forced.Add((bool)args[0]);
+                    return Task.CompletedTask;
+                }, handler => changed = handler);
+                page.OnAppearing();
+                changed(null, new ConnectivityChangedEventArgs(NetworkAccess.None, new ConnectionProfile[0]));
+                changed(null, new ConnectivityChangedEventArgs(NetworkAccess.Internet, new[] { ConnectionProfile.Ethernet }));
+                await Task.Delay(1000);
+                page.SyncCommand.Execute();
+                await Task.Delay(1000);
+                Assert.Equal(new[] { false, true }, forced);
             });
         }
 

@@ -290,6 +290,10 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             IsIndeterminate = true;
             IsSynchronizing = true;
 
+            // A sync started by the connectivity handler sees _isConnectivityChanged set and
+            // passes false; the flag is read before the first await, where the handler clears it.
+            var hasConnectivity = !_isConnectivityChanged;
+
             // The short delay lets the indeterminate bars render before the online check, which
             // may show a dialog.
             await Task.Delay(300);
@@ -306,10 +310,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             {
                 _isCurrentSyncFailed = false;
 
-                // A sync started by the connectivity handler sees _isConnectivityChanged set and
-                // passes false; the flag is cleared at once so a later manual sync passes true
-                // again.
-                var hasConnectivity = !_isConnectivityChanged;
+                // The flag is cleared at once so a later manual sync passes true again.
                 _isConnectivityChanged = false;
 
                 // The rest of this method, including the finally block that resets bindable
