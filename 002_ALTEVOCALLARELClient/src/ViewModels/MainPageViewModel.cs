@@ -571,9 +571,9 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
         private bool _AllowsConnectionSynchronize()
         {
-            // NoSynchronization returns true, so a sync starts on any restored connection;
-            // ViaWifiOrDesktop requires a Wi-Fi or Ethernet profile, and any other setting never
-            // syncs on reconnection.
+            // Always returns true, so a sync starts on any restored connection; ViaWifiOrDesktop
+            // requires a Wi-Fi or Ethernet profile, and any other setting (Off) never syncs on
+            // reconnection.
             if (_applicationSettings.SyncTablesByConnection == SyncByConnectionType.Always)
             {
                 return true;
