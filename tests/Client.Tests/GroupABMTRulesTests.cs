@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using System.Threading.Tasks;
 using ALTEVO.CALLAREL.Client;
 using ALTEVO.CALLAREL.Client.Authentication;
@@ -326,6 +327,16 @@ namespace Client.Tests
                 await Task.Delay(1000);
                 Assert.Equal(new[] { false, true }, forced);
             });
+        }
+
+        [Fact]
+        public void B13_TheAssistantsTabShowsARunningTaskSyncAsBusy()
+        {
+            var services = CreateBaseServices();
+            var assistants = new AssistantListViewModel(services, Fake.Of<IMyTaskService>(), Fake.Of<ISortSettings>(), Fake.Of<IMyTaskSettings>());
+            assistants.OnAppearing();
+            services.EventAggr.GetEvent<MyTaskDataViewIsSynchronizing>().Publish(true);
+            Assert.True(SpinWait.SpinUntil(() => assistants.IsBusy, 5000));
         }
 
         [Fact]

@@ -48,6 +48,7 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
         {
             MyTaskService = Ensure.NotNull(myTaskService, null);
             MyTaskSettings = Ensure.NotNull(myTaskSettings, null);
+            _myTaskSyncEvent = EventAggr.GetEvent<MyTaskDataViewIsSynchronizing>();
             
             // Matches case-insensitively on task name, worker first name or worker last name; an
             // empty search shows every item. Example: "mü" matches a worker named "Müller".
