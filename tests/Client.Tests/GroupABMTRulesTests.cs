@@ -339,6 +339,19 @@ namespace Client.Tests
             Assert.True(SpinWait.SpinUntil(() => assistants.IsBusy, 5000));
         }
 
+        // The copy page of job C waits for the same task sync.
+        [Fact]
+        public void C7_TheCopyPageIsBusyOnlyWhileTheTasksSync()
+        {
+            var services = CreateBaseServices();
+            var copy = new CopyWorkingTimeViewModel(services, Fake.Of<IWorkingTimeSettings>(), Fake.Of<ILocalEnvironmentService>(), Fake.Of<IMyTaskService>());
+            copy.OnAppearing();
+            services.EventAggr.GetEvent<MyTaskDataViewIsSynchronizing>().Publish(true);
+            Assert.True(SpinWait.SpinUntil(() => copy.IsBusy, 5000));
+            services.EventAggr.GetEvent<MyTaskDataViewIsSynchronizing>().Publish(false);
+            Assert.True(SpinWait.SpinUntil(() => !copy.IsBusy, 5000));
+        }
+
         [Fact]
         public void A10_TheSortDirectionTogglesBetweenAscendingAndDescending()
         {

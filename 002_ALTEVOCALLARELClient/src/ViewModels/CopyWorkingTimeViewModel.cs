@@ -228,10 +228,11 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
 
         private void _HandleMyTaskSyncEvent(bool isSynchronizing)
         {
-            // Only the start of a sync is handled here. Busy is never cleared when the event
-            // reports false.
+            // The start of a sync sets busy; its end clears it again.
             if (isSynchronizing)
                 SetIsBusy(Localizer.GetText(Locals.Bsy_Synchronizing));
+            else
+                SetIsNotBusy();
         }
 
         public override void Destroy()
