@@ -207,6 +207,7 @@ namespace Jobs.Tests
             var signers = phone.Db("select SignerRole, SignerFullName from LocalSignature order by SignerRole").Select(r => string.Join(" ", r));
             Assert.Equal(new[] { "0 Max Muster", "1 Julia Weber" }, signers);
             phone.Until(() => new FileInfo(LocalFile(phone, "Protocol-A.pdf")).Length > unsigned + 20000, "the signatures are in the protocol");
+            Assert.False(IsOpen(LocalFile(phone, "Protocol-A.pdf")), "the signed protocol is closed");
             var text = PdfText(LocalFile(phone, "Protocol-A.pdf"));
             Assert.Contains("Julia", text);
             phone.Type("tap Protocol-A.pdf").Sees("Lbl_ListBarSelected1/1");
@@ -378,6 +379,11 @@ namespace Jobs.Tests
             var path = (string)phone.Db("select LocalStoragePath from LocalAttachment where Name = $p0", name).Single()[0];
             return Path.Combine(phone.DataFolder, "local", Phone.ScopeId, Phone.ClientId, path);
         }
+
+        /// <summary>Whether a process (the phone's) holds the file open.</summary>
+        private static bool IsOpen(string path) => Directory.EnumerateDirectories("/proc").Where(d => char.IsDigit(Path.GetFileName(d)[0]))
+            .SelectMany(d => { try { return Directory.GetFiles(Path.Combine(d, "fd")); } catch (Exception) { return Array.Empty<string>(); } })
+            .Any(fd => { try { return new FileInfo(fd).LinkTarget == path; } catch (Exception) { return false; } });
 
         private static bool HasBlob(Phone phone, byte[] content)
         {

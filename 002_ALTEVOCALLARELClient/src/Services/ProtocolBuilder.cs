@@ -317,17 +317,30 @@ namespace ALTEVO.CALLAREL.Client.Services
         private async Task<bool> _WriteSignatureToPdf(string protocolPath, ISignature signature, System.IO.Stream signatureImageStream)
         {
             var protocol = new FileFromPath(protocolPath);
-            var fileStream = await protocol.OpenAsync(FileAccess.Read);
-            var doc = new Syncfusion.Pdf.Parsing.PdfLoadedDocument(fileStream);
+            // The document is loaded from a copy in memory, so the file is closed before it is
+            // saved over below.
+            var pdfStream = new System.IO.MemoryStream();
+            using (var fileStream = await protocol.OpenAsync(FileAccess.Read))
+            {
+                await fileStream.CopyToAsync(pdfStream);
+            }
+            pdfStream.Position = 0;
+            var doc = new Syncfusion.Pdf.Parsing.PdfLoadedDocument(pdfStream);
             var form = doc.Form;
             // A document without form fields is left untouched and reported as unsigned, so
             // callers can tell nothing was stamped.
             if (form is null || form.Fields is null || form.Fields.Count == 0)
+            {
+                doc.Close(true);
                 return false;
+            }
 
             // Get the last page of the document to be signed.
             if (!(doc.Pages[doc.Pages.Count - 1] is PdfLoadedPage page) || !(page.Graphics is PdfGraphics graphics))
+            {
+                doc.Close(true);
                 return false;
+            }
 
             // The same stream is read here for the bitmap and again for the report data; both
             // readers depend on where the stream position is left.
@@ -439,6 +452,7 @@ namespace ALTEVO.CALLAREL.Client.Services
 
             // The document is saved back over the same protocol file it was loaded from.
             await doc.SaveTo(protocol);
+            doc.Close(true);
             return true;
         }
 
