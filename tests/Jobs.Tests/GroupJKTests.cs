@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using CALLAREL.Servers;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -190,6 +191,20 @@ namespace Jobs.Tests
             Assert.Equal(2, phone.Db("select id from IsdmActivity where IndmStatus = 'Sent'").Count);
             phone.Sync();
             Assert.Equal("Sent", (string)phone.ServerRows("IsdmActivity").Single(r => (string)r["GedmName"] == "Site visit")["IndmStatus"]);
+        }
+
+        [Fact]
+        public void J6_AnActivityWhoseSaveFailsIsNotReportedAsSent()
+        {
+            using var phone = Phone.Start(false);
+            lock (phone.Server.Sync)
+                phone.Server.Partitions[ServerState.PartitionKey(Phone.ScopeId, Phone.ClientId)]["IsdmActivityHeader"].Remove("ad000000-0000-4000-8000-000000000001");
+            phone.Type("network on");
+            phone.Sync();
+            OpenActivities(phone);
+            Do(phone, OpenSelection, "Auto_Btn_ActivitySendOne");
+            Do(phone, SelectAll, "Lbl_ListBarSelected1/1");
+            Do(phone, "tap Auto_Btn_ActivitySendOne", "Err_DataUpdateOfTypeFailed");
         }
 
         [Fact]

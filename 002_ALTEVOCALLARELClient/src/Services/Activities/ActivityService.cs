@@ -380,12 +380,9 @@ namespace ALTEVO.CALLAREL.Client.Services.Activities
             {
                 // Sending only marks the activity as ToSend and saves it locally; the transfer
                 // happens later in SynchronizeAsync. The status is set on the caller's object even
-                // if the save below fails, and the save result is not checked, so this still
-                // returns Ok.
+                // if the save below fails; a failed save is returned as the send's result.
                 activity.Status = IndmActivityStatus.Sent;
-                await UpsertActivityAsync(activity);
-
-                return Result.Ok();
+                return (await UpsertActivityAsync(activity)).ToResult();
             }
 
             return Result.Fail(new ActivitySendError(activity.Name).CausedBy(canSendActivityResult.Errors));
