@@ -3,21 +3,27 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using ALTEVO.CALLAREL.Client;
 using ALTEVO.CALLAREL.Client.DataAccess;
 using ALTEVO.CALLAREL.Client.DataModelLocal;
-using ALTEVO.CALLAREL.Client.Interfaces;
+using ALTEVO.CALLAREL.Client.Interfaces.Attachments;
 using ALTEVO.CALLAREL.Client.Interfaces.Infrastructure;
+using ALTEVO.CALLAREL.Client.Interfaces.MyTasks;
+using ALTEVO.CALLAREL.Client.Interfaces.Protocols;
 using ALTEVO.CALLAREL.Client.Interfaces.Settings;
+using ALTEVO.CALLAREL.Client.Interfaces;
 using ALTEVO.CALLAREL.Client.Logging.Abstractions;
+using ALTEVO.CALLAREL.Client.Models.MyTasks;
 using ALTEVO.CALLAREL.Client.Models;
 using ALTEVO.CALLAREL.Client.Navigation;
-using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.Services.Attachments;
+using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.ViewModels;
+using ALTEVO.CALLAREL.Client;
 using Prism.Events;
 using Prism.Services;
 using Prism.Services.Dialogs;
+using WELDAVIK.DataModel.Enums.Confirmation;
+using WELDAVIK.DataModel.View;
 using WELDAVIK.FileService.Client;
 using Xamarin.Essentials.Interfaces;
 using Xunit;
@@ -25,7 +31,8 @@ using Xunit;
 namespace Client.Tests
 {
     // Groups E/F: the unique-name rule an attachment's metadata save goes through (AttachmentEditViewModel.SaveItemAsync),
-    // and the label the scan page shows for its action (E5).
+    // the label the scan page shows for its action (E5) and which tasks of the order may block a summary protocol
+    // (ProtocolGenerationSetupViewModel).
     public class GroupEFRulesTests
     {
         private static AttachmentService CreateService(params LocalAttachment[] rows)
@@ -65,6 +72,31 @@ namespace Client.Tests
             Assert.Equal("Lbl_QrCodeFilterTask", scan.ActionTypeString);
             scan.ScanningParams = new CodeScanParams { CodeScanActionType = CodeScanActionType.FilterSystems };
             Assert.Equal("Lbl_QrCodeFilterSystem", scan.ActionTypeString);
+        }
+
+        [Fact]
+        public async Task ASummaryIsBlockedOnlyByTheIncludedTasksWithOpenMandatoryItems()
+        {
+            var rows = new[]
+            {
+                new MyTaskView { Id = "ra1", OrderId = "o1", Status = IndmConfirmationStatus.Started },
+                new MyTaskView { Id = "ra2", OrderId = "o1", Status = IndmConfirmationStatus.Finished },
+                new MyTaskView { Id = "ra3", OrderId = "o1", Status = IndmConfirmationStatus.Created },
+            };
+            var view = Fake.Of<ISyncRepository<MyTaskView>>((name, args) => name == "GetAllAsync"
+                ? Task.FromResult<ICollection<MyTaskView>>(rows.Where(((Expression<Func<MyTaskView, bool>>)args[0]).Compile()).ToList())
+                : null);
+            var open = new List<string> { "ra2" };
+            var checkList = Fake.Of<ICheckListService>((name, args) => name == "IsMandatoryItemsDoneAsync" ? Task.FromResult(!open.Contains(((IMyTask)args[0]).Id)) : null);
+            var service = new ProtocolService(Fake.Of<IAppDataContext>((name, args) => name == "get_MyTaskDataView" ? view : null), Fake.Of<IProtocolSettings>(),
+                Fake.Of<ILocalEnvironmentService>(), Fake.Of<IAttachmentService>(), Fake.Of<IProtocolBuilder>(), new Lazy<IMediaService>(() => Fake.Of<IMediaService>()),
+                Fake.Of<IContactService>(), checkList, Fake.Of<ILocalizer>(), Fake.Of<ISignatureService>(), Fake.Of<IFileNameService>(), Fake.Of<IAnalyticLogger>());
+            var task = new MyTask { Id = "ra1", OrderId = "o1" };
+
+            Assert.True((await service.CanGenerateSummaryProtocol(task, false, true)).IsSuccess);
+            Assert.True((await service.CanGenerateSummaryProtocol(task, true, false)).IsFailed);
+            open.Add("ra3");
+            Assert.True((await service.CanGenerateSummaryProtocol(task, false, true)).IsFailed);
         }
     }
 }

@@ -377,8 +377,11 @@ namespace ALTEVO.CALLAREL.Client.Services
 
         public async Task<Result> CanGenerateSummaryProtocol(IMyTask myTaskItem, bool isIncludeFinished, bool isIncludeUnfinished)
         {
-            // All other tasks of the same order are checked; the current task itself is excluded.
-            var orderMyTasks = (await _dataContext.MyTaskDataView.GetAllAsync(x => x.OrderId == myTaskItem.OrderId && x.Id != myTaskItem.Id)).ToList();
+            // The other tasks of the same order that the summary includes are checked; the current
+            // task itself is excluded.
+            var orderMyTasks = (await _dataContext.MyTaskDataView.GetAllAsync(x => x.OrderId == myTaskItem.OrderId && x.Id != myTaskItem.Id))
+                .Where(x => isIncludeFinished && x.Status == IndmConfirmationStatus.Finished
+                            || isIncludeUnfinished && (x.Status == IndmConfirmationStatus.Created || x.Status == IndmConfirmationStatus.Started)).ToList();
 
             Result result = Result.Ok();
             foreach (MyTaskView task in orderMyTasks)
