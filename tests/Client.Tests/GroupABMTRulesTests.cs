@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Text.Json;
 using System.Threading.Tasks;
 using ALTEVO.CALLAREL.Client;
 using ALTEVO.CALLAREL.Client.Authentication;
@@ -44,8 +45,8 @@ using Prism.Services.Dialogs;
 using Rg.Plugins.Popup.Services;
 using WELDAVIK.DataModel.Domain.Data;
 using WELDAVIK.DataModel.Enums.Confirmation;
+using WELDAVIK.Discovery.Shared.ClientAbstractions;
 using WELDAVIK.Licensing.Client;
-using WELDAVIK.DataModel.Enums.Confirmation;
 using Xamarin.Essentials;
 using Xamarin.Essentials.Interfaces;
 using Xamarin.Forms;
@@ -350,6 +351,37 @@ namespace Client.Tests
             Assert.True(SpinWait.SpinUntil(() => copy.IsBusy, 5000));
             services.EventAggr.GetEvent<MyTaskDataViewIsSynchronizing>().Publish(false);
             Assert.True(SpinWait.SpinUntil(() => !copy.IsBusy, 5000));
+        }
+
+        [Fact]
+        public async Task A1_AnOfflineLookupGivesTheUrlTheLastOnlineLookupFound()
+        {
+            var stored = new Dictionary<string, string>();
+            var preferences = Fake.Of<IPreferencesExtended>((name, args) =>
+            {
+                if (name == nameof(IPreferencesExtended.SetObject))
+                    stored[(string)args[0]] = JsonSerializer.Serialize(args[1]);
+                if (name != nameof(IPreferencesExtended.GetObject))
+                    return null;
+                return stored.TryGetValue((string)args[0], out var json) ? JsonSerializer.Deserialize(json, args[1].GetType()) : args[1];
+            });
+            var url = "http://127.0.0.1/old/";
+            var discovery = Fake.Of<IDiscoveryServiceClient>((name, args) =>
+                Task.FromResult(new WELDAVIK.Discovery.Shared.Application((string)args[0], (string)args[1], "Backend", null, url)));
+            var access = NetworkAccess.Internet;
+            var connectivity = Fake.Of<IConnectivity>((name, args) =>
+                name == "get_NetworkAccess" ? access : name == "get_ConnectionProfiles" ? new[] { ConnectionProfile.Ethernet } : null);
+            var service = new DiscoveryEnvironmentService(new Lazy<IDiscoveryServiceClient>(() => discovery), new Lazy<IConnectivity>(() => connectivity),
+                new Lazy<IPreferencesExtended>(() => preferences));
+
+            using (Online())
+            {
+                Assert.Equal("http://127.0.0.1/old/", await service.GetEnvironmentApplicationUrlAsync("Backend"));
+                url = "http://127.0.0.1/new/";
+                Assert.Equal("http://127.0.0.1/new/", await service.GetEnvironmentApplicationUrlAsync("Backend"));
+            }
+            access = NetworkAccess.None;
+            Assert.Equal("http://127.0.0.1/new/", await service.GetEnvironmentApplicationUrlAsync("Backend"));
         }
 
         [Fact]

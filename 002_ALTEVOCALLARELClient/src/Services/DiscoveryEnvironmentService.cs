@@ -54,14 +54,13 @@ namespace ALTEVO.CALLAREL.Client.Services
             if (_connectivity.Value.IsConnected())
             {
                 url = (await _discoveryServiceClient.Value.GetApplicationAsync(EnvironmentId, applicationId)).URL;
-                // Only the local copy changes here, and the setter is not called on this branch.
                 if (localApp != null)
                     localApp.URI = url;
                 else
                 {
                     localDiscApps.Add(new LocalDiscoveryApplication { AppId = applicationId, URI = url });
-                    LocalDiscoveryApplications = localDiscApps;
                 }
+                LocalDiscoveryApplications = localDiscApps;
             }
             else
             {
