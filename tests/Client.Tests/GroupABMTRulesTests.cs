@@ -160,46 +160,25 @@ namespace Client.Tests
                 return name.EndsWith("Async") ? Task.CompletedTask : null;
             });
 
-            Exception failure = null;
-            var done = false;
-            var loop = new MainLoop();
-            HeadlessForms.Init(loop);
-            loop.Post(async () =>
+            OnTheUiThread(async loop =>
             {
-                try
+                new App(new PlatformInitializer());
+                var page = new DbResetHandlePageViewModel(CreateBaseServices(), sync, environments);
+                foreach (var answer in new[] { false, true })
                 {
-                    new App(new PlatformInitializer());
-                    var page = new DbResetHandlePageViewModel(CreateBaseServices(), sync, environments);
-                    foreach (var answer in new[] { false, true })
-                    {
-                        _calls.Clear();
-                        page.ClearDataCommand.Execute();
-                        while (!PopupNavigation.Instance.PopupStack.OfType<AlertDialogPopupView>().Any())
-                            await Task.Delay(20);
-                        var dialog = (AlertDialogPopupViewModel)PopupNavigation.Instance.PopupStack.OfType<AlertDialogPopupView>().Single().BindingContext;
-                        (answer ? dialog.OkCommand : dialog.CancelCommand).Execute();
-                        await Task.Delay(1000);
-                        if (!answer)
-                            Assert.Empty(_calls);
-                    }
-                    Assert.Equal(new[] { "CleanLocalDataAsync", "DbInfo", "SyncAllAsync True", "/MainPage/BaseNavigationPage/HomePage" }, _calls);
-                    Assert.Equal(BackendCreatedAt, environments.CurrentEnvironment.DbInfo.CreatedAt);
+                    _calls.Clear();
+                    page.ClearDataCommand.Execute();
+                    while (!PopupNavigation.Instance.PopupStack.OfType<AlertDialogPopupView>().Any())
+                        await Task.Delay(20);
+                    var dialog = (AlertDialogPopupViewModel)PopupNavigation.Instance.PopupStack.OfType<AlertDialogPopupView>().Single().BindingContext;
+                    (answer ? dialog.OkCommand : dialog.CancelCommand).Execute();
+                    await Task.Delay(1000);
+                    if (!answer)
+                        Assert.Empty(_calls);
                 }
-                catch (Exception e)
-                {
-                    failure = e;
-                }
-                finally
-                {
-                    done = true;
-                }
+                Assert.Equal(new[] { "CleanLocalDataAsync", "DbInfo", "SyncAllAsync True", "/MainPage/BaseNavigationPage/HomePage" }, _calls);
+                Assert.Equal(BackendCreatedAt, environments.CurrentEnvironment.DbInfo.CreatedAt);
             });
-            loop.Run(() =>
-            {
-                if (done)
-                    loop.Quit();
-            });
-            Assert.Null(failure);
         }
 
         // A task's page (its menu's commands and its status events) over stored statuses; the page shows Task2.
