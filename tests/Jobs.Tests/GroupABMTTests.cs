@@ -262,8 +262,46 @@ namespace Jobs.Tests
         public void B5_ACompletedTaskIsFinishedAndSent()
         {
             using var phone = Phone.Start();
+            // Completing offline switched off on the servers: offline, the completion stops before it closes the running time.
+            lock (phone.Server.Sync)
+                ((JArray)phone.Server.Data["AppSettings"]["AppSettingsItems"]).Add(JObject.FromObject(new
+                {
+                    Name = "CanCompleteTaskIfOffline", DisplayName = "Complete offline", Description = "", AppSettingsGroupName = "Sync", Order = 4,
+                    DefaultValue = "false", IsEditByUser = false, Value = "false", AppSettingsConfigType = 0, SelectValues = new string[0],
+                }));
+            phone.Type("tap Auto_Itm_HomePageItem_SettingsMenuItem");
+            phone.Type("tap Auto_Btn_SettingsRestoreDefaults");
+            phone.Sees("Dlg_RestoreDefaultSettingsQuestion");
+            phone.Type("tap Dlg_OK");
+            var settings = Path.Combine(phone.DataFolder, "local", Phone.ScopeId, Phone.ClientId, Phone.UserId + "_as.txt");
+            phone.Until(() => File.Exists(settings) && File.ReadAllText(settings).Contains("CanCompleteTaskIfOffline"), "the servers' settings are read");
+            phone.Type("back");
             phone.OpenTask("Repair");
+            phone.Type("tap " + SelectClose);
+            phone.Type("tap Auto_Btn_WorkingTimeAdd");
+            phone.Type("type Auto_Tim_WorkingTimeStart 07:45");
+            phone.Type("tap Btn_Save");
+            phone.Sees("07:45 - ");
+            phone.Type("network off");
             TaskMenu(phone, "Btn_CompleteTask");
+            phone.Type("tap Dlg_Continue");
+            phone.Sees("Dlg_MustBeOnlineForSyncFinishedTawk");
+            phone.Type("tap Dlg_Cancel");
+            Assert.Equal(DBNull.Value, phone.Db("select IndmEnd from IndmConfirmationObject where IndmActualResourceAllocationId = $p0", Task2).Single()[0]);
+
+            // Online, a full sync still running when the completion comes to its own sync is waited for.
+            phone.Type("network on");
+            using var held = new System.Threading.ManualResetEventSlim();
+            var holder = System.Threading.Tasks.Task.Run(() => { lock (phone.Server.Sync) held.Wait(); });
+            phone.Type("menu");
+            phone.Type("tap Btn_SynchronizeFull");
+            phone.Type("menu");
+            TaskMenu(phone, "Btn_CompleteTask");
+            phone.Type("tap Dlg_Continue");
+            phone.Until(() => phone.Db("select IndmEnd from IndmConfirmationObject where IndmActualResourceAllocationId = $p0", Task2).Single()[0] != DBNull.Value);
+            System.Threading.Thread.Sleep(3000);
+            held.Set();
+            holder.Wait();
             phone.Sees("Dlg_TaskCompleted", 120);
             // The task's page is left once, back to the list.
             Assert.Contains("(MyTaskListPage)", phone.ToastGone().Screen);

@@ -363,6 +363,19 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 return;
             }
 
+            // When completing offline is not allowed, the user must be online. If not, the method
+            // stops here, before any preset record is deleted or open one closed.
+            canContinue = this._myTaskSettings.Value.CanCompleteTaskIfOffline;
+            if (!canContinue)
+            {
+                canContinue = await this.IsOnlineAsync(this.Localizer.GetText("Dlg_MustBeOnlineForSyncFinishedTawk"));
+            }
+
+            if (!canContinue)
+            {
+                return;
+            }
+
             this.SetIsBusy(this.Localizer.GetText("Bsy_PleaseWait"));
 
             foreach (var workingTime in workingTimesToDelete)
@@ -383,15 +396,6 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 await this._workingTimeService.Value.SaveWorkingTimeAsync(workingTime, isNotifyWorkingTimeChanged: false);
             }
 
-            // When completing offline is not allowed, the user must be online. If not, the method
-            // stops here, even though preset records were already deleted and open ones closed
-            // locally.
-            canContinue = this._myTaskSettings.Value.CanCompleteTaskIfOffline;
-            if (!canContinue)
-            {
-                canContinue = await this.IsOnlineAsync(this.Localizer.GetText("Dlg_MustBeOnlineForSyncFinishedTawk"));
-            }
-
             if (canContinue)
             {
                 // Started and ended events bracket the completion. The ended event is published
@@ -400,7 +404,9 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 this.EventAggr.GetEvent<TaskCompletionStartedEvent>().Publish();
 
                 // A failed assistant task is reported but does not stop completing the main task.
-                // Assistant tasks saved before the failure stay finished.
+                // Assistant tasks saved before the failure stay finished, unless the main task is
+                // set back below; then each assistant task takes back the status it had here.
+                var assistantStatuses = (await this._myTaskService.Value.GetAssistentsTasksAsync(this.MyTaskItem)).ToDictionary(t => t, t => t.Status);
                 var assistantsResult = await this.FinishAssistantsTasks(this.MyTaskItem);
                 if (assistantsResult.IsFailed)
                 {
@@ -412,9 +418,14 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                 await this._UploadAttachments();
                 await this._UploadProtocols();
 
-                // While any synchronisation or attachment upload is still running, the status is
-                // left as it was. Completion then goes on to the service request step and
-                // navigation without marking the task finished.
+                // A synchronisation or attachment upload that is still running is waited for, so
+                // that the full sync below runs and sends the finished status.
+                this.SetIsBusy(this.Localizer.GetText("Bsy_Synchronizing"));
+                while (this.SyncService.IsSynchronizing || this.SyncService.IsAnyAttachmentSynchronizing)
+                {
+                    await Task.Delay(500);
+                }
+
                 var isSyncDone = false;
                 if (!this.SyncService.IsSynchronizing && !this.SyncService.IsAnyAttachmentSynchronizing)
                 {
@@ -448,16 +459,27 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
                         this.SetIsNotBusy();
                     }
 
-                    // If the sync failed, the task is set back to StartPlanned locally so it is
-                    // not left finished on the device while the server still has it open. This
-                    // reverts to StartPlanned whatever the status was before.
-                    if (!isSyncDone)
+                    // If the save or the sync failed, the task is set back to Started locally so it
+                    // is not left finished on the device while the server still has it open. This
+                    // reverts to Started whatever the status was before; the assistant tasks take
+                    // back the statuses they had.
+                    if (!isSyncDone || taskSaveResult.IsFailed)
                     {
                         this.MyTaskItem.Status = IndmConfirmationStatus.Started;
                         var revertResult = await this._myTaskService.Value.SaveMyTaskAsync(this.MyTaskItem);
                         if (revertResult.IsFailed)
                         {
                             await this.ShowResultAsync(revertResult);
+                        }
+
+                        foreach (var assistantStatus in assistantStatuses)
+                        {
+                            assistantStatus.Key.Status = assistantStatus.Value;
+                            revertResult = await this._myTaskService.Value.SaveMyTaskAsync(assistantStatus.Key);
+                            if (revertResult.IsFailed)
+                            {
+                                await this.ShowResultAsync(revertResult);
+                            }
                         }
                     }
                 }
