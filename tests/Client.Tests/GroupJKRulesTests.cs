@@ -20,7 +20,9 @@ using ALTEVO.CALLAREL.Client.Models.Attendance;
 using ALTEVO.CALLAREL.Client.Models.ServiceRequest;
 using ALTEVO.CALLAREL.Client.Navigation;
 using ALTEVO.CALLAREL.Client.Services;
+using ALTEVO.CALLAREL.Client.Models.Attachments;
 using ALTEVO.CALLAREL.Client.ViewModels;
+using ALTEVO.CALLAREL.Client.ViewModels.Attachments;
 using ALTEVO.CALLAREL.Client.Views;
 using CALLAREL.Host;
 using FluentResults;
@@ -42,14 +44,14 @@ namespace Client.Tests
     [Collection(nameof(HeadlessForms))]
     public class GroupJKRulesTests
     {
-        private static BaseServices Services() => new BaseServices(
+        private static BaseServices Services(IDialogService dialogs = null) => new BaseServices(
             Fake.Of<IPageDialogService>(),
             Fake.Of<INavigationManager>(),
             Fake.Of<ILocalizer>((name, args) => name == "GetText" ? args[0] : name == "get_CurrentCulture" ? CultureInfo.InvariantCulture : null),
             Fake.Of<IAnalyticLogger>(),
             new EventAggregator(),
             Fake.Of<IApplicationSettings>(),
-            Fake.Of<IDialogService>(),
+            dialogs ?? Fake.Of<IDialogService>(),
             Fake.Of<IConnectivity>());
 
         private class ServiceRequestEditor : ServiceRequestEditViewModel
@@ -132,6 +134,40 @@ namespace Client.Tests
             list.SendToApproveCommand.Execute(first);
 
             Assert.Equal(new IVacation[] { second, first }, sent);
+        }
+
+        // J5's attachment list: a delete the attachment service fails is shown to the user and leaves the list not busy.
+        [Fact]
+        public void AFailedAttachmentDeleteIsShownAndLeavesTheListNotBusy()
+        {
+            var dialogs = new List<string>();
+            var dialogService = Fake.Of<IDialogService>((name, args) =>
+            {
+                dialogs.Add((string)args[0]);
+                ((Action<IDialogResult>)args[2])(Fake.Of<IDialogResult>());
+                return null;
+            });
+            var service = Fake.Of<IServiceRequestAttachmentService>((name, args) => name == "DeleteAttachmentAsync" ? Task.FromException(new IOException("disk gone")) : null);
+            var list = new ServiceRequestAttachmentListViewModel(Services(dialogService), Fake.Of<ISortSettings>(), new Lazy<IMediaService>(() => Fake.Of<IMediaService>()),
+                new Lazy<IConnectivity>(() => Fake.Of<IConnectivity>()), service, new Lazy<IFileNameService>(() => Fake.Of<IFileNameService>()), Fake.Of<ISyncService>(), Fake.Of<IFileSystemHelper>())
+            {
+                ServiceRequest = new ServiceRequest { Id = "sr1", IsEditable = true },
+            };
+            list.Items.Reset(new List<IServiceRequestAttachment> { new ServiceRequestAttachment { Id = "a1", IsSelected = true } });
+            var loop = new MainLoop();
+            HeadlessForms.Init(loop);
+            loop.Post(async () =>
+            {
+                list.DeleteAttachmentCommand.Execute();
+                // PendingOperation is cleared last, in the delete's finally.
+                for (var waited = 0; waited < 5000 && !string.IsNullOrEmpty(list.PendingOperation); waited += 20)
+                    await Task.Delay(20);
+                loop.Quit();
+            });
+            loop.Run(() => { });
+            Assert.False(list.IsBusy);
+            Assert.Equal(new[] { NavigationConstants.MsgDialog }, dialogs);
+            Assert.Single(list.Items);
         }
 
         [Fact]

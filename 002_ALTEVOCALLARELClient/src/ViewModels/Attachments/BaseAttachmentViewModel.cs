@@ -1082,8 +1082,8 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
                 var items = Items.Where(t => t.IsSelected)
                                  .ToList();
 
-                // This return skips SetIsNotBusy. The finally block only clears PendingOperation,
-                // so the busy state set above is left as it is.
+                // This return skips the rest; the finally block clears the busy state and
+                // PendingOperation.
                 if (items.IsNullOrEmpty())
                 {
                     return;
@@ -1095,14 +1095,20 @@ namespace ALTEVO.CALLAREL.Client.ViewModels.Attachments
                 }
 
                 // Items are removed from the list only after every service delete has finished. If
-                // a delete throws, the list is left unchanged and the exception goes to the
-                // caller.
+                // a delete throws, the list is left unchanged and the exception is logged and
+                // shown to the user.
                 Items?.RemoveRange(items, NotifyCollectionChangedAction.Reset);
 
                 SetIsNotBusy();
             }
+            catch (Exception ex)
+            {
+                Logger.Log(AnalyticsName.Error, "Deleting attachments failed", ex, LogPriority.High);
+                await ShowExceptionAsync(ex);
+            }
             finally
             {
+                SetIsNotBusy();
                 PendingOperation = string.Empty;
             }
         }
