@@ -224,6 +224,19 @@ namespace Jobs.Tests
             phone.Until(() => Regex.IsMatch(File.ReadAllText(LocalFile(phone, "Protocol-C.html")),
                 "<div class=\"signaturefse\"><b>Technician</b><p><img src=\"data:image/png;base64,[^\"]+\" width=\"200\" /><br />Max Muster<br />"),
                 "the signature is in the technician's place of the HTML protocol");
+
+            // An HTML protocol without the customer's place is left as it is, and no customer signature is stored for it.
+            const string noCustomerPlace = "<html><body><div class=\"signaturefse\"><b>Technician</b></div></body></html>";
+            File.WriteAllText(LocalFile(phone, "Protocol-C.html"), noCustomerPlace);
+            Choose(phone, "Protocol-C.html", "Act_SignCustomer").Sees("(ContactSelectionPage)");
+            phone.Type("tap Julia Weber");
+            phone.Type("tap Auto_Btn_ContactListSelectionContinue").Sees("[pad] blank");
+            phone.Type("tap Auto_Lbl_SignaturePadPadView").Sees("[pad] signed");
+            phone.Type("tap Auto_Btn_SignaturePadDone").Sees("(MyTaskTabbedPage)");
+            Thread.Sleep(2000);
+            Assert.DoesNotContain("[Unhandled]", phone.Since());
+            Assert.Equal(noCustomerPlace, File.ReadAllText(LocalFile(phone, "Protocol-C.html")));
+            Assert.Empty(phone.Db("select l.Id from LocalSignature l join LocalAttachment a on a.Id = l.LocalAttachmentId where a.Name = 'Protocol-C.html' and l.SignerRole = 1"));
         }
 
         [Fact]

@@ -548,18 +548,22 @@ namespace ALTEVO.CALLAREL.Client.Services
             }
 
             var htmlProtocolContent = await _GetHtmlProtocolContent(protocolPath);
-            // LastIndexOf returns -1 when the marker is absent, and Substring(-1) then throws, so
-            // the protocol must contain the matching marker for the signer role.
+            // A protocol without the marker for the signer role, or without a closing div after it,
+            // is left untouched and reported as unsigned, so callers can tell nothing was stamped.
             var indxFrom = htmlProtocolContent.LastIndexOf("signaturefse");
             // Customer signatures go to the customer marker; every other role, not only the
             // service partner, uses the technician marker.
             if (signature.SignerRole == SingerRoleType.Customer)
                 indxFrom = htmlProtocolContent.LastIndexOf("signaturecustomer");
+            if (indxFrom < 0)
+                return false;
 
             // The search starts at the last occurrence of the marker, so a later duplicate in the
             // body wins; the rendered signature is spliced in just before the first closing div
             // after that marker, keeping it inside the signature container.
             var tempIndex = htmlProtocolContent.Substring(indxFrom).IndexOf("</div>");
+            if (tempIndex < 0)
+                return false;
             int indexSkipRange = indxFrom + tempIndex;
 
             // The whole file is rewritten in place, so calling this twice for the same signer
