@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
@@ -19,6 +20,8 @@ using ALTEVO.CALLAREL.Client.Services.Attachments;
 using ALTEVO.CALLAREL.Client.Services;
 using ALTEVO.CALLAREL.Client.ViewModels;
 using ALTEVO.CALLAREL.Client;
+using CALLAREL.Host;
+using FluentResults;
 using Prism.Events;
 using Prism.Services;
 using Prism.Services.Dialogs;
@@ -32,7 +35,8 @@ namespace Client.Tests
 {
     // Groups E/F: the unique-name rule an attachment's metadata save goes through (AttachmentEditViewModel.SaveItemAsync),
     // the label the scan page shows for its action (E5) and which tasks of the order may block a summary protocol
-    // (ProtocolGenerationSetupViewModel).
+    // (ProtocolGenerationSetupViewModel), and a failed protocol delete.
+    [Collection(nameof(HeadlessForms))]
     public class GroupEFRulesTests
     {
         private static AttachmentService CreateService(params LocalAttachment[] rows)
@@ -72,6 +76,39 @@ namespace Client.Tests
             Assert.Equal("Lbl_QrCodeFilterTask", scan.ActionTypeString);
             scan.ScanningParams = new CodeScanParams { CodeScanActionType = CodeScanActionType.FilterSystems };
             Assert.Equal("Lbl_QrCodeFilterSystem", scan.ActionTypeString);
+        }
+
+        // F's protocol list: a delete the protocol service fails is shown to the user and leaves the list not busy.
+        [Fact]
+        public void AFailedProtocolDeleteIsShownAndLeavesTheListNotBusy()
+        {
+            var dialogs = new List<string>();
+            var dialogService = Fake.Of<IDialogService>((name, args) =>
+            {
+                dialogs.Add((string)args[0]);
+                ((Action<IDialogResult>)args[2])(Fake.Of<IDialogResult>());
+                return null;
+            });
+            var protocols = Fake.Of<IProtocolService>((name, args) => name == "CanDeleteProtocolAsync" ? Task.FromResult(Result.Ok())
+                : name == "DeleteProtocolAsync" ? Task.FromException(new IOException("disk gone")) : null);
+            var list = new ProtocolListViewModel(new BaseServices(Fake.Of<IPageDialogService>(), Fake.Of<INavigationManager>(),
+                Fake.Of<ILocalizer>((name, args) => name == "GetText" ? args[0] : null), Fake.Of<IAnalyticLogger>(), new EventAggregator(), Fake.Of<IApplicationSettings>(),
+                dialogService, Fake.Of<IConnectivity>()), new Lazy<IProtocolService>(() => protocols), new Lazy<IEmployeeService>(() => Fake.Of<IEmployeeService>()),
+                new Lazy<IApplicationSettings>(() => Fake.Of<IApplicationSettings>()), Fake.Of<ISortSettings>(), Fake.Of<ISyncService>());
+            list.Items.Reset(new List<IAttachment> { new Attachment { Id = "p1", Name = "Protocol-A.pdf", IsSelected = true } });
+            var loop = new MainLoop();
+            HeadlessForms.Init(loop);
+            loop.Post(async () =>
+            {
+                list.DeleteProtocolsCommand.Execute();
+                for (var waited = 0; waited < 5000 && list.IsBusy; waited += 20)
+                    await Task.Delay(20);
+                loop.Quit();
+            });
+            loop.Run(() => { });
+            Assert.False(list.IsBusy);
+            Assert.Equal(new[] { NavigationConstants.MsgDialog }, dialogs);
+            Assert.Single(list.Items);
         }
 
         [Fact]

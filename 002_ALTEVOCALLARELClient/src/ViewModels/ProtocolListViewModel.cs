@@ -447,19 +447,28 @@ namespace ALTEVO.CALLAREL.Client.ViewModels
             var items = Items.Where(t => t.IsSelected).ToList();
             var deleteResults = new List<Result>();
             // Each selected protocol is checked on its own. Allowed ones are deleted at once and
-            // disallowed ones are collected, so one refusal does not stop the rest.
-            foreach (var p in items)
+            // disallowed ones are collected, so one refusal does not stop the rest. A delete that
+            // throws stops the rest and is logged and shown to the user.
+            try
             {
-                var deleteResult = await _protocolService.Value.CanDeleteProtocolAsync(p, MyTaskItem);
-                if (deleteResult.IsSuccess)
+                foreach (var p in items)
                 {
-                    await _protocolService.Value.DeleteProtocolAsync(p);
-                    deletedItems.Add(p);
+                    var deleteResult = await _protocolService.Value.CanDeleteProtocolAsync(p, MyTaskItem);
+                    if (deleteResult.IsSuccess)
+                    {
+                        await _protocolService.Value.DeleteProtocolAsync(p);
+                        deletedItems.Add(p);
+                    }
+                    else
+                    {
+                        deleteResults.Add(deleteResult);
+                    }
                 }
-                else
-                {
-                    deleteResults.Add(deleteResult);
-                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Log(AnalyticsName.Error, "Deleting protocols failed", ex, LogPriority.High);
+                await ShowExceptionAsync(ex);
             }
             
             // Show all delete results failures in one dialog
