@@ -58,6 +58,43 @@ namespace Client.Tests
     [CollectionDefinition(nameof(HeadlessForms), DisableParallelization = true)]
     public class HeadlessFormsCollection
     {
+        // Runs the steps on a headless UI thread and rethrows what failed there.
+        public static void OnTheUiThread(Func<MainLoop, Task> steps)
+        {
+            Exception failure = null;
+            var done = false;
+            var loop = new MainLoop();
+            HeadlessForms.Init(loop);
+            loop.Post(async () =>
+            {
+                try
+                {
+                    await steps(loop);
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+                finally
+                {
+                    done = true;
+                }
+            });
+            loop.Run(() =>
+            {
+                if (done)
+                    loop.Quit();
+            });
+            Assert.Null(failure);
+        }
+
+        // A dialog service that records the dialogs it is asked to show and closes each at once.
+        public static IDialogService RecordingDialogs(List<string> shown) => Fake.Of<IDialogService>((name, args) =>
+        {
+            shown.Add((string)args[0]);
+            ((Action<IDialogResult>)args[2])(Fake.Of<IDialogResult>());
+            return null;
+        });
     }
 
     // Rules of jobs A (start, session), B (my tasks), M and T. In the headless collection: the reset page's dialog needs
@@ -160,7 +197,7 @@ namespace Client.Tests
                 return name.EndsWith("Async") ? Task.CompletedTask : null;
             });
 
-            OnTheUiThread(async loop =>
+            HeadlessFormsCollection.OnTheUiThread(async loop =>
             {
                 new App(new PlatformInitializer());
                 var page = new DbResetHandlePageViewModel(CreateBaseServices(), sync, environments);
@@ -219,36 +256,6 @@ namespace Client.Tests
             Assert.False(page.RestartTaskCommand.CanExecute());
         }
 
-        // Runs the steps on a headless UI thread and rethrows what failed there.
-        private static void OnTheUiThread(Func<MainLoop, Task> steps)
-        {
-            Exception failure = null;
-            var done = false;
-            var loop = new MainLoop();
-            HeadlessForms.Init(loop);
-            loop.Post(async () =>
-            {
-                try
-                {
-                    await steps(loop);
-                }
-                catch (Exception e)
-                {
-                    failure = e;
-                }
-                finally
-                {
-                    done = true;
-                }
-            });
-            loop.Run(() =>
-            {
-                if (done)
-                    loop.Quit();
-            });
-            Assert.Null(failure);
-        }
-
         // The side menu's page, online, over a sync service that answers SyncAllAsync with the given task; listen gets the
         // page's connectivity handler.
         private MainPageViewModel CreateMainPage(Func<object[], Task> syncAll, Action<EventHandler<ConnectivityChangedEventArgs>> listen = null)
@@ -269,7 +276,7 @@ namespace Client.Tests
         public void A8_ASideMenuSyncUpdatesThePageOnTheUiThread()
         {
             using var online = Online();
-            OnTheUiThread(async loop =>
+            HeadlessFormsCollection.OnTheUiThread(async loop =>
             {
                 // Like the app's sync, it resumes on the UI thread after its network work.
                 var page = CreateMainPage(async args => await Task.Delay(100));
@@ -290,7 +297,7 @@ namespace Client.Tests
         public void A8_ASyncOnReconnectionKeepsToTheSyncSettingsWhichASideMenuSyncOverrides()
         {
             using var online = Online();
-            OnTheUiThread(async loop =>
+            HeadlessFormsCollection.OnTheUiThread(async loop =>
             {
                 var forced = new List<bool>();
                 EventHandler<ConnectivityChangedEventArgs> changed = null;

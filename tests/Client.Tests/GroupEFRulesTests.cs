@@ -83,29 +83,19 @@ namespace Client.Tests
         public void AFailedProtocolDeleteIsShownAndLeavesTheListNotBusy()
         {
             var dialogs = new List<string>();
-            var dialogService = Fake.Of<IDialogService>((name, args) =>
-            {
-                dialogs.Add((string)args[0]);
-                ((Action<IDialogResult>)args[2])(Fake.Of<IDialogResult>());
-                return null;
-            });
             var protocols = Fake.Of<IProtocolService>((name, args) => name == "CanDeleteProtocolAsync" ? Task.FromResult(Result.Ok())
                 : name == "DeleteProtocolAsync" ? Task.FromException(new IOException("disk gone")) : null);
             var list = new ProtocolListViewModel(new BaseServices(Fake.Of<IPageDialogService>(), Fake.Of<INavigationManager>(),
                 Fake.Of<ILocalizer>((name, args) => name == "GetText" ? args[0] : null), Fake.Of<IAnalyticLogger>(), new EventAggregator(), Fake.Of<IApplicationSettings>(),
-                dialogService, Fake.Of<IConnectivity>()), new Lazy<IProtocolService>(() => protocols), new Lazy<IEmployeeService>(() => Fake.Of<IEmployeeService>()),
+                HeadlessFormsCollection.RecordingDialogs(dialogs), Fake.Of<IConnectivity>()), new Lazy<IProtocolService>(() => protocols), new Lazy<IEmployeeService>(() => Fake.Of<IEmployeeService>()),
                 new Lazy<IApplicationSettings>(() => Fake.Of<IApplicationSettings>()), Fake.Of<ISortSettings>(), Fake.Of<ISyncService>());
             list.Items.Reset(new List<IAttachment> { new Attachment { Id = "p1", Name = "Protocol-A.pdf", IsSelected = true } });
-            var loop = new MainLoop();
-            HeadlessForms.Init(loop);
-            loop.Post(async () =>
+            HeadlessFormsCollection.OnTheUiThread(async loop =>
             {
                 list.DeleteProtocolsCommand.Execute();
                 for (var waited = 0; waited < 5000 && list.IsBusy; waited += 20)
                     await Task.Delay(20);
-                loop.Quit();
             });
-            loop.Run(() => { });
             Assert.False(list.IsBusy);
             Assert.Equal(new[] { NavigationConstants.MsgDialog }, dialogs);
             Assert.Single(list.Items);

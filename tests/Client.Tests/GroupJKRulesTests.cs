@@ -141,30 +141,20 @@ namespace Client.Tests
         public void AFailedAttachmentDeleteIsShownAndLeavesTheListNotBusy()
         {
             var dialogs = new List<string>();
-            var dialogService = Fake.Of<IDialogService>((name, args) =>
-            {
-                dialogs.Add((string)args[0]);
-                ((Action<IDialogResult>)args[2])(Fake.Of<IDialogResult>());
-                return null;
-            });
             var service = Fake.Of<IServiceRequestAttachmentService>((name, args) => name == "DeleteAttachmentAsync" ? Task.FromException(new IOException("disk gone")) : null);
-            var list = new ServiceRequestAttachmentListViewModel(Services(dialogService), Fake.Of<ISortSettings>(), new Lazy<IMediaService>(() => Fake.Of<IMediaService>()),
+            var list = new ServiceRequestAttachmentListViewModel(Services(HeadlessFormsCollection.RecordingDialogs(dialogs)), Fake.Of<ISortSettings>(), new Lazy<IMediaService>(() => Fake.Of<IMediaService>()),
                 new Lazy<IConnectivity>(() => Fake.Of<IConnectivity>()), service, new Lazy<IFileNameService>(() => Fake.Of<IFileNameService>()), Fake.Of<ISyncService>(), Fake.Of<IFileSystemHelper>())
             {
                 ServiceRequest = new ServiceRequest { Id = "sr1", IsEditable = true },
             };
             list.Items.Reset(new List<IServiceRequestAttachment> { new ServiceRequestAttachment { Id = "a1", IsSelected = true } });
-            var loop = new MainLoop();
-            HeadlessForms.Init(loop);
-            loop.Post(async () =>
+            HeadlessFormsCollection.OnTheUiThread(async loop =>
             {
                 list.DeleteAttachmentCommand.Execute();
                 // PendingOperation is cleared last, in the delete's finally.
                 for (var waited = 0; waited < 5000 && !string.IsNullOrEmpty(list.PendingOperation); waited += 20)
                     await Task.Delay(20);
-                loop.Quit();
             });
-            loop.Run(() => { });
             Assert.False(list.IsBusy);
             Assert.Equal(new[] { NavigationConstants.MsgDialog }, dialogs);
             Assert.Single(list.Items);
@@ -174,29 +164,17 @@ namespace Client.Tests
         public void K5_EachOpeningOfTheVacationEditorLeavesThePauseAndResumeSettingsAsTheFirstDid()
         {
             var seen = new List<(bool, bool, bool)>();
-            Exception failure = null;
-            var loop = new MainLoop();
-            HeadlessForms.Init(loop);
-            loop.Post(() =>
+            HeadlessFormsCollection.OnTheUiThread(loop =>
             {
-                try
+                new App(new PlatformInitializer());
+                var android = Xamarin.Forms.Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>();
+                for (var visit = 0; visit < 2; visit++)
                 {
-                    new App(new PlatformInitializer());
-                    var android = Xamarin.Forms.Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>();
-                    for (var visit = 0; visit < 2; visit++)
-                    {
-                        new VacationEditPage();
-                        seen.Add((android.GetSendDisappearingEventOnPause(), android.GetSendAppearingEventOnResume(), android.GetShouldPreserveKeyboardOnResume()));
-                    }
+                    new VacationEditPage();
+                    seen.Add((android.GetSendDisappearingEventOnPause(), android.GetSendAppearingEventOnResume(), android.GetShouldPreserveKeyboardOnResume()));
                 }
-                catch (Exception e)
-                {
-                    failure = e;
-                }
-                loop.Quit();
+                return Task.CompletedTask;
             });
-            loop.Run(() => { });
-            Assert.Null(failure);
             Assert.Equal(new[] { (false, false, true), (false, false, true) }, seen);
         }
     }
