@@ -263,12 +263,7 @@ namespace Jobs.Tests
         {
             using var phone = Phone.Start();
             // Completing offline switched off on the servers: offline, the completion stops before it closes the running time.
-            lock (phone.Server.Sync)
-                ((JArray)phone.Server.Data["AppSettings"]["AppSettingsItems"]).Add(JObject.FromObject(new
-                {
-                    Name = "CanCompleteTaskIfOffline", DisplayName = "Complete offline", Description = "", AppSettingsGroupName = "Sync", Order = 4,
-                    DefaultValue = "false", IsEditByUser = false, Value = "false", AppSettingsConfigType = 0, SelectValues = new string[0],
-                }));
+            phone.ServerAppSetting("CanCompleteTaskIfOffline", "Complete offline", 4, "false");
             phone.Type("tap Auto_Itm_HomePageItem_SettingsMenuItem");
             phone.Type("tap Auto_Btn_SettingsRestoreDefaults");
             phone.Sees("Dlg_RestoreDefaultSettingsQuestion");

@@ -20,12 +20,7 @@ namespace Jobs.Tests
         {
             using var phone = Phone.Start();
             // Time zone support is a setting of the servers: switched on there, the app takes it with its defaults.
-            lock (phone.Server.Sync)
-                ((JArray)phone.Server.Data["AppSettings"]["AppSettingsItems"]).Add(JObject.FromObject(new
-                {
-                    Name = "IsTimezoneSupportEnabled", DisplayName = "Time zones", Description = "", AppSettingsGroupName = "Sync", Order = 3,
-                    DefaultValue = "true", IsEditByUser = false, Value = "true", AppSettingsConfigType = 0, SelectValues = new string[0],
-                }));
+            phone.ServerAppSetting("IsTimezoneSupportEnabled", "Time zones", 3, "true");
             phone.Type("menu");
             phone.Type("tap Auto_Itm_MainMenuItem_SettingsMenuItem");
             phone.Sees("Auto_Btn_SettingsRestoreDefaults");

@@ -257,6 +257,18 @@ namespace Jobs.Tests
             }
         }
 
+        /// <summary>Adds a central app setting (group Sync, not editable by the user) to the servers' app settings.</summary>
+        public Phone ServerAppSetting(string name, string displayName, int order, string value)
+        {
+            lock (Server.Sync)
+                ((JArray)Server.Data["AppSettings"]["AppSettingsItems"]).Add(JObject.FromObject(new
+                {
+                    Name = name, DisplayName = displayName, Description = "", AppSettingsGroupName = "Sync", Order = order,
+                    DefaultValue = value, IsEditByUser = false, Value = value, AppSettingsConfigType = 0, SelectValues = new string[0],
+                }));
+            return this;
+        }
+
         /// <summary>
         /// What a file of the phone's data folder holds so far, read beside the app that may be writing it; empty while
         /// there is no such file.
